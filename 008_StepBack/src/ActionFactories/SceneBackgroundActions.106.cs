@@ -1,0 +1,28 @@
+using System;
+
+namespace StepBack.ActionFactories {
+	internal partial class SceneBackgroundActions {
+		private static void RunFrameSteps(ref SceneBackgroundActions.nh a) {
+			ays(ref a);
+			ayu(ref a);
+			ayv(ref a);
+		}
+		internal static object CreateParticle(double x, double y) {
+			dynamic a = StepBack.Helpers.JS.Object();
+			a.x = x;
+			a.y = y;
+			a.speedX = StepBack.Helpers.JS.random() * 1;
+			a.speedY = StepBack.Helpers.JS.random() * 0.5;
+			return a;
+		}
+	
+		private static bool IsDitherPixelOn(int x, int y, double intensity, ref SceneBackgroundActions.ni a) {
+			int a1 = (int)(intensity * 255);
+			// Each pattern entry is scaled by 17. For example, entry 7 gives 119, so an intensity
+			// of 0.5 (127) lights the pixel.
+			int b = a.ditherMatrix[y % 4, x % 4] * 17;
+			// The comparison is strict, so an intensity equal to the threshold stays off.
+			return a1 > b;
+		}
+	}
+}

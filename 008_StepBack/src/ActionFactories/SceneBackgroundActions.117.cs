@@ -1,0 +1,41 @@
+using StepBack.Helpers;
+
+namespace StepBack.ActionFactories
+{
+    partial class SceneBackgroundActions
+    {
+        static void bal(ref os scene)
+        {
+			scene.ctx.fillStyle = "black";
+			scene.ctx.fillRect(0,0,scene.canvas.w,scene.canvas.h);
+
+			for(int i = 0; i < scene.wavyLines.length; i++)
+			{
+				var l = scene.wavyLines[i];
+                l.x += l.speedX;
+                // A line that moves past either edge reappears at the opposite one, so lines
+                // drifting in both directions stay on screen.
+                if(l.x >= scene.canvas.w)
+				{
+                    l.x = 0;
+                }
+                else if (l.x <= 0)
+                {
+                    l.x = scene.canvas.w;
+                }
+                scene.ctx.fillStyle = "white";
+				for(int j = 0; j < scene.canvas.h/1; j++)
+				{
+					var v = JS.floor(JS.sin((l.x + i)*0.01 + scene.wavyLines[j].y*10)*25 + scene.wavyLines[j].y);
+					if(v >= 0 && v <= scene.canvas.h/1)
+					{
+						// Plots at column i, row j, one pixel per line and row.
+						scene.ctx.fillRect(i,j,1,1);
+					}
+				}
+                // Storing l back keeps the moved x for the next frame.
+                scene.wavyLines[i] = l;
+            }
+        }
+    }
+}

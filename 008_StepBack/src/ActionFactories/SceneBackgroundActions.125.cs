@@ -1,0 +1,152 @@
+using System;
+using StepBack.Helpers;
+
+namespace StepBack.ActionFactories
+{
+    internal partial class SceneBackgroundActions
+    {
+        /// <summary>
+        /// Draws the torus points, then rotates every point by 0.01 radians about the Y axis, so
+        /// the spin shows on the next call. The ref tuple carries the state between frames.
+        /// </summary>
+        private static void torusStep(ref (StepBack.Helpers.Canvas ctx, (double, double) canvas, StepBack.Helpers.JsArray<dynamic> torusPoints) a)
+        {
+            a.ctx.fillStyle = "black";
+            a.ctx.fillRect(0d, 0d, a.canvas.Item1, a.canvas.Item2);
+            a.ctx.fillStyle = "white";
+
+            // Points are drawn before they are rotated, so each frame shows last call's positions.
+            for (int i = 0; i < a.torusPoints.length; i++)
+            {
+                object torus = a.torusPoints[i];
+                dynamic projected = projectPoint(torus, ref a);
+                a.ctx.fillRect(projected[0], projected[1], 1, 1);
+            }
+
+            for (int j = 0; j < a.torusPoints.length; j++)
+            {
+                dynamic point = a.torusPoints[j];
+                dynamic x = point[0];
+                dynamic y = point[1];
+                dynamic z = point[2];
+                // Standard Y-axis rotation. X and Z are read from the old point before either is
+                // replaced, so both use unrotated values.
+                dynamic rotatedX = x * StepBack.Helpers.JS.cos(0.01) - z * StepBack.Helpers.JS.sin(0.01);
+                dynamic rotatedZ = x * StepBack.Helpers.JS.sin(0.01) + z * StepBack.Helpers.JS.cos(0.01);
+                var new_point = StepBack.Helpers.JS.Array();
+                new_point.push(rotatedX);
+                new_point.push(y);
+                new_point.push(rotatedZ);
+                // The point is replaced with a new array rather than changed in place.
+                a.torusPoints[j] = new_point;
+            }
+        }
+
+        private static void noiseStep(ref (StepBack.Helpers.Canvas ctx, (double, double) canvas, int numPixelsPerWave, int resolution, StepBack.Helpers.JsArray<StepBack.Helpers.JsArray<double>> pixelPositions) a)
+        {
+            a.ctx.fillStyle = "black";
+            // Only a strip 58 units high is cleared. The waves centre on 28, swing by 11 more, and
+            // add up to 11 of stored offset.
+            a.ctx.fillRect(0d, 0d, a.resolution, 58d);
+
+            for (int at = 0; at < a.resolution; at++)
+            {
+                // Only every numPixelsPerWave-th column holds a wave. The other columns in
+                // pixelPositions are never read.
+                if (at % a.numPixelsPerWave == 0)
+                {
+                    int au = at;
+                    // A baseline of 28 plus or minus 11, shifted with time and column. For
+                    // example, column 0 at time zero gives 28.
+                    int av = (int)Math.Floor(StepBack.Helpers.JS.sin(au * StepBack.Helpers.JS.PI / a.resolution + StepBack.Helpers.JS.now() / 1000.0) * Math.Floor(11.6) + 28.0);
+                    for (int aw = 0; aw < a.pixelPositions[at].length; aw++)
+                    {
+                        int ax = au;
+                        int ay = av + (int)Math.Floor(a.pixelPositions[at][aw] * Math.Floor(11.6));
+                        a.ctx.fillStyle = "white";
+                        a.ctx.fillRect(ax, ay, 1d, 1d);
+                    }
+                }
+            }
+
+            for (int v = 0; v < a.resolution; v++)
+            {
+                if (v % a.numPixelsPerWave == 0)
+                {
+                    int aA;
+                    // Shifts the history left by one, so the last slot frees up for a new sample.
+                    for (int aB = 0; aB < a.pixelPositions[v].length - 1.0; aB++)
+                    {
+                        a.pixelPositions[v][aB] = a.pixelPositions[v][aB + 1];
+                    }
+                    // About one time in five, the new sample comes from a fresh sine. Otherwise it
+                    // is a random value between the column's current minimum and maximum.
+                    aA = (int)Math.Floor(StepBack.Helpers.JS.random() * 5.0);
+                    if (aA == 0)
+                    {
+                        a.pixelPositions[v][Convert.ToInt32(a.pixelPositions[v].length - 1.0)] = StepBack.Helpers.JS.sin(StepBack.Helpers.JS.now() / 100.0 + v * StepBack.Helpers.JS.PI / a.resolution) * Math.Floor(11.6);
+                    }
+                    else
+                    {
+                        // These start at the extremes so the first element sets both. With no
+                        // elements, the write below would not land in the array.
+                        double aC = double.MaxValue;
+                        double aD = double.MinValue;
+                        for (int aE = 0; aE < a.pixelPositions[v].length; aE++)
+                        {
+                            if (a.pixelPositions[v][aE] < aC)
+                            {
+                                aC = a.pixelPositions[v][aE];
+                            }
+                            if (a.pixelPositions[v][aE] > aD)
+                            {
+                                aD = a.pixelPositions[v][aE];
+                            }
+                        }
+                        a.pixelPositions[v][Convert.ToInt32(a.pixelPositions[v].length - 1.0)] = StepBack.Helpers.JS.random() * (aD - aC) + aC;
+                    }
+                }
+            }
+        }
+
+        private static void lasersStep(ref (StepBack.Helpers.Canvas ctx, (double, double) canvas, double angle) a)
+        {
+            a.ctx.fillStyle = "black";
+            a.ctx.fillRect(0d, 0d, a.canvas.Item1, a.canvas.Item2);
+
+            for (int bd = 0; bd < a.canvas.Item1; bd++)
+            {
+                for (int bb = 0; bb < a.canvas.Item2; bb++)
+                {
+                    double ba = StepBack.Helpers.JS.sin(a.angle + bd / 10.0);
+                    double bf = -StepBack.Helpers.JS.cos(a.angle + bd / 10.0) * StepBack.Helpers.JS.sin(2.0 * a.angle + bb / 5.0);
+                    double bg = StepBack.Helpers.JS.cos(2.0 * a.angle + bb / 5.0);
+                    // The offsets are divided by bg + 1, which reaches zero when bg is -1. The
+                    // bounds check then filters out-of-range or non-finite results.
+                    double bh = bd + ba * 10.0 / (bg + 1.0);
+                    double bi = bb + bf * 20.0 / (bg + 1.0);
+                    if (StepBack.Helpers.JS.floor(bh) >= 0.0 && StepBack.Helpers.JS.floor(bh) < a.canvas.Item1 && StepBack.Helpers.JS.floor(bi) >= 0.0 && StepBack.Helpers.JS.floor(bi) < a.canvas.Item2)
+                    {
+                        a.ctx.fillStyle = "white";
+                        a.ctx.fillRect(StepBack.Helpers.JS.floor(bh), StepBack.Helpers.JS.floor(bi), 1d, 1d);
+                    }
+                }
+            }
+            // Angle advances 0.01 per frame and is kept through the ref tuple.
+            a.angle += 0.01;
+        }
+
+        private static void wavesStep(ref (StepBack.Helpers.Canvas ctx, (double, double) canvas, double angle, double amplitude, StepBack.Helpers.JsArray<object> waves) a)
+        {
+            // Adds canvas-width new points on every call. Nothing here removes old ones, so the
+            // list keeps growing.
+            for (int br = 0; br < a.canvas.Item1; br++)
+            {
+                dynamic new_wave = StepBack.Helpers.JS.Object();
+                new_wave.x = StepBack.Helpers.JS.random() * a.canvas.Item1;
+                new_wave.y = a.canvas.Item2 / 2 + StepBack.Helpers.JS.sin(br) * a.amplitude;
+                a.waves.push(new_wave);
+            }
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using StepBack.Helpers;
+using StepBack.Scene;
+using System;
+using static StepBack.Helpers.Color;
+using static StepBack.Helpers.Input;
+using static StepBack.Helpers.Math;
+using static StepBack.Helpers.Sprite;
+using static StepBack.Helpers.TouchControls;
+using static StepBack.Helpers.UI;
+using static StepBack.Helpers.Types;
+using static StepBack.Helpers.Canvas;
+using static StepBack.Elements.Element;
+using static StepBack.Helpers.Callback;
+
+namespace StepBack.ActionFactories
+{
+    partial class SceneBackgroundActions
+    {
+        static void bbv(ref pt state)
+        {
+            // Clearing first stops earlier frames' strokes from lingering.
+            state.ctx.fillStyle = "black";
+            state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
+            for (int i = 0; i < state.lineSegments.length; i++)
+            {
+                dynamic seg = state.lineSegments[i];
+
+                seg.x += state.xSpeed;
+                seg.y += state.ySpeed;
+                
+                if ((seg.x < 0) || (seg.x > state.canvas.Item1))
+                {
+                    // Speed is shared, so one segment crossing an edge reverses every segment,
+                    // including those already moved this frame; two crossings in one frame cancel
+                    // out.
+                    state.xSpeed = state.xSpeed * -1;
+                }
+                if ((seg.y < 0) || (seg.y > state.canvas.Item2))
+                {
+                    state.ySpeed = state.ySpeed * -1;
+                }
+                state.ctx.beginPath();
+                state.ctx.moveTo(seg.x, seg.y);
+                // The angle runs from 0 to pi across the width: at x = 0 the stroke points 10
+                // pixels down, at mid-width 10 pixels right.
+                state.ctx.lineTo(seg.x + (JS.sin(seg.x / state.canvas.Item1 * Math.PI) * 10), (seg.y + (JS.cos(seg.x / state.canvas.Item1 * Math.PI) * 10)));
+                state.ctx.strokeStyle = "white";
+                state.ctx.stroke();
+            }
+
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using StepBack.Helpers;
+using System;
+
+namespace StepBack.ActionFactories
+{
+    internal partial class SceneBackgroundActions
+    {
+        private sealed partial class ui
+        {
+            internal void fdq(dynamic sideLine)
+            {
+                ctx.beginPath();
+                // The top end sits 1.12 times the gap from the line's edge and the bottom end
+                // exactly one gap away, so each stroke leans outward going up. With a gap of 100,
+                // that is 112 against 100.
+                ctx.moveTo(canvas.Item1 / 2 - (int)sideLine.length / 2 - (double)gap * 1.12, (int)sideLine.y - (int)sideLine.length);
+                ctx.lineTo(canvas.Item1 / 2 - (int)sideLine.length / 2 - gap, (int)sideLine.y);
+                // Mirror of the left stroke across the canvas centre.
+                ctx.moveTo(canvas.Item1 / 2 + (int)sideLine.length / 2 + (double)gap * 1.12, (int)sideLine.y - (int)sideLine.length);
+                ctx.lineTo(canvas.Item1 / 2 + (int)sideLine.length / 2 + gap, (int)sideLine.y);
+                ctx.strokeStyle = "white";
+                ctx.stroke();
+            }
+
+            internal void fdr()
+            {
+                uj uj = new uj();
+                uj.fds = this;
+                ctx.fillStyle = "black";
+                // Repainting the whole canvas first clears the previous frame's strokes.
+                ctx.fillRect(0.0, 0.0, canvas.Item1, canvas.Item2);
+                uj.lines_i = 0;
+                lines.forEach(new Action<object>(uj.fdt));
+                uj.sideLines_i = 0;
+                sideLines.forEach(new Action<object>(uj.fdu));
+                // Holds when random() is below 0.04, so a new centre and side line pair starts at
+                // startY on roughly one frame in 25.
+                if (JS.random() + 0.04 < 0.08)
+                {
+                    lines.push(arb(startY, startLength));
+                    sideLines.push(arc(startY, startLength));
+                }
+            }
+        }
+
+        private sealed partial class uj
+        {
+            public int lines_i;
+
+            public int sideLines_i;
+
+            public ui fds;
+        }
+    }
+}

@@ -1,0 +1,662 @@
+using StepBack.Helpers;
+using StepBack.DataHandler;
+using StepBack.DataStructures;
+using StepBack.Game;
+using StepBack.VisualNovel;
+using StepBack.VisualNovel.Script;
+using StepBack.AsmSupport;
+using StepBack.Rendering;
+using System.Buffers;
+using static StepBack.DataHandler.VarTable;
+using static StepBack.Utils.Utils;
+
+namespace StepBack.ActionFactories
+{
+    internal partial class SceneBackgroundActions
+    {
+        /// <summary>
+        /// Runs until ActionFactory.CurrentBackground names a different background. It adds a new
+        /// transparent CharLayer on every call and never removes it, so each start leaves one more
+        /// layer on the raster.
+        /// </summary>
+        public Action<ScenePackage> BG_JsPort_ONCE_SmallParticleExplosion
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+
+                    layer.SetTransparent();
+
+                    // Every background here uses the same fixed 119x58 cell grid. The canvas tuple
+                    // and the Canvas object must keep the same size, because the helper methods
+                    // read the size from the tuple.
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    var particles = JS.Array();
+
+                    // Seeds particles over the whole 119x58 grid. Each cell picks a fresh random
+                    // centre on a ring of radius 10 to 14 around the middle, (59, 29) by integer
+                    // division. The cell is kept when it lies within 5 of that centre, so the
+                    // seeded cells form a ragged ring about 5 to 19 cells out.
+                    for(int ny = 0; ny < canvas.Item2; ny++)
+                    {
+                        for (int nx = 0; nx < canvas.Item1; nx++)
+                        {
+                            var rndAngle = Math.Tau * JS.random();
+                            // JS.floor(random*5+10) gives a whole radius from 10 to 14. For
+                            // example, random 0.7 gives floor(13.5), which is 13.
+                            var rndRadius = JS.floor(JS.random() * 5 + 10);
+                            var centerX = canvas.Item1 / 2 + JS.cos(rndAngle) * rndRadius;
+                            var centerY = canvas.Item2 / 2 + JS.sin(rndAngle) * rndRadius;
+                            var dx = centerX - nx;
+                            var dy = centerY - ny;
+                            var dlen = JS.sqrt(dx * dx + dy * dy);
+                            // The test is strictly less than 5, so cells at a distance of exactly
+                            // 5 are not seeded.
+                            if (dlen < 5)
+                            {
+                                bgr(nx,ny,canvas,ctx,particles);
+                            }
+                        }
+                    }
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    // The loop only ends when the current background name changes. If the name
+                    // stays the same, this delegate never returns, so it has to run on a thread
+                    // other than the one that advances GameEngine.Frame.
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_ONCE_SmallParticleExplosion))
+                    {
+                        // Polls the engine frame counter instead of waiting on a signal. When no
+                        // new frame has arrived, it sleeps 15 ms and checks again, so there is at
+                        // most one redraw per engine frame.
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        // Records the frame only after a change is seen. If the engine skips
+                        // several frames during the sleep, they count as one step, so the
+                        // animation speed follows how often this thread wakes and not the frame
+                        // number.
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        // bgt is called twice before each flush, so the particles advance two
+                        // steps for every frame that is shown.
+                        bgt(canvas,ctx,particles);
+                        bgt(canvas,ctx,particles);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        /// <summary>
+        /// Uses the same lifecycle as the other backgrounds: one new transparent layer, then one
+        /// redraw per engine frame while this background's name is current.
+        /// </summary>
+        public Action<ScenePackage> BG_JsPort_ONCE_SmokeParticles
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+                    layer.SetTransparent();
+
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    var wave = JS.Array();
+
+                    // Builds 100 wave points along a sine curve around the bottom edge. The phase
+                    // steps by pi/10 per point, so the pattern repeats every 20 points. Point 5
+                    // has sin(pi/2) = 1, which puts it at y = 58 + 58/5 = 58 + 11 = 69, below the
+                    // grid. The sign alternates, so half the points start below the grid and half
+                    // start up to 11 rows above the bottom.
+                    for (int i = 0; i < 100; i++)
+                    {
+                        wave.push(JS.Object());
+                        (wave[i]).x = JS.random() * canvas.Item1;
+                        (wave[i]).y = canvas.Item2 + JS.sin((Math.PI / 10) * (double)i) * (canvas.Item2 / 5);
+                        (wave[i]).speedY = -Math.PI / 20 * 1;
+                    }
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_ONCE_SmokeParticles))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        bgu(canvas,ctx,wave);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        /// <summary>
+        /// Runs until the background name changes, redrawing once per engine frame.
+        /// </summary>
+        public Action<ScenePackage> BG_JsPort_ONCE_StaticGeometricExplosion
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+                    layer.SetTransparent();
+
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    var frame = 0;
+
+                    // The pixel grid is indexed [x][y], columns first, with w lists of h zeros.
+                    // Any code that reads it must use x before y.
+                    var pixels = new JsArray<JsArray<int>>();
+
+                    for (int x = 0; x < w; x++)
+                    {
+                        pixels.push(new JsArray<int>());
+                        for (int y = 0; y < h; y++)
+                        {
+                            pixels[x].push(0);
+                        }
+                    }
+
+                    var lines = new JsArray<object>();
+                    // Creates 50 random lines. Their endpoints are whole cells in [0, w-1] by [0,
+                    // h-1], because floor(random * w) can never reach w.
+                    for (int i = 0; i < 50; i += 1)
+                    {
+                        var line = JS.Object();
+                        (line).x1 = JS.floor(JS.random() * w);
+                        (line).y1 = JS.floor(JS.random() * h);
+                        (line).x2 = JS.floor(JS.random() * w);
+                        (line).y2 = JS.floor(JS.random() * h);
+                        (line).speed = JS.random() * 0.1 + 0.05;
+                        lines.push(line);
+                    }
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_ONCE_StaticGeometricExplosion))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        // fdn takes no arguments, so anything it changes, including the pixels and
+                        // lines built above, has to reach it some other way than as a parameter.
+                        fdn();
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_SCROLL_2WayGlitchLines
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+
+                    layer.SetTransparent();
+
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    var angleX = (Math.PI / 4);
+                    var angleY = (Math.PI / 6);
+
+                    int f = 0;
+                    int f2 = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_2WayGlitchLines))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f2++;
+                        bgv(canvas, ctx);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_SCROLL_45DegreesColumnsOfParticles
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+                    layer.SetTransparent();
+
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    // The state is an anonymous object held as dynamic. Members of an anonymous
+                    // type are read-only, so bgw can read these values but cannot assign to them.
+                    // Any per-frame motion has to live elsewhere, or inside the points array,
+                    // which can still be changed.
+                    dynamic state = new
+                    {
+                        x = 0d,
+                        y = 0d,
+                        speedX = 1d,
+                        speedY = 1d,
+                        waveHeight = (int)Math.Floor((double)canvas.Item2 / 10),
+                        points = JS.Array(),
+                    };
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_45DegreesColumnsOfParticles))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        bgw(canvas, ctx, state);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_SCROLL_AbstractSmoke
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+                    layer.SetTransparent();
+
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    var angle = 0d;
+                    // Eight dither levels, from empty to full. Levels 1 to 6 are 3x3 masks of 9
+                    // entries with 1, 2, 4, 5, 7 and 8 set cells. Levels 0 and 7 are single
+                    // entries, so the code that indexes them must handle lengths of 1 and 9.
+                    var ditherPatterns = new byte[][] {
+                        new byte[]{0},
+                        new byte[]{0,0,0,1,0,0,0,0,0},
+                        new byte[]{0,0,1,0,0,1,0,0,0},
+                        new byte[]{0,1,0,1,0,1,0,1,0},
+                        new byte[]{1,0,1,0,1,0,1,0,1},
+                        new byte[]{1,1,1,0,1,1,0,1,1},
+                        new byte[]{1,1,1,1,0,1,1,1,1},
+                        new byte[]{1},
+                    };
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_AbstractSmoke))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        // Only the dither table is passed. The local angle is not passed, so bgy
+                        // cannot advance it.
+                        bgy(canvas, ctx, ditherPatterns);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_SCROLL_DiagonalScrollingGrid
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+                    layer.SetTransparent();
+
+                    var w = 119;
+                    var h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    var frameCount = 0;
+                    // pixelSize stays at 1, which means one canvas cell per grid cell. Neither
+                    // this value nor frameCount is passed to bgz.
+                    var pixelSize = 1;
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_DiagonalScrollingGrid))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        bgz(canvas, ctx);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        /// <summary>
+        /// This is the same loop as DiagonalScrollingGrid except that it draws with bha.
+        /// </summary>
+        public Action<ScenePackage> BG_JsPort_SCROLL_DiagonalScrollingGridTighter
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+                    layer.SetTransparent();
+
+                    var w = 119;
+                    var h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    var frameCount = 0;
+                    var pixelSize = 1;
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_DiagonalScrollingGridTighter))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        bha(canvas, ctx);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_SCROLL_DiscoFloorMoving
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+                    layer.SetTransparent();
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    var angle = 0d;
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_DiscoFloorMoving))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+                        
+                        f++;
+                        // bhb runs twice per shown frame, so this floor moves at twice the
+                        // per-step rate.
+                        bhb(canvas, ctx);
+                        bhb(canvas, ctx);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_SCROLL_DroppingWireDot
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+
+                    layer.SetTransparent();
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    // The points list is created once and passed to bhd on every frame, so it
+                    // keeps its contents across frames for as long as this background runs.
+                    var points = JS.Array();
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_DroppingWireDot))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        bhd(canvas, ctx, points);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_SCROLL_EggSheet
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+                    layer.SetTransparent();
+
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    // These offset and speed locals are not passed to bhe, so changing them here
+                    // has no effect on the drawing.
+                    var xOff = 0d;
+                    var yOff = 0d;
+                    var waveSpeedX = 1d;
+                    var waveSpeedY = 1d;
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_EggSheet))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        bhe(canvas, ctx);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_SCROLL_FlickeingWaves
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+                    layer.SetTransparent();
+
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    // None of these wave settings are passed to bhf.
+                    var waveHeight = 20d;
+                    var waveSpeed = 0.5d;
+                    var waveOffset = 0d;
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_FlickeingWaves))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        bhf(canvas, ctx);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_SCROLL_FlickeringLongSines
+        {
+            get
+            {
+                return (pck) =>
+                {
+
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+
+                    layer.SetTransparent();
+
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    var angle = 0d;
+                    // A full turn divided by 120 is 0.0524 rad per step, which would make one
+                    // cycle every 120 steps. This value is not passed to bhh.
+                    var waveSpeed = Math.Tau / 120;
+
+                    int f = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_FlickeringLongSines))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f++;
+                        bhh(canvas, ctx);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_SCROLL_MarchingSpikyLine
+        {
+            get
+            {
+                return (pck) =>
+                {
+                    var layer = pck.Raster.AddNewLayer<CharLayer>();
+
+                    layer.SetTransparent();
+
+                    int w = 119;
+                    int h = 58;
+                    var canvas = (w, h);
+                    var ctx = new Canvas(w, h);
+
+                    var frameCount = 0;
+
+                    // This counter uses the name f2, unlike the f used in the other loops. It only
+                    // counts the frames that were drawn.
+                    int f2 = 0;
+                    bool flush = true;
+                    long lastRenderedFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_MarchingSpikyLine))
+                    {
+                        if (GameEngine.Frame == lastRenderedFrame)
+                        {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastRenderedFrame = GameEngine.Frame;
+
+                        f2++;
+                        bhi(canvas, ctx);
+                        ctx.flush(layer);
+                    }
+                };
+            }
+        }
+    }
+}

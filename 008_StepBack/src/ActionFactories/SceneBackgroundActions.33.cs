@@ -1,0 +1,37 @@
+using System;
+using System.Numerics;
+using StepBack.Runtimes.Views;
+namespace StepBack.ActionFactories
+{
+    partial class SceneBackgroundActions
+    {
+        private static void DrawHalfBlock(int x, int y, ref SceneBackgroundActions.ts context)
+        {
+            bool upperHalf = y % 2 == 0;
+            char glyph = ' ';
+            if (upperHalf)
+            {
+                glyph = '▀';
+            }
+            else
+            {
+                glyph = '▄';
+            }
+            // Two pixel rows share one text row: y=5 maps to row 2 with the lower half block, y=4
+            // to row 2 with the upper.
+            context.WorkLayer.WriteChar(glyph, Convert.ToInt32(x), y / 2);
+        }
+
+        internal static dynamic RotateX(dynamic point, double angle)
+        {
+            // Returns a new object, so the input point is never modified.
+            dynamic rotated = new System.Dynamic.ExpandoObject();
+            rotated.x = point.x;
+            // Standard rotation about the x axis; x is kept unchanged and only y and z are mixed.
+            rotated.y = Math.Cos(angle) * point.y - Math.Sin(angle) * point.z;
+            rotated.z = Math.Sin(angle) * point.y + Math.Cos(angle) * point.z;
+            return rotated;
+        }
+
+    }
+}

@@ -1,0 +1,30 @@
+using StepBack.StateOfGame;
+using StepBackLib;
+using StepBackLib.AbstractInterfaces;
+using StepBackLib.ActionReferences;
+using StepBackLib.ActionReferences.BasicThreadActions;
+using StepBackLib.Cutscene.ActionFactories;
+using StepBackLib.Enums;
+using StepBackLib.Renderer;
+using StepBackLib.Renderer.TimedObj;
+using StepBackLib.StateOfGame;
+using StepBackLib.StateOfGame.Components;
+using StepBackLib.Utils;
+
+namespace StepBack.ActionFactories;
+
+#pragma warning disable CS8618
+#pragma warning disable CS8625
+internal partial class SceneBackgroundActions
+{
+    /// <summary>
+    /// Sets up both background particle layers, each on its own context; the second call runs after
+    /// the first, on the same state passed by reference.
+    /// </summary>
+    private static void SetupParticleLayers(ref SceneBackgroundActions.ug state)
+    {
+        aqy(state.particles, state.ctx, "White", 1.0, ref state);
+        // Gray layer is drawn at double the white layer's scale, 2.0 against 1.0.
+        aqy(state.particles2, state.ctx2, "Gray", 2.0, ref state);
+    }
+}

@@ -1,0 +1,707 @@
+#define CMDS
+using StepBack.Game;
+using MoonSharp.Interpreter;
+
+using StepBack.Game.RenderObject;
+using StepBack.Rendering;
+using StepBack.ScreenManager;
+using StepBack.ScreenManager.Light;
+using StepBack.UI;
+using System;
+using System.Threading;
+using System.Xml.Serialization;
+using static StepBack.Vrun;
+using StepBack.Helpers;
+namespace StepBack.ActionFactories
+{
+	partial class SceneBackgroundActions
+	{
+        #region FIELD SCENES
+        /// <summary>
+        /// Each scene property returns a fresh delegate. Calling it adds a new transparent layer
+        /// and then blocks the calling thread in a redraw loop until another background is
+        /// selected.
+        /// </summary>
+        public Action<ScenePackage> BG_JsPort_FIELD_BarCodeExplosion {
+			get {
+				return (pck) => {
+                    // One layer is added per call and is never removed here. The loop writes into
+                    // this layer for as long as it runs.
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // BarCode Explosion
+                    bg.SetTransparent();
+                    // Fixed off-screen canvas of 119 columns by 58 rows. Every scene below uses
+                    // the same size, and the scene functions draw into a canvas of these
+                    // dimensions.
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1,canvas.Item2,"black");
+                    var num = 0;
+                    var running = true;
+                    // Starts from the current frame, so the first draw waits for the next game
+                    // frame instead of drawing at once.
+                    long lastFrame = GameEngine.Frame;
+                    // The loop exits only when the selected background name stops matching this
+                    // string. The literal must match the property name exactly, or the loop either
+                    // never starts or never ends.
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_BarCodeExplosion") {
+                        // Nothing changes within a game frame, so drawing only on a new frame
+                        // limits redraws to one per frame. Sleeping 15 ms between checks keeps
+                        // this wait from spinning a core.
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        // The frame is recorded before drawing. If several game frames pass during
+                        // one draw, they are collapsed into a single redraw rather than replayed.
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        // The canvas is passed by ref, so the scene function may replace it, and
+                        // the next flush uses whatever it left in ctx.
+                        JS_BarCodeExplosion(ref ctx);
+                        // Copies the off-screen canvas to the layer after drawing, so the layer
+                        // only ever shows a complete frame.
+                        ctx.flush(bg);
+                    }
+                };
+			}
+		}
+        public Action<ScenePackage> BG_JsPort_FIELD_SpinningHollowMoon {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // spinning hollow moon
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    // Same size and black background as the other scenes, so layers stay
+                    // interchangeable when switching backgrounds.
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var torusMajorRadius = 20;
+                    var torusMinorRadius = 10;
+                    var rotation = 0d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    // This scene shares its drawing function with the CIRCLE variant but stops on
+                    // its own background name, so only one of the two loops runs at a time.
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpinningHollowMoon") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_SpinningHollowMoon(ref ctx);
+                        ctx.flush(bg);
+                    }
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_FIELD_AtomicForce {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // atomic force
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var angle = 0d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_AtomicForce") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_AtomicForce(ref ctx);
+                        ctx.flush(bg);
+                    }
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_FIELD_BlackHole {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // black hole
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var angle = 0d;
+                    var radius = 30d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_BlackHole") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_BlackHole(ref ctx);
+                        ctx.flush(bg);
+                    }
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_FIELD_BlackSpot {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // black spot
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var angle = 0d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_BlackSpot") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_BlackSpot(ref ctx);
+                        ctx.flush(bg);
+                    }
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_FIELD_BarWaves {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // bar waves
+                    bg.SetTransparent();
+
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var x = 0d;
+                    var y = 20d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_BarWaves") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_BarWaves(ref ctx);
+                        ctx.flush(bg);
+                    }
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_FIELD_SpinningFlower {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // spinning flower
+                    bg.SetTransparent();
+
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var angle = 0d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpinningFlower") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_SpinningFlower(ref ctx);
+                        ctx.flush(bg);
+                    }
+
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_FIELD_AbyssSpace {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // abyss space
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    // Filled once before the loop, so the random layout is fixed for as long as
+                    // this background stays selected. A new random layout is drawn only on the
+                    // next call.
+                    var points = JS.Array();
+
+                    // Seeds one point for every ten cells, using integer division: 119 * 58 =
+                    // 6902, and 6902 / 10 = 690 points, each at a random whole-number cell.
+                    for (var i = 0; i < canvas.Item1 * canvas.Item2 / 10; i++) {
+                        points.push(CreatePoint(JS.floor(JS.random() * canvas.Item1), JS.floor(JS.random() * canvas.Item2)));
+                    }
+
+                    var num = 0;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_AbyssSpace") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_AbyssSpace(ref ctx);
+                        ctx.flush(bg);
+                    }
+
+
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_FIELD_BigSquareHideGlittering {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // Big Square Hide Glittering
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var angle = 0d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_BigSquareHideGlittering") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_BigSquareHideGlittering(ref ctx);
+                        // The step runs twice per game frame, so this scene animates at double the
+                        // rate of a single-step scene. Removing one call halves its speed.
+                        JS_BigSquareHideGlittering(ref ctx);
+                        ctx.flush(bg);
+                    }
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_FIELD_BarsMarchingUp {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // bars marching up
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    // Define waves as an array
+                    var waves = JS.Array();
+            
+                    // Dynamically create waves based on canvas width
+                    for (var i = 0; i < canvas.Item1; i++) {
+                        // One wave per column, so 119 waves. Each starts at row 58 / 2 = 29 by
+                        // integer division, the vertical middle of the canvas.
+                        waves.push(CreateWave(i, canvas.Item2 / 2));
+                    }
+
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_BarsMarchingUp") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_BarsMarchingUp(ref ctx);
+                        ctx.flush(bg);
+                    }
+
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_FIELD_BeeperSpiral {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // beeper spiral
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var resolution = 5;
+                    var points = JS.Array();
+
+                    // The bounds 119 and 58 are written out rather than taken from canvas, so they
+                    // must be changed together with the canvas size.
+                    for (var x = 0; x < 119; x++) {
+                        for (var y = 0; y < 58; y++) {
+                            // Keeps cells whose distance from the top-left corner falls where the
+                            // sine is positive, which gives concentric rings. For example, (3,0)
+                            // has distance 3 and sin 3 ≈ 0.14, so it is kept; (4,0) has distance 4
+                            // and sin 4 ≈ -0.76, so it is dropped.
+                            if (JS.sin(JS.sqrt(x * x + y * y)) > 0) {
+                                dynamic point = JS.Object();
+                                point.x = x;
+                                point.y = y;
+                                points.push(point);
+                            }
+                        }
+                    }
+
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_BeeperSpiral") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_BeeperSpiral(ref ctx);
+                        ctx.flush(bg);
+                    }
+
+
+                };
+            }
+
+        }
+
+#endregion FIELD SCENES
+#region CIRCLE SCENES
+        public Action<ScenePackage> BG_JsPort_CIRCLE_RotatingWheel {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // rotating wheel
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var angle = 0d;
+                    var speed = 1d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_RotatingWheel") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_RotatingWheel(ref ctx);
+                        ctx.flush(bg);
+                    }
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_CIRCLE_SpinningBlocksWaves {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // spinning blocks waves
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var waveSpeed = 1d;
+
+
+                    var waveHeight = 10d;
+
+
+                    var waveOffset = 0d;
+
+
+                    var bubbleSpeed = 2d;
+
+
+                    var bubbleOffset = 0d;
+
+                    var bubbleSize = 5d;
+                    var bubbleCount = 10;
+
+                    var laserSpeed = 5d;
+
+                    var laserOffset = 0d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpinningBlocksWaves") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_SpinningBlocksWaves(ref ctx);
+                        ctx.flush(bg);
+                    }
+
+                };
+            }
+
+        }
+        public Action<ScenePackage> BG_JsPort_CIRCLE_SpinningSpikeDisc {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // spinning spike disc
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+
+                    var angle = 0d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpinningSpikeDisc") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_SpinningSpikeDisc(ref ctx);
+                        // The step runs three times per game frame, so this scene moves three
+                        // steps for every redraw.
+                        JS_SpinningSpikeDisc(ref ctx);
+                        JS_SpinningSpikeDisc(ref ctx);
+                        ctx.flush(bg);
+                    }
+
+                };
+            }
+        }
+        public Action<ScenePackage> BG_JsPort_CIRCLE_SquareCircleRotate {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // square circle rotate
+                    bg.SetTransparent();
+
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var angle = 0d;
+                    var xSpeed = Math.PI / 50;
+                    var ySpeed = Math.PI / 100;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SquareCircleRotate") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_SquareCircleRotate(ref ctx);
+                        ctx.flush(bg);
+                    }
+                };
+            }
+
+        }
+
+
+
+
+        public Action<ScenePackage> BG_JsPort_CIRCLE_SpinningHollowMoon {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // spinning hollow moon
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var torusMajorRadius = 20;
+                    var torusMinorRadius = 10;
+                    var rotation = 0d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    // The same drawing as the FIELD moon scene, selected under a different name.
+                    // Each loop checks only its own name.
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpinningHollowMoon") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_SpinningHollowMoon(ref ctx);
+                        ctx.flush(bg);
+                    }
+                };
+            }
+
+        }
+
+        public Action<ScenePackage> BG_JsPort_CIRCLE_SpinningFlower {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // spinning flower
+                    bg.SetTransparent();
+
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var angle = 0d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    // Shares its drawing function with the FIELD spinning flower, and is kept
+                    // running by this name only.
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpinningFlower") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_SpinningFlower(ref ctx);
+                        ctx.flush(bg);
+                    }
+
+                };
+            }
+
+        }
+
+        public Action<ScenePackage> BG_JsPort_CIRCLE_SplittingLineFlower {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // splitting line flower
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var t = 0d;
+
+                    var angle = 0d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SplittingLineFlower") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_SplittingLineFlower(ref ctx);
+                        // The step runs four times per game frame. Each flush therefore shows four
+                        // steps of drawing at once.
+                        JS_SplittingLineFlower(ref ctx);
+                        JS_SplittingLineFlower(ref ctx);
+                        JS_SplittingLineFlower(ref ctx);
+
+                        ctx.flush(bg);
+                    }
+
+                };
+            }
+
+
+        }
+
+
+        public Action<ScenePackage> BG_JsPort_CIRCLE_SpazzyCircleBalls {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // spazzy circle balls
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    var x = 0d;
+                    var y = 0d;
+                    var dx = 1d;
+                    var dy = 2d;
+                    var radius = 10d;
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpazzyCircleBalls") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_SpazzyCircleBalls(ref ctx);
+                        ctx.flush(bg);
+                    }
+
+                };
+            }
+
+        }
+
+        public Action<ScenePackage> BG_JsPort_CIRCLE_SpiderYoyo {
+            get {
+                return (pck) => {
+                    var bg = pck.Raster.AddNewLayer<CharLayer>();
+                    // spider yoyo
+                    bg.SetTransparent();
+                    var canvas = (119, 58);
+                    var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
+                    // Starts empty. It is rebuilt as a new empty array on each 4000-frame reset
+                    // rather than cleared in place.
+                    var points = JS.Array();
+
+                    var num = 0;
+                    var running = true;
+                    long lastFrame = GameEngine.Frame;
+                    while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpiderYoyo") {
+                        if (GameEngine.Frame == lastFrame) {
+                            Thread.Sleep(15);
+                            continue;
+                        }
+                        lastFrame = GameEngine.Frame;
+                        num++;
+                        JS_SpiderYoyo(ref ctx);
+
+                        // After every 4000 drawn frames, the canvas is painted black and the point
+                        // list is replaced with an empty one, so accumulated drawing starts over.
+                        // Because num counts only frames that were actually drawn, skipped game
+                        // frames do not bring the reset any sooner.
+                        if (num % 4000 == 0) {
+                            // The fill style is set before the fill because the fill uses whatever
+                            // style is current. The scene may have left a different colour set.
+                            ctx.fillStyle = "black";
+                            ctx.fillRect(
+                                x: 0,
+                                y: 0,
+                                width: canvas.Item1,
+                                height: canvas.Item2
+                            );
+                            points = JS.Array();
+                        }
+                        // The flush comes after the possible clear, so the frame that triggers a
+                        // reset is shown already blank.
+                        ctx.flush(bg);
+                    }
+
+                };
+            }
+        }
+#endregion CIRCLE SCENES
+
+    }
+}

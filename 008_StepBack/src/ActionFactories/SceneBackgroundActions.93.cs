@@ -1,0 +1,54 @@
+using StepBack.Glitch.Api;
+using StepBack.Helpers;
+using StepBack.Interpreters.Nouvelle.NodeSpace.Nodes;
+using StepBack.Math;
+using StepBack.Yamlhandling.ActionKeys;
+using static System.Runtime.CompilerServices.RuntimeHelpers;
+using static StepBack.GameMechanics.Stage.Stage03.Stage03Glitches;
+using static StepBack.GameMechanics.Scene.SceneStageLoader;
+using static StepBack.GameMechanics.Scene.SceneHandler;
+using static StepBack.GameMechanics.Scene.SceneHandler.SceneList;
+using StepBack.GameMechanics.Sessions;
+using static StepBack.HumanInterfaceDevices.InputAllHandler;
+using static StepBack.Interpreters.InterpreterJinterpreterl;
+using static StepBack.HumanInterfaceDevices.KeyboardHandler;
+using static StepBack.Animation.Images.PixelImageHandling.PixelImage;
+using static StepBack.GameMechanics.Scene.SceneHandler.SceneActions;
+
+namespace StepBack.ActionFactories
+{
+    internal partial class SceneBackgroundActions
+    {
+		private static void CreateBackgroundTriangle(ref MethodQueue a)
+		{
+			// Paint the whole canvas black first, so each call starts from an empty background
+			// before the elements are drawn over it.
+			a.ctx.fillStyle = "Black";
+			a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
+			for (int i = 0; i < a.elements.length; i++)
+            {
+                dynamic e = a.elements[i];
+                // Each element has about a 50/50 chance of either form, picked anew on every call,
+                // so the pattern changes each time this runs.
+                if (JS.random() > 0.5)
+                {
+                    CreateTriangleShape((double)e.x, (double)e.y, ref a);
+                }
+                else
+                {
+                    PutDotOfTriangleLine((double)e.x, (double)e.y, ref a);
+                }
+            }
+            // The stroke colour is set only after the loop, so it affects later drawing, not the
+            // shapes drawn above.
+            a.ctx.strokeStyle = "White";
+        }
+        private static void CreateMoreTriangles(ref MethodQueue a)
+		{
+			// Order matters: this background clears the canvas to black, so it must run last to
+			// stay visible.
+			CreateBackgroundSquares(ref a);
+			CreateBackgroundTriangle(ref a);
+		}
+	}
+}

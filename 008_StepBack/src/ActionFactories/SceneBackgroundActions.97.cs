@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO.Compression;
+using System.Reflection.Emit;
+using System.Runtime.CompilerServices;
+using Ceras;
+using LunarBind;
+using MoonSharp.Interpreter;
+using Newtonsoft.Json;
+using Renci.SshNet;
+using StepBack.Helpers;
+using XInput.Wrapper;
+using Random = System.Random;
+
+namespace StepBack.ActionFactories;
+
+internal partial class SceneBackgroundActions
+{
+    private static object CreateBall(ref my scene)
+    {
+        dynamic ball = JS.Object();
+        ball.x = JS.random() * scene.canvas.Item1;
+        ball.y = JS.random() * scene.canvas.Item2;
+        // Subtracting 0.5 shifts the drift so it can be negative or positive.
+        ball.speedX = JS.random() - 0.5;
+        // Adding 2 keeps the downward speed two units above the random part, so every ball keeps
+        // falling.
+        ball.speedY = (JS.random() + 2);
+        return ball;
+    }
+}

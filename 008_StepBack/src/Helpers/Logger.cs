@@ -1,0 +1,6 @@
+namespace StepBack.Helpers
+{
+    public partial class Logger : ILogger
+    {
+    }
+}

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
+
+namespace StepBack
+{
+    /// <summary>
+    /// Static helpers that copy script-style globals: math, time, arrays and random numbers.
+    /// </summary>
+    public static class JS
+    {
+        /// <summary>
+        /// Returns DateTime ticks, in 100 ns units, not milliseconds.
+        /// </summary>
+        public static double now() => DateTime.Now.Ticks;
+        public static double exp(double value) => System.Math.Exp(value);
+        public static double log(double value) => System.Math.Log(value);
+        public static double round(double value) => System.Math.Round(value);
+        public static double abs(double value) => System.Math.Abs(value);
+        public static double min(int val1, int val2) => System.Math.Min(val1, val2);
+        public static double min(double val1, double val2) => System.Math.Min(val1, val2);
+
+        public static double max(int val1, int val2) => System.Math.Max(val1, val2);
+        public static double max(double val1, double val2) => System.Math.Max(val1, val2);
+        public static double floor(double val1) => System.Math.Floor(val1);
+        /// <summary>
+        /// Integer overload; the value comes back unchanged.
+        /// </summary>
+        public static int floor(int val1) => Convert.ToInt32(System.Math.Floor(Convert.ToDouble(val1)));
+
+        public static double pow(double val1, double val2) => System.Math.Pow(val1, val2);
+        public static double tan(double a) => System.Math.Tan(a);
+        public static double atan(double a) => System.Math.Atan(a);
+        public static double sqrt(double d) => System.Math.Sqrt(d);
+
+        /// <summary>
+        /// The one-argument overload returns an arctangent, not a two-argument angle.
+        /// </summary>
+        public static double atan2(double a) => System.Math.Atan(a);
+        public static double atan2(double x, double y) => System.Math.Atan2(x, y);
+        public static double cos(double a) => System.Math.Cos(a);
+        public static double sin(double a) => System.Math.Sin(a);
+        public static double ceil(double a) => System.Math.Ceiling(a);
+
+        public static double Now() => DateTime.Now.Ticks;
+
+        public static double Log(double value) => System.Math.Log(value);
+        public static double Exp(double value) => System.Math.Exp(value);
+        public static double Round(double value) => System.Math.Round(value);
+        public static double Abs(double value) => System.Math.Abs(value);
+        public static double Min(double val1, double val2) => System.Math.Min(val1, val2);
+        public static double Max(double val1, double val2) => System.Math.Max(val1, val2);
+        public static double Floor(double val1) => System.Math.Floor(val1);
+        public static double Pow(double val1, double val2) => System.Math.Pow(val1, val2);
+        public static double Tan(double a) => System.Math.Tan(a);
+        public static double Sqrt(double d) => System.Math.Sqrt(d);
+        public static double Atan(double a) => System.Math.Atan(a);
+        public static double Atan2(double a) => System.Math.Atan(a);
+        public static double Atan2(double x, double y) => System.Math.Atan2(x, y);
+        public static double Cos(double a) => System.Math.Cos(a);
+        public static double Sin(double a) => System.Math.Sin(a);
+        public static double Ceil(double a) => System.Math.Ceiling(a);
+
+        public static double PI
+        {
+            get
+            {
+                return System.Math.PI;
+            }
+        }
+        /// <summary>
+        /// Square root of the sum of squares. For example, hypot(3, 4) is 5, and hypot() with no
+        /// arguments is 0.
+        /// </summary>
+        public static double hypot(params double[] args)
+        {
+            double square = 0;
+            foreach (double value in args)
+            {
+                square += System.Math.Pow(value, 2);
+            }
+            return System.Math.Sqrt(square);
+        }
+
+        public static object Object() => new ExpandoObject();
+        /// <summary>
+        /// Returns its argument as it is, with no copy.
+        /// </summary>
+        public static object Object(object input) => input; 
+
+        public static JsArray<object> Array() => new JsArray<object>();
+        public static JsArray<object> Array(params object[] obj)
+        {
+            JsArray<object> retObj = new JsArray<object>();
+            foreach (object input in obj)
+            {
+                retObj.push(input);
+            }
+            return retObj;
+        }
+
+        /// <summary>
+        /// Shares one Random instance, seeded from the clock.
+        /// </summary>
+        public static double random() => rnd.NextDouble();
+        public static _Math Math { get; set; } = new _Math();
+        public static Random rnd = new Random((int)(DateTime.Now.Ticks)); 
+        /// <summary>
+        /// Removes deleteCount items at start, inserts the new items there, and returns the removed
+        /// ones. GetRange throws if the range goes past the end.
+        /// </summary>
+        public static List<T> splice<T>(List<T> input, int start, int deleteCount, params T[] items)
+        {
+            // An empty list returns at once, so nothing is inserted into it.
+            if(input.Count == 0) return new List<T>();
+            List<T> outputItems = input.GetRange(start, deleteCount);
+            input.RemoveRange(start, deleteCount);
+            input.InsertRange(start, items);
+            return outputItems; 
+        } 
+    }
+}

@@ -1,0 +1,12 @@
+namespace StepBack.WorldEmulator
+{
+    public interface ISerialized : IEquatable<ISerialized>
+    {
+        public long Serial { get; set; }
+
+        /// <summary>
+        /// Equality is by Serial alone; other must not be null.
+        /// </summary>
+        public bool Equals(ISerialized other) => Serial == other.Serial;
+    }
+}

@@ -1,0 +1,95 @@
+using StepBack.ActionFactories.Microprograms;
+using StepBack.WorldEmulator;
+using StepBack.WorldEmulator.Character;
+using System.Drawing;
+using static StepBack.WorldEmulator.BattleWorkFlow;
+
+namespace StepBack.WorldEmulator {
+
+    public class OperationExecutionContext 
+    {
+        public string microprogram = null;
+        public Microprogram resume = null;
+        public object inputPayload = null;
+        public object outputPayload = null;
+        public long damage = 0;
+        public long durLoss = 0;
+        public ItemEntity damagedItem = null;
+        public long? result = null;
+    }
+
+    public class OperationContext
+    {
+        public WorldEntity Input;
+        public WorldEntity Output;
+        public Rationale ctx_Rationale;
+        public object ctx_Payload;
+        public OperationExecutionContext ctx_ExecutionContext;
+        public OperationActors ctx_Actors;
+        /// <summary>
+        /// This throws if there is no attacker, because IsFriendlyAttacking reads attacker.Serial
+        /// without a null check.
+        /// </summary>
+        public bool FriendlyAttacking { get => IsFriendlyAttacking(ctx_Actors.attacker); }
+
+        /// <summary>
+        /// ctx_Actors is built last because OperationActors reads Input, Output and ctx_Rationale
+        /// from this object.
+        /// </summary>
+        public OperationContext(Rationale _rationale, WorldEntity _input, WorldEntity _output, object _payload = null)
+        {
+            Input = _input;
+            Output = _output;
+            ctx_Rationale = _rationale;
+            ctx_Payload = _payload;
+            ctx_ExecutionContext = null;
+            ctx_Actors = new OperationActors(this);
+        }
+        private bool IsFriendlyAttacking(WorldEntity attacker)
+        {
+            // Entries are compared by Serial, not by reference; empty party slots are skipped.
+            for (int a = 0; a < ctx_Rationale.GameCtx.FriendlyParty.Length; a += 1)
+            {
+                var member = ctx_Rationale.GameCtx.FriendlyParty[a];
+                if (member != null && member.Serial == attacker.Serial)
+                    return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Builds a context for the current controlled entity acting on itself.
+        /// </summary>
+        public static OperationContext Get()
+        {
+            Rationale rat = SB.Rationale;
+            WorldEntity actor = SB.Control;
+            var ock = new OperationContext(rat, actor, actor);
+
+            return ock;
+        }
+    }
+
+    public class OperationActors 
+    {
+        public WorldEntity attacker = null;
+        /// <summary>
+        /// This stays at (0,0) when there is no actor, so check attacker or defender for null
+        /// before using the position.
+        /// </summary>
+        public Point attackerPos = new Point(0, 0);
+        public WorldEntity defender = null;
+        public Point defenderPos = new Point(0, 0);
+
+        public OperationActors(OperationContext ocx)
+        {
+            attacker = ocx.Input;
+            if (attacker != null)
+                attackerPos = GetActorPosition(ocx.ctx_Rationale, ocx.Input);
+            defender = ocx.Output;
+            if (defender != null)
+                defenderPos = GetActorPosition(ocx.ctx_Rationale, ocx.Output);
+        }
+    }
+}

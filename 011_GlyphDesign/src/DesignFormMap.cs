@@ -1,0 +1,1444 @@
+using Ceras;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using _UI_ = System.Windows.Forms;
+
+namespace GlyphDesign {
+	public partial class DesignFormMap : _UI_.Form, RTCV.NetCore.IMessageReceiver {
+
+		/// <summary>
+		/// Every brush panel shares BrushSelect; KeyPreview routes keys to the form first.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DesignFormMap));
+			label3 = new _UI_.Label();
+			lbSelectedBrush = new _UI_.Label();
+			pnTopPanel = new _UI_.Panel();
+			btnExpand10Y = new _UI_.Button();
+			btnExpand10X = new _UI_.Button();
+			tbMmaPath = new _UI_.TextBox();
+			label8 = new _UI_.Label();
+			btnExpandMap = new _UI_.Button();
+			cbdrawPanels = new _UI_.CheckBox();
+			btnDeleteMapLocation = new _UI_.Button();
+			btnNewMapLocation = new _UI_.Button();
+			btnImportSelectedNetwork = new _UI_.Button();
+			btnRenderCs = new _UI_.Button();
+			tbAuthor = new _UI_.TextBox();
+			cbBakedNetworks = new _UI_.ComboBox();
+			label6 = new _UI_.Label();
+			label5 = new _UI_.Label();
+			tbNetworkName = new _UI_.TextBox();
+			label1 = new _UI_.Label();
+			btnNewMap = new _UI_.Button();
+			btnSaveNetwork = new _UI_.Button();
+			btnSaveNetworkAs = new _UI_.Button();
+			btnLoadMapNetwork = new _UI_.Button();
+			tbXCoord = new _UI_.TextBox();
+			tbYCoord = new _UI_.TextBox();
+			btnGoToCoordinates = new _UI_.Button();
+			label7 = new _UI_.Label();
+			label2 = new _UI_.Label();
+			btnGotoBottom = new _UI_.Button();
+			btnGotoTop = new _UI_.Button();
+			btnGotoRight = new _UI_.Button();
+			btnGotoLeft = new _UI_.Button();
+			pnLighterRectangle = new _UI_.Panel();
+			pnSelected = new _UI_.Panel();
+			pnTransparentRectangle = new _UI_.Panel();
+			pnBlackDot = new _UI_.Panel();
+			pnWhiteDot = new _UI_.Panel();
+			pnWhiteRectangle = new _UI_.Panel();
+			pnLightRectangle = new _UI_.Panel();
+			pnDarkRectangle = new _UI_.Panel();
+			pnBlackRectangle = new _UI_.Panel();
+			pnMatrixDraw = new _UI_.Panel();
+			cbRasterColorPalette = new _UI_.ComboBox();
+			panel1 = new _UI_.Panel();
+			tbSurroundings = new _UI_.TextBox();
+			cbAutoTransparent = new _UI_.CheckBox();
+			cbShowTransparentChar = new _UI_.CheckBox();
+			tbGlyphRaster = new _UI_.TextBox();
+			label4 = new _UI_.Label();
+			pnBrushes = new _UI_.Panel();
+			pnBounce = new _UI_.Panel();
+			lbLastLocation = new _UI_.Label();
+			pnExploder = new _UI_.Panel();
+			pnFollower = new _UI_.Panel();
+			pnHorizontalMover = new _UI_.Panel();
+			pnVerticalMover = new _UI_.Panel();
+			pnSword = new _UI_.Panel();
+			pnBomb = new _UI_.Panel();
+			pnDash = new _UI_.Panel();
+			pnCoin = new _UI_.Panel();
+			pnPlatformBackslash = new _UI_.Panel();
+			pnPlatformSlash = new _UI_.Panel();
+			pnPlatformDash = new _UI_.Panel();
+			pnContextSpike = new _UI_.Panel();
+			pnContextLava = new _UI_.Panel();
+			lbRelatedCharacter = new _UI_.Label();
+			pnContextLevel = new _UI_.Panel();
+			pnContextAlt = new _UI_.Panel();
+			pnContextMain = new _UI_.Panel();
+			pnContextStairs = new _UI_.Panel();
+			pnEnemy = new _UI_.Panel();
+			pnStairs = new _UI_.Panel();
+			pnSilTree = new _UI_.Panel();
+			pnUnTree = new _UI_.Panel();
+			pnResTree = new _UI_.Panel();
+			pnCubeTree = new _UI_.Panel();
+			pnWishTree = new _UI_.Panel();
+			pnLockedDoor = new _UI_.Panel();
+			pnDoor = new _UI_.Panel();
+			pnStone = new _UI_.Panel();
+			pnTree = new _UI_.Panel();
+			pnLineRectangle = new _UI_.Panel();
+			pnPipeRectangle = new _UI_.Panel();
+			panel2 = new _UI_.Panel();
+			label9 = new _UI_.Label();
+			panel3 = new _UI_.Panel();
+			cbSecure = new _UI_.CheckBox();
+			rbWorld = new _UI_.RadioButton();
+			label10 = new _UI_.Label();
+			cbBomb = new _UI_.CheckBox();
+			btnEnableServerEdit = new _UI_.Button();
+			rbMega = new _UI_.RadioButton();
+			label12 = new _UI_.Label();
+			cbSword = new _UI_.CheckBox();
+			label11 = new _UI_.Label();
+			cbDash = new _UI_.CheckBox();
+			tbCharPosX = new _UI_.TextBox();
+			rbLong = new _UI_.RadioButton();
+			tbCharPosY = new _UI_.TextBox();
+			rbClimb = new _UI_.RadioButton();
+			btnLoadMap = new _UI_.Button();
+			rbTunnel = new _UI_.RadioButton();
+			label14 = new _UI_.Label();
+			rbCavern = new _UI_.RadioButton();
+			label13 = new _UI_.Label();
+			tbWorldPosY = new _UI_.TextBox();
+			tbWorldPosX = new _UI_.TextBox();
+			pnWallLeft = new _UI_.Panel();
+			pnWallRight = new _UI_.Panel();
+			pnWallUp = new _UI_.Panel();
+			pnWallDown = new _UI_.Panel();
+			pnTopPanel.SuspendLayout();
+			panel1.SuspendLayout();
+			pnBrushes.SuspendLayout();
+			panel2.SuspendLayout();
+			panel3.SuspendLayout();
+			SuspendLayout();
+			// 
+			// label3
+			// 
+			label3.AutoSize = true;
+			label3.Location = new Point(11, 483);
+			label3.Name = "label3";
+			label3.Size = new Size(160, 17);
+			label3.TabIndex = 2;
+			label3.Text = "Selected Map Raster";
+			// 
+			// lbSelectedBrush
+			// 
+			lbSelectedBrush.AutoSize = true;
+			lbSelectedBrush.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			lbSelectedBrush.Location = new Point(10, 9);
+			lbSelectedBrush.Name = "lbSelectedBrush";
+			lbSelectedBrush.Size = new Size(119, 28);
+			lbSelectedBrush.TabIndex = 4;
+			lbSelectedBrush.Text = "Selected Brush: \nDarkest";
+			// 
+			// pnTopPanel
+			// 
+			pnTopPanel.BackColor = Color.FromArgb(64, 64, 64);
+			pnTopPanel.Controls.Add(btnExpand10Y);
+			pnTopPanel.Controls.Add(btnExpand10X);
+			pnTopPanel.Controls.Add(tbMmaPath);
+			pnTopPanel.Controls.Add(label8);
+			pnTopPanel.Controls.Add(btnExpandMap);
+			pnTopPanel.Controls.Add(cbdrawPanels);
+			pnTopPanel.Controls.Add(btnDeleteMapLocation);
+			pnTopPanel.Controls.Add(btnNewMapLocation);
+			pnTopPanel.Controls.Add(btnImportSelectedNetwork);
+			pnTopPanel.Controls.Add(btnRenderCs);
+			pnTopPanel.Controls.Add(tbAuthor);
+			pnTopPanel.Controls.Add(cbBakedNetworks);
+			pnTopPanel.Controls.Add(label6);
+			pnTopPanel.Controls.Add(label5);
+			pnTopPanel.Controls.Add(tbNetworkName);
+			pnTopPanel.Controls.Add(label1);
+			pnTopPanel.Controls.Add(btnNewMap);
+			pnTopPanel.Controls.Add(btnSaveNetwork);
+			pnTopPanel.Controls.Add(btnSaveNetworkAs);
+			pnTopPanel.Controls.Add(btnLoadMapNetwork);
+			pnTopPanel.Location = new Point(12, 12);
+			pnTopPanel.Name = "pnTopPanel";
+			pnTopPanel.Size = new Size(487, 195);
+			pnTopPanel.TabIndex = 5;
+			// 
+			// btnExpand10Y
+			// 
+			btnExpand10Y.BackColor = Color.FromArgb(16, 16, 16);
+			btnExpand10Y.Enabled = false;
+			btnExpand10Y.FlatAppearance.BorderSize = 0;
+			btnExpand10Y.FlatStyle = _UI_.FlatStyle.Flat;
+			btnExpand10Y.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnExpand10Y.Location = new Point(403, 120);
+			btnExpand10Y.Name = "btnExpand10Y";
+			btnExpand10Y.Size = new Size(77, 23);
+			btnExpand10Y.TabIndex = 52;
+			btnExpand10Y.Text = "+10 Y";
+			btnExpand10Y.UseVisualStyleBackColor = false;
+			btnExpand10Y.Click += button2_Click;
+			// 
+			// btnExpand10X
+			// 
+			btnExpand10X.BackColor = Color.FromArgb(16, 16, 16);
+			btnExpand10X.Enabled = false;
+			btnExpand10X.FlatAppearance.BorderSize = 0;
+			btnExpand10X.FlatStyle = _UI_.FlatStyle.Flat;
+			btnExpand10X.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnExpand10X.Location = new Point(317, 120);
+			btnExpand10X.Name = "btnExpand10X";
+			btnExpand10X.Size = new Size(77, 23);
+			btnExpand10X.TabIndex = 51;
+			btnExpand10X.Text = "+10 X";
+			btnExpand10X.UseVisualStyleBackColor = false;
+			btnExpand10X.Click += button1_Click;
+			// 
+			// tbMmaPath
+			// 
+			tbMmaPath.BackColor = Color.Black;
+			tbMmaPath.BorderStyle = _UI_.BorderStyle.None;
+			tbMmaPath.ForeColor = Color.White;
+			tbMmaPath.Location = new Point(127, 130);
+			tbMmaPath.Name = "tbMmaPath";
+			tbMmaPath.Size = new Size(184, 16);
+			tbMmaPath.TabIndex = 50;
+			// 
+			// label8
+			// 
+			label8.AutoSize = true;
+			label8.Location = new Point(9, 129);
+			label8.Name = "label8";
+			label8.Size = new Size(72, 17);
+			label8.TabIndex = 49;
+			label8.Text = "MMA Path";
+			// 
+			// btnExpandMap
+			// 
+			btnExpandMap.BackColor = Color.FromArgb(16, 16, 16);
+			btnExpandMap.Enabled = false;
+			btnExpandMap.FlatAppearance.BorderSize = 0;
+			btnExpandMap.FlatStyle = _UI_.FlatStyle.Flat;
+			btnExpandMap.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnExpandMap.Location = new Point(317, 91);
+			btnExpandMap.Name = "btnExpandMap";
+			btnExpandMap.Size = new Size(163, 23);
+			btnExpandMap.TabIndex = 48;
+			btnExpandMap.Text = "Expand +10 X +10 Y";
+			btnExpandMap.UseVisualStyleBackColor = false;
+			btnExpandMap.Click += btnExpandMap_Click;
+			// 
+			// cbdrawPanels
+			// 
+			cbdrawPanels.AutoSize = true;
+			cbdrawPanels.Checked = true;
+			cbdrawPanels.CheckState = _UI_.CheckState.Checked;
+			cbdrawPanels.Location = new Point(365, 166);
+			cbdrawPanels.Name = "cbdrawPanels";
+			cbdrawPanels.Size = new Size(115, 21);
+			cbdrawPanels.TabIndex = 0;
+			cbdrawPanels.Text = "Draw Panels";
+			cbdrawPanels.UseVisualStyleBackColor = true;
+			// 
+			// btnDeleteMapLocation
+			// 
+			btnDeleteMapLocation.BackColor = Color.FromArgb(16, 16, 16);
+			btnDeleteMapLocation.Enabled = false;
+			btnDeleteMapLocation.FlatAppearance.BorderSize = 0;
+			btnDeleteMapLocation.FlatStyle = _UI_.FlatStyle.Flat;
+			btnDeleteMapLocation.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnDeleteMapLocation.Location = new Point(317, 62);
+			btnDeleteMapLocation.Name = "btnDeleteMapLocation";
+			btnDeleteMapLocation.Size = new Size(163, 23);
+			btnDeleteMapLocation.TabIndex = 47;
+			btnDeleteMapLocation.Text = "Delete Map Location";
+			btnDeleteMapLocation.UseVisualStyleBackColor = false;
+			btnDeleteMapLocation.Click += btnDeleteMapLocation_Click;
+			// 
+			// btnNewMapLocation
+			// 
+			btnNewMapLocation.BackColor = Color.FromArgb(16, 16, 16);
+			btnNewMapLocation.Enabled = false;
+			btnNewMapLocation.FlatAppearance.BorderSize = 0;
+			btnNewMapLocation.FlatStyle = _UI_.FlatStyle.Flat;
+			btnNewMapLocation.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnNewMapLocation.Location = new Point(317, 33);
+			btnNewMapLocation.Name = "btnNewMapLocation";
+			btnNewMapLocation.Size = new Size(163, 23);
+			btnNewMapLocation.TabIndex = 46;
+			btnNewMapLocation.Text = "New Map Location";
+			btnNewMapLocation.UseVisualStyleBackColor = false;
+			btnNewMapLocation.Click += btnNewMapLocation_Click;
+			// 
+			// btnImportSelectedNetwork
+			// 
+			btnImportSelectedNetwork.BackColor = Color.FromArgb(16, 16, 16);
+			btnImportSelectedNetwork.FlatAppearance.BorderSize = 0;
+			btnImportSelectedNetwork.FlatStyle = _UI_.FlatStyle.Flat;
+			btnImportSelectedNetwork.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnImportSelectedNetwork.Location = new Point(181, 162);
+			btnImportSelectedNetwork.Name = "btnImportSelectedNetwork";
+			btnImportSelectedNetwork.Size = new Size(130, 25);
+			btnImportSelectedNetwork.TabIndex = 31;
+			btnImportSelectedNetwork.Text = "Import Selected";
+			btnImportSelectedNetwork.UseVisualStyleBackColor = false;
+			btnImportSelectedNetwork.Click += btnImportSelectedNetwork_Click;
+			// 
+			// btnRenderCs
+			// 
+			btnRenderCs.BackColor = Color.FromArgb(16, 16, 16);
+			btnRenderCs.Enabled = false;
+			btnRenderCs.FlatAppearance.BorderSize = 0;
+			btnRenderCs.FlatStyle = _UI_.FlatStyle.Flat;
+			btnRenderCs.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnRenderCs.Location = new Point(218, 62);
+			btnRenderCs.Name = "btnRenderCs";
+			btnRenderCs.Size = new Size(93, 23);
+			btnRenderCs.TabIndex = 36;
+			btnRenderCs.Text = "Render .cs";
+			btnRenderCs.UseVisualStyleBackColor = false;
+			btnRenderCs.Click += btnRenderCs_Click;
+			// 
+			// tbAuthor
+			// 
+			tbAuthor.BackColor = Color.Black;
+			tbAuthor.BorderStyle = _UI_.BorderStyle.None;
+			tbAuthor.ForeColor = Color.White;
+			tbAuthor.Location = new Point(127, 111);
+			tbAuthor.Name = "tbAuthor";
+			tbAuthor.Size = new Size(184, 16);
+			tbAuthor.TabIndex = 35;
+			// 
+			// cbBakedNetworks
+			// 
+			cbBakedNetworks.BackColor = Color.Black;
+			cbBakedNetworks.DropDownStyle = _UI_.ComboBoxStyle.DropDownList;
+			cbBakedNetworks.FlatStyle = _UI_.FlatStyle.Flat;
+			cbBakedNetworks.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			cbBakedNetworks.ForeColor = Color.White;
+			cbBakedNetworks.FormattingEnabled = true;
+			cbBakedNetworks.Location = new Point(9, 164);
+			cbBakedNetworks.Name = "cbBakedNetworks";
+			cbBakedNetworks.Size = new Size(166, 22);
+			cbBakedNetworks.TabIndex = 30;
+			// 
+			// label6
+			// 
+			label6.AutoSize = true;
+			label6.Location = new Point(9, 110);
+			label6.Name = "label6";
+			label6.Size = new Size(56, 17);
+			label6.TabIndex = 34;
+			label6.Text = "Author";
+			// 
+			// label5
+			// 
+			label5.AutoSize = true;
+			label5.Location = new Point(9, 92);
+			label5.Name = "label5";
+			label5.Size = new Size(104, 17);
+			label5.TabIndex = 33;
+			label5.Text = "Network Name";
+			// 
+			// tbNetworkName
+			// 
+			tbNetworkName.BackColor = Color.Black;
+			tbNetworkName.BorderStyle = _UI_.BorderStyle.None;
+			tbNetworkName.ForeColor = Color.White;
+			tbNetworkName.Location = new Point(127, 92);
+			tbNetworkName.Name = "tbNetworkName";
+			tbNetworkName.Size = new Size(184, 16);
+			tbNetworkName.TabIndex = 32;
+			// 
+			// label1
+			// 
+			label1.AutoSize = true;
+			label1.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			label1.Location = new Point(9, 7);
+			label1.Name = "label1";
+			label1.Size = new Size(84, 14);
+			label1.TabIndex = 18;
+			label1.Text = "Map Network";
+			// 
+			// btnNewMap
+			// 
+			btnNewMap.BackColor = Color.FromArgb(16, 16, 16);
+			btnNewMap.FlatAppearance.BorderSize = 0;
+			btnNewMap.FlatStyle = _UI_.FlatStyle.Flat;
+			btnNewMap.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnNewMap.Location = new Point(9, 33);
+			btnNewMap.Name = "btnNewMap";
+			btnNewMap.Size = new Size(132, 23);
+			btnNewMap.TabIndex = 17;
+			btnNewMap.Text = "New Map Network";
+			btnNewMap.UseVisualStyleBackColor = false;
+			btnNewMap.Click += btnNewMap_Click;
+			// 
+			// btnSaveNetwork
+			// 
+			btnSaveNetwork.BackColor = Color.FromArgb(16, 16, 16);
+			btnSaveNetwork.Enabled = false;
+			btnSaveNetwork.FlatAppearance.BorderSize = 0;
+			btnSaveNetwork.FlatStyle = _UI_.FlatStyle.Flat;
+			btnSaveNetwork.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnSaveNetwork.Location = new Point(147, 62);
+			btnSaveNetwork.Name = "btnSaveNetwork";
+			btnSaveNetwork.Size = new Size(65, 23);
+			btnSaveNetwork.TabIndex = 15;
+			btnSaveNetwork.Text = "Save";
+			btnSaveNetwork.UseVisualStyleBackColor = false;
+			btnSaveNetwork.Click += btnSaveNetwork_Click;
+			// 
+			// btnSaveNetworkAs
+			// 
+			btnSaveNetworkAs.BackColor = Color.FromArgb(16, 16, 16);
+			btnSaveNetworkAs.Enabled = false;
+			btnSaveNetworkAs.FlatAppearance.BorderSize = 0;
+			btnSaveNetworkAs.FlatStyle = _UI_.FlatStyle.Flat;
+			btnSaveNetworkAs.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnSaveNetworkAs.Location = new Point(7, 62);
+			btnSaveNetworkAs.Name = "btnSaveNetworkAs";
+			btnSaveNetworkAs.Size = new Size(134, 23);
+			btnSaveNetworkAs.TabIndex = 14;
+			btnSaveNetworkAs.Text = "Save network as";
+			btnSaveNetworkAs.UseVisualStyleBackColor = false;
+			btnSaveNetworkAs.Click += btnSaveNetworkAs_Click;
+			// 
+			// btnLoadMapNetwork
+			// 
+			btnLoadMapNetwork.BackColor = Color.FromArgb(16, 16, 16);
+			btnLoadMapNetwork.FlatAppearance.BorderSize = 0;
+			btnLoadMapNetwork.FlatStyle = _UI_.FlatStyle.Flat;
+			btnLoadMapNetwork.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnLoadMapNetwork.Location = new Point(147, 33);
+			btnLoadMapNetwork.Name = "btnLoadMapNetwork";
+			btnLoadMapNetwork.Size = new Size(164, 23);
+			btnLoadMapNetwork.TabIndex = 13;
+			btnLoadMapNetwork.Text = "Load Map Network";
+			btnLoadMapNetwork.UseVisualStyleBackColor = false;
+			btnLoadMapNetwork.Click += btnLoadMapNetwork_Click;
+			// 
+			// tbXCoord
+			// 
+			tbXCoord.BackColor = Color.Black;
+			tbXCoord.BorderStyle = _UI_.BorderStyle.None;
+			tbXCoord.Enabled = false;
+			tbXCoord.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
+			tbXCoord.ForeColor = Color.White;
+			tbXCoord.Location = new Point(30, 143);
+			tbXCoord.Name = "tbXCoord";
+			tbXCoord.Size = new Size(78, 19);
+			tbXCoord.TabIndex = 41;
+			tbXCoord.Text = "0";
+			// 
+			// tbYCoord
+			// 
+			tbYCoord.BackColor = Color.Black;
+			tbYCoord.BorderStyle = _UI_.BorderStyle.None;
+			tbYCoord.Enabled = false;
+			tbYCoord.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
+			tbYCoord.ForeColor = Color.White;
+			tbYCoord.Location = new Point(30, 164);
+			tbYCoord.Name = "tbYCoord";
+			tbYCoord.Size = new Size(78, 19);
+			tbYCoord.TabIndex = 42;
+			tbYCoord.Text = "0";
+			// 
+			// btnGoToCoordinates
+			// 
+			btnGoToCoordinates.BackColor = Color.FromArgb(16, 16, 16);
+			btnGoToCoordinates.Enabled = false;
+			btnGoToCoordinates.FlatAppearance.BorderSize = 0;
+			btnGoToCoordinates.FlatStyle = _UI_.FlatStyle.Flat;
+			btnGoToCoordinates.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnGoToCoordinates.Location = new Point(15, 113);
+			btnGoToCoordinates.Name = "btnGoToCoordinates";
+			btnGoToCoordinates.Size = new Size(93, 23);
+			btnGoToCoordinates.TabIndex = 45;
+			btnGoToCoordinates.Text = "GoTo Coords";
+			btnGoToCoordinates.UseVisualStyleBackColor = false;
+			btnGoToCoordinates.Click += btnGoToCoordinates_Click;
+			// 
+			// label7
+			// 
+			label7.AutoSize = true;
+			label7.Location = new Point(14, 163);
+			label7.Name = "label7";
+			label7.Size = new Size(16, 17);
+			label7.TabIndex = 44;
+			label7.Text = "Y";
+			// 
+			// label2
+			// 
+			label2.AutoSize = true;
+			label2.Location = new Point(14, 141);
+			label2.Name = "label2";
+			label2.Size = new Size(16, 17);
+			label2.TabIndex = 43;
+			label2.Text = "X";
+			// 
+			// btnGotoBottom
+			// 
+			btnGotoBottom.BackColor = Color.FromArgb(16, 16, 16);
+			btnGotoBottom.Enabled = false;
+			btnGotoBottom.FlatAppearance.BorderSize = 0;
+			btnGotoBottom.FlatStyle = _UI_.FlatStyle.Flat;
+			btnGotoBottom.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnGotoBottom.Location = new Point(46, 79);
+			btnGotoBottom.Name = "btnGotoBottom";
+			btnGotoBottom.Size = new Size(31, 23);
+			btnGotoBottom.TabIndex = 40;
+			btnGotoBottom.Text = "\\/";
+			btnGotoBottom.UseVisualStyleBackColor = false;
+			btnGotoBottom.Click += btnGotoBottom_Click;
+			// 
+			// btnGotoTop
+			// 
+			btnGotoTop.BackColor = Color.FromArgb(16, 16, 16);
+			btnGotoTop.Enabled = false;
+			btnGotoTop.FlatAppearance.BorderSize = 0;
+			btnGotoTop.FlatStyle = _UI_.FlatStyle.Flat;
+			btnGotoTop.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnGotoTop.Location = new Point(46, 33);
+			btnGotoTop.Name = "btnGotoTop";
+			btnGotoTop.Size = new Size(31, 23);
+			btnGotoTop.TabIndex = 39;
+			btnGotoTop.Text = "/\\";
+			btnGotoTop.UseVisualStyleBackColor = false;
+			btnGotoTop.Click += btnGotoTop_Click;
+			// 
+			// btnGotoRight
+			// 
+			btnGotoRight.BackColor = Color.FromArgb(16, 16, 16);
+			btnGotoRight.Enabled = false;
+			btnGotoRight.FlatAppearance.BorderSize = 0;
+			btnGotoRight.FlatStyle = _UI_.FlatStyle.Flat;
+			btnGotoRight.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnGotoRight.Location = new Point(77, 56);
+			btnGotoRight.Name = "btnGotoRight";
+			btnGotoRight.Size = new Size(31, 23);
+			btnGotoRight.TabIndex = 38;
+			btnGotoRight.Text = ">";
+			btnGotoRight.UseVisualStyleBackColor = false;
+			btnGotoRight.Click += btnGotoRight_Click;
+			// 
+			// btnGotoLeft
+			// 
+			btnGotoLeft.BackColor = Color.FromArgb(16, 16, 16);
+			btnGotoLeft.Enabled = false;
+			btnGotoLeft.FlatAppearance.BorderSize = 0;
+			btnGotoLeft.FlatStyle = _UI_.FlatStyle.Flat;
+			btnGotoLeft.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnGotoLeft.Location = new Point(15, 56);
+			btnGotoLeft.Name = "btnGotoLeft";
+			btnGotoLeft.Size = new Size(31, 23);
+			btnGotoLeft.TabIndex = 37;
+			btnGotoLeft.Text = "<";
+			btnGotoLeft.UseVisualStyleBackColor = false;
+			btnGotoLeft.Click += btnGotoLeft_Click;
+			// 
+			// pnLighterRectangle
+			// 
+			pnLighterRectangle.BackColor = Color.FromArgb(150, 150, 150);
+			pnLighterRectangle.Location = new Point(239, 17);
+			pnLighterRectangle.Name = "pnLighterRectangle";
+			pnLighterRectangle.Size = new Size(22, 39);
+			pnLighterRectangle.TabIndex = 9;
+			pnLighterRectangle.Click += BrushSelect;
+			// 
+			// pnSelected
+			// 
+			pnSelected.BackColor = Color.White;
+			pnSelected.Location = new Point(161, 188);
+			pnSelected.Name = "pnSelected";
+			pnSelected.Size = new Size(22, 10);
+			pnSelected.TabIndex = 9;
+			// 
+			// pnTransparentRectangle
+			// 
+			pnTransparentRectangle.BackColor = Color.Purple;
+			pnTransparentRectangle.Location = new Point(161, 62);
+			pnTransparentRectangle.Name = "pnTransparentRectangle";
+			pnTransparentRectangle.Size = new Size(22, 10);
+			pnTransparentRectangle.TabIndex = 8;
+			pnTransparentRectangle.Click += BrushSelect;
+			// 
+			// pnBlackDot
+			// 
+			pnBlackDot.BackColor = Color.Black;
+			pnBlackDot.Location = new Point(317, 16);
+			pnBlackDot.Name = "pnBlackDot";
+			pnBlackDot.Size = new Size(22, 21);
+			pnBlackDot.TabIndex = 8;
+			pnBlackDot.Click += BrushSelect;
+			// 
+			// pnWhiteDot
+			// 
+			pnWhiteDot.BackColor = Color.White;
+			pnWhiteDot.Location = new Point(291, 16);
+			pnWhiteDot.Name = "pnWhiteDot";
+			pnWhiteDot.Size = new Size(22, 21);
+			pnWhiteDot.TabIndex = 8;
+			pnWhiteDot.Click += BrushSelect;
+			// 
+			// pnWhiteRectangle
+			// 
+			pnWhiteRectangle.BackColor = Color.White;
+			pnWhiteRectangle.Location = new Point(265, 16);
+			pnWhiteRectangle.Name = "pnWhiteRectangle";
+			pnWhiteRectangle.Size = new Size(22, 39);
+			pnWhiteRectangle.TabIndex = 8;
+			pnWhiteRectangle.Click += BrushSelect;
+			// 
+			// pnLightRectangle
+			// 
+			pnLightRectangle.BackColor = Color.FromArgb(96, 96, 96);
+			pnLightRectangle.Location = new Point(213, 17);
+			pnLightRectangle.Name = "pnLightRectangle";
+			pnLightRectangle.Size = new Size(22, 39);
+			pnLightRectangle.TabIndex = 8;
+			pnLightRectangle.Click += BrushSelect;
+			// 
+			// pnDarkRectangle
+			// 
+			pnDarkRectangle.BackColor = Color.FromArgb(32, 32, 32);
+			pnDarkRectangle.Location = new Point(187, 17);
+			pnDarkRectangle.Name = "pnDarkRectangle";
+			pnDarkRectangle.Size = new Size(22, 39);
+			pnDarkRectangle.TabIndex = 8;
+			pnDarkRectangle.Click += BrushSelect;
+			// 
+			// pnBlackRectangle
+			// 
+			pnBlackRectangle.BackColor = Color.Black;
+			pnBlackRectangle.Location = new Point(161, 16);
+			pnBlackRectangle.Name = "pnBlackRectangle";
+			pnBlackRectangle.Size = new Size(22, 39);
+			pnBlackRectangle.TabIndex = 7;
+			pnBlackRectangle.Click += BrushSelect;
+			// 
+			// pnMatrixDraw
+			// 
+			pnMatrixDraw.BackColor = Color.FromArgb(64, 64, 64);
+			pnMatrixDraw.Location = new Point(12, 213);
+			pnMatrixDraw.Name = "pnMatrixDraw";
+			pnMatrixDraw.Size = new Size(1208, 726);
+			pnMatrixDraw.TabIndex = 6;
+			// 
+			// cbRasterColorPalette
+			// 
+			cbRasterColorPalette.BackColor = Color.Black;
+			cbRasterColorPalette.DropDownStyle = _UI_.ComboBoxStyle.DropDownList;
+			cbRasterColorPalette.FlatStyle = _UI_.FlatStyle.Flat;
+			cbRasterColorPalette.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			cbRasterColorPalette.ForeColor = Color.White;
+			cbRasterColorPalette.FormattingEnabled = true;
+			cbRasterColorPalette.Items.AddRange(new object[] { "Monochrome", "Interted Mono", "Dead (Red)", "Neutral (DarkBlue)", "Silly (DarkGrey)", "Talkative (DarkCyan)", "Careless (DarkGreen)", "Wishful (DarkMagenta)", "Unlucky (DarkRed)", "Reasonable (DarkYellow)" });
+			cbRasterColorPalette.Location = new Point(421, 478);
+			cbRasterColorPalette.Name = "cbRasterColorPalette";
+			cbRasterColorPalette.Size = new Size(208, 22);
+			cbRasterColorPalette.TabIndex = 7;
+			cbRasterColorPalette.SelectedIndexChanged += cbRasterColorPalette_SelectedIndexChanged;
+			// 
+			// panel1
+			// 
+			panel1.BackColor = Color.FromArgb(64, 64, 64);
+			panel1.Controls.Add(tbSurroundings);
+			panel1.Controls.Add(cbAutoTransparent);
+			panel1.Controls.Add(cbShowTransparentChar);
+			panel1.Controls.Add(tbGlyphRaster);
+			panel1.Controls.Add(label4);
+			panel1.Controls.Add(label3);
+			panel1.Controls.Add(cbRasterColorPalette);
+			panel1.Location = new Point(1226, 12);
+			panel1.Name = "panel1";
+			panel1.Size = new Size(644, 927);
+			panel1.TabIndex = 9;
+			// 
+			// tbSurroundings
+			// 
+			tbSurroundings.BackColor = Color.Black;
+			tbSurroundings.BorderStyle = _UI_.BorderStyle.None;
+			tbSurroundings.Font = new Font("Cascadia Mono", 5.5F, FontStyle.Regular, GraphicsUnit.Point);
+			tbSurroundings.ForeColor = Color.White;
+			tbSurroundings.Location = new Point(11, 32);
+			tbSurroundings.Multiline = true;
+			tbSurroundings.Name = "tbSurroundings";
+			tbSurroundings.Size = new Size(618, 440);
+			tbSurroundings.TabIndex = 10;
+			// 
+			// cbAutoTransparent
+			// 
+			cbAutoTransparent.AutoSize = true;
+			cbAutoTransparent.Location = new Point(322, 479);
+			cbAutoTransparent.Name = "cbAutoTransparent";
+			cbAutoTransparent.Size = new Size(91, 21);
+			cbAutoTransparent.TabIndex = 14;
+			cbAutoTransparent.Text = "show A-T";
+			cbAutoTransparent.UseVisualStyleBackColor = true;
+			cbAutoTransparent.CheckedChanged += cbAutoTransparent_CheckedChanged;
+			// 
+			// cbShowTransparentChar
+			// 
+			cbShowTransparentChar.AutoSize = true;
+			cbShowTransparentChar.Checked = true;
+			cbShowTransparentChar.CheckState = _UI_.CheckState.Checked;
+			cbShowTransparentChar.Location = new Point(239, 479);
+			cbShowTransparentChar.Name = "cbShowTransparentChar";
+			cbShowTransparentChar.Size = new Size(75, 21);
+			cbShowTransparentChar.TabIndex = 10;
+			cbShowTransparentChar.Text = "show ¶";
+			cbShowTransparentChar.UseVisualStyleBackColor = true;
+			cbShowTransparentChar.CheckedChanged += cbShowTransparentChar_CheckedChanged;
+			// 
+			// tbGlyphRaster
+			// 
+			tbGlyphRaster.BackColor = Color.Black;
+			tbGlyphRaster.BorderStyle = _UI_.BorderStyle.None;
+			tbGlyphRaster.Font = new Font("Cascadia Mono", 15.75F, FontStyle.Regular, GraphicsUnit.Point);
+			tbGlyphRaster.ForeColor = Color.White;
+			tbGlyphRaster.Location = new Point(11, 504);
+			tbGlyphRaster.Multiline = true;
+			tbGlyphRaster.Name = "tbGlyphRaster";
+			tbGlyphRaster.Size = new Size(618, 409);
+			tbGlyphRaster.TabIndex = 9;
+			// 
+			// label4
+			// 
+			label4.AutoSize = true;
+			label4.Font = new Font("Consolas", 10F, FontStyle.Regular, GraphicsUnit.Point);
+			label4.Location = new Point(14, 9);
+			label4.Name = "label4";
+			label4.Size = new Size(192, 17);
+			label4.TabIndex = 3;
+			label4.Text = "Surroundings Map Raster";
+			// 
+			// pnBrushes
+			// 
+			pnBrushes.BackColor = Color.FromArgb(64, 64, 64);
+			pnBrushes.Controls.Add(pnWallDown);
+			pnBrushes.Controls.Add(pnWallUp);
+			pnBrushes.Controls.Add(pnWallRight);
+			pnBrushes.Controls.Add(pnWallLeft);
+			pnBrushes.Controls.Add(pnBounce);
+			pnBrushes.Controls.Add(lbLastLocation);
+			pnBrushes.Controls.Add(pnExploder);
+			pnBrushes.Controls.Add(pnFollower);
+			pnBrushes.Controls.Add(pnHorizontalMover);
+			pnBrushes.Controls.Add(pnVerticalMover);
+			pnBrushes.Controls.Add(pnSword);
+			pnBrushes.Controls.Add(pnBomb);
+			pnBrushes.Controls.Add(pnDash);
+			pnBrushes.Controls.Add(pnCoin);
+			pnBrushes.Controls.Add(pnPlatformBackslash);
+			pnBrushes.Controls.Add(pnPlatformSlash);
+			pnBrushes.Controls.Add(pnPlatformDash);
+			pnBrushes.Controls.Add(pnContextSpike);
+			pnBrushes.Controls.Add(pnContextLava);
+			pnBrushes.Controls.Add(lbRelatedCharacter);
+			pnBrushes.Controls.Add(pnContextLevel);
+			pnBrushes.Controls.Add(pnContextAlt);
+			pnBrushes.Controls.Add(pnContextMain);
+			pnBrushes.Controls.Add(pnContextStairs);
+			pnBrushes.Controls.Add(pnEnemy);
+			pnBrushes.Controls.Add(pnStairs);
+			pnBrushes.Controls.Add(pnSilTree);
+			pnBrushes.Controls.Add(pnUnTree);
+			pnBrushes.Controls.Add(pnResTree);
+			pnBrushes.Controls.Add(pnCubeTree);
+			pnBrushes.Controls.Add(pnWishTree);
+			pnBrushes.Controls.Add(pnLockedDoor);
+			pnBrushes.Controls.Add(pnDoor);
+			pnBrushes.Controls.Add(pnStone);
+			pnBrushes.Controls.Add(pnTree);
+			pnBrushes.Controls.Add(pnLineRectangle);
+			pnBrushes.Controls.Add(pnPipeRectangle);
+			pnBrushes.Controls.Add(pnLighterRectangle);
+			pnBrushes.Controls.Add(pnBlackRectangle);
+			pnBrushes.Controls.Add(lbSelectedBrush);
+			pnBrushes.Controls.Add(pnSelected);
+			pnBrushes.Controls.Add(pnDarkRectangle);
+			pnBrushes.Controls.Add(pnTransparentRectangle);
+			pnBrushes.Controls.Add(pnLightRectangle);
+			pnBrushes.Controls.Add(pnBlackDot);
+			pnBrushes.Controls.Add(pnWhiteRectangle);
+			pnBrushes.Controls.Add(pnWhiteDot);
+			pnBrushes.Location = new Point(870, 12);
+			pnBrushes.Name = "pnBrushes";
+			pnBrushes.Size = new Size(350, 195);
+			pnBrushes.TabIndex = 11;
+			pnBrushes.Paint += pnBrushes_Paint;
+			// 
+			// pnBounce
+			// 
+			pnBounce.BackColor = Color.Tomato;
+			pnBounce.Location = new Point(317, 122);
+			pnBounce.Name = "pnBounce";
+			pnBounce.Size = new Size(22, 10);
+			pnBounce.TabIndex = 38;
+			pnBounce.Click += BrushSelect;
+			// 
+			// lbLastLocation
+			// 
+			lbLastLocation.AutoSize = true;
+			lbLastLocation.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			lbLastLocation.Location = new Point(10, 171);
+			lbLastLocation.Name = "lbLastLocation";
+			lbLastLocation.Size = new Size(14, 14);
+			lbLastLocation.TabIndex = 46;
+			lbLastLocation.Text = "0";
+			// 
+			// pnExploder
+			// 
+			pnExploder.BackColor = Color.Turquoise;
+			pnExploder.Location = new Point(292, 121);
+			pnExploder.Name = "pnExploder";
+			pnExploder.Size = new Size(22, 10);
+			pnExploder.TabIndex = 37;
+			pnExploder.Click += BrushSelect;
+			// 
+			// pnFollower
+			// 
+			pnFollower.BackColor = Color.Olive;
+			pnFollower.Location = new Point(265, 121);
+			pnFollower.Name = "pnFollower";
+			pnFollower.Size = new Size(22, 10);
+			pnFollower.TabIndex = 36;
+			pnFollower.Click += BrushSelect;
+			// 
+			// pnHorizontalMover
+			// 
+			pnHorizontalMover.BackColor = Color.Goldenrod;
+			pnHorizontalMover.Location = new Point(240, 121);
+			pnHorizontalMover.Name = "pnHorizontalMover";
+			pnHorizontalMover.Size = new Size(22, 10);
+			pnHorizontalMover.TabIndex = 35;
+			pnHorizontalMover.Click += BrushSelect;
+			// 
+			// pnVerticalMover
+			// 
+			pnVerticalMover.BackColor = Color.Yellow;
+			pnVerticalMover.Location = new Point(215, 121);
+			pnVerticalMover.Name = "pnVerticalMover";
+			pnVerticalMover.Size = new Size(22, 10);
+			pnVerticalMover.TabIndex = 32;
+			pnVerticalMover.Click += BrushSelect;
+			// 
+			// pnSword
+			// 
+			pnSword.BackColor = Color.DodgerBlue;
+			pnSword.Location = new Point(187, 121);
+			pnSword.Name = "pnSword";
+			pnSword.Size = new Size(22, 10);
+			pnSword.TabIndex = 31;
+			pnSword.Click += BrushSelect;
+			// 
+			// pnBomb
+			// 
+			pnBomb.BackColor = Color.MediumBlue;
+			pnBomb.Location = new Point(161, 121);
+			pnBomb.Name = "pnBomb";
+			pnBomb.Size = new Size(22, 10);
+			pnBomb.TabIndex = 30;
+			pnBomb.Click += BrushSelect;
+			// 
+			// pnDash
+			// 
+			pnDash.BackColor = Color.HotPink;
+			pnDash.Location = new Point(291, 106);
+			pnDash.Name = "pnDash";
+			pnDash.Size = new Size(22, 10);
+			pnDash.TabIndex = 34;
+			pnDash.Click += BrushSelect;
+			// 
+			// pnCoin
+			// 
+			pnCoin.BackColor = Color.MediumSpringGreen;
+			pnCoin.Location = new Point(265, 106);
+			pnCoin.Name = "pnCoin";
+			pnCoin.Size = new Size(22, 10);
+			pnCoin.TabIndex = 33;
+			pnCoin.Click += BrushSelect;
+			// 
+			// pnPlatformBackslash
+			// 
+			pnPlatformBackslash.BackColor = Color.Aqua;
+			pnPlatformBackslash.Location = new Point(239, 105);
+			pnPlatformBackslash.Name = "pnPlatformBackslash";
+			pnPlatformBackslash.Size = new Size(22, 10);
+			pnPlatformBackslash.TabIndex = 32;
+			pnPlatformBackslash.Click += BrushSelect;
+			// 
+			// pnPlatformSlash
+			// 
+			pnPlatformSlash.BackColor = Color.Lime;
+			pnPlatformSlash.Location = new Point(213, 105);
+			pnPlatformSlash.Name = "pnPlatformSlash";
+			pnPlatformSlash.Size = new Size(22, 10);
+			pnPlatformSlash.TabIndex = 31;
+			pnPlatformSlash.Click += BrushSelect;
+			// 
+			// pnPlatformDash
+			// 
+			pnPlatformDash.BackColor = Color.Gold;
+			pnPlatformDash.Location = new Point(187, 105);
+			pnPlatformDash.Name = "pnPlatformDash";
+			pnPlatformDash.Size = new Size(22, 10);
+			pnPlatformDash.TabIndex = 30;
+			pnPlatformDash.Click += BrushSelect;
+			// 
+			// pnContextSpike
+			// 
+			pnContextSpike.BackColor = Color.OrangeRed;
+			pnContextSpike.Location = new Point(161, 105);
+			pnContextSpike.Name = "pnContextSpike";
+			pnContextSpike.Size = new Size(22, 10);
+			pnContextSpike.TabIndex = 29;
+			pnContextSpike.Click += BrushSelect;
+			// 
+			// pnContextLava
+			// 
+			pnContextLava.BackColor = Color.MidnightBlue;
+			pnContextLava.Location = new Point(291, 88);
+			pnContextLava.Name = "pnContextLava";
+			pnContextLava.Size = new Size(22, 10);
+			pnContextLava.TabIndex = 28;
+			pnContextLava.Click += BrushSelect;
+			// 
+			// lbRelatedCharacter
+			// 
+			lbRelatedCharacter.AutoSize = true;
+			lbRelatedCharacter.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			lbRelatedCharacter.Location = new Point(10, 60);
+			lbRelatedCharacter.Name = "lbRelatedCharacter";
+			lbRelatedCharacter.Size = new Size(133, 14);
+			lbRelatedCharacter.TabIndex = 27;
+			lbRelatedCharacter.Text = "Related Character:";
+			// 
+			// pnContextLevel
+			// 
+			pnContextLevel.BackColor = Color.PaleVioletRed;
+			pnContextLevel.Location = new Point(265, 90);
+			pnContextLevel.Name = "pnContextLevel";
+			pnContextLevel.Size = new Size(22, 10);
+			pnContextLevel.TabIndex = 26;
+			pnContextLevel.Click += BrushSelect;
+			// 
+			// pnContextAlt
+			// 
+			pnContextAlt.BackColor = Color.Indigo;
+			pnContextAlt.Location = new Point(213, 90);
+			pnContextAlt.Name = "pnContextAlt";
+			pnContextAlt.Size = new Size(22, 10);
+			pnContextAlt.TabIndex = 24;
+			pnContextAlt.Click += BrushSelect;
+			// 
+			// pnContextMain
+			// 
+			pnContextMain.BackColor = Color.DarkSlateBlue;
+			pnContextMain.Location = new Point(187, 90);
+			pnContextMain.Name = "pnContextMain";
+			pnContextMain.Size = new Size(22, 10);
+			pnContextMain.TabIndex = 23;
+			pnContextMain.Click += BrushSelect;
+			// 
+			// pnContextStairs
+			// 
+			pnContextStairs.BackColor = Color.SlateBlue;
+			pnContextStairs.Location = new Point(161, 90);
+			pnContextStairs.Name = "pnContextStairs";
+			pnContextStairs.Size = new Size(22, 10);
+			pnContextStairs.TabIndex = 22;
+			pnContextStairs.Click += BrushSelect;
+			// 
+			// pnEnemy
+			// 
+			pnEnemy.BackColor = Color.Red;
+			pnEnemy.Location = new Point(317, 62);
+			pnEnemy.Name = "pnEnemy";
+			pnEnemy.Size = new Size(22, 10);
+			pnEnemy.TabIndex = 21;
+			pnEnemy.Click += BrushSelect;
+			// 
+			// pnStairs
+			// 
+			pnStairs.BackColor = Color.RoyalBlue;
+			pnStairs.Location = new Point(292, 61);
+			pnStairs.Name = "pnStairs";
+			pnStairs.Size = new Size(22, 10);
+			pnStairs.TabIndex = 20;
+			pnStairs.Click += BrushSelect;
+			// 
+			// pnSilTree
+			// 
+			pnSilTree.BackColor = Color.PapayaWhip;
+			pnSilTree.Location = new Point(317, 76);
+			pnSilTree.Name = "pnSilTree";
+			pnSilTree.Size = new Size(22, 10);
+			pnSilTree.TabIndex = 19;
+			pnSilTree.Click += BrushSelect;
+			// 
+			// pnUnTree
+			// 
+			pnUnTree.BackColor = Color.IndianRed;
+			pnUnTree.Location = new Point(291, 76);
+			pnUnTree.Name = "pnUnTree";
+			pnUnTree.Size = new Size(22, 10);
+			pnUnTree.TabIndex = 18;
+			pnUnTree.Click += BrushSelect;
+			// 
+			// pnResTree
+			// 
+			pnResTree.BackColor = Color.Orange;
+			pnResTree.Location = new Point(265, 76);
+			pnResTree.Name = "pnResTree";
+			pnResTree.Size = new Size(22, 10);
+			pnResTree.TabIndex = 17;
+			pnResTree.Click += BrushSelect;
+			// 
+			// pnCubeTree
+			// 
+			pnCubeTree.BackColor = Color.PaleTurquoise;
+			pnCubeTree.Location = new Point(239, 76);
+			pnCubeTree.Name = "pnCubeTree";
+			pnCubeTree.Size = new Size(22, 10);
+			pnCubeTree.TabIndex = 16;
+			pnCubeTree.Click += BrushSelect;
+			// 
+			// pnWishTree
+			// 
+			pnWishTree.BackColor = Color.Violet;
+			pnWishTree.Location = new Point(213, 77);
+			pnWishTree.Name = "pnWishTree";
+			pnWishTree.Size = new Size(22, 10);
+			pnWishTree.TabIndex = 15;
+			pnWishTree.Click += BrushSelect;
+			// 
+			// pnLockedDoor
+			// 
+			pnLockedDoor.BackColor = Color.Coral;
+			pnLockedDoor.Location = new Point(266, 62);
+			pnLockedDoor.Name = "pnLockedDoor";
+			pnLockedDoor.Size = new Size(22, 10);
+			pnLockedDoor.TabIndex = 14;
+			pnLockedDoor.Click += BrushSelect;
+			// 
+			// pnDoor
+			// 
+			pnDoor.BackColor = Color.Sienna;
+			pnDoor.Location = new Point(240, 62);
+			pnDoor.Name = "pnDoor";
+			pnDoor.Size = new Size(22, 10);
+			pnDoor.TabIndex = 13;
+			pnDoor.Click += BrushSelect;
+			// 
+			// pnStone
+			// 
+			pnStone.BackColor = Color.DarkSeaGreen;
+			pnStone.Location = new Point(161, 77);
+			pnStone.Name = "pnStone";
+			pnStone.Size = new Size(22, 10);
+			pnStone.TabIndex = 12;
+			pnStone.Click += BrushSelect;
+			// 
+			// pnTree
+			// 
+			pnTree.BackColor = Color.Green;
+			pnTree.Location = new Point(187, 77);
+			pnTree.Name = "pnTree";
+			pnTree.Size = new Size(22, 10);
+			pnTree.TabIndex = 11;
+			pnTree.Click += BrushSelect;
+			// 
+			// pnLineRectangle
+			// 
+			pnLineRectangle.BackColor = Color.DarkCyan;
+			pnLineRectangle.Location = new Point(213, 62);
+			pnLineRectangle.Name = "pnLineRectangle";
+			pnLineRectangle.Size = new Size(22, 10);
+			pnLineRectangle.TabIndex = 10;
+			pnLineRectangle.Click += BrushSelect;
+			// 
+			// pnPipeRectangle
+			// 
+			pnPipeRectangle.BackColor = Color.Maroon;
+			pnPipeRectangle.Location = new Point(187, 62);
+			pnPipeRectangle.Name = "pnPipeRectangle";
+			pnPipeRectangle.Size = new Size(22, 10);
+			pnPipeRectangle.TabIndex = 9;
+			pnPipeRectangle.Click += BrushSelect;
+			// 
+			// panel2
+			// 
+			panel2.BackColor = Color.FromArgb(64, 64, 64);
+			panel2.Controls.Add(label9);
+			panel2.Controls.Add(btnGoToCoordinates);
+			panel2.Controls.Add(btnGotoLeft);
+			panel2.Controls.Add(btnGotoRight);
+			panel2.Controls.Add(btnGotoTop);
+			panel2.Controls.Add(tbXCoord);
+			panel2.Controls.Add(btnGotoBottom);
+			panel2.Controls.Add(tbYCoord);
+			panel2.Controls.Add(label2);
+			panel2.Controls.Add(label7);
+			panel2.Location = new Point(505, 12);
+			panel2.Name = "panel2";
+			panel2.Size = new Size(123, 195);
+			panel2.TabIndex = 12;
+			// 
+			// label9
+			// 
+			label9.AutoSize = true;
+			label9.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			label9.Location = new Point(10, 7);
+			label9.Name = "label9";
+			label9.Size = new Size(105, 14);
+			label9.TabIndex = 30;
+			label9.Text = "Map Navigation";
+			// 
+			// panel3
+			// 
+			panel3.BackColor = Color.FromArgb(64, 64, 64);
+			panel3.Controls.Add(cbSecure);
+			panel3.Controls.Add(rbWorld);
+			panel3.Controls.Add(label10);
+			panel3.Controls.Add(cbBomb);
+			panel3.Controls.Add(btnEnableServerEdit);
+			panel3.Controls.Add(rbMega);
+			panel3.Controls.Add(label12);
+			panel3.Controls.Add(cbSword);
+			panel3.Controls.Add(label11);
+			panel3.Controls.Add(cbDash);
+			panel3.Controls.Add(tbCharPosX);
+			panel3.Controls.Add(rbLong);
+			panel3.Controls.Add(tbCharPosY);
+			panel3.Controls.Add(rbClimb);
+			panel3.Controls.Add(btnLoadMap);
+			panel3.Controls.Add(rbTunnel);
+			panel3.Controls.Add(label14);
+			panel3.Controls.Add(rbCavern);
+			panel3.Controls.Add(label13);
+			panel3.Controls.Add(tbWorldPosY);
+			panel3.Controls.Add(tbWorldPosX);
+			panel3.Location = new Point(634, 12);
+			panel3.Name = "panel3";
+			panel3.Size = new Size(230, 195);
+			panel3.TabIndex = 46;
+			// 
+			// cbSecure
+			// 
+			cbSecure.AutoSize = true;
+			cbSecure.Location = new Point(152, 8);
+			cbSecure.Name = "cbSecure";
+			cbSecure.Size = new Size(75, 21);
+			cbSecure.TabIndex = 53;
+			cbSecure.Text = "Secure";
+			cbSecure.UseVisualStyleBackColor = true;
+			// 
+			// rbWorld
+			// 
+			rbWorld.AutoSize = true;
+			rbWorld.Location = new Point(84, 110);
+			rbWorld.Name = "rbWorld";
+			rbWorld.Size = new Size(66, 21);
+			rbWorld.TabIndex = 76;
+			rbWorld.Text = "World";
+			rbWorld.UseVisualStyleBackColor = true;
+			// 
+			// label10
+			// 
+			label10.AutoSize = true;
+			label10.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			label10.Location = new Point(10, 7);
+			label10.Name = "label10";
+			label10.Size = new Size(84, 14);
+			label10.TabIndex = 30;
+			label10.Text = "Server Edit";
+			// 
+			// cbBomb
+			// 
+			cbBomb.AutoSize = true;
+			cbBomb.Checked = true;
+			cbBomb.CheckState = _UI_.CheckState.Checked;
+			cbBomb.Location = new Point(162, 89);
+			cbBomb.Name = "cbBomb";
+			cbBomb.Size = new Size(59, 21);
+			cbBomb.TabIndex = 75;
+			cbBomb.Text = "Bomb";
+			cbBomb.UseVisualStyleBackColor = true;
+			// 
+			// btnEnableServerEdit
+			// 
+			btnEnableServerEdit.BackColor = Color.FromArgb(16, 16, 16);
+			btnEnableServerEdit.FlatAppearance.BorderSize = 0;
+			btnEnableServerEdit.FlatStyle = _UI_.FlatStyle.Flat;
+			btnEnableServerEdit.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnEnableServerEdit.Location = new Point(7, 35);
+			btnEnableServerEdit.Name = "btnEnableServerEdit";
+			btnEnableServerEdit.Size = new Size(115, 23);
+			btnEnableServerEdit.TabIndex = 59;
+			btnEnableServerEdit.Text = "Enable Server";
+			btnEnableServerEdit.UseVisualStyleBackColor = false;
+			btnEnableServerEdit.Click += btnEnableServerEdit_Click;
+			// 
+			// rbMega
+			// 
+			rbMega.AutoSize = true;
+			rbMega.Location = new Point(9, 108);
+			rbMega.Name = "rbMega";
+			rbMega.Size = new Size(58, 21);
+			rbMega.TabIndex = 72;
+			rbMega.Text = "Mega";
+			rbMega.UseVisualStyleBackColor = true;
+			// 
+			// label12
+			// 
+			label12.AutoSize = true;
+			label12.Location = new Point(9, 143);
+			label12.Name = "label12";
+			label12.Size = new Size(16, 17);
+			label12.TabIndex = 62;
+			label12.Text = "X";
+			// 
+			// cbSword
+			// 
+			cbSword.AutoSize = true;
+			cbSword.Checked = true;
+			cbSword.CheckState = _UI_.CheckState.Checked;
+			cbSword.Location = new Point(162, 71);
+			cbSword.Name = "cbSword";
+			cbSword.Size = new Size(67, 21);
+			cbSword.TabIndex = 74;
+			cbSword.Text = "Sword";
+			cbSword.UseVisualStyleBackColor = true;
+			// 
+			// label11
+			// 
+			label11.AutoSize = true;
+			label11.Location = new Point(9, 165);
+			label11.Name = "label11";
+			label11.Size = new Size(16, 17);
+			label11.TabIndex = 63;
+			label11.Text = "Y";
+			// 
+			// cbDash
+			// 
+			cbDash.AutoSize = true;
+			cbDash.Checked = true;
+			cbDash.CheckState = _UI_.CheckState.Checked;
+			cbDash.Location = new Point(162, 108);
+			cbDash.Name = "cbDash";
+			cbDash.Size = new Size(59, 21);
+			cbDash.TabIndex = 73;
+			cbDash.Text = "Dash";
+			cbDash.UseVisualStyleBackColor = true;
+			// 
+			// tbCharPosX
+			// 
+			tbCharPosX.BackColor = Color.Black;
+			tbCharPosX.BorderStyle = _UI_.BorderStyle.None;
+			tbCharPosX.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
+			tbCharPosX.ForeColor = Color.White;
+			tbCharPosX.Location = new Point(31, 141);
+			tbCharPosX.Name = "tbCharPosX";
+			tbCharPosX.Size = new Size(39, 19);
+			tbCharPosX.TabIndex = 60;
+			tbCharPosX.Text = "0";
+			// 
+			// rbLong
+			// 
+			rbLong.AutoSize = true;
+			rbLong.Location = new Point(84, 68);
+			rbLong.Name = "rbLong";
+			rbLong.Size = new Size(58, 21);
+			rbLong.TabIndex = 71;
+			rbLong.Text = "Long";
+			rbLong.UseVisualStyleBackColor = true;
+			// 
+			// tbCharPosY
+			// 
+			tbCharPosY.BackColor = Color.Black;
+			tbCharPosY.BorderStyle = _UI_.BorderStyle.None;
+			tbCharPosY.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
+			tbCharPosY.ForeColor = Color.White;
+			tbCharPosY.Location = new Point(31, 162);
+			tbCharPosY.Name = "tbCharPosY";
+			tbCharPosY.Size = new Size(39, 19);
+			tbCharPosY.TabIndex = 61;
+			tbCharPosY.Text = "0";
+			// 
+			// rbClimb
+			// 
+			rbClimb.AutoSize = true;
+			rbClimb.Location = new Point(84, 89);
+			rbClimb.Name = "rbClimb";
+			rbClimb.Size = new Size(66, 21);
+			rbClimb.TabIndex = 70;
+			rbClimb.Text = "Climb";
+			rbClimb.UseVisualStyleBackColor = true;
+			// 
+			// btnLoadMap
+			// 
+			btnLoadMap.BackColor = Color.FromArgb(16, 16, 16);
+			btnLoadMap.Enabled = false;
+			btnLoadMap.FlatAppearance.BorderSize = 0;
+			btnLoadMap.FlatStyle = _UI_.FlatStyle.Flat;
+			btnLoadMap.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
+			btnLoadMap.Location = new Point(128, 35);
+			btnLoadMap.Name = "btnLoadMap";
+			btnLoadMap.Size = new Size(92, 23);
+			btnLoadMap.TabIndex = 58;
+			btnLoadMap.Text = "Load map";
+			btnLoadMap.UseVisualStyleBackColor = false;
+			btnLoadMap.Click += btnLoadMap_Click;
+			// 
+			// rbTunnel
+			// 
+			rbTunnel.AutoSize = true;
+			rbTunnel.Location = new Point(9, 89);
+			rbTunnel.Name = "rbTunnel";
+			rbTunnel.Size = new Size(74, 21);
+			rbTunnel.TabIndex = 69;
+			rbTunnel.Text = "Tunnel";
+			rbTunnel.UseVisualStyleBackColor = true;
+			// 
+			// label14
+			// 
+			label14.AutoSize = true;
+			label14.Location = new Point(83, 143);
+			label14.Name = "label14";
+			label14.Size = new Size(88, 17);
+			label14.TabIndex = 66;
+			label14.Text = "WorldPos X";
+			// 
+			// rbCavern
+			// 
+			rbCavern.AutoSize = true;
+			rbCavern.Checked = true;
+			rbCavern.Location = new Point(9, 68);
+			rbCavern.Name = "rbCavern";
+			rbCavern.Size = new Size(74, 21);
+			rbCavern.TabIndex = 68;
+			rbCavern.TabStop = true;
+			rbCavern.Text = "Cavern";
+			rbCavern.UseVisualStyleBackColor = true;
+			// 
+			// label13
+			// 
+			label13.AutoSize = true;
+			label13.Location = new Point(83, 165);
+			label13.Name = "label13";
+			label13.Size = new Size(88, 17);
+			label13.TabIndex = 67;
+			label13.Text = "WorldPos Y";
+			// 
+			// tbWorldPosY
+			// 
+			tbWorldPosY.BackColor = Color.Black;
+			tbWorldPosY.BorderStyle = _UI_.BorderStyle.None;
+			tbWorldPosY.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
+			tbWorldPosY.ForeColor = Color.White;
+			tbWorldPosY.Location = new Point(172, 166);
+			tbWorldPosY.Name = "tbWorldPosY";
+			tbWorldPosY.Size = new Size(48, 19);
+			tbWorldPosY.TabIndex = 65;
+			tbWorldPosY.Text = "0";
+			// 
+			// tbWorldPosX
+			// 
+			tbWorldPosX.BackColor = Color.Black;
+			tbWorldPosX.BorderStyle = _UI_.BorderStyle.None;
+			tbWorldPosX.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
+			tbWorldPosX.ForeColor = Color.White;
+			tbWorldPosX.Location = new Point(172, 140);
+			tbWorldPosX.Name = "tbWorldPosX";
+			tbWorldPosX.Size = new Size(48, 19);
+			tbWorldPosX.TabIndex = 64;
+			tbWorldPosX.Text = "0";
+			// 
+			// pnWallLeft
+			// 
+			pnWallLeft.BackColor = SystemColors.ActiveCaption;
+			pnWallLeft.Location = new Point(161, 138);
+			pnWallLeft.Name = "pnWallLeft";
+			pnWallLeft.Size = new Size(22, 10);
+			pnWallLeft.TabIndex = 47;
+			pnWallLeft.Click += BrushSelect;
+			// 
+			// pnWallRight
+			// 
+			pnWallRight.BackColor = SystemColors.GradientActiveCaption;
+			pnWallRight.Location = new Point(187, 138);
+			pnWallRight.Name = "pnWallRight";
+			pnWallRight.Size = new Size(22, 10);
+			pnWallRight.TabIndex = 48;
+			pnWallRight.Click += BrushSelect;
+			// 
+			// pnWallUp
+			// 
+			pnWallUp.BackColor = SystemColors.InactiveCaption;
+			pnWallUp.Location = new Point(213, 137);
+			pnWallUp.Name = "pnWallUp";
+			pnWallUp.Size = new Size(22, 10);
+			pnWallUp.TabIndex = 49;
+			pnWallUp.Click += BrushSelect;
+			// 
+			// pnWallDown
+			// 
+			pnWallDown.BackColor = SystemColors.MenuBar;
+			pnWallDown.Location = new Point(239, 138);
+			pnWallDown.Name = "pnWallDown";
+			pnWallDown.Size = new Size(22, 10);
+			pnWallDown.TabIndex = 50;
+			pnWallDown.Click += BrushSelect;
+			// 
+			// DesignFormMap
+			// 
+			AutoScaleDimensions = new SizeF(7F, 15F);
+			AutoScaleMode = _UI_.AutoScaleMode.Font;
+			BackColor = Color.FromArgb(32, 32, 32);
+			ClientSize = new Size(1880, 951);
+			Controls.Add(panel3);
+			Controls.Add(panel2);
+			Controls.Add(pnBrushes);
+			Controls.Add(panel1);
+			Controls.Add(pnMatrixDraw);
+			Controls.Add(pnTopPanel);
+			Font = new Font("Consolas", 10F, FontStyle.Regular, GraphicsUnit.Point);
+			ForeColor = Color.White;
+			FormBorderStyle = _UI_.FormBorderStyle.FixedSingle;
+			Icon = (Icon)resources.GetObject("$this.Icon");
+			KeyPreview = true;
+			Name = "DesignFormMap";
+			Text = "StepBack Map Designer";
+			Load += MainForm_Load;
+			KeyDown += DesignFormMap_KeyDown;
+			KeyUp += DesignFormMap_KeyUp;
+			pnTopPanel.ResumeLayout(false);
+			pnTopPanel.PerformLayout();
+			panel1.ResumeLayout(false);
+			panel1.PerformLayout();
+			pnBrushes.ResumeLayout(false);
+			pnBrushes.PerformLayout();
+			panel2.ResumeLayout(false);
+			panel2.PerformLayout();
+			panel3.ResumeLayout(false);
+			panel3.PerformLayout();
+			ResumeLayout(false);
+		}
+	}
+}
