@@ -250,7 +250,7 @@ namespace StepBackRender
 
     private void RenderForm_Load(object sender, EventArgs e)
     {
-      if (Program.CharTest)
+      if (StepBack.Program.CharTest)
       {
         localTimer = new Timer();
         // The timer fires about every 16 ms, roughly 60 frames per second, on the UI thread.

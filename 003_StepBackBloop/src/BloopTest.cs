@@ -1,7 +1,5 @@
 using StepBack;
-using StepBack.Rendering.Cinematics;
 using StepBack.Rendering.Midi;
-using StepBack.Rendering.Model;
 using StepBack.Rendering.Voice;
 using System.Reflection;
 

@@ -56,7 +56,7 @@ namespace UpdatePull
                 Console.WriteLine("");
                 Console.WriteLine("-- PRESS ENTER TO RETURN TO GAME --");
                 Console.ReadLine();
-                Process.Start(new ProcessStartInfo() { FileName = "StepBack.exe", WorkingDirectory = Directory.GetCurrentDirectory() });
+                Process.Start(new ProcessStartInfo() { FileName = "StepBack.exe", WorkingDirectory = Directory.GetCurrentDirectory(), UseShellExecute = false });
             }
             else
             {
@@ -78,7 +78,7 @@ namespace UpdatePull
                     Console.WriteLine("");
                     Console.WriteLine("-- PRESS ENTER TO RETURN TO GAME --");
                     Console.ReadLine();
-                    Process.Start(new ProcessStartInfo() { FileName = "StepBack.exe", WorkingDirectory = Directory.GetCurrentDirectory() });
+                    Process.Start(new ProcessStartInfo() { FileName = "StepBack.exe", WorkingDirectory = Directory.GetCurrentDirectory(), UseShellExecute = false });
                 }
                 else
                 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace StepBack
+namespace StepBack.Helpers
 {
     /// <summary>
     /// Drawing surface holding one grayscale byte per pixel, rows first. Coordinates go through the
@@ -65,6 +65,66 @@ namespace StepBack
         }
 
 
+        /// <summary>
+        /// The size as (width, height), read by script code as ctx.canvas.
+        /// </summary>
+        public (double, double) canvas => (width, height);
+
+        /// <summary>
+        /// Adds the outline of the rectangle to the current path.
+        /// </summary>
+        public void rect(double x, double y, double w, double h)
+        {
+            moveTo(x, y);
+            lineTo(x + w, y);
+            lineTo(x + w, y + h);
+            lineTo(x, y + h);
+            lineTo(x, y);
+        }
+
+        /// <summary>
+        /// Adds an arc to the current path; stroke() does not draw arcs.
+        /// </summary>
+        public void arc(double x, double y, double radius, double startAngle, double endAngle, bool anticlockwise = false)
+        {
+            var points = transform.TransformCoords(x, y);
+            currentPath.Arc(points.Item1, points.Item2, radius, startAngle, endAngle, anticlockwise);
+        }
+
+        /// <summary>
+        /// Draws the outline of the rectangle at once and leaves the current path as it was.
+        /// </summary>
+        public void strokeRect(double x, double y, double w, double h)
+        {
+            var path = currentPath;
+            beginPath();
+            rect(x, y, w, h);
+            stroke();
+            currentPath = path;
+        }
+
+        /// <summary>
+        /// Fills the rectangle with the back color.
+        /// </summary>
+        public void clearRect(double x, double y, double w, double h)
+        {
+            byte tempCol = currentDrawingColor;
+            currentDrawingColor = backColor;
+            fillRect(x, y, w, h);
+            currentDrawingColor = tempCol;
+        }
+
+        /// <summary>
+        /// Draws a circle outline in the named color; the drawing color stays as it was.
+        /// </summary>
+        public void strokeCircle(double x, double y, double radius, string color)
+        {
+            byte tempCol = currentDrawingColor;
+            currentDrawingColor = getByteFromColorName(color);
+            RAW_arc_stroke(x, y, radius, 0, 2 * Math.PI);
+            currentDrawingColor = tempCol;
+        }
+
         public void fillRect(double _x, double _y, double _width, double _height)
         {
             // Steps one unit at a time from the start value, so fractional starts sample positions
@@ -108,6 +168,42 @@ namespace StepBack
             JsPath.currentX = endPointTransformed.Item1;
             JsPath.currentY = endPointTransformed.Item2;
         }
+
+        /// <summary>
+        /// Cubic curve from the current point, approximated like quadraticCurveTo with 20 line
+        /// segments.
+        /// </summary>
+        public void bezierCurveTo(double cp1x, double cp1y, double cp2x, double cp2y, double x, double y)
+        {
+            if (currentPath == null)
+            {
+                beginPath();
+            }
+
+            double lastX = JsPath.currentX;
+            double lastY = JsPath.currentY;
+
+            var cp1 = transform.TransformCoords(cp1x, cp1y);
+            var cp2 = transform.TransformCoords(cp2x, cp2y);
+            var end = transform.TransformCoords(x, y);
+
+            int numPoints = 20;
+            for (int i = 1; i <= numPoints; i++)
+            {
+                double t = (double)i / numPoints;
+                double pointX = Math.Pow(1 - t, 3) * lastX + 3 * Math.Pow(1 - t, 2) * t * cp1.Item1 + 3 * (1 - t) * t * t * cp2.Item1 + Math.Pow(t, 3) * end.Item1;
+                double pointY = Math.Pow(1 - t, 3) * lastY + 3 * Math.Pow(1 - t, 2) * t * cp1.Item2 + 3 * (1 - t) * t * t * cp2.Item2 + Math.Pow(t, 3) * end.Item2;
+                currentPath.LineTo(pointX, pointY);
+            }
+
+            JsPath.currentX = end.Item1;
+            JsPath.currentY = end.Item2;
+        }
+
+        /// <summary>
+        /// Kept as set; drawing does not composite.
+        /// </summary>
+        public string globalCompositeOperation { get; set; }
 
         /// <summary>
         /// Repaints every pixel with backColor, then puts back the drawing color.

@@ -301,36 +301,36 @@ namespace StepBack
                 }
             }
 
-            public override long NextInt64()
+            public new long NextInt64()
             {
                 lock (LockObject)
                 {
-                    var G = base.NextInt64();
+                    var G = ((Random)this).NextInt64();
                     return G;
                 }
             }
-            public override long NextInt64(long minValue, long maxValue)
+            public new long NextInt64(long minValue, long maxValue)
             {
                 lock (LockObject)
                 {
-                    var G = base.NextInt64(minValue, maxValue);
+                    var G = ((Random)this).NextInt64(minValue, maxValue);
                     return G;
                 }
             }
-            public override long NextInt64(long maxValue)
+            public new long NextInt64(long maxValue)
             {
                 lock (LockObject)
                 {
-                    var G = base.NextInt64(maxValue);
+                    var G = ((Random)this).NextInt64(maxValue);
                     return G;
                 }
             }
 
-            public override float NextSingle()
+            public new float NextSingle()
             {
                 lock (LockObject)
                 {
-                    return base.NextSingle();
+                    return ((Random)this).NextSingle();
                 }
             }
 

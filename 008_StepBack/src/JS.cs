@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 
-namespace StepBack
+namespace StepBack.Helpers
 {
     /// <summary>
     /// Static helpers that copy script-style globals: math, time, arrays and random numbers.
@@ -83,16 +83,21 @@ namespace StepBack
             return System.Math.Sqrt(square);
         }
 
-        public static object Object() => new ExpandoObject();
+        /// <summary>
+        /// Clamps value to the range min..max.
+        /// </summary>
+        public static double Range(double value, double min, double max) => value < min ? min : value > max ? max : value;
+
+        public static dynamic Object() => new ExpandoObject();
         /// <summary>
         /// Returns its argument as it is, with no copy.
         /// </summary>
         public static object Object(object input) => input; 
 
-        public static JsArray<object> Array() => new JsArray<object>();
-        public static JsArray<object> Array(params object[] obj)
+        public static JsArray<dynamic> Array() => new JsArray<dynamic>();
+        public static JsArray<dynamic> Array(params object[] obj)
         {
-            JsArray<object> retObj = new JsArray<object>();
+            JsArray<dynamic> retObj = new JsArray<dynamic>();
             foreach (object input in obj)
             {
                 retObj.push(input);
@@ -119,5 +124,54 @@ namespace StepBack
             input.InsertRange(start, items);
             return outputItems; 
         } 
+    }
+
+    /// <summary>
+    /// Script-style object: members set by name through the indexer or as dynamic members, and an
+    /// unset member reads as null.
+    /// </summary>
+    public class JsObject : DynamicObject
+    {
+        Dictionary<string, object> members = new Dictionary<string, object>();
+
+        public object this[string name]
+        {
+            get => members.TryGetValue(name, out var value) ? value : null;
+            set => members[name] = value;
+        }
+
+        public bool ContainsKey(string name) => members.ContainsKey(name);
+
+        public override bool TryGetMember(GetMemberBinder binder, out object result)
+        {
+            result = this[binder.Name];
+            return true;
+        }
+
+        public override bool TrySetMember(SetMemberBinder binder, object value)
+        {
+            members[binder.Name] = value;
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Script-style members on plain lists.
+    /// </summary>
+    public static class JsListExtensions
+    {
+        /// <summary>
+        /// Runs the action over a snapshot, so it may change the list without breaking the loop.
+        /// </summary>
+        public static void forEach<T>(this List<T> list, Action<T> action)
+        {
+            foreach (var item in list.ToArray())
+                action(item);
+        }
+
+        /// <summary>
+        /// A script-style array of the results of func on each item, in order.
+        /// </summary>
+        public static JsArray<TResult> map<T, TResult>(this List<T> list, Func<T, TResult> func) => new JsArray<TResult>(list.Select(func));
     }
 }

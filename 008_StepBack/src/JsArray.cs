@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 
-namespace StepBack
+namespace StepBack.Helpers
 {
     /// <summary>
     /// List with script-style members. Only push, shift, splice and the copy in forEach take the
@@ -12,6 +12,14 @@ namespace StepBack
     public class JsArray<T> : List<T>
     {
         object arrLock = new object();
+
+        public JsArray()
+        {
+        }
+
+        public JsArray(IEnumerable<T> items) : base(items)
+        {
+        }
         public void push(T item)
         {
             lock (arrLock)
@@ -45,6 +53,46 @@ namespace StepBack
 
 
         public double length => base.Count;
+        public int Length => base.Count;
+
+        /// <summary>
+        /// A new array of the results of func on each item, in order.
+        /// </summary>
+        public JsArray<TResult> map<TResult>(Func<T, TResult> func) => new JsArray<TResult>(this.Select(func));
+
+        /// <summary>
+        /// A new array of the items for which predicate is true, in order.
+        /// </summary>
+        public JsArray<T> filter(Func<T, bool> predicate) => new JsArray<T>(this.Where(predicate));
+
+        /// <summary>
+        /// Sorts in place by the sign of compare(a, b), as a script comparator returns it.
+        /// </summary>
+        public void sort(Func<T, T, dynamic> compare)
+        {
+            lock (arrLock)
+            {
+                base.Sort((a, b) => Math.Sign((double)compare(a, b)));
+            }
+        }
+
+        /// <summary>
+        /// One item picked with JS.rnd; throws if the array is empty.
+        /// </summary>
+        public T getRandom() => base[JS.rnd.Next(Count)];
+
+        /// <summary>
+        /// Removes and returns the last item; throws if the array is empty.
+        /// </summary>
+        public T pop()
+        {
+            lock (arrLock)
+            {
+                T item = base[Count - 1];
+                this.RemoveAt(Count - 1);
+                return item;
+            }
+        }
 
         /// <summary>
         /// Runs the action over a snapshot, so it may change this array without breaking the loop.

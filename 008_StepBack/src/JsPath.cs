@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace StepBack
+namespace StepBack.Helpers
 {
     using System.Drawing;
 

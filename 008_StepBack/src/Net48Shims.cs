@@ -43,6 +43,49 @@ namespace System
                 if (seen.Add(key(item))) yield return item;
         }
 
+        extension(string)
+        {
+            public static string Join(char separator, IEnumerable<string> values) => string.Join(separator.ToString(), values);
+        }
+
+        extension(Random random)
+        {
+            public long NextInt64(long max) => (long)(random.NextDouble() * max);
+        }
+
+        extension(string text)
+        {
+            public string[] Split(string separator) => text.Split(new[] { separator }, StringSplitOptions.None);
+        }
+
+        extension(System.IO.Hashing.Crc32 crc)
+        {
+            public uint Get(byte[] data)
+            {
+                crc.Reset();
+                crc.Append(data);
+                return crc.GetCurrentHashAsUInt32();
+            }
+        }
+
+        extension<T>(System.Collections.Concurrent.ConcurrentQueue<T> queue)
+        {
+            public void Clear()
+            {
+                while (queue.TryDequeue(out _)) { }
+            }
+        }
+
+        extension(string text)
+        {
+            public bool StartsWith(char value) => text.Length > 0 && text[0] == value;
+        }
+
+        extension(string text)
+        {
+            public string[] Split(char separator, StringSplitOptions options) => text.Split(new[] { separator }, options);
+        }
+
         // (new shims above this line)
     }
 }

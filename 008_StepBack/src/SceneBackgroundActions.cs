@@ -6,7 +6,6 @@ namespace StepBack
     // BACKGROUND animations
 
     using static Helpers.JS;
-    using static Helpers.Unity;
 
     using static Globals;
     using Helpers;

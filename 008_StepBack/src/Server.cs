@@ -7,7 +7,6 @@ using StepBack.Rendering;
 using StepBack.WorldEmulator;
 using System;
 using System.Drawing;
-using static StepBack.NodeSystem.Nodes;
 using static StepBack.WorldEmulator.CavernWorkFlow;
 
 namespace StepBack

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace StepBack
+namespace StepBack.Helpers
 {
     /// <summary>
     /// Instance math helpers, so game code can call Math.x through JS.Math.
@@ -27,5 +27,9 @@ namespace StepBack
         public double sin(double a) => Math.Sin(a);
         public double ceil(double a) => Math.Ceiling(a);
         public double log(double value) => Math.Log(value);
+        public double Floor(double val1) => Math.Floor(val1);
+        public double Sqrt(double d) => Math.Sqrt(d);
+        public double Min(double val1, double val2) => Math.Min(val1, val2);
+        public double Max(double val1, double val2) => Math.Max(val1, val2);
     }
 }

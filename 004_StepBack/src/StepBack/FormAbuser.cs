@@ -1,6 +1,7 @@
 namespace StepBack;
 
 using System.Runtime.ExceptionServices;
+using System.Windows.Forms;
 
 /// <summary>
 /// Runs delegates on the thread that owns SyncObject.

@@ -1,13 +1,6 @@
 using StepBack;
-using StepBack.Globals_d;
-using StepBack.Globals_d.OLC_d;
 using StepBack.Helpers;
-using StepBack.IniFile;
-using StepBack.Init;
-using StepBackLib;
 using StepBack.Game;
-using StepBackLib.Globals_d;
-using StepBackLib.Multiplayer;
 using System.Diagnostics;
 
 namespace StepBackWindows;
@@ -128,7 +121,9 @@ public class WinFormsLoader : Form
                             ProcessStartInfo psi = new ProcessStartInfo
                             {
                                 FileName = "TOOL_UpdatePull.exe",
-                                WorkingDirectory = Globals.currentDir
+                                WorkingDirectory = Globals.currentDir,
+                                // net48 would go through the shell, which finds no .exe in the working directory under Mono.
+                                UseShellExecute = false
                             };
                             Process.Start(psi);
                             // Exits inside the constructor, so the loader and renderer never

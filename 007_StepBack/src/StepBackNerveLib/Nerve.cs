@@ -40,6 +40,8 @@ public static class Nerve
                 // commands.
                 process.StartInfo.Arguments = $"LINUX_Node.dll new start";
             }
+            // net48 starts through the shell unless told otherwise, and the shell cannot redirect.
+            process.StartInfo.UseShellExecute = false;
             process.StartInfo.RedirectStandardOutput = true;
             process.StartInfo.RedirectStandardError = true;
             // Output is redirected but reading is never begun, so no event is raised.

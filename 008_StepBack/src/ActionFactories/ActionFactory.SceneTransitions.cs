@@ -12,8 +12,8 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using static StepBack.Game.GameEngine;
-using StepBack.WorldEmulator.PhysicObjects;
-using LunarBind;
+using ExecutableScenes = StepBack.ActionFactories.SceneForegroundActions;
+using ExecutableTransitions = StepBack.ActionFactories.SceneTransitionActions;
 
 namespace StepBack.ActionFactories;
 
@@ -265,7 +265,7 @@ internal partial class SceneTransitionActions
 
             ActionFactory.RequestTransition(
               bgData,
-              returnToThisContext: false
+              insertFirst: false
               );
 
             // Spoils are displayed after the transition request is queued, so the display runs
@@ -276,7 +276,7 @@ internal partial class SceneTransitionActions
           {
             ActionFactory.RequestTransition(
             bgData,
-            returnToThisContext: false
+            insertFirst: false
             );
           }
 
@@ -352,6 +352,8 @@ internal partial class SceneTransitionActions
           var size = 15;
           var pointWatch =
             new List<MutableCharWatch>();
+          var flood = new FloodScope { pck = pck };
+          var floodLayer = new FloodLayer { pointWatch = pointWatch, WorkLayer = WorkLayer };
 
           for (var i = 0; i < size; i++)
           {
@@ -411,7 +413,7 @@ internal partial class SceneTransitionActions
                   // allows.
                   if (chance > 80 || SB.Rationale.State.FirmwareContext == ProviderFirmwareContext.PROD)
                   {
-                    MutableOrthoGon(item, '▓', ref pck, ref WorkLayer);
+                    SpreadToNeighbours(item, '▓', ref flood, ref floodLayer);
                     item.c = '▒';
                   }
 
@@ -486,7 +488,7 @@ internal partial class SceneTransitionActions
                   // faster than the first phase covered.
                   if (chance > 69 || SB.Rationale.State.FirmwareContext == ProviderFirmwareContext.PROD)
                   {
-                    MutableOrthoGon(item, '░', ref pck, ref WorkLayer);
+                    SpreadToNeighbours(item, '░', ref flood, ref floodLayer);
                     item.c = '¶';
                   }
 
@@ -559,6 +561,8 @@ internal partial class SceneTransitionActions
           var size = 15;
           var pointWatch =
             new List<MutableCharWatch>();
+          var flood = new FloodScope { pck = pck };
+          var floodLayer = new FloodLayer { pointWatch = pointWatch, WorkLayer = WorkLayer };
 
           for (var i = 0; i < size; i++)
           {
@@ -613,7 +617,7 @@ internal partial class SceneTransitionActions
                   // chance on every firmware.
                   if (chance > 80)
                   {
-                    MutableBiPoint(item, '▓', ref pck, ref WorkLayer);
+                    MutableBiPoint(item, '▓', ref flood, ref floodLayer);
                     item.c = '▒';
                   }
 
@@ -685,7 +689,7 @@ internal partial class SceneTransitionActions
                   var chance = Globals.IntemporalRandom.Next(100);
                   if (chance > 69)
                   {
-                    MutableBiPoint(item, '░', ref pck, ref WorkLayer);
+                    MutableBiPoint(item, '░', ref flood, ref floodLayer);
                     item.c = '¶';
                   }
 
@@ -757,6 +761,8 @@ internal partial class SceneTransitionActions
           var size = 15;
           var pointWatch =
             new List<MutableCharWatch>();
+          var flood = new FloodScope { pck = pck };
+          var floodLayer = new FloodLayer { pointWatch = pointWatch, WorkLayer = WorkLayer };
 
           var fixedGap = 4;
           var prevGap = 0;
@@ -815,7 +821,7 @@ internal partial class SceneTransitionActions
                   var chance = Globals.IntemporalRandom.Next(100);
                   if (chance > 69 || SB.Rationale.State.FirmwareContext == ProviderFirmwareContext.PROD)
                   {
-                    MutableBiPoint(item, '░', ref pck, ref WorkLayer);
+                    MutableBiPoint(item, '░', ref flood, ref floodLayer);
                     item.c = '¶';
                   }
 
@@ -876,6 +882,8 @@ internal partial class SceneTransitionActions
           var size = 15;
           var pointWatch =
             new List<MutableCharWatch>();
+          var flood = new FloodScope { pck = pck };
+          var floodLayer = new FloodLayer { pointWatch = pointWatch, WorkLayer = WorkLayer };
 
           for (var i = 0; i < size; i++)
           {
@@ -938,7 +946,7 @@ internal partial class SceneTransitionActions
                   var chance = Globals.IntemporalRandom.Next(100);
                   if (chance > 80 || SB.Rationale.State.FirmwareContext == ProviderFirmwareContext.PROD)
                   {
-                    MutableOrthoGon(item, '▓', ref pck, ref WorkLayer);
+                    SpreadToNeighbours(item, '▓', ref flood, ref floodLayer);
                     item.c = '▒';
                   }
 
@@ -1009,7 +1017,7 @@ internal partial class SceneTransitionActions
                   // paradox reveal lingers unless on PROD firmware.
                   if (chance > 95 || SB.Rationale.State.FirmwareContext == ProviderFirmwareContext.PROD)
                   {
-                    MutableOrthoGon(item, '░', ref pck, ref WorkLayer);
+                    SpreadToNeighbours(item, '░', ref flood, ref floodLayer);
                     item.c = '¶';
                   }
 

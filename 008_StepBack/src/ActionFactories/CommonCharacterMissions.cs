@@ -2,7 +2,6 @@ using System;
 using StepBack.WorldEmulator;
 using System.Collections.Generic;
 using System.Linq;
-using StepBack.ActionSystem2;
 
 namespace StepBack.ActionFactories
 {

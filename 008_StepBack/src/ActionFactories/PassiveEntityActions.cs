@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using StepBack.Rendering;
 using StepBack.WorldEmulator;
-using SB;
 using StepBack.Game.Terrain;
 
 namespace StepBack.ActionFactories

@@ -1,3 +1,4 @@
+using Math = System.Math;
 using StepBack.Helpers;
 using StepBack.Rendering;
 using StepBack.Game;
@@ -6,7 +7,6 @@ using System.Threading.Channels;
 using System.Runtime.CompilerServices;
 using static StepBack.ActionFactories.SceneBackgroundActions;
 using static StepBack.Helpers.JS;
-using static StepBack.SoundFactory;
 #pragma warning disable 168
 #pragma warning disable 649
 
@@ -330,5 +330,114 @@ namespace StepBack.ActionFactories
                 instance.ctx.flush(DrawLayer);
             }
         };
+
+
+
+
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Background_BG_JsPort_FIELD_FastFillWhite
+        {
+            public (int, int) canvas;
+            public Canvas ctx;
+            public byte[,] pixelStates;
+            public int[,] ditherPattern;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Background_BG_JsPort_FIELD_FastSpinningAtom
+        {
+            public dynamic canvas;
+            public Canvas ctx;
+            public dynamic x;
+            public dynamic y;
+            public dynamic speedX;
+            public dynamic speedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Background_BG_JsPort_FIELD_FerrisWheel
+        {
+            public dynamic canvas;
+            public Canvas ctx;
+            public dynamic radius;
+            public dynamic count;
+            public dynamic angle;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Background_BG_JsPort_FIELD_FewSpazzingStars
+        {
+            public (int, int) canvas;
+            public Canvas ctx;
+            public JsArray<dynamic> waves;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Background_BG_JsPort_FIELD_FireParticles
+        {
+            public dynamic canvas;
+            public Canvas ctx;
+            public dynamic points;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Background_BG_JsPort_FIELD_Firelines
+        {
+            public dynamic canvas;
+            public Canvas ctx;
+            public dynamic xSpeed;
+            public JsArray<dynamic> particles;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Background_BG_JsPort_FIELD_FlashGrid
+        {
+            public dynamic canvas;
+            public Canvas ctx;
+            public dynamic angle;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Background_BG_JsPort_FallingSnowBalls
+        {
+            public (int, int) canvas;
+            public Canvas ctx;
+            public dynamic speed;
+            public JsArray<double> pointsX;
+            public JsArray<double> pointsY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Background_FIELD_FallingBlocks
+        {
+            public dynamic canvas;
+            public Canvas ctx;
+            public dynamic rows;
+            public dynamic cols;
+            public JsArray<JsArray<object>> grid;
+        }
     }
 }

@@ -36,4 +36,14 @@ internal partial class SceneBackgroundActions
         // Advancing per call makes successive frames shift the pattern.
         a.angle += 0.01;
     }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class na
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+    }
 }

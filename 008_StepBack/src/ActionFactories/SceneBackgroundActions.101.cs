@@ -41,5 +41,17 @@ namespace StepBack.ActionFactories
 				}
 			}
 		}
+
+		/// <summary>
+		/// State that the helpers of this piece share by ref.
+		/// </summary>
+		internal class nd
+		{
+			public Canvas ctx;
+			public dynamic backgroundColor;
+			public (int, int) canvas;
+			public JsArray<dynamic> shapes;
+			public dynamic lineColor;
+		}
 	}
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace StepBack.ActionFactories
 {
-    class SceneBackgroundActions
+    partial class SceneBackgroundActions
     {
         /// <summary>
         /// Scale is 4/(4-z), so z=2 doubles size; z=4 divides by zero, and integer z gives integer

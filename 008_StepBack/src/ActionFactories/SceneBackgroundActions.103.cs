@@ -28,7 +28,7 @@ internal partial class SceneBackgroundActions
                 {
                     dynamic point = state.points[i];
                     dynamic rotatedPoint = RotatePoint(point, state.angleU);
-                    dynamic projectedPoint = ayk(rotatedPoint, ref state);
+                    dynamic projectedPoint = FindScenePoint(rotatedPoint, ((int)state.canvas.width, (int)state.canvas.height));
                     state.ctx.fillStyle = "white";
                     state.ctx.fillRect(StepBack.Helpers.JS.floor(projectedPoint.x), StepBack.Helpers.JS.floor(projectedPoint.y), 1, 1);
                 }
@@ -128,5 +128,50 @@ internal partial class SceneBackgroundActions
     {
         state.ctx.fillStyle = "white";
         state.ctx.fillRect((double)x, (double)y, (double)1, (double)1);
+    }
+
+
+
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class ne
+    {
+        public StepBack.Helpers.Canvas ctx;
+        public dynamic canvas;
+        public dynamic angleU;
+        public dynamic angleV;
+        public StepBack.Helpers.JsArray<dynamic> points;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class nf
+    {
+        public StepBack.Helpers.Canvas ctx;
+        public dynamic canvas;
+        public dynamic angle;
+        public dynamic frameCount;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class ng
+    {
+        public dynamic canvas;
+        public StepBack.Helpers.Canvas ctx;
+        public dynamic radius;
+        public dynamic angle;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class nh
+    {
+        public StepBack.Helpers.Canvas ctx;
     }
 }

@@ -35,7 +35,7 @@ internal partial class SceneBackgroundActions
             {
                 // Cells fill 119 per row, so the 6902 points map onto exactly 58 rows; index 240
                 // marks column 2 of row 2.
-                ayt(index % 119, JS.floor(index / 119), ref a);
+                PlotSmallScreenPixel(index % 119, JS.floor(index / 119), ref a);
             }
         }
     }

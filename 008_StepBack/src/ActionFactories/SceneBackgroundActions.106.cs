@@ -3,7 +3,7 @@ using System;
 namespace StepBack.ActionFactories {
 	internal partial class SceneBackgroundActions {
 		private static void RunFrameSteps(ref SceneBackgroundActions.nh a) {
-			ays(ref a);
+			ClearSmallScreen(ref a);
 			ayu(ref a);
 			ayv(ref a);
 		}
@@ -23,6 +23,17 @@ namespace StepBack.ActionFactories {
 			int b = a.ditherMatrix[y % 4, x % 4] * 17;
 			// The comparison is strict, so an intensity equal to the threshold stays off.
 			return a1 > b;
+		}
+
+		/// <summary>
+		/// State that the helpers of this piece share by ref.
+		/// </summary>
+		internal class ni
+		{
+			public dynamic ditherMatrix;
+			public StepBack.Helpers.Canvas ctx;
+			public (int, int) canvas;
+			public StepBack.Helpers.JsArray<dynamic> wavyElements;
 		}
 	}
 }

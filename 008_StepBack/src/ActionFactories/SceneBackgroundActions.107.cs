@@ -1,11 +1,6 @@
-using AdvancedScreenEffects;
-using StepBack.Frontend;
 using System;
 using System.ComponentModel.Design;
-using StepBack.Backend;
 using StepBack.Helpers;
-using StepBack.Video.Actors;
-using VRUN_GenStandard;
 
 namespace StepBack.ActionFactories
 {
@@ -33,7 +28,7 @@ namespace StepBack.ActionFactories
 						// Fades linearly from 1 at the centre to 0 at the edge. For example, with
 						// j = 4 and k = 2 the intensity is 0.5.
 						double intensity = 1.0 - Math.Abs((double)k) / (double)j;
-						if (pixelX >= 0 && pixelX < state.canvas.Item1 && pixelY >= 0 && pixelY < state.canvas.Item2 && SceneBackgroundActions.ayy(pixelX, pixelY, intensity, ref state))
+						if (pixelX >= 0 && pixelX < state.canvas.Item1 && pixelY >= 0 && pixelY < state.canvas.Item2 && SceneBackgroundActions.IsDitherPixelOn(pixelX, pixelY, intensity, ref state))
 						{
 							state.ctx.RAW_pixel(pixelX, pixelY, 255);
 						}

@@ -1,9 +1,7 @@
-using StepBack.API;
 using StepBack.Helpers;
 using System;
 using System.Net.Http;
 using System.Timers;
-using VRUN_GenStandard;
 
 namespace StepBack.ActionFactories
 {
@@ -75,6 +73,16 @@ namespace StepBack.ActionFactories
             }
 
             scene.ctx.stroke();
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class nj
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> points;
         }
     }
 }

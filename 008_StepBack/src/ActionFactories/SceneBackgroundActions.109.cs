@@ -71,5 +71,40 @@ internal partial class SceneBackgroundActions
 		// This method advances its own angle by 0.01 per call.
 		state.angle += 0.01;
 	}
+
+
+
+	/// <summary>
+	/// State that the helpers of this piece share by ref.
+	/// </summary>
+	internal class nk
+	{
+		public Canvas ctx;
+		public (int, int) canvas;
+		public dynamic x;
+		public dynamic y;
+	}
+
+	/// <summary>
+	/// State that the helpers of this piece share by ref.
+	/// </summary>
+	internal class nl
+	{
+		public Canvas ctx;
+		public (int, int) canvas;
+		public dynamic offset;
+		public dynamic angle;
+	}
+
+	/// <summary>
+	/// State that the helpers of this piece share by ref.
+	/// </summary>
+	internal class nm
+	{
+		public Canvas ctx;
+		public (int, int) canvas;
+		public dynamic angle;
+		public dynamic speed;
+	}
 }
 }

@@ -1,11 +1,6 @@
-using StepBack.LObjs;
-using StepBack.Structures;
-using static StepBack.Game;
-using static StepBack.GameState;
-using static StepBack.Helpers;
-using static StepBack.Audio;
-using static StepBack.Rendering;
-using static StepBack.Input;
+using StepBack.Game;
+using StepBack.Helpers;
+using StepBack.Rendering;
 using JSC = StepBack.Helpers.JS;
 
 namespace StepBack.ActionFactories;
@@ -45,4 +40,15 @@ internal partial class SceneBackgroundActions {
             state.frameCount++;
         }
 
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class no
+    {
+        public StepBack.Helpers.Canvas ctx;
+        public (int, int) canvas;
+        public dynamic waves;
+        public dynamic frameCount;
+    }
 }

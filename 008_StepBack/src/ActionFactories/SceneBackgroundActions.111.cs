@@ -79,5 +79,28 @@ namespace StepBack.ActionFactories
             bgRenderData.rotationX += 0.001;
             bgRenderData.rotationY += 0.002;
         }
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class WaveData
+        {
+            public Canvas ctx;
+            public dynamic canvas;
+            public dynamic waveCount;
+            public dynamic waves;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class mBackgroundRenderData
+        {
+            public Canvas ctx;
+            public dynamic canvas;
+            public dynamic rotationX;
+            public dynamic rotationY;
+        }
     }
 }

@@ -203,5 +203,70 @@ namespace StepBack.ActionFactories
             a.x = a.canvas.x / 2 + JS.cos(a.angle) * (a.canvas.x / 2 - 10);
             a.y = a.canvas.y / 2 + JS.sin(a.angle) * (a.canvas.y / 2 - 20);
         }
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Vars1
+        {
+            public Canvas ctx;
+            public dynamic canvas;
+            public JsArray<dynamic> frames;
+            public dynamic animationIndex;
+            public dynamic counter;
+            public dynamic frameCount;
+            public dynamic pixels;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Vars2
+        {
+            public Canvas ctx;
+            public dynamic canvas;
+            public JsArray<dynamic> linesX;
+            public dynamic lineSpeedsX;
+            public dynamic linesY;
+            public dynamic lineSpeedsY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Vars3
+        {
+            public Canvas ctx;
+            public dynamic canvas;
+            public dynamic frame;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Vars4
+        {
+            public Canvas ctx;
+            public dynamic canvas;
+            public dynamic offsetX;
+            public dynamic ditherMatrix;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class Vars5
+        {
+            public Canvas ctx;
+            public dynamic canvas;
+            public dynamic RESOLUTION;
+            public dynamic x;
+            public dynamic y;
+            public dynamic angle;
+        }
     }
 }

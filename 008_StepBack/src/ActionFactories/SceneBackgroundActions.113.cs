@@ -1,3 +1,4 @@
+using Math = System.Math;
 using System;
 using StepBack.Helpers;
 using static StepBack.Helpers.JS;
@@ -166,5 +167,55 @@ namespace StepBack.ActionFactories
             a.bubbleY += a.ySpeed;
         }
 
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class BouncingDotsState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> x;
+            public dynamic y;
+            public dynamic dx;
+            public dynamic dy;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class FractalState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class HypercubeState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class WavesState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic waveOffset;
+            public dynamic bubbleX;
+            public dynamic bubbleSize;
+            public dynamic xSpeed;
+            public dynamic bubbleY;
+            public dynamic ySpeed;
+        }
     }
 }

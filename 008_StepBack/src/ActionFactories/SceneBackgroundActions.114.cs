@@ -1,9 +1,5 @@
-using StepBack.Helpers.Middleware;
 using StepBack.Helpers;
-using StepBack.Helpers.YAML;
 using YamlDotNet.Serialization;
-using static StepBack.Localize;
-using static StepBack.VSSIdent.VSTable;
 
 namespace StepBack.ActionFactories
 {
@@ -39,6 +35,16 @@ namespace StepBack.ActionFactories
 				scene.ctx.fillRect(i, (int)JS.floor(wave.y), 1, 1);
 				i += 1;
 			}
+		}
+
+		/// <summary>
+		/// State that the helpers of this piece share by ref.
+		/// </summary>
+		internal class of
+		{
+			public Canvas ctx;
+			public (int, int) canvas;
+			public dynamic waves;
 		}
 	}
 }

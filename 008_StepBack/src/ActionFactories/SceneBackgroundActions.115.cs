@@ -1,7 +1,6 @@
+using Math = System.Math;
 using System;
-using StepBack.JSHelpers;
 using static StepBack.Helpers.JS;
-using StepBack.Cool;
 using StepBack.Helpers;
 
 namespace StepBack.ActionFactories;
@@ -10,7 +9,7 @@ namespace StepBack.ActionFactories;
 /// Both scenes clear the whole surface to black first, then paint white shapes on top; each method
 /// draws one frame only.
 /// </summary>
-internal class SceneBackgroundActions
+internal partial class SceneBackgroundActions
 {
 	public void circles(){
 		var canvas = (w: window.innerWidth, h: window.innerHeight);

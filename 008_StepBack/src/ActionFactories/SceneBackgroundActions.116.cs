@@ -1,3 +1,4 @@
+using Math = System.Math;
 using System;
 using static StepBack.Helpers.JS;
 
@@ -216,6 +217,73 @@ namespace StepBack.ActionFactories
             }
 
             a.frameNumber += 0.01;
+        }
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class oi
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic waveSpeed;
+            public dynamic bubbleCount;
+            public dynamic bubbleSize;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ok
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic y;
+            public dynamic x;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ol
+        {
+            public dynamic dither25;
+            public dynamic dither50;
+            public dynamic dither75;
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic speed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class op
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic RESOLUTION;
+            public dynamic x;
+            public dynamic y;
+            public dynamic HEIGHT;
+            public dynamic wavyOffset;
+            public dynamic waveSpeed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class oq
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic frameNumber;
         }
     }
 }

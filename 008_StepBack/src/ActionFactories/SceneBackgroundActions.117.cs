@@ -37,5 +37,15 @@ namespace StepBack.ActionFactories
                 scene.wavyLines[i] = l;
             }
         }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class os
+        {
+            public Canvas ctx;
+            public dynamic canvas;
+            public JsArray<dynamic> wavyLines;
+        }
     }
 }

@@ -20,5 +20,18 @@ namespace StepBack.ActionFactories
             // Advancing phase each frame shifts the wave.
             state.angle += 0.01;
         }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ot
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic angle;
+            public dynamic speed;
+            public dynamic radius;
+        }
     }
 }

@@ -37,5 +37,15 @@ namespace StepBack.ActionFactories
                 };
             }
         }//end ban
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ou
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic points;
+        }
     }//end SceneBackgroundActions
 }//end

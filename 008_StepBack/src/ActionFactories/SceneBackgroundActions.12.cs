@@ -6,7 +6,6 @@ using StepBack.Rendering;
 using JS = StepBack.Helpers.JS;
 
 using System.Runtime.CompilerServices;
-using static StepBack.Rendering.LayerLogic;
 using static StepBack.ActionFactories.SceneBackgroundActions;
 
 namespace StepBack.ActionFactories

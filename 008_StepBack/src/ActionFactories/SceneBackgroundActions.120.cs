@@ -69,4 +69,40 @@ partial class SceneBackgroundActions {
 			state.particles.push(particle);
 		}
 	}
+
+
+
+	/// <summary>
+	/// State that the helpers of this piece share by ref.
+	/// </summary>
+	internal class ov
+	{
+		public StepBack.Helpers.Canvas ctx;
+		public (int, int) canvas;
+		public dynamic offset;
+	}
+
+	/// <summary>
+	/// State that the helpers of this piece share by ref.
+	/// </summary>
+	internal class ow
+	{
+		public StepBack.Helpers.Canvas ctx;
+		public (int, int) canvas;
+		public dynamic alpha;
+		public dynamic beta;
+		public dynamic gamma;
+		public dynamic delta;
+	}
+
+	/// <summary>
+	/// State that the helpers of this piece share by ref.
+	/// </summary>
+	internal class oy
+	{
+		public (int, int) canvas;
+		public StepBack.Helpers.JsArray<dynamic> particles;
+		public StepBack.Helpers.Canvas ctx;
+		public dynamic speedX;
+	}
 }

@@ -58,4 +58,18 @@ internal partial class SceneBackgroundActions
             }
         }
     }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class oz
+    {
+        public dynamic animationFrame;
+        public dynamic waveOffset;
+        public dynamic waveSpeed;
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> pixels;
+        public dynamic waveHeight;
+    }
 }

@@ -42,5 +42,16 @@ namespace StepBack.ActionFactories
             // Incremented after painting, so the next frame's wave is shifted.
             a.time++;
         }
+
+            /// <summary>
+            /// State that the helpers of this piece share by ref.
+            /// </summary>
+            internal class pa
+            {
+                public Canvas ctx;
+                public (int, int) canvas;
+                public dynamic pixels;
+                public dynamic time;
+            }
     }
 }

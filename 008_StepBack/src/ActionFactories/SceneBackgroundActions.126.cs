@@ -320,4 +320,81 @@ internal partial class SceneBackgroundActions
 
     a.x += 0.01;
   }
+
+
+
+
+
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class CoolGreenState
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+        public dynamic xSpeed;
+        public dynamic ySpeed;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class DitheredPlasmaState
+    {
+        public dynamic ditherPatterns;
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+        public dynamic speed;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class SandstormState
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class ShaderPState
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic rows;
+        public dynamic cols;
+        public dynamic pixelSize;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class SpiderwebState
+    {
+        public (int, int) canvas;
+        public dynamic previousFrame;
+        public Canvas ctx;
+        public dynamic random;
+        public dynamic x;
+        public dynamic y;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class WavesPlasmaState
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> waves;
+        public dynamic amplitude;
+        public dynamic xSpeed;
+        public dynamic waveSize;
+    }
 }

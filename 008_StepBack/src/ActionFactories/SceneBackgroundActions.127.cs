@@ -1,16 +1,9 @@
-using LunarBind;
 using MoonSharp.Interpreter;
-using StepBack.Canvas.Backgrounds;
-using StepBack.Data.Scripting;
-using StepBack.Extensions;
 using StepBack.Helpers;
-using StepBack.Scenes;
-using StepBackLib.ActionFactories;
-using StepBackLib.Image;
 
 namespace StepBack.ActionFactories;
 
-internal class SceneBackgroundActions
+internal partial class SceneBackgroundActions
 {
     /// <summary>
     /// Perspective projection with a viewer distance of 4; z near 4 makes the scale grow without

@@ -1,15 +1,14 @@
-using LunarMenu;
+using Math = System.Math;
 using Newtonsoft.Json;
-using StepBack.Core;
 using StepBack.Game;
 using StepBack.Helpers;
-using static StepBack.Helpers.System;
+using static StepBack.Helpers.JS;
 
 namespace StepBack.ActionFactories
 {
     partial class SceneBackgroundActions
     {
-        static void DrawTorus(ref TorusState a)
+        static void DrawTorus(ref CanvasScope a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -293,6 +292,83 @@ namespace StepBack.ActionFactories
             int ditherX = x % 4;
             int ditherY = y % 4;
             return threshold > a.ditherMatrix[ditherY, ditherX];
+        }
+
+
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class DitherValueState
+        {
+            public dynamic ditherMatrix;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class DitherWaveState
+        {
+            public dynamic ditherMatrix;
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic radius;
+            public dynamic waveSpeed;
+            public dynamic y;
+            public dynamic speedX;
+            public dynamic speedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class DotWaveState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic frameCount;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class HeightLinesState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic frameCount;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class LineWaveState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic y;
+            public dynamic speedX;
+            public dynamic speedY;
+            public dynamic frame;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class SquareWaveState
+        {
+            public dynamic angle;
+            public dynamic speed;
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic RESOLUTION;
+            public dynamic waveHeight;
         }
     }
 }

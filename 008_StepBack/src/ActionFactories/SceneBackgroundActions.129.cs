@@ -50,14 +50,22 @@ internal partial class SceneBackgroundActions
 	}
 
 	/// <summary>
-	/// Returns a dynamic object so callers read x and y by name.
+	/// Ordered 4x4 dither: the pixel is lit when the brightness z (0 to 255) is above the matrix
+	/// cell for (x, y) scaled by 16, so z at or below zero never lights a pixel.
 	/// </summary>
-	internal static object CreatePoint(double x, double y)
+	private static bool bbs(double z, int x, int y, ref ps state)
 	{
-		dynamic pos = JS.Object();
-		pos.x = x;
-		pos.y = y;
+		var bayer = new int[,] { { 0, 8, 2, 10 }, { 12, 4, 14, 6 }, { 3, 11, 1, 9 }, { 15, 7, 13, 5 } };
+		return z > bayer[y % 4, x % 4] * 16;
+	}
 
-		return pos;
+	/// <summary>
+	/// State that the helpers of this piece share by ref.
+	/// </summary>
+	internal class ps
+	{
+		public Canvas ctx;
+		public (int, int) canvas;
+		public dynamic angle;
 	}
 }

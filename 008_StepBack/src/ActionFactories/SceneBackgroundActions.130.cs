@@ -1,16 +1,8 @@
+using Math = System.Math;
 using StepBack.Helpers;
-using StepBack.Scene;
 using System;
-using static StepBack.Helpers.Color;
-using static StepBack.Helpers.Input;
-using static StepBack.Helpers.Math;
-using static StepBack.Helpers.Sprite;
-using static StepBack.Helpers.TouchControls;
-using static StepBack.Helpers.UI;
-using static StepBack.Helpers.Types;
+using static StepBack.Helpers.JS;
 using static StepBack.Helpers.Canvas;
-using static StepBack.Elements.Element;
-using static StepBack.Helpers.Callback;
 
 namespace StepBack.ActionFactories
 {
@@ -48,6 +40,18 @@ namespace StepBack.ActionFactories
                 state.ctx.stroke();
             }
 
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class pt
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> lineSegments;
+            public dynamic xSpeed;
+            public dynamic ySpeed;
         }
     }
 }

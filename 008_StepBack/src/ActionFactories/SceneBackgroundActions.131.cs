@@ -1,7 +1,5 @@
+using Math = System.Math;
 using System;
-using static StepBack.Helpers.JS_Array_Functions;
-using static StepBack.Helpers.JS_Functions;
-using static StepBack.Helpers.JS_String_Functions;
 using static StepBack.Helpers.JS;
 using StepBack;
 
@@ -137,7 +135,7 @@ namespace StepBack.ActionFactories
         }
 
 
-        private static void DrawPoint(double x, double y, ref RotatingShapeState state)
+        private static void DrawPoint(double x, double y, ref qa state)
         {
             state.ctx.fillStyle = "white";
             double width = 1;
@@ -147,7 +145,7 @@ namespace StepBack.ActionFactories
             // Truncating places the 1x1 point on a whole pixel.
             state.ctx.fillRect((int)startX, (int)startY, width, height);
         }
-        private static void ClearCanvas(ref RotatingShapeState state)
+        private static void ClearCanvas(ref qa state)
         {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
@@ -181,7 +179,7 @@ namespace StepBack.ActionFactories
         }
 
 
-        private static object Project(double x, double y, double z, ref RotatingShapeState state)
+        private static object Project(double x, double y, double z, ref qa state)
         {
             // Perspective divisor: a point at z = 0 gets scale 25, so (1, 1, 0) on a 200x100
             // canvas lands at (125, 25). z equal to 4 divides by zero, and z above 4 gives a
@@ -199,5 +197,64 @@ namespace StepBack.ActionFactories
         }
 
 
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class NoisyWaveState
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic maxAmplitude;
+            public dynamic minAmplitude;
+            public dynamic x;
+            public dynamic maxSize;
+            public dynamic minSize;
+            public dynamic speedX;
+            public dynamic y;
+            public dynamic speedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class SineBarsState
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic centerY;
+            public dynamic centerX;
+            public dynamic radius;
+            public dynamic speedX;
+            public dynamic speedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class TwinWavesState
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic waveHeight;
+            public dynamic speedX1;
+            public dynamic speedY1;
+            public dynamic speedX2;
+            public dynamic speedY2;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class WavyDotGridState
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic offset;
+            public dynamic angle;
+        }
     }
 }

@@ -10,7 +10,7 @@ internal partial class SceneBackgroundActions
     /// </summary>
     private static void bcf(ref SceneBackgroundActions.qa a)
     {
-        bcb(ref a);
+        ClearCanvas(ref a);
         {
             for (int i = 0; i < 10; i++)
             {
@@ -23,21 +23,21 @@ internal partial class SceneBackgroundActions
                         int offsetX = i - 5;
                         int offsetY = j - 5;
                         int offsetZ = k - 5;
-                        dynamic rotated = bcc(offsetX, offsetY, offsetZ, a.angle);
+                        dynamic rotated = RotateX(offsetX, offsetY, offsetZ, a.angle);
                         double rotatedX = rotated[0];
                         double rotatedY = rotated[1];
                         double rotatedZ = rotated[2];
-                        dynamic transformed = bcd(rotatedX, rotatedY, rotatedZ, a.angle);
+                        dynamic transformed = RotateY(rotatedX, rotatedY, rotatedZ, a.angle);
                         double transformedX = transformed[0];
                         double transformedY = transformed[1];
                         double transformedZ = transformed[2];
-                        dynamic point = bce(transformedX, transformedY, transformedZ, ref a);
+                        dynamic point = Project(transformedX, transformedY, transformedZ, ref a);
                         // Points projected outside [0, width) or [0, height) are skipped.
                         if (point[0] >= 0 && point[0] < a.canvas.Item1 && point[1] >= 0 && point[1] < a.canvas.Item2)
                         {
                             double x0 = JS.floor(point[0]);
                             double y0 = JS.floor(point[1]);
-                            bca(x0, y0, ref a);
+                            DrawPoint(x0, y0, ref a);
                         }
                     }
                 }
@@ -47,5 +47,15 @@ internal partial class SceneBackgroundActions
             // rotation.
             a.angle += 0.01;
         }
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class qa
+    {
+        public dynamic angle;
+        public (int, int) canvas;
+        public Canvas ctx;
     }
 }

@@ -1,5 +1,4 @@
 using StepBack.Helpers;
-using StepBack.Lunarium;
 
 namespace StepBack.ActionFactories
 {
@@ -57,5 +56,45 @@ namespace StepBack.ActionFactories
         /// |sin| above 0.25.
         /// </summary>
         static void DrawPulse(ref qe state) { ClearPulseCanvas(ref state); for (int x = 0; x < state.canvas.Item1; x++) { for (int y = 0; y < state.canvas.Item2; y++) { double wave = JS.sin(x / 10 + JS.now() * 0.001) * JS.cos(y); if (JS.abs(wave) <= 1.0d && x >= -wave * 50.0d && x <= 50.0d + wave * 50.0d && y >= -wave * 20.0d && y <= 20.0d + wave * 20.0d) { DrawPoint(x, y, ref state); } } } for (int x = 0; x < state.canvas.Item1; x++) { for (int y = 0; y < state.canvas.Item2; y++) { double distance = JS.sqrt(x * x + y * y); if (distance <= 50.0d && JS.abs(JS.sin(JS.now() * 0.001)) > JS.pow(distance, 2.0d) / 400.0d) { DrawPoint(x, y, ref state); } } } }
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class qb
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class qc
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> wavyLines;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class qd
+        {
+            public (int, int) canvas;
+            public Canvas ctx;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class qe
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
     }
 }

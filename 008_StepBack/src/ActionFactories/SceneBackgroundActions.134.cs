@@ -1,5 +1,4 @@
 using System;
-using NetCore.Scenes;
 using StepBack.Helpers;
 
 namespace StepBack.ActionFactories
@@ -18,6 +17,14 @@ namespace StepBack.ActionFactories
             result.x = rotatedX * perspective;
             result.y = y * perspective;
             return result;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class BackgroundParams
+        {
+            public dynamic rotation;
         }
     }
 }

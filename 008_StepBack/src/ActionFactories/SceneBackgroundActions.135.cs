@@ -9,7 +9,7 @@ namespace StepBack.ActionFactories
         /// Renders one frame and advances state.rotation by 0.01, so state must be passed by ref
         /// for the rotation to carry into the next call.
         /// </summary>
-        static void DrawPointNetwork(ref PointNetworkState state)
+        static void DrawPointNetwork(ref CanvasScope state)
         {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);

@@ -423,5 +423,119 @@ namespace StepBack.ActionFactories
 
 
         //[ACTIONEND]
+
+
+
+
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class blackHoleValues
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic speed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class chaosFieldValues
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic waveSpeed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class flashyBarsValues
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic waveSpeedX;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lissajousCurvesValues
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic numPoints;
+            public dynamic x;
+            public dynamic y;
+            public JsArray<dynamic> points;
+            public dynamic speedX;
+            public dynamic speedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class mapAreaValues
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class myFloydSteinbergWithPatternValues
+        {
+            public dynamic ch;
+            public dynamic cw;
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic offset;
+            public dynamic speed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class uberWavesValues
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic nPoints;
+            public dynamic offsetX;
+            public dynamic offsetY;
+            public dynamic xCoords;
+            public dynamic yCoords;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class wavyFieldValue
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic y;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class windyDiagonalsValues
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic waveOffsetX;
+        }
     }
 }

@@ -1,5 +1,3 @@
-using StepBack.Exceptions;
-using StepBack.JsonTemplates;
 using StepBack.Helpers;
 using XInput.Wrapper;
 
@@ -27,6 +25,16 @@ namespace StepBack.ActionFactories
                 // always wobbles around its stored value.
                 c.pixels[i].x = x;
             }
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class qp
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> pixels;
         }
     }
 }

@@ -43,4 +43,15 @@ internal partial class SceneBackgroundActions
         // Incremented last so every point in a frame shares the same phase base.
         state.frame++;
     }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class qq
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> wave;
+        public dynamic frame;
+    }
 }

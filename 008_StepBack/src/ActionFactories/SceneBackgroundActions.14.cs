@@ -1,15 +1,8 @@
 using System;
 using System.Threading;
-using StepBack.Audio;
-using StepBack.Core;
-using StepBack.Core.Characters;
-using StepBack.Core.Effects;
 using StepBack.Game;
 using StepBack.Helpers;
-using StepBack.Input;
 using StepBack.Rendering;
-using StepBack.Scenes;
-using StepBack.Singletons;
 
 namespace StepBack.ActionFactories
 {

@@ -1,13 +1,6 @@
 using System.Collections.Concurrent;
 
 using StepBack.Helpers;
-using StepBack.GameData.Script;
-using LunarBind;
-using StepBack.GameData.Character;
-using StepBack.GameData.Character.BehaviourSynthesizers;
-using StepBack.GameData.Scene;
-using StepBack.GameData.Scene.Abstract;
-using StepBack.Helpers.Expressions;
 
 namespace StepBack.ActionFactories
 {
@@ -21,7 +14,7 @@ namespace StepBack.ActionFactories
         {
             // Members x, y, z bind at runtime; a point lacking one throws at the call.
             dynamic p = point;
-            return MakePoint(
+            return CreatePoint(
                 (double)(p.x * JS.cos(angle) + p.z * JS.sin(angle)),
                 (double)p.y,
                 (double)(-p.x * JS.sin(angle) + p.z * JS.cos(angle)));

@@ -2,7 +2,7 @@ using StepBack.Helpers;
 
 namespace StepBack.ActionFactories
 {
-    internal class SceneBackgroundActions
+    internal partial class SceneBackgroundActions
     {
         internal static object ProjectPoint(dynamic point)
         {

@@ -1,6 +1,4 @@
-using LunarBind;
 using StepBack.Helpers;
-using StepBack.Objects;
 
 namespace StepBack.ActionFactories
 {
@@ -18,8 +16,8 @@ namespace StepBack.ActionFactories
             {
                 object c = a.points[b];
                 object d = RotateX(c, a.angleX);
-                object e = RotateY(d, a.angleY);
-                dynamic f = Project(e);
+                object e = RotatePointAroundYAxis(d, a.angleY);
+                dynamic f = ProjectPoint(e);
                 // Strict bounds skip points landing exactly on the top or left edge.
                 if (f.x > 0 && f.x < a.canvas.Item1 && f.y > 0 && f.y < a.canvas.Item2)
                 {
@@ -31,6 +29,20 @@ namespace StepBack.ActionFactories
             // Y turns twice as fast as X per frame.
             a.angleX = a.angleX + .001d;
             a.angleY = a.angleY + .002d;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class BackgroundState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> points;
+            public dynamic angleX;
+            public dynamic angleY;
+            public dynamic pixelSize;
+            public JsArray<dynamic> particles;
         }
     }
 }

@@ -1,6 +1,6 @@
 namespace StepBack.ActionFactories
 {
-    internal class SceneBackgroundActions
+    internal partial class SceneBackgroundActions
     {
         internal static object GetParticleData(double x, double y)
         {

@@ -37,5 +37,16 @@ namespace StepBack.ActionFactories
             }
             scene.frameCount++;
         }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class qy
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public StepBack.Helpers.JsArray<dynamic> particleArray;
+            public dynamic frameCount;
+        }
     }
 }

@@ -153,5 +153,45 @@ namespace StepBack.ActionFactories
 
             a.angle += a.speed;
         }
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class qz
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic pixels;
+            public dynamic angle;
+            public dynamic waveSpeed;
+            public dynamic speed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class rb
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic amplitude;
+            public dynamic speedX;
+            public dynamic y;
+            public dynamic speedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class rc
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic speed;
+        }
     }
 }

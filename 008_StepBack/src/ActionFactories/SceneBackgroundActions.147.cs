@@ -1,6 +1,6 @@
 namespace StepBack.ActionFactories
 {
-    class SceneBackgroundActions
+    partial class SceneBackgroundActions
     {
         private struct BackgroundScene
         {

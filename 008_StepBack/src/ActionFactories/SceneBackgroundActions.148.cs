@@ -98,5 +98,39 @@ namespace StepBack.ActionFactories
             a.ctx.lineTo(x2, y2);
             a.ctx.stroke();
         }
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class re
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic frames;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class rf
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic points;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class rg
+        {
+            public Canvas ctx;
+            public dynamic white;
+            public dynamic black;
+            public (int, int) canvas;
+            public JsArray<dynamic> shapes;
+        }
     }
 }

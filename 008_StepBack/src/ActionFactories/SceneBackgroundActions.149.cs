@@ -9,7 +9,7 @@ internal partial class SceneBackgroundActions
 
     /// <summary>
     /// Per-frame step: clears the canvas, moves every shape, then draws a ring of 36 points around
-    /// each via bep. Shapes are changed in place, so each call advances the animation.
+    /// each via DrawPixel. Shapes are changed in place, so each call advances the animation.
     /// </summary>
     static void ber(ref rg state)
     {
@@ -45,7 +45,7 @@ internal partial class SceneBackgroundActions
                 double s1x = s.x + JS.sin(angle) * dist;
                 double s1y = s.y - JS.cos(angle) * dist;
 
-                bep(s1x, s1y, ref state);
+                DrawPixel(s1x, s1y, ref state);
 
 
             }

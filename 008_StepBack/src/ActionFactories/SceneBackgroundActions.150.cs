@@ -1,5 +1,4 @@
 namespace StepBack.ActionFactories;
-using StepBack.Main;
 using StepBack;
 using StepBack.Helpers;
 
@@ -36,5 +35,15 @@ internal partial class SceneBackgroundActions
                 p.speedY += JS.random() * 0.01 - 0.005;
             }
         }
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class rh
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> pixels;
     }
 }

@@ -38,5 +38,15 @@ namespace StepBack.ActionFactories
                 }
             }
         }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ri
+        {
+            public (int, int) canvas;
+            public Canvas ctx;
+            public JsArray<dynamic> points;
+        }
     }
 }

@@ -1,9 +1,6 @@
 using static StepBack.Helpers.JS;
-using static StepBack.Helpers.JSExtras;
 
-using Scene = StepBack.Data.CutscenesJson.Cutscene.GenericScene;
 using StepBack.Helpers;
-using StepBack.ActionAPI.Core;
 
 namespace StepBack.ActionFactories
 {
@@ -35,8 +32,8 @@ namespace StepBack.ActionFactories
         dynamic center = p.y - floor(random() * 2.0);
         dynamic r = d.x + floor(random() * 5.0);
         dynamic lc = d.y - floor(random() * 2.0);
-        beu((double)y, (double)center, 3, 0.8, ref a);
-        beu((double)r, (double)lc, 3, 0.7, ref a);
+        DrawNoiseArea((double)y, (double)center, 3, 0.8, ref a);
+        DrawNoiseArea((double)r, (double)lc, 3, 0.7, ref a);
 
         var j = now() / 1000.0;
         var x = now() / 500.0;

@@ -32,5 +32,14 @@ namespace StepBack.ActionFactories
 				}
 			}
 		}
+
+		/// <summary>
+		/// State that the helpers of this piece share by ref.
+		/// </summary>
+		internal class rj
+		{
+			public Canvas ctx;
+			public JsArray<dynamic> pixels;
+		}
 	}
 }

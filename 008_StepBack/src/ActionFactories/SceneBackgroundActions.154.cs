@@ -1,12 +1,6 @@
 #define RELEASE
 using System;
 using System.Numerics;
-using Ceras.Helpers;
-using StepBack.Gameplay.Background;
-using StepBack.Gameplay.Controllexs;
-using StepBack.Gameplay.Particles;
-using StepBack.Gameplay.System;
-using StepBack.Graphix;
 using StepBack.Helpers;
 
 namespace StepBack.ActionFactories;
@@ -31,5 +25,14 @@ internal partial class SceneBackgroundActions
                 a.pixels.push(pix);
             }
         }
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class PixelCanvas
+    {
+        public (int, int) canvas;
+        public JsArray<dynamic> pixels;
     }
 }

@@ -1,5 +1,4 @@
-using StepBack.Entities;
-using StepBack.Entities.Scenes;
+using Math = System.Math;
 using StepBack.Helpers;
 using static StepBack.Helpers.JS;
 
@@ -35,7 +34,7 @@ internal partial class SceneBackgroundActions {
         }
 
         for (var x = 0; x < state.canvas.Item1; x++) {
-            var y = Math.floor(random() * state.canvas.Item2 / state.pixelSize);
+            var y = JS.Math.floor(random() * state.canvas.Item2 / state.pixelSize);
             bool on = false;
             // Matches off pixels too, so a switched-off pixel at the same spot blocks a new spawn
             // there.
@@ -57,5 +56,17 @@ internal partial class SceneBackgroundActions {
 
 
         }
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class rk
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> pixels;
+        public dynamic pixelSize;
+        public dynamic waveSpeed;
     }
 }

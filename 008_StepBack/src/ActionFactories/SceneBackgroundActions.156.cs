@@ -153,5 +153,31 @@ namespace StepBack.ActionFactories
 
             return ball;
         }
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class locals
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic x;
+            public dynamic y;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class waveLocals
+        {
+            public Canvas ctx;
+            public dynamic ditherPatterns;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic waveSpeed;
+            public dynamic offset;
+        }
     }
 }

@@ -21,5 +21,14 @@ namespace StepBack.ActionFactories
             a.ctx.strokeStyle = "white";
             a.ctx.stroke();
         }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ro
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
     }
 }

@@ -1,6 +1,6 @@
 namespace StepBack.ActionFactories;
 using static StepBack.Helpers.JS;
-static partial class SceneBackgroundActions
+partial class SceneBackgroundActions
 {
     sealed class SceneState
     {
@@ -113,5 +113,14 @@ static partial class SceneBackgroundActions
         }
 
         a.frameCount++;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class context
+    {
+        public dynamic fillStyle;
+        public dynamic fillRect;
     }
 }

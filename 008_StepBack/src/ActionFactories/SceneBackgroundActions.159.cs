@@ -3,7 +3,7 @@ using StepBack.Helpers;
 
 namespace StepBack.ActionFactories
 {
-    internal class SceneBackgroundActions
+    internal partial class SceneBackgroundActions
     {
         internal static bool IsPointInPolygon(double x, double y, StepBack.Helpers.JsArray<dynamic> polygon)
         {

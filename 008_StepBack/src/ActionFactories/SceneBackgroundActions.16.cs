@@ -3,7 +3,6 @@ using System.Threading;
 using StepBack.Game;
 using StepBack.Helpers;
 using StepBack.Rendering;
-using static StepBack.Gui.Scene;
 
 namespace StepBack.ActionFactories;
 

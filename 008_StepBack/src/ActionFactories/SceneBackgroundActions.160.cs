@@ -46,7 +46,7 @@ partial class SceneBackgroundActions
         // The per-pixel test cost grows with the area of the bounding box.
         for (double py = startY; py <= endY; ++py) {
             for (double px = startX; px <= endX; ++px) {
-                if (bfj(px, py, points)) {
+                if (IsPointInPolygon(px, py, points)) {
                     state.ctx.fillStyle = "white";
                     state.ctx.fillRect(px, py, 1.0, 1.0);
                 }
@@ -80,5 +80,21 @@ partial class SceneBackgroundActions
         if (state.angle > 6.283185307179586) {
             state.angle = state.angle - 6.283185307179586;
         }
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class rr
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic numBubbles;
+        public dynamic bubbleAngle;
+        public dynamic angle;
+        public dynamic bubbleX;
+        public dynamic bubbleRadius;
+        public dynamic bubbleY;
+        public dynamic speed;
     }
 }

@@ -440,5 +440,120 @@ internal partial class SceneBackgroundActions
         a.alive = true;
         return a;
     }
+
+
+
+
+
+
+
+
+
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class rs
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class rt
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class ru
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic frameCount;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class rv
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class rx
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic dx;
+        public dynamic y;
+        public dynamic speedX;
+        public dynamic x;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class ry
+    {
+        public (int, int) canvas;
+        public Canvas ctx;
+        public dynamic speeds;
+        public dynamic numWaves;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class rz
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+        public dynamic waveAmplitude;
+        public dynamic speed;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class sa
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class sb
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic y;
+        public dynamic wavyLineY;
+        public dynamic speedY;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class sd
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+    }
 }
 }

@@ -33,7 +33,19 @@ internal partial class SceneBackgroundActions
         }
         state.particles = arr;
         // Runs before the increment, so frame 0 spawns a dot.
-        if (state.frameCount % 10 == 0) state.particles.push(bga(JS.random() * state.canvas.Item1, JS.random() * state.canvas.Item2));
+        if (state.frameCount % 10 == 0) state.particles.push(EM1(JS.random() * state.canvas.Item1, JS.random() * state.canvas.Item2));
         state.frameCount++;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class se
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> particles;
+        public dynamic waveSpeed;
+        public dynamic frameCount;
     }
 }

@@ -81,5 +81,15 @@ namespace StepBack.ActionFactories
                 }
             }
         }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class sf
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public StepBack.Helpers.JsArray<dynamic> wave;
+        }
     }
 }

@@ -15,4 +15,17 @@ internal partial class SceneBackgroundActions
     /// scale 100/2 = 50.
     /// </summary>
     private static void DrawSwirl(ref sg a) { ClearCanvas(ref a); for (double dx = -a.radius; dx <= a.radius; dx++)for (double dy = -a.radius; dy <= a.radius; dy++) { var distance = JS.sqrt(dx * dx + dy * dy); if (distance < a.radius) { var pointX = a.centerX + dx; var pointY = a.centerY + dy; var depth = JS.cos(a.angle) + distance / 10; var scale = 100 / (depth + 1); var screenX = pointX + dx * JS.sin(a.angle) * scale; var screenY = pointY + dy * JS.sin(a.angle) * scale; PlotPoint(screenX, screenY, ref a); } } a.angle -= 0.001; }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class sg
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic radius;
+        public dynamic centerX;
+        public dynamic centerY;
+        public dynamic angle;
+    }
 }

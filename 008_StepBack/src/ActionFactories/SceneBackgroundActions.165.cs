@@ -1,5 +1,4 @@
 using Microsoft.CSharp.RuntimeBinder;
-using StepBack.Controllers;
 using StepBack.Helpers;
 using System;
 
@@ -56,6 +55,16 @@ namespace StepBack.ActionFactories
                 a.ctx.strokeStyle = "black";
                 a.ctx.stroke();
             }
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class sh
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> points;
         }
     }
 }

@@ -2,7 +2,7 @@ using StepBack.Helpers;
 
 namespace StepBack.ActionFactories;
 
-internal class SceneBackgroundActions
+internal partial class SceneBackgroundActions
 {
     private static object CreateParticle((double, double) canvas)
     {

@@ -41,4 +41,14 @@ internal partial class SceneBackgroundActions
             canvas.ctx.RAW_arc_fill(g.x, g.y, 2, 0, 6.283185307179586);
         }
     }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class sj
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> particles;
+    }
 }

@@ -142,5 +142,42 @@ namespace StepBack.ActionFactories
                 a.ctx.fillRect(x, a.canvas.Item2 / 2 + (int)waveY, 1, 1);
             }
         }
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class sk
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> elements;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class sl
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic numLines;
+            public dynamic lineX;
+            public dynamic lineY;
+            public dynamic colors;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class sm
+        {
+            public dynamic waveSpeed;
+            public dynamic waveHeight;
+            public dynamic ditheringMatrix;
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
     }
 }

@@ -1,8 +1,6 @@
-using LunarBind;
 using StepBack;
 using StepBack.Game;
 using StepBack.Helpers;
-using StepBack.Worldspace;
 using System;
 using static StepBack.Helpers.JS;
 
@@ -67,6 +65,17 @@ namespace StepBack.ActionFactories
                     d--;
                 }
             }
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class sn
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> lines;
+            public JsArray<dynamic> pixels;
         }
     }
 }

@@ -1,11 +1,9 @@
-using StepBack.Background.AddIns;
 using StepBack.Game;
 using StepBack.Helpers;
 using StepBack.Rendering;
 using System;
 using System.Threading;
 
-using static StepBack.Background.BackgroundFunc.Actions;
 
 using static StepBack.ActionFactories.ActionFactory;
 

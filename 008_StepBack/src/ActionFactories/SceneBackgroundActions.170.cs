@@ -42,4 +42,17 @@ partial class SceneBackgroundActions
 		}
 
 	}
+
+	/// <summary>
+	/// State that the helpers of this piece share by ref.
+	/// </summary>
+	internal class so
+	{
+		public Canvas ctx;
+		public (int, int) canvas;
+		public JsArray<dynamic> points;
+		public dynamic xSpeed;
+		public dynamic waveHeight;
+		public dynamic ySpeed;
+	}
 }

@@ -68,5 +68,18 @@ namespace StepBack.ActionFactories
 		    }
 		}
 
+
+		/// <summary>
+		/// State that the helpers of this piece share by ref.
+		/// </summary>
+		internal class sp
+		{
+			public Canvas ctx;
+			public (int, int) canvas;
+			public dynamic pointCount;
+			public JsArray<dynamic> points;
+			public dynamic xMove;
+			public dynamic yMove;
+		}
 	}
 }

@@ -2,7 +2,7 @@ using StepBack.Helpers;
 
 namespace StepBack.ActionFactories
 {
-    internal class SceneBackgroundActions
+    internal partial class SceneBackgroundActions
     {
         /// <summary>
         /// Speeds fall in [-0.25, 0.25) per axis, assuming JS.random returns [0,1); size is always

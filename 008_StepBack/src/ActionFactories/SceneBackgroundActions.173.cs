@@ -1,3 +1,4 @@
+using Math = System.Math;
 using System;
 using static StepBack.Helpers.JS;
 
@@ -42,5 +43,15 @@ internal partial class SceneBackgroundActions
             }
             i++;
         }
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class sq
+    {
+        public StepBack.Helpers.JsArray<dynamic> particles;
+        public (int, int) canvas;
+        public StepBack.Helpers.Canvas ctx;
     }
 }

@@ -44,5 +44,15 @@ namespace StepBack.ActionFactories
 				(a.wave[iN] as dynamic).speedY = -0.15707963267948966;
 			}
 		}
+
+		/// <summary>
+		/// State that the helpers of this piece share by ref.
+		/// </summary>
+		internal class sr
+		{
+			public Canvas ctx;
+			public (int, int) canvas;
+			public JsArray<dynamic> wave;
+		}
 	}
 }

@@ -48,5 +48,23 @@ namespace StepBack.ActionFactories
                 SceneBgCreatePoint(ref a);
             }
         }
+
+        /// <summary>
+        /// Adds a dot at a random column on the top row; SceneBgDraw then moves it down.
+        /// </summary>
+        private static void SceneBgCreatePoint(ref SceneBgState a)
+        {
+            a.points.push(CreatePoint(JS.random() * a.canvas.Item1, 0));
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class SceneBgState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> points;
+        }
     }
 }

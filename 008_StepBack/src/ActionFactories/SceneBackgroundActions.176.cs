@@ -169,5 +169,92 @@ namespace StepBack.ActionFactories
             particle.y = JS.floor(JS.random() * (state.canvas.Item2 - 1));
             return particle;
         }
+
+
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class td
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic xOff;
+            public dynamic waveSpeedX;
+            public dynamic yOff;
+            public dynamic waveSpeedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class te
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic waveOffset;
+            public dynamic waveHeight;
+            public dynamic waveSpeed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class tf
+        {
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic waveSpeed;
+            public Canvas ctx;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class th
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic frameCount;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ti
+        {
+            public Canvas ctx;
+            public dynamic WHITE;
+            public dynamic BLACK;
+            public (int, int) canvas;
+            public dynamic angle;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class tj
+        {
+            public (int, int) canvas;
+            public dynamic waveOffset;
+            public dynamic waveHeight;
+            public Canvas ctx;
+            public dynamic waveSpeed;
+            public dynamic waveDirection;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class tk
+        {
+            public (int, int) canvas;
+            public Canvas ctx;
+            public JsArray<dynamic> wavePoints;
+        }
     }
 }

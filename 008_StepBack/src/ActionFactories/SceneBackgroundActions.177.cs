@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using StepBack.Extensions;
 using StepBack.Helpers;
 using Dictionary = System.Collections.Generic.Dictionary<string, dynamic>;
 namespace StepBack.ActionFactories
@@ -34,7 +33,7 @@ namespace StepBack.ActionFactories
 					// Removes the dot at i and appends its replacement, so the count stays the
 					// same; the next index skips the dot that shifted into slot i.
 					state.wavePoints.splice(i, 1, Array.Empty<object>());
-					state.wavePoints.push(bho(ref state));
+					state.wavePoints.push(CreateParticle(ref state));
 				}
 			}
 			for (int i = 0; i < state.wavePoints.length; i++)

@@ -2,7 +2,6 @@ using System;
 using StepBack.Game;
 using StepBack.Helpers;
 using static StepBack.Helpers.JS;
-using static StepBack.Helpers.Tuple;
 
 namespace StepBack.ActionFactories;
 
@@ -370,5 +369,145 @@ partial class SceneBackgroundActions
             a.ctx.stroke();
         }
         a.xOff += 0.1;
+    }
+
+
+
+
+
+
+
+
+
+
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class tl
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic waveHeight;
+        public dynamic offset;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class tm
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic xOff;
+        public dynamic amp;
+        public dynamic speedX;
+        public dynamic yOff;
+        public dynamic speedY;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class tn
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic wave;
+        public dynamic offset;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class to
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic wavePhase;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class tp
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic offset;
+        public dynamic waveSpeed;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class tq
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic dx1;
+        public dynamic speed;
+        public dynamic dy1;
+        public dynamic dx2;
+        public dynamic dy2;
+        public dynamic dx3;
+        public dynamic dy3;
+        public dynamic dx4;
+        public dynamic dy4;
+        public dynamic waveOffset;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class tt
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+        public dynamic speed;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class tu
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic x;
+        public dynamic y;
+        public dynamic dy;
+        public dynamic dx;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class tv
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class tw
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic xOff;
+        public dynamic yOff;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class tz
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic xOff;
     }
 }

@@ -2,18 +2,14 @@ namespace StepBack.ActionFactories
 {
     #region Usings
 
-    using StepBack.ActionInterface;
-    using StepBack.Content.Data;
     using StepBack.Helpers;
-    using StepBack.Main;
-    using StepBack.Sequencing;
 
     #endregion
 
     /// <summary>
     ///     Manages scene background actions.
     /// </summary>
-    internal class SceneBackgroundActions
+    internal partial class SceneBackgroundActions
     {
         // ---------------
         // Action Factories

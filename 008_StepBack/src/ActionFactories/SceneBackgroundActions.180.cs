@@ -2,8 +2,6 @@ using MoonSharp.Interpreter.Interop;
 using MoonSharp.Interpreter;
 using System.Collections.Concurrent;
 
-using StepBack.ReflectionFrontend;
-using Exterminator;
 using StepBack.Helpers;
 
 #pragma warning disable CS8618
@@ -80,6 +78,17 @@ namespace StepBack.ActionFactories
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class SceneBackground
+        {
+            public JsArray<dynamic> layers;
+            public dynamic spatialGrids;
+            public dynamic cw;
+            public dynamic ch;
         }
     }
 }

@@ -172,5 +172,26 @@ namespace StepBack.ActionFactories
 				layerIndex++;
 			}
 		}
+
+		/// <summary>
+		/// State that the helpers of this piece share by ref.
+		/// </summary>
+		internal class ua
+		{
+			public StepBack.Helpers.Canvas ctx;
+			public (int, int) canvas;
+			public dynamic prevCamX;
+			public dynamic prevCamY;
+			public dynamic hadDashAbility;
+			public dynamic prevPlayerInDash;
+			public dynamic prevPlayerPushY;
+			public dynamic prevPlayerVelocityY;
+			public dynamic dashStartedInAir;
+			public dynamic hasPerformedDash;
+			public StepBack.Helpers.JsArray<dynamic> layers;
+			public dynamic spatialGrids;
+			public dynamic cw;
+			public dynamic ch;
+		}
 	}
 }

@@ -103,7 +103,7 @@ namespace StepBack.ActionFactories
                     // X is applied before Y; swapping them changes the result because rotations do
                     // not commute.
                     dynamic rotated = RotateX(point, angleX);
-                    rotated = RotateY(rotated, angleY);
+                    rotated = RotatePointAroundYAxis(rotated, angleY);
                     rotatedPoints.push(rotated);
                 });
 

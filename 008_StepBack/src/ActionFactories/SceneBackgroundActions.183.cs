@@ -2,26 +2,17 @@ using Ceras;
 
 using Newtonsoft.Json;
 
-using ReluBlast.Items;
 
-using StepBack.Artillery;
-using StepBack.Core;
-using StepBack.Devices;
-using StepBack.Framework;
 using StepBack.Helpers;
-using StepBack.ReplayEvents;
-using StepBack.Sound.Manager;
-using StepBack.VirtualBox;
 
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 
-using Tools;
 
 namespace StepBack.ActionFactories;
 
-internal static partial class SceneBackgroundActions
+internal partial class SceneBackgroundActions
 {
     public static void DrawParticles(Canvas ctx, (int, int) canvas, List<dynamic> objects)
     {

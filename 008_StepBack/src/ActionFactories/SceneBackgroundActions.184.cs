@@ -6,6 +6,11 @@ internal partial class SceneBackgroundActions
 {
     private sealed partial class WavyPeaksScene
     {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> wavyPeaks;
+        public int[][] pixels;
+
         /// <summary>
         /// Repaints the whole frame each call, then advances every peak, so positions drawn are the
         /// ones from before this call's movement.

@@ -1,4 +1,3 @@
-using StepBack.Datastructures;
 using StepBack.Helpers;
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,7 @@ using System.Security.Cryptography;
 
 namespace StepBack.ActionFactories;
 
-internal class SceneBackgroundActions
+internal partial class SceneBackgroundActions
 {
     public static void sequence(List<(int, int, int, int, double, JsObject)> dots, (int, int) canvas, Canvas ctx, int t)
     {

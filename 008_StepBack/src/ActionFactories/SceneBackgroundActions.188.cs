@@ -1,21 +1,17 @@
-using StepBack.GameStates;
+using Math = System.Math;
 using StepBack.Helpers;
 using StepBack.Models;
-using static StepBack.Helpers.Utils;
-using StepBack.GamesExpansion;
+using static StepBack.Helpers.JS;
 using StepBack.Rendering;
 using NAudio.Wave;
-using StepBack.AudioLib;
 using System.Collections.Concurrent;
 using XInput.Wrapper;
 using YamlDotNet.Core.Tokens;
 using System.Runtime.ExceptionServices;
-using StepBack.UIDs;
-using click_and_crafters;
 
 namespace StepBack.ActionFactories;
 
-class SceneBackgroundActions
+partial class SceneBackgroundActions
 {
     /// <summary>
     /// The two optional NPC tuples and hideDeadDopamin are accepted but not read by the star logic

@@ -1,14 +1,13 @@
 using System;
 using System.Runtime.CompilerServices;
 using StepBack.Helpers;
-using VRUN_GenStandard;
 
 namespace StepBack.ActionFactories
 {
 	partial class SceneBackgroundActions
 	{
 
-		private sealed partial class StarField
+		private sealed partial class StarBackgroundScene
 		{
 
 			internal void spawnStar()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using LunarBind;
 using Microsoft.CSharp.RuntimeBinder;
 using StepBack.Game;
 using StepBack.Helpers;

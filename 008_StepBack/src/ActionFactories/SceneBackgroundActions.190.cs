@@ -1,5 +1,4 @@
 using System;
-using StepBack.ActionTree;
 using StepBack.Helpers;
 using StepBack.Rendering;
 
@@ -10,7 +9,7 @@ namespace StepBack.ActionFactories
     /// 
     ///     BackgroundStarUpdate
     ///     CreateStar
-    ///     SceneStarUpdate
+    ///     updateStar
     ///     
     /// </summary>
     internal partial class SceneBackgroundActions
@@ -62,7 +61,7 @@ namespace StepBack.ActionFactories
                 // Update + Draw all stars
                 stars.forEach(star =>
                 {
-                    SceneStarUpdate(star);
+                    updateStar(star);
                     DrawStar(star);
                 });
                 
@@ -77,6 +76,20 @@ namespace StepBack.ActionFactories
             public JsArray<object> stars;
             public Canvas ctx;
             public int frameCount;
+            public CharLayer WorkLayer;
+
+            /// <summary>
+            /// A star as spawnStar makes it: position, radius and rotation.
+            /// </summary>
+            static dynamic NewStar(double x, double y, double radius, double rotation)
+            {
+                dynamic star = JS.Object();
+                star.x = x;
+                star.y = y;
+                star.radius = radius;
+                star.rotation = rotation;
+                return star;
+            }
 
             internal void CreateStar()
             {
@@ -84,7 +97,7 @@ namespace StepBack.ActionFactories
                 var centerX = canvas.Item1 / 2;
                 var centerY = canvas.Item2 / 2;
                 // Stars start tiny at the exact centre; any growth or movement must come from
-                // SceneStarUpdate.
+                // updateStar.
                 var radius = 0.1;
                 var angle = JS.random() * JS.PI*2;
 

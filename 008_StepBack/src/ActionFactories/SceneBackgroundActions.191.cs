@@ -1,8 +1,7 @@
-using StepBack.Core;
 using StepBack.Helpers;
 
 namespace StepBack.ActionFactories {
-    class SceneBackgroundActions {
+    partial class SceneBackgroundActions {
         public static Action getSplashWorkedYetBG(Canvas ctx, (int width, int height) canvas) {
             var points = new JsArray<JsArray<double>> {
                 new JsArray<double>(new List<double> { 0.5, 1.0/3.0 }),
@@ -54,11 +53,11 @@ namespace StepBack.ActionFactories {
             var stars = new JsArray<object>();
             void createStar() {
                 dynamic star = new System.Dynamic.ExpandoObject();
-                star.x = canvas.width/2 + (Math.random()-0.5)*canvas.width/6;
-                star.y = canvas.height/2 + (Math.random()-0.5)*canvas.height/6;
+                star.x = canvas.width/2 + (JS.random()-0.5)*canvas.width/6;
+                star.y = canvas.height/2 + (JS.random()-0.5)*canvas.height/6;
                 // Truncation leaves a starting radius of 1 or 2.
-                star.radius = (int)(Math.random() * 2 + 1);
-                star.rotation = Math.random()*360;
+                star.radius = (int)(JS.random() * 2 + 1);
+                star.rotation = JS.random()*360;
                 star.life = 30;
                 stars.push(star);
             }

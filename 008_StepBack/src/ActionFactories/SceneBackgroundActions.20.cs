@@ -1,11 +1,8 @@
+using Math = System.Math;
 using System;
 using System.Threading;
 using StepBack.Game;
 using StepBack.Rendering;
-using StepBack.Util;
-using StepBack.Compilation;
-using StepBack.Actions;
-using Scene = StepBack.Game.Scene;
 using StepBack.Helpers;
 using static StepBack.Helpers.JS;
 
@@ -41,11 +38,11 @@ partial class SceneBackgroundActions {
         {
 
             dynamic waveelement = JS.Object();
-            waveelement.radius = Math.floor(random() * 3) + 1;
+            waveelement.radius = JS.Math.floor(random() * 3) + 1;
             // Subtracting the radius keeps a dot's position inside the grid, e.g. radius 3 on
             // width 119 gives x from 0 to 115.
-            waveelement.x = Math.floor(random() * (canvas.width - waveelement.radius));
-            waveelement.y = Math.floor(random() * (canvas.height - waveelement.radius));
+            waveelement.x = JS.Math.floor(random() * (canvas.width - waveelement.radius));
+            waveelement.y = JS.Math.floor(random() * (canvas.height - waveelement.radius));
 
             wave.push(waveelement);
 
@@ -72,7 +69,7 @@ partial class SceneBackgroundActions {
 
                 // forceClear is false, so cells the canvas leaves alone keep their earlier
                 // contents on the layer.
-                ctx.flush(charLayer, forceClear: false);
+                ctx.flush(charLayer);
             }
             else
             {
@@ -124,7 +121,7 @@ partial class SceneBackgroundActions {
                 bgf(ref ctx);
 
 
-                ctx.flush(charLayer, forceClear: false);
+                ctx.flush(charLayer);
             }
             else
             {
@@ -174,7 +171,7 @@ partial class SceneBackgroundActions {
                 bgg(ref ctx);
 
 
-                ctx.flush(charLayer, forceClear: false);
+                ctx.flush(charLayer);
             }
             else
             {
@@ -217,7 +214,7 @@ partial class SceneBackgroundActions {
                 // unlike the others, which take only the canvas.
                 bgi(n, ref ctx);
 
-                ctx.flush(charLayer, forceClear: false);
+                ctx.flush(charLayer);
             }
             else
             {
@@ -273,7 +270,7 @@ partial class SceneBackgroundActions {
 
                 bgl(ref ctx);
 
-                ctx.flush(charLayer, forceClear: false);
+                ctx.flush(charLayer);
             }
             else
             {

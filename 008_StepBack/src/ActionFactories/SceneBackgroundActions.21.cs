@@ -1,13 +1,13 @@
+using Math = System.Math;
 using StepBack.Game;
 using StepBack.Rendering;
 using StepBack.Helpers;
 using System;
 using static StepBack.Helpers.JS;
-using LunarBind;
 
 namespace StepBack.ActionFactories;
 
-internal class SceneBackgroundActions {
+internal partial class SceneBackgroundActions {
     public Action<ScenePackage> BG_JsPort_ONCE_LaserStrike => (ScenePackage pck) => {
         CharLayer fg = pck.Raster.AddNewLayer<CharLayer>();
         fg.SetTransparent();
@@ -141,7 +141,7 @@ internal class SceneBackgroundActions {
         void bgn(int x, int frame) {
             // Chunk size and direction are redrawn for every column on every frame, which makes
             // the columns flicker.
-            int chunkSize = rand(10, 25);
+            int chunkSize = RandomBetween(10, 25);
             int direction = random() > 0.5 ? 1 : -1;
             // The phase moves waveSpeed columns per frame; the vertical wave uses half the spatial
             // frequency and half the amplitude.

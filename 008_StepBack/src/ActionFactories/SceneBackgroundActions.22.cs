@@ -1,14 +1,7 @@
 using StepBack.Helpers;
-using StepBack.DataHandler;
-using StepBack.DataStructures;
 using StepBack.Game;
-using StepBack.VisualNovel;
-using StepBack.VisualNovel.Script;
-using StepBack.AsmSupport;
 using StepBack.Rendering;
 using System.Buffers;
-using static StepBack.DataHandler.VarTable;
-using static StepBack.Utils.Utils;
 
 namespace StepBack.ActionFactories
 {

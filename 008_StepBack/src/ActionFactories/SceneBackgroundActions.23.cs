@@ -1,10 +1,4 @@
-using JSAMA;
-using LunarBind;
-using StepBack.Audio;
-using StepBack.Controls;
 using StepBack.Game;
-using StepBack.Game.Data;
-using StepBack.Game.DC_Extended_Game;
 using StepBack.Helpers;
 using StepBack.Rendering;
 using System;
@@ -823,5 +817,33 @@ internal partial class SceneBackgroundActions
             return false;
         }
         return true;
+    }
+
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class EnterTheCage
+    {
+        public dynamic reportedBack;
+        public dynamic currentExpectedAnimation;
+        public dynamic animationPath;
+        public dynamic dynamicAnimationFolder;
+        public List<dynamic> animationFrames;
+        public dynamic maxFrames;
+        public dynamic execCount;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class PathSearch
+    {
+        public dynamic target;
+        public dynamic path;
+        public List<dynamic> pointWatch;
+        public dynamic skipDraw;
+        public CharLayer WorkLayer;
+        public dynamic pck;
     }
 }

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using StepBack.Models;
-using StepBack.States;
 using StepBack.Rendering;
 using System.Runtime.InteropServices;
 using StepBack.Helpers;
-using StepBack.Engine;
 using static StepBack.Helpers.JS;
-using static Globals;
+using static StepBack.Globals;
 using System.Dynamic;
 using Microsoft.CSharp.RuntimeBinder;
 using Math = System.Math;
@@ -231,6 +229,96 @@ namespace StepBack.ActionFactories
             P.amplitude = freqRand * 0.69;
             P.frequency = speedRand * 0.42;
             return P;
+        }
+
+
+
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class mf
+        {
+            public dynamic shift;
+            public dynamic pck;
+            public CharLayer junkLayer;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class nb
+        {
+            public CharLayer BackFillLayer;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class nc
+        {
+            public dynamic width;
+            public dynamic height;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class nn
+        {
+            public List<MutableCharWatch> pointWatch;
+            public CharLayer WormsLayer;
+            public dynamic pck;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ny
+        {
+            public dynamic shifts;
+            public dynamic lanes;
+            public dynamic initLine;
+            public dynamic flipflip;
+            public dynamic lanes2;
+            public dynamic pck;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class oj
+        {
+            public List<MutableCharWatch> pointWatch;
+            public CharLayer WorkLayer;
+            public dynamic pck;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ra
+        {
+            public dynamic pck;
+            public List<MutableCharWatch> pointWatch;
+            public CharLayer WorkLayer;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class rl
+        {
+            public dynamic cw;
+            public dynamic ch;
+            public dynamic combo;
+            public CharLayer WorkLayer;
+            public dynamic trail;
+            public List<dynamic> pixels;
         }
     }
 

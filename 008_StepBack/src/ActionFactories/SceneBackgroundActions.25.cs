@@ -23,7 +23,7 @@ namespace StepBack.ActionFactories {
                 }
             }
             if (state.pixels.Count < 69) {
-                state.pixels.Add(apm(false, ref state));
+                state.pixels.Add(MakeRandomSineAudioPoint(false, ref state));
             }
             int index = 0;
             dynamic pixel, px, py;

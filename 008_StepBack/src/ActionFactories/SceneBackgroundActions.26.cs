@@ -1,8 +1,6 @@
 using System;
 using System.Dynamic;
-using ConsoleApp1;
 using StepBack.Helpers;
-using StepBack.ModLoader.ContentFolder;
 
 namespace StepBack.ActionFactories;
 
@@ -38,5 +36,19 @@ partial class SceneBackgroundActions
     static void drawChar(int x, int y, ref rw a)
     {
         a.WorkLayer.WriteChar(a.linechars.PickOne(),x,y);
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class rw
+    {
+        public double width;
+        public double height;
+        public System.Collections.Generic.List<dynamic> lines;
+        public StepBack.Rendering.CharLayer WorkLayer;
+        public string linechars;
+        public dynamic cw;
+        public dynamic ch;
     }
 }

@@ -52,7 +52,7 @@ internal partial class SceneBackgroundActions
         // the same step.
         for (var index = 0; index < state.lines.Count; index += 1)
         {
-            apr(state.lines[index], ref state);
+            LineProcedure2(state.lines[index], ref state);
         }
     }
 
@@ -60,10 +60,10 @@ internal partial class SceneBackgroundActions
     {
         if (state.lines.Count < 25)
         {
-            app(ref state);
+            addLine(ref state);
         }
 
-        aps(ref state);
+        UpdateLines(ref state);
         FadeWorkLayer(ref state);
     }
 
@@ -131,5 +131,17 @@ internal partial class SceneBackgroundActions
                 y1 += stepY;
             }
         }
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class si
+    {
+        public StepBack.Rendering.CharLayer TopLayer;
+        public StepBack.Rendering.CharLayer WorkLayer;
+        public System.Collections.Generic.List<dynamic> lines;
+        public int cw;
+        public int ch;
     }
 }

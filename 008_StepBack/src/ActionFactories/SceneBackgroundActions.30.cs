@@ -1,10 +1,8 @@
-using NetCore.ActionFramework;
-using NetCore.Game;
 
 namespace StepBack.ActionFactories;
 internal partial class SceneBackgroundActions
 {
-    static void CascadeImagePass(ref SceneState a)
+    static void CascadeImagePass(ref si a)
     {
         var data = a.TopLayer.GetRaster();
         var dataE = a.WorkLayer.GetRaster();
@@ -89,7 +87,7 @@ internal partial class SceneBackgroundActions
                         double y1 = prevY;
                         double x2 = nextX;
                         double y2 = nextY;
-                        DrawLine(x1, y1, x2, y2, ref a);
+                        DrawHalfBlockLine(x1, y1, x2, y2, ref a);
 
                         if (S)
                         {

@@ -1,8 +1,5 @@
 using Microsoft.CSharp.RuntimeBinder;
-using StepBack.Core;
-using StepBack.GameActor;
 using StepBack.Helpers;
-using StepBack.Rasterization;
 using StepBack.Rendering;
 using System;
 using System.Linq;
@@ -139,6 +136,15 @@ namespace StepBack.ActionFactories
                     bg.direction = "left"; // reset the direction
                 }
             }
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class tg
+        {
+            public CharLayer WorkLayer;
+            public System.Collections.Generic.List<dynamic> pixels;
         }
     }
 }

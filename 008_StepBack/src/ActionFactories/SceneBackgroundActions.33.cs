@@ -1,6 +1,5 @@
 using System;
 using System.Numerics;
-using StepBack.Runtimes.Views;
 namespace StepBack.ActionFactories
 {
     partial class SceneBackgroundActions
@@ -33,5 +32,15 @@ namespace StepBack.ActionFactories
             return rotated;
         }
 
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ts
+        {
+            public StepBack.Rendering.CharLayer WorkLayer;
+            public System.Collections.Generic.List<dynamic> points;
+            public dynamic angle;
+        }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 namespace StepBack.ActionFactories
 {
-    internal class SceneBackgroundActions
+    internal partial class SceneBackgroundActions
     {
         /// <summary>
         /// Point members are bound at runtime, so missing x, y or z throws only when called.

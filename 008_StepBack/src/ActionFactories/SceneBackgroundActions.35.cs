@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Numerics;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
-using StepBack.DataConvenience;
 using StepBack.Helpers;
 
 namespace StepBack.ActionFactories
@@ -49,9 +48,9 @@ namespace StepBack.ActionFactories
             {
                 // Vertical rotation must come before horizontal; swapping them gives a different
                 // projection.
-                dynamic cameraPos = VerticalSwingRotate(a.points[i], a.angle);
+                dynamic cameraPos = RotateX(a.points[i], a.angle);
 
-                cameraPos = HorizontalSwingRotate(cameraPos, a.angle);
+                cameraPos = RotatePointAroundYAxis(cameraPos, a.angle);
 
                 cameraPositions.Add(cameraPos);
             }
@@ -61,7 +60,7 @@ namespace StepBack.ActionFactories
             {
                 // Maps a coordinate in -1..1 onto the grid: x to 30..90 and y to 0..60, so x = 0.5
                 // gives column 75.
-                CollideAt((int)Convert.ToInt32(30 * cameraPositions[s].x + 60), (int)Convert.ToInt32(30 * cameraPositions[s].y + 30), ref a);
+                DrawHalfBlock((int)Convert.ToInt32(30 * cameraPositions[s].x + 60), (int)Convert.ToInt32(30 * cameraPositions[s].y + 30), ref a);
             }
 
             // The angle grows without limit, by 0.02 per frame.
@@ -115,6 +114,16 @@ namespace StepBack.ActionFactories
             point.speedX = (JS.random() * 3 - 1.5) / 16;
             point.speedY = (JS.random() * 3 - 1.5) / 16;
             return point;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ub
+        {
+            public List<MutableCharWatch> pointWatch;
+            public StepBack.Rendering.CharLayer WorkLayer;
+            public dynamic pck;
         }
     }
 }

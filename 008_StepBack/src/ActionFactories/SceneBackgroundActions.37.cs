@@ -6,7 +6,7 @@ internal partial class SceneBackgroundActions
     /// Each frame repaints the whole canvas, then moves every particle and links each pair exactly
     /// once, so n particles give n*(n-1)/2 calls to LineSegment.
     /// </summary>
-    private static void Update(ref SceneBackgroundActions.UpdateArgs args)
+    private static void Update(ref SceneBackgroundActions.BackgroundState args)
     {
         args.ctx.fillStyle = "Black";
         args.ctx.fillRect(0d, 0d, args.canvas.Item1, args.canvas.Item2);
@@ -27,7 +27,7 @@ internal partial class SceneBackgroundActions
             // Starting at i + 1 skips self-pairs and duplicate pairs.
             for (int j = i + 1; j < args.particles.length; j++)
             {
-                LineSegment(pi, args.particles[j], ref args);
+                AddDust(pi, args.particles[j], ref args);
             }
         }
     }

@@ -1,7 +1,7 @@
 using static StepBack.Helpers.JS;
 
 namespace StepBack.ActionFactories;
-class SceneBackgroundActions
+partial class SceneBackgroundActions
 {
      internal static object CreateParticle(double x, double y)
 {

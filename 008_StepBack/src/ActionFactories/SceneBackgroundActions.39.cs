@@ -3,6 +3,13 @@ using System;
 namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions {
+    /// <summary>
+    /// Canvas, size and particles that step() draws; set by whoever runs it.
+    /// </summary>
+    StepBack.Helpers.Canvas ctx;
+    (int, int) canvas;
+    StepBack.Helpers.JsArray<dynamic> particles;
+
     private void step() {
         // Clearing first wipes last frame's dots.
         this.ctx.fillStyle = "Black";

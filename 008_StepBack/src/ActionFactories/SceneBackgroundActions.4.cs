@@ -1,20 +1,14 @@
 using MoonSharp.Interpreter;
 using MoonSharp.Interpreter.Interop.LuaStateInterop;
 using StepBack.Assets;
-using StepBack.Audio;
-using StepBack.Events;
 using StepBack.Game;
 using StepBack.Helpers;
-using StepBack.InputHandling;
-using StepBack.MenuUI;
-using StepBack.Networking;
 using StepBack.Rendering;
 using System;
 using System.Linq.Expressions;
 using System.Reflection.Emit;
 using System.Threading;
 using XInput.Wrapper;
-using static StepBack.Networking.WebCommunications;
 
 namespace StepBack.ActionFactories
 {
@@ -149,7 +143,8 @@ namespace StepBack.ActionFactories
                     theta_edge = (theta_edge + 1) % Convert.ToInt32(objects.length);
                     waiter = 0;
                 }
-                AnimationNiniFunction(objects[theta_edge], theta, ctx, canvas);
+                var renderContext = new RenderContext { ctx = ctx, canvas = canvas };
+                asb(objects[theta_edge], theta, ref renderContext);
                 // Theta grows by 0.01 per frame, about 3 radians per 300 frames. It is never
                 // reset, so each shape picks up the rotation where the last one left it.
                 theta += .01;

@@ -13,7 +13,7 @@ namespace StepBack.ActionFactories
     /// Keeps one star field's size, drawing context and dot list, and steps them one animation
     /// frame at a time.
     /// </summary>
-    internal class SceneBackgroundActions
+    internal partial class SceneBackgroundActions
     {
         private struct ParticleField
         {

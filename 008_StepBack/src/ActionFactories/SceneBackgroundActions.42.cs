@@ -22,8 +22,18 @@ namespace StepBack.ActionFactories
 			}
 			for (int j = i + 1; j < a.particles.length; j++)
 			{
-				death(p, a.particles[j]);
+				PullTowards(p, a.particles[j]);
 			}
+		}
+
+		/// <summary>
+		/// State that the helpers of this piece share by ref.
+		/// </summary>
+		internal class uf
+		{
+			public (int, int) canvas;
+			public StepBack.Helpers.JsArray<dynamic> particles;
+			public StepBack.Helpers.Canvas ctx;
 		}
 	}
 }

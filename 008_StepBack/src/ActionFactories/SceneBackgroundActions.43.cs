@@ -1,7 +1,7 @@
 #pragma warning disable CS1998
 
+using Math = System.Math;
 using System;
-using static StepBack.Helpers.SYS;
 
 using static StepBack.Helpers.JS;
 using StepBack.Helpers;
@@ -19,11 +19,11 @@ namespace StepBack.ActionFactories
                 for (var i = 0; i < a.particles.length; i += 1)
                 {
                     object particle = a.particles[i];
-                    aqt(particle, i, ref a);
-                    // The same particle is passed to aqt three times in a row, so whatever aqt
+                    particleProc(particle, i, ref a);
+                    // The same particle is passed to particleProc three times in a row, so whatever particleProc
                     // does to it happens three times per frame before the circle is drawn.
-                    aqt(particle, i, ref a);
-                    aqt(particle, i, ref a);
+                    particleProc(particle, i, ref a);
+                    particleProc(particle, i, ref a);
                     a.ctx.fillStyle = "white";
                     a.ctx.RAW_arc_stroke(((dynamic)particle).x, ((dynamic)particle).y, ((dynamic)particle).size, 0, 2 * Math.PI);
                 }
@@ -42,13 +42,6 @@ namespace StepBack.ActionFactories
             outs.size = JS.random() * 5 + 1;
             outs.speedX = (JS.random() * 3 - 1.5) * speed;
             outs.speedY = (JS.random() * 3 - 1.5) * speed;
-            return outs;
-        }
-        internal static object CreatePoint(double x, double y)
-        {
-            dynamic outs = JS.Object();
-            outs.x = x;
-            outs.y = y;
             return outs;
         }
 

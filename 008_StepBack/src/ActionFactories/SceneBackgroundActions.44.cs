@@ -22,9 +22,9 @@ namespace StepBack.ActionFactories
                 // Rotates each velocity into the frame of the centre line: x is along it, y is
                 // sideways, for example angle 0 makes along equal speedX.
                 double stoneAlong = stone.speedX * cos + stone.speedY * sin;
-                dynamic stoneLocal = aqw(stoneAlong, (double)(stone.speedY * cos - stone.speedX * sin));
+                dynamic stoneLocal = CreatePoint(stoneAlong, (double)(stone.speedY * cos - stone.speedX * sin));
                 double otherAlong = other.speedX * cos + other.speedY * sin;
-                dynamic otherLocal = aqw(otherAlong, (double)(other.speedY * cos - other.speedX * sin));
+                dynamic otherLocal = CreatePoint(otherAlong, (double)(other.speedY * cos - other.speedX * sin));
                 dynamic swap = stoneLocal.x;
                 stoneLocal.x = otherLocal.x;
                 otherLocal.x = swap;

@@ -1,38 +1,11 @@
 using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
-using LunarBind;
-using StepBack.Async;
-using StepBack.ChartFactory;
-using StepBack.EvalFactory;
-using StepBack.GUI;
-using StepBack.GUI.GUIFactory;
-using StepBack.GUI.Layouts;
 using StepBack.Helpers;
-using StepBack.ModFactory;
-using StepBack.ModFactory.BaseClasses;
-using StepBack.Online;
-using StepBack.ResourceFactory;
-using StepBack.RhythmMinigames;
-using StepBack.Rooms;
-using StepBack.SceneGameFactory.BaseClasses;
-using StepBack.SceneGameFactory.Character;
-using StepBack.SceneTextFactory;
-using StepBack.SelectionFactories.Backgrounds;
-using StepBack.ShaderFactory;
-using StepBack.UISceneFactory;
-using StepBack.VFXObjectFactory;
-using StepBack.VFXObjectFactory.Particles;
-using StepBack.VSRGFactory;
-using StepBack.WindowFactory;
 using SixLabors.Fonts;
 using SixLabors.ImageSharp;
-using SixLabors.ImageSharp.Drawing.Processing;
-using SixLabors.ImageSharp.Drawing;
 using SixLabors.ImageSharp.Processing;
 using SixLabors.ImageSharp.Formats.Png;
 using SixLabors.ImageSharp.Formats.Jpeg;
-using StepBack.GUI.UIActions;
-using StepBack.ObjectFactory;
 using Image = SixLabors.ImageSharp.Image;
 
 namespace StepBack.ActionFactories
@@ -68,12 +41,24 @@ namespace StepBack.ActionFactories
                 // calls, and a single particle makes none.
                 for (int j = i + 1; j < particles.length; j++)
                 {
-                    aqx(p, particles[j]);
+                    PullTowards(p, particles[j]);
                 }
                 // Set again on every particle because the black fill above changed fillStyle.
                 ctx.fillStyle = color;
                 ctx.RAW_arc_fill(p.x, p.y, p.size * scale, 0, 2 * Math.PI);
             }
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ug
+        {
+            public (int, int) canvas;
+            public dynamic particles;
+            public Canvas ctx;
+            public dynamic particles2;
+            public dynamic ctx2;
         }
     }
 }

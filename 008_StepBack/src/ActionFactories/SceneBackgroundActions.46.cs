@@ -1,15 +1,3 @@
-using StepBack.StateOfGame;
-using StepBackLib;
-using StepBackLib.AbstractInterfaces;
-using StepBackLib.ActionReferences;
-using StepBackLib.ActionReferences.BasicThreadActions;
-using StepBackLib.Cutscene.ActionFactories;
-using StepBackLib.Enums;
-using StepBackLib.Renderer;
-using StepBackLib.Renderer.TimedObj;
-using StepBackLib.StateOfGame;
-using StepBackLib.StateOfGame.Components;
-using StepBackLib.Utils;
 
 namespace StepBack.ActionFactories;
 
@@ -23,8 +11,8 @@ internal partial class SceneBackgroundActions
     /// </summary>
     private static void SetupParticleLayers(ref SceneBackgroundActions.ug state)
     {
-        aqy(state.particles, state.ctx, "White", 1.0, ref state);
+        DrawParticles(state.particles, state.ctx, "White", 1.0, ref state);
         // Gray layer is drawn at double the white layer's scale, 2.0 against 1.0.
-        aqy(state.particles2, state.ctx2, "Gray", 2.0, ref state);
+        DrawParticles(state.particles2, state.ctx2, "Gray", 2.0, ref state);
     }
 }

@@ -1,3 +1,4 @@
+using Math = System.Math;
 using System;
 using static StepBack.Helpers.JS;
 
@@ -39,6 +40,16 @@ namespace StepBack.ActionFactories
                 scene.ctx.RAW_arc_fill(point.x, point.y, 2, 0,
                     Math.PI * 2);
             }
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class uh
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public StepBack.Helpers.JsArray<dynamic> points;
         }
     }
 }

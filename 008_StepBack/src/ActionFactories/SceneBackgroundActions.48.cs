@@ -99,5 +99,26 @@ namespace StepBack.ActionFactories
             a.t = a.t + 1.25;
             a.t2 = a.t2 + 1.125;
         }
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ul
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class un
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic t2;
+            public dynamic t;
+        }
     }
 }

@@ -49,5 +49,15 @@ namespace StepBack.ActionFactories
                 }
             }
         }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class uo
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> points;
+        }
     }
 }

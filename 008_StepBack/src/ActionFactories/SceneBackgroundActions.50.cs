@@ -144,5 +144,64 @@ namespace StepBack.ActionFactories {
 
         // The new level applies to the whole canvas on the next frame.
         state.noiseLevel = JS.random(); }
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class up
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic t2;
+            public dynamic t;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class uq
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic t2;
+            public dynamic t;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ur
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic t2;
+            public dynamic t;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class us
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic regionSize;
+            public System.Collections.Generic.List<dynamic> noiseLevels;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ut
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic regionSize;
+            public dynamic noiseLevel;
+        }
     }
 }

@@ -160,5 +160,60 @@ namespace StepBack.ActionFactories
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0.0, 0.0, a.canvas.Item1, a.canvas.Item2);
         }
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class iy
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class iz
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ja
+        {
+            public Canvas ctx;
+            public JsArray<dynamic> points;
+            public dynamic angle;
+            public (int, int) canvas;
+            public JsArray<dynamic> connections;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class jb
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> points;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class uu
+        {
+            public dynamic timer;
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> frames;
+        }
     }
 }

@@ -1,9 +1,7 @@
-using StepBack.Core;
 using Newtonsoft.Json;
 using System;
 using StepBack.Helpers;
 using StepBack.Game;
-using StepBack.Intemporal;
 using System.Collections.Concurrent;
 using Newtonsoft.Json.Linq;
 using static System.Formats.Asn1.AsnWriter;
@@ -11,10 +9,8 @@ using MoonSharp.Interpreter;
 using YamlDotNet.Core.Tokens;
 using System.Xml.Schema;
 using Ceras;
-using MeltySynth;
 using Newtonsoft.Json.Serialization;
 using Microsoft.VisualBasic;
-using LunarBind;
 
 
 namespace StepBack.ActionFactories
@@ -32,7 +28,7 @@ namespace StepBack.ActionFactories
 
         private static void DrawWaveBackground(ref jb scene)
         {
-            arv(ref scene);
+            ClearToBlack(ref scene);
 
             for (int x = 0; x < scene.canvas.Item1; x++)
             {
@@ -72,7 +68,7 @@ namespace StepBack.ActionFactories
 
                     if (w > 0 && w < scene.canvas.Item2)
                     {
-                        aru(x, w, ref scene);
+                        PlotPixel(x, w, ref scene);
                     }
                 }
             }

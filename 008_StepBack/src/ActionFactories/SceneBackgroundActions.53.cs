@@ -2,7 +2,7 @@ using StepBack.Helpers;
 
 namespace StepBack.ActionFactories;
 
-internal class SceneBackgroundActions
+internal partial class SceneBackgroundActions
 {
     #region Move vertices
 
@@ -10,7 +10,7 @@ internal class SceneBackgroundActions
     /// Rotates about the x-axis: index 1 is treated as y, index 2 as z; indices 0 and 3 pass
     /// through unchanged.
     /// </summary>
-    internal static dynamic floor(dynamic vertex, double angle)
+    internal static dynamic rotate_x(dynamic vertex, double angle)
     {
         // Both products read the original vertex values, so y and z are never overwritten before
         // use.

@@ -1,6 +1,3 @@
-using StepBack.Classes;
-using StepBack.Data;
-using StepBack.Enums;
 using StepBack.Helpers;
 
 namespace StepBack.ActionFactories;
@@ -8,7 +5,7 @@ namespace StepBack.ActionFactories;
 /// <summary>
 /// Scene helpers that return the engine's script-style arrays.
 /// </summary>
-internal class SceneBackgroundActions
+internal partial class SceneBackgroundActions
 {
     internal static dynamic rotateVertex(dynamic vertex, double angle)
     {

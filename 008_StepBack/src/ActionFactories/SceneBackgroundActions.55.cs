@@ -14,8 +14,8 @@ namespace StepBack.ActionFactories
             {
                 dynamic vertex = obj.vertices[i];
                 vertex = rotate_x(vertex, angle);
-                vertex = rotate_y(vertex, angle);
-                dynamic vertex_project = project_isometric(vertex);
+                vertex = rotateVertex(vertex, angle);
+                dynamic vertex_project = ProjectVertex(vertex);
                 // Projected units are scaled by 30 pixels and offset so that the model origin
                 // lands at the canvas centre.
                 var vertex_x = JS.floor(vertex_project[0] * 30 + a.canvas.Item1 / 2);
@@ -32,15 +32,15 @@ namespace StepBack.ActionFactories
                 // Edge entries are indices into obj.vertices.
                 dynamic start = obj.vertices[edge[0]];
                 start = rotate_x(start, angle);
-                start = rotate_y(start, angle);
-                dynamic start_project = project_isometric(start);
+                start = rotateVertex(start, angle);
+                dynamic start_project = ProjectVertex(start);
                 var start_x = JS.floor(start_project[0] * 30 + a.canvas.Item1 / 2);
                 var start_y = JS.floor(start_project[1] * 30 + a.canvas.Item2 / 2);
 
                 dynamic end = obj.vertices[edge[1]];
                 end = rotate_x(end, angle);
-                end = rotate_y(end, angle);
-                dynamic end_project = project_isometric(end);
+                end = rotateVertex(end, angle);
+                dynamic end_project = ProjectVertex(end);
                 var end_x = JS.floor(end_project[0] * 30 + a.canvas.Item1 / 2);
                 var end_y = JS.floor(end_project[1] * 30 + a.canvas.Item2 / 2);
 
@@ -59,6 +59,15 @@ namespace StepBack.ActionFactories
                     a.ctx.fillRect(JS.floor(start_x + t * x), JS.floor(start_y + t * y), 1, 1);
                 }
             }
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class RenderContext
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
         }
     }
 }

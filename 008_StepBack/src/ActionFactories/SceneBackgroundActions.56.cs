@@ -3,7 +3,7 @@ using StepBack.Helpers;
 
 namespace StepBack.ActionFactories
 {
-    class SceneBackgroundActions
+    partial class SceneBackgroundActions
     {
         static void drawPixel(double x, double y, dynamic env)
         {

@@ -4,13 +4,13 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        private static void DrawPixel(int x, int y, ref jg state)
+        private static void DrawPixel(int x, int y, ref RotatingShapeState state)
         {
             state.ctx.fillStyle = "white";
             state.ctx.fillRect((double)x, (double)y, 1.0, 1.0);
         }
 
-        private static void ClearCanvas(ref jg state)
+        private static void ClearCanvas(ref RotatingShapeState state)
         {
             state.ctx.fillStyle = "black";
             // Covers the whole canvas each frame.
@@ -21,7 +21,7 @@ namespace StepBack.ActionFactories
           double x,
           double y,
           double z,
-          ref jg state)
+          ref RotatingShapeState state)
         {
             // Perspective divide with a focal distance of 100. For example, x = 50 at z = 100 maps
             // to 25. At z = -100 the divisor is zero.

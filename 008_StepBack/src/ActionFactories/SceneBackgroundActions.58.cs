@@ -9,7 +9,7 @@ namespace StepBack.ActionFactories
     {
 
         
-        private static void asl(JsArray<dynamic> points, JsArray<dynamic> edges, ref jg a)
+        private static void asl(JsArray<dynamic> points, JsArray<dynamic> edges, ref RotatingShapeState a)
         {
             int i;
             for (i = 0; i < edges.length; i++)
@@ -18,9 +18,9 @@ namespace StepBack.ActionFactories
                 dynamic c = points[edges[i][0]];
                 dynamic d = points[edges[i][1]];
                 double x1 = c[0], y1 = c[1], z1 = c[2];
-                dynamic start = ask(x1, y1, z1, ref a);
+                dynamic start = Project(x1, y1, z1, ref a);
                 double x2 = d[0], y2 = d[1], z2 = d[2];
-                dynamic end = ask(x2, y2, z2, ref a);
+                dynamic end = Project(x2, y2, z2, ref a);
                 dynamic startX = start[0];
                 dynamic startY = start[1];
                 dynamic endX = end[0];
@@ -35,7 +35,7 @@ namespace StepBack.ActionFactories
                 {
                     dynamic t = step / length;
                     // Flooring maps each fractional position to the pixel containing it.
-                    asi((int)JS.floor(startX + t * dx), (int)JS.floor(startY + t * dy), ref a);
+                    DrawPixel((int)JS.floor(startX + t * dx), (int)JS.floor(startY + t * dy), ref a);
                 }
             }
         }

@@ -13,17 +13,21 @@ namespace StepBack.ActionFactories
 		/// </summary>
 		record struct RotatingShapeState(
 			double rotation
-		);
+		)
+		{
+			public Canvas ctx;
+			public (int, int) canvas;
+		}
 		
 		record struct WarpPatternState(
 			int frame,
 			ValueTuple<int, int> canvas,
-			Ctx ctx
+			Canvas ctx
 		);
 		
 		static void DrawRotatingShape(ref RotatingShapeState state)
 		{
-			asj(ref state);
+			ClearCanvas(ref state);
 			var vertices = JS.Array(
 				JS.Array(-20, -20, -50),
 				JS.Array(20, -20, -50),

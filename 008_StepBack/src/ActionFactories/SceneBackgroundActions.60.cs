@@ -44,5 +44,15 @@ namespace StepBack.ActionFactories
 				}
 			}
 		}
+
+		/// <summary>
+		/// State that the helpers of this piece share by ref.
+		/// </summary>
+		internal class ji
+		{
+			public Canvas ctx;
+			public (int, int) canvas;
+			public JsArray<dynamic> wavyLines;
+		}
 	}
 }

@@ -83,5 +83,16 @@ namespace StepBack.ActionFactories
 			a.angle += 0.01;
 		}
 
+
+		/// <summary>
+		/// State that the helpers of this piece share by ref.
+		/// </summary>
+		internal class jj
+		{
+			public Canvas ctx;
+			public dynamic xOff;
+			public dynamic angle;
+			public dynamic yOff;
+		}
 	}
 }

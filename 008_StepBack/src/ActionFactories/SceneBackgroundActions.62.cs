@@ -1,5 +1,4 @@
 using StepBack.Helpers;
-using StepBack.Objects;
 
 namespace StepBack.ActionFactories;
 
@@ -7,7 +6,7 @@ namespace StepBack.ActionFactories;
 /// Renders one frame of a white wavering-line background and then jitters each point, so the next
 /// call draws them slightly moved.
 /// </summary>
-class SceneBackgroundActions
+partial class SceneBackgroundActions
 {
     static void _BG_anim(dynamic a)
     {

@@ -45,4 +45,14 @@ partial class SceneBackgroundActions
         // uses twice this angle, so it turns twice as fast.
         a.angle += 0.01;
     }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class jl
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+    }
 }

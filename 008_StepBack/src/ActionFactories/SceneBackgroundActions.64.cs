@@ -14,20 +14,13 @@ using X = YamlDotNet.Core.Tokens.Tag;
 using Thread = System.Threading.Thread;
 using System.Reflection.Metadata;
 using static StepBack.Helpers.JS;
-using StepBack.Abstracts;
-using StepLangLib;
-using StepLangLib.CustomFormats;
 using System.Collections.Concurrent;
 using System.Net.Sockets;
 using StepBack.Helpers;
-using StepBack.Helpers.WorldProcessing;
-using LunarBind.Components.Sprite;
 using System.Drawing.Drawing2D;
-using LunarBind.Components;
 using System.Runtime.CompilerServices;
 using System.Net.Http.Headers;
 using Newtonsoft.Json.Linq;
-using StepBack.Helpers.BattleV2;
 using System.Net.NetworkInformation;
 using NAudio.Utils;
 
@@ -99,6 +92,17 @@ namespace StepBack.ActionFactories
             }
             // The angle is never wrapped and keeps growing for as long as frames are drawn.
             state.angle += 0.01;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class jm
+        {
+            public Canvas ctx;
+            public dynamic canvas;
+            public JsArray<dynamic> pixels;
+            public dynamic angle;
         }
     }
 }

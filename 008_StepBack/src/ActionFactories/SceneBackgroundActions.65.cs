@@ -15,5 +15,14 @@ namespace StepBack.ActionFactories
             state.ctx.fillStyle = "white"; // Fill white for stars
             state.ctx.fillRect(x, y, 1, 1); // Fills in stars with a 1 by 1 rectangle, since we want a star there
         }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class jn
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+        }
     }
 }

@@ -8,9 +8,9 @@ namespace StepBack.ActionFactories
         /// Each point is plotted, then moved along its circle, and the next point's projection is
         /// also plotted.
         /// </summary>
-        private static void DrawProjectedPoints(ref ProjectionState state)
+        private static void DrawProjectedPoints(ref jb state)
         {
-            BeginProjection(ref state);
+            ClearToBlack(ref state);
             for (int i = 0; i < state.points.length; i++)
             {
                 var point = state.points[i];

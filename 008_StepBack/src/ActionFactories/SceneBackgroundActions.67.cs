@@ -1,10 +1,6 @@
 using System;
 using MoonSharp.Interpreter;
 using StepBack;
-using StepBack.Adapters;
-using StepBack.Managers;
-using StepBack.Processing;
-using StepBack.Globals;
 using StepBack.Helpers;
 
 namespace StepBack.ActionFactories
@@ -59,6 +55,18 @@ namespace StepBack.ActionFactories
             o.z = point.y * JS.sin(angle) + point.z * JS.cos(angle);
 
             return o;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class jo
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic radius;
+            public dynamic angle;
+            public dynamic speed;
         }
     }
 }

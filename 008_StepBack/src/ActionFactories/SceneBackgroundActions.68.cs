@@ -139,5 +139,42 @@ namespace StepBack.ActionFactories
             a.life = JS.random() * 20 + 10;
             return a;
         }
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class jr
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic xOffset;
+            public dynamic yOffset;
+            public dynamic xSpeed;
+            public dynamic ySpeed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class js
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class jt
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic y;
+            public dynamic angle;
+        }
     }
 }

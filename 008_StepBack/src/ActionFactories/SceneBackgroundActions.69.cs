@@ -1,6 +1,4 @@
 using System.Linq;
-using StepBack.Global;
-using StepBack.Attributes;
 using StepBack.Helpers;
 using Newtonsoft.Json;
 using YamlDotNet.Serialization;
@@ -107,5 +105,18 @@ partial class SceneBackgroundActions
     
         // Increase the offset over time
         state.offset += 0.01;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class ju
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public Canvas fireLayer;
+        public dynamic offset;
+        public dynamic scale;
+        public JsArray<dynamic> fireParticles;
     }
 }

@@ -2,15 +2,10 @@
 using StepBack.Game;
 using MoonSharp.Interpreter;
 
-using StepBack.Game.RenderObject;
 using StepBack.Rendering;
-using StepBack.ScreenManager;
-using StepBack.ScreenManager.Light;
-using StepBack.UI;
 using System;
 using System.Threading;
 using System.Xml.Serialization;
-using static StepBack.Vrun;
 using StepBack.Helpers;
 namespace StepBack.ActionFactories
 {

@@ -1,8 +1,6 @@
 using Newtonsoft.Json.Linq;
 using StepBack.Game;
 using StepBack.Helpers;
-using StepBack.Serialization;
-using StepBack.Visuals;
 using System;
 using System.IO.Compression;
 using System.Runtime.ConstrainedExecution;
@@ -391,6 +389,137 @@ namespace StepBack.ActionFactories
             info.ctx.strokeStyle = "white";
             info.ctx.lineWidth = 1;
             info.ctx.stroke();
+        }
+
+
+
+
+
+
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_CraquelurRitmic_Info
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic speed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_FractalFire_Info
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic frame;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_LiquidHarmony_Info
+        {
+            public dynamic timer;
+            public dynamic speed;
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic speedX;
+            public dynamic speedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_MicCheck_Info
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic y;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_NeuralLink_Info
+        {
+            public Canvas ctx;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_OrbitalMind_Info
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic y;
+            public dynamic dx;
+            public dynamic dy;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_PlasmaP_Info
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_PolarZen_Info
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic frame;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_PulsatingLights_Info
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic radius;
+            public dynamic x;
+            public dynamic dx;
+            public dynamic y;
+            public dynamic dy;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_SpinningParticles_Info
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic particleCount;
+            public dynamic angle;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class registeredActions_WaterLoop_Info
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic offsetX;
+            public dynamic offsetY;
         }
     }
 }

@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories;
 
 partial class SceneBackgroundActions
 {
-	private static void atz(ref kf a)
+	private static void atz(ref ln a)
 	{
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -23,13 +23,13 @@ partial class SceneBackgroundActions
                 double prevY = a.points[i - 1].y;
                 double currX = point.x;
                 double currY = point.y;
-                shading(prevX, prevY, currX, currY, ref a);
+                DrawLine(prevX, prevY, currX, currY, ref a);
             }
             else
             {
                 // The first point links to a spot near the centre that bobs up to 5 pixels
                 // vertically.
-                shading((double)point.x, (double)point.y, a.canvas.Item1 / 2, a.canvas.Item2 / 2 + JS.sin(JS.now() * 0.001 + i) * 5, ref a);
+                DrawLine((double)point.x, (double)point.y, a.canvas.Item1 / 2, a.canvas.Item2 / 2 + JS.sin(JS.now() * 0.001 + i) * 5, ref a);
             }
         }
 
@@ -154,5 +154,47 @@ partial class SceneBackgroundActions
         }
 
         a.rotation += 0.01;
+    }
+
+
+
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class kg
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic waveOffset;
+        public dynamic waveSpeed;
+        public dynamic waveHeight;
+        public dynamic bubbleCount;
+        public dynamic bubbleOffset;
+        public dynamic bubbleSpeed;
+        public dynamic bubbleSize;
+        public dynamic laserOffset;
+        public dynamic laserSpeed;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class kh
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class ki
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic torusMajorRadius;
+        public dynamic rotation;
     }
 }

@@ -1,10 +1,9 @@
 using System;
 using StepBack.Helpers;
-using VRUN.Types;
 
 namespace StepBack.ActionFactories
 {
-    internal class SceneBackgroundActions
+    internal partial class SceneBackgroundActions
     {
         /// <summary>
         /// Draws through the shared state's ctx; the fill style is set on every call, so callers

@@ -87,4 +87,24 @@ internal partial class SceneBackgroundActions
         result.amplitude = (JS.random() * 10);
         return result;
     }
+
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class kn
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class ko
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+    }
 }

@@ -49,4 +49,14 @@ internal partial class SceneBackgroundActions
             }
         }
     }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class WaveScene
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> waves;
+    }
 }

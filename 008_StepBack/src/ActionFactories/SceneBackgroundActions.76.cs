@@ -74,11 +74,4 @@ internal partial class SceneBackgroundActions
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
     }
 
-    internal static object CreatePoint(double x, double y, double z) {
-        dynamic point = JS.Object();
-        point.x = x;
-        point.y = y;
-        point.z = z;
-        return point;
-    }
 }

@@ -3,19 +3,18 @@ using System.Runtime.CompilerServices;
 using Microsoft.CSharp;
 using Microsoft.CSharp.RuntimeBinder;
 using static StepBack.Helpers.JS;
-using static StepBack.Helpers.Selector;
 using System.Linq.Expressions;
 namespace StepBack.ActionFactories
 {
     partial class SceneBackgroundActions
     {
         /// <summary>
-        /// Per frame: runs aux, advances angle 0.01 rad, plots the wave grid, then projects 100
+        /// Per frame: clears the canvas, advances angle 0.01 rad, plots the wave grid, then projects 100
         /// particles onto the canvas.
         /// </summary>
-        private static void auz(ref ks a)
+        private static void auz(ref qa a)
         {
-            aux(ref a);
+            ClearCanvas(ref a);
             a.angle = a.angle + 0.01D;
             for (int i = 0; i < a.canvas.Item1; i++)
             {
@@ -26,7 +25,7 @@ namespace StepBack.ActionFactories
                     double value = sin((double)i * 0.1D + a.angle) * cos((double)j * 0.1D + a.angle);
                     if (value > 0.0D)
                     {
-                        auw(i, j, ref a);
+                        DrawPoint(i, j, ref a);
                     }
                 }
             }
@@ -39,7 +38,7 @@ namespace StepBack.ActionFactories
                 for (int k = 0; k < num; k++)
                 {
                     // Each coordinate is uniform in [-5, 5).
-                    jsArray.push(auy(random() * 10.0D - 5.0D, random() * 10.0D - 5.0D, random() * 10.0D - 5.0D));
+                    jsArray.push(CreatePoint(random() * 10.0D - 5.0D, random() * 10.0D - 5.0D, random() * 10.0D - 5.0D));
                 }
             }
             for (int l = 0; l < num; l++)
@@ -51,11 +50,11 @@ namespace StepBack.ActionFactories
                 double value3 = (double)(dynamic.y * (4 / (4 - dynamic.z)) + a.canvas.Item2 / 2);
                 int num2 = (int)floor(value2);
                 int num3 = (int)floor(value3);
-                // Projected points outside the canvas are dropped, since auw is called with
+                // Projected points outside the canvas are dropped, since DrawPoint is called with
                 // in-range cells only.
                 if (num2 >= 0 && num2 < a.canvas.Item1 && num3 >= 0 && num3 < a.canvas.Item2)
                 {
-                    auw(num2, num3, ref a);
+                    DrawPoint(num2, num3, ref a);
                 }
             }
         }
@@ -109,5 +108,28 @@ namespace StepBack.ActionFactories
             a.angle = a.angle + 0.01;
         }
 
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class kt
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic radius;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ku
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+        }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 
-using StepBack.ViewModels;
 using Newtonsoft.Json.Linq;
 
 using StepBack.Helpers;
@@ -14,6 +13,7 @@ namespace StepBack.ActionFactories
             public Canvas ctx;
             public (int, int) canvas;
             public JsArray<dynamic> wave;
+            public JsArray<dynamic> waves;
         }
 
         static void DrawWave(ref WaveState a)

@@ -447,5 +447,137 @@ namespace StepBack.ActionFactories
                 state.waves.push(wave);
             }
         }
+
+
+
+
+
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class kw
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic frame;
+            public dynamic x1;
+            public dynamic y1;
+            public dynamic x2;
+            public dynamic y2;
+            public dynamic dx;
+            public dynamic dy;
+            public dynamic speed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class kz
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic frame;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class la
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic waveSpeed;
+            public dynamic bubbleSpeed;
+            public dynamic laserSpeed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lb
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic y;
+            public dynamic dx;
+            public dynamic dy;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ld
+        {
+            public (int, int) canvas;
+            public dynamic ctxGhost;
+            public dynamic angle;
+            public StepBack.Helpers.Canvas ctx;
+            public dynamic x;
+            public dynamic y;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class le
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lf
+        {
+            public (int, int) canvas;
+            public StepBack.Helpers.Canvas ctx;
+            public dynamic waveCountY;
+            public dynamic waveCountX;
+            public dynamic angle;
+            public dynamic waveSpeedX;
+            public dynamic waveSpeedY;
+            public dynamic pixelSize;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lg
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic offset;
+            public dynamic density;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lh
+        {
+            public StepBack.Helpers.Canvas ctx;
+            public (int, int) canvas;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class li
+        {
+            public StepBack.Helpers.JsArray<dynamic> waves;
+            public (int, int) canvas;
+            public StepBack.Helpers.Canvas ctx;
+            public dynamic speed;
+        }
     }
 }

@@ -1,8 +1,6 @@
 using StepBack.Game;
 using StepBack.Helpers;
 using StepBack.Rendering;
-using StepBack.Rendering.Video;
-using StepBack.RPG;
 using Math = System.Math;
 
 namespace StepBack.ActionFactories

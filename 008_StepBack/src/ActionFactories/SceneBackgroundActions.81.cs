@@ -1,10 +1,8 @@
 using StepBack.Game;
-using StepBack.Render;
 using System;
 using System.Numerics;
 using System.Runtime.InteropServices;
 using StepBack.Helpers;
-using StepBack.Types;
 
 namespace StepBack.ActionFactories {
     internal partial class SceneBackgroundActions {
@@ -77,16 +75,16 @@ namespace StepBack.ActionFactories {
             state.y += state.waveSpeedY;
         }
 
-        private static void ClearScreen(ref lk state) {
+        private static void ClearScreen(ref ln state) {
             state.ctx.fillStyle = "Black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
         }
-        private static void DrawPixel(int x, int y, ref lk state) {
+        private static void DrawPixel(int x, int y, ref ln state) {
             state.ctx.fillStyle = "White";
             state.ctx.fillRect(x, y, 1, 1);
         }
 
-        private static void DrawRotatingPattern([Optional, DefaultParameterValue(false)] bool draw, ref lk state) {
+        private static void DrawRotatingPattern([Optional, DefaultParameterValue(false)] bool draw, ref ln state) {
             ClearScreen(ref state);
 
             // 20 degrees per engine frame, so the pattern turns a full circle every 18 frames.
@@ -183,6 +181,55 @@ namespace StepBack.ActionFactories {
                 double y = JS.floor(JS.random() * state.canvas.Item2);
                 state.points.push(JS.Array(x, y));
             }
+        }
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lj
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic y;
+            public dynamic waveSpeedX;
+            public dynamic waveSpeedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ll
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic lines;
+            public dynamic wave;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lm
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic xOff;
+            public dynamic speed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ln
+        {
+            public Canvas ctx;
+            public JsArray<dynamic> points;
+            public (int, int) canvas;
         }
     }
 }

@@ -16,7 +16,7 @@ partial class SceneBackgroundActions
             if (i + 1 < scene.points.length) {
                 var p1b = scene.points[(i + 1)][0];
                 var p2b = scene.points[(i + 1)][1];
-                awd((double)p1, (double)p2, (double)p1b, (double)p2b, ref scene);
+                DrawLine((double)p1, (double)p2, (double)p1b, (double)p2b, ref scene);
                 var p1c3 = p1b - p1;
                 var p2c3 = p2b - p2;
                 // Skips the move when the point sits on its target, avoiding a division by zero.
@@ -46,7 +46,7 @@ partial class SceneBackgroundActions
                     scene.points.splice(i, 1);
                     i--;
                 } else {
-                    awd((double)p1, (double)p2, p1d, p1e, ref scene);
+                    DrawLine((double)p1, (double)p2, p1d, p1e, ref scene);
                     var p1f2 = p1d - p1;
                     var p2i = p1e - p2;
                     if (p1f2 != 0 || p2i != 0) {
@@ -60,9 +60,9 @@ partial class SceneBackgroundActions
                     }
                 }
             }
-            // Checked on every iteration, so awe can run several times in one frame.
+            // Checked on every iteration, so AddRandomPoint can run several times in one frame.
             if (scene.points.length < scene.canvas.Item1) {
-                awe(ref scene);
+                AddRandomPoint(ref scene);
             }
         }
     }

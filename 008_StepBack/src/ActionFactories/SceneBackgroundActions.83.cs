@@ -74,4 +74,16 @@ internal partial class SceneBackgroundActions
 		}
 		return lines;
 	}
+
+	/// <summary>
+	/// State that the helpers of this piece share by ref.
+	/// </summary>
+	internal class lo
+	{
+		public (int, int) canvas;
+		public Canvas ctx;
+		public JsArray<dynamic> points;
+		public dynamic xSpeed;
+		public dynamic ySpeed;
+	}
 }

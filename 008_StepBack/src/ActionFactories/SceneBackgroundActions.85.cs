@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories
     /// Static per-frame painters for screen backgrounds; each takes its state by ref so changes
     /// such as the grid phase or wave heights persist in the caller's struct.
     /// </summary>
-    class SceneBackgroundActions
+    partial class SceneBackgroundActions
     {
         struct WaveContext
         {

@@ -11,7 +11,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        static void twisting_light(ref lu props)
+        static void twisting_light(ref mc props)
         {
             // Clears to black first so pixels lit in the previous frame do not remain.
             fillBackground(ref props);
@@ -52,7 +52,7 @@ namespace StepBack.ActionFactories
             props.angle += 0.01;
         }
 
-        static void psychedelic_rainbow(ref lu props)
+        static void psychedelic_rainbow(ref mc props)
         {
             fillBackground(ref props);
 
@@ -323,6 +323,108 @@ namespace StepBack.ActionFactories
         {
             props.ctx.fillStyle = "black";
             props.ctx.fillRect(0, 0, props.canvas.Item1, props.canvas.Item2);
+        }
+
+
+
+
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lv
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+            public dynamic pixelSize;
+            public dynamic rotateSpeed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lw
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic y;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lx
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic frame;
+            public dynamic speedX;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ly
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angle;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class lz
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic offset;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ma
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic offset;
+            public dynamic x;
+            public dynamic speedX;
+            public dynamic y;
+            public dynamic speedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class mb
+        {
+            public dynamic frame;
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic pixelSize;
+            public dynamic x;
+            public dynamic y;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class mc
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic angleX;
+            public dynamic angleY;
+            public JsArray<dynamic> points;
+            public dynamic angle;
         }
     }
 }

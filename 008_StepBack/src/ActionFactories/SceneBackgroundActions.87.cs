@@ -1,4 +1,3 @@
-using LunarBind;
 using StepBack.Helpers;
 
 namespace StepBack.ActionFactories
@@ -7,7 +6,7 @@ namespace StepBack.ActionFactories
     {
 
         private static void axd(ref mc mca) {
-            axc(ref mca);
+            fillBackground(ref mca);
 
             // Both angles grow 0.001 radian per call, so rotation speed follows call rate.
             mca.angleX += 0.001;
@@ -29,10 +28,10 @@ namespace StepBack.ActionFactories
                 //Normalization of coordinates, center it on screen
                 dynamic xq = JS.floor((x * scale) + (mca.canvas.Item1 / 2));
                 dynamic yq = JS.floor((y * scale) + (mca.canvas.Item2 / 2));
-                // Only pixels inside the canvas reach axb, so it never receives negative or
+                // Only pixels inside the canvas reach set_white_pixel, so it never receives negative or
                 // out-of-range coordinates.
                 if((xq >= 0) && (xq < mca.canvas.Item1) && (yq >= 0) && (yq < mca.canvas.Item2)) {
-                    axb((int)xq, (int)yq, ref mca);
+                    set_white_pixel((int)xq, (int)yq, ref mca);
                 }
             }
         }

@@ -131,5 +131,29 @@ namespace StepBack.ActionFactories
             }
             a.phase += 0.1;
         }
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class BeamContext
+        {
+            public Canvas ctx;
+            public dynamic canvas;
+            public dynamic angle;
+            public dynamic speed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class DitherContext
+        {
+            public JsArray<dynamic> ditherPatterns;
+            public dynamic canvas;
+            public Canvas ctx;
+            public dynamic angle;
+            public dynamic waveHeight;
+        }
     }
 }

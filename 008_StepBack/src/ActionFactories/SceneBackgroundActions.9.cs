@@ -1,15 +1,10 @@
 using System;
 
-using StepBack.Audio;
-using StepBack.Control;
 using StepBack.Game;
 using StepBack.Helpers;
-using StepBack.Localize;
 using StepBack.Rendering;
-using StepBack.Resources;
 
 using static StepBack.ActionFactories.ActionFactory;
-using static StepBack.Compatibility.JsPort.CanvasEmulationExtensions;
 
 namespace StepBack.ActionFactories
 {

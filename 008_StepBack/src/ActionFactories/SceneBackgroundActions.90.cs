@@ -120,5 +120,50 @@ namespace StepBack.ActionFactories
             // lands outside 0..3.
             return state.ditherPatterns[pattern][(pixelY % 2) * 2 + (pixelX % 2)] == 1;
         }
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class DitherState
+        {
+            public dynamic ditherPatterns;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class FallingLinesState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> points;
+            public JsArray<dynamic> lines;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class StaticDotsState
+        {
+            public dynamic frameCounter;
+            public Canvas ctx;
+            public (int, int) canvas;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ZigzagWaveState
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic offset;
+            public dynamic amplitude;
+            public dynamic speed;
+        }
     }
 }

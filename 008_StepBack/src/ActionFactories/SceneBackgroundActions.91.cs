@@ -1,3 +1,4 @@
+using Math = System.Math;
 using System;
 using StepBack.Helpers;
 using static StepBack.Helpers.JS;
@@ -55,6 +56,16 @@ internal partial class SceneBackgroundActions
             // At angle 0, y2 sits three quarters of the way down.
             a.y2 = a.canvas.Item2 / 2 + cos(0.0) * (a.canvas.Item2 / 4);
         }
+    }
+
+    /// <summary>
+    /// Ordered 4x4 dither: the pixel is lit when alpha (0 to 1) scaled to 16 levels is above the
+    /// matrix cell for (x, y).
+    /// </summary>
+    private static bool axn(int x, int y, double alpha, ref mm a)
+    {
+        var bayer = new int[,] { { 0, 8, 2, 10 }, { 12, 4, 14, 6 }, { 3, 11, 1, 9 }, { 15, 7, 13, 5 } };
+        return (int)(alpha * 16) > bayer[y % 4, x % 4];
     }
 
     private static void axp(ref mn a) { // Radahn's whirlpool
@@ -142,5 +153,51 @@ internal partial class SceneBackgroundActions
     private static void axs(double x, double y, ref mq a) { // snow storm
         a.ctx.fillStyle = "White";
         a.ctx.fillRect(x, y, 1, 1);
+    }
+
+
+
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class mm
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic y1;
+        public dynamic angle;
+        public dynamic y2;
+        public dynamic x;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class mn
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic angle;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class mo
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public dynamic x;
+        public dynamic t;
+        public dynamic y;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class mq
+    {
+        public Canvas ctx;
     }
 }

@@ -37,4 +37,15 @@ internal partial class SceneBackgroundActions
             args.elements[i].y = item.y;
         }
     }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class BounceArgs
+    {
+        public StepBack.Helpers.JsArray<dynamic> elements;
+        public dynamic speedX;
+        public dynamic speedY;
+        public (int, int) canvas;
+    }
 }

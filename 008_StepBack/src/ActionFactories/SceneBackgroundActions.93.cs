@@ -1,19 +1,5 @@
-using StepBack.Glitch.Api;
 using StepBack.Helpers;
-using StepBack.Interpreters.Nouvelle.NodeSpace.Nodes;
-using StepBack.Math;
-using StepBack.Yamlhandling.ActionKeys;
 using static System.Runtime.CompilerServices.RuntimeHelpers;
-using static StepBack.GameMechanics.Stage.Stage03.Stage03Glitches;
-using static StepBack.GameMechanics.Scene.SceneStageLoader;
-using static StepBack.GameMechanics.Scene.SceneHandler;
-using static StepBack.GameMechanics.Scene.SceneHandler.SceneList;
-using StepBack.GameMechanics.Sessions;
-using static StepBack.HumanInterfaceDevices.InputAllHandler;
-using static StepBack.Interpreters.InterpreterJinterpreterl;
-using static StepBack.HumanInterfaceDevices.KeyboardHandler;
-using static StepBack.Animation.Images.PixelImageHandling.PixelImage;
-using static StepBack.GameMechanics.Scene.SceneHandler.SceneActions;
 
 namespace StepBack.ActionFactories
 {
@@ -50,5 +36,15 @@ namespace StepBack.ActionFactories
 			CreateBackgroundSquares(ref a);
 			CreateBackgroundTriangle(ref a);
 		}
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class MethodQueue
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public JsArray<dynamic> elements;
+        }
 	}
 }

@@ -51,4 +51,14 @@ partial class SceneBackgroundActions
             }
         }
     }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class mr
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> points;
+    }
 }

@@ -162,5 +162,71 @@ namespace StepBack.ActionFactories
             // The angle advances 0.01 radians per frame, so a full turn takes about 628 frames.
             a.angle += 0.01;
         }
+
+
+
+
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class ms
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic rows;
+            public dynamic cols;
+            public dynamic grid;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class mt
+        {
+            public (int, int) canvas;
+            public Canvas ctx;
+            public JsArray<dynamic> pointsX;
+            public dynamic pointsY;
+            public dynamic speed;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class mu
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic ditherPattern;
+            public dynamic pixelStates;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class mv
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic x;
+            public dynamic y;
+            public dynamic speedX;
+            public dynamic speedY;
+        }
+
+        /// <summary>
+        /// State that the helpers of this piece share by ref.
+        /// </summary>
+        internal class mw
+        {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public dynamic count;
+            public dynamic x;
+            public dynamic y;
+            public dynamic angle;
+            public dynamic radius;
+        }
     }
 }

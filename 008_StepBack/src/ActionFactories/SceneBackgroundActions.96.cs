@@ -44,4 +44,14 @@ partial class SceneBackgroundActions
             }
         }
     }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class mx
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> waves;
+    }
 }

@@ -4,7 +4,6 @@ using System.IO.Compression;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using Ceras;
-using LunarBind;
 using MoonSharp.Interpreter;
 using Newtonsoft.Json;
 using Renci.SshNet;
@@ -27,5 +26,16 @@ internal partial class SceneBackgroundActions
         // falling.
         ball.speedY = (JS.random() + 2);
         return ball;
+    }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class my
+    {
+        public (int, int) canvas;
+        public Canvas ctx;
+        public JsArray<dynamic> particles;
+        public dynamic xSpeed;
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Dynamic;
 using StepBack.Helpers;
-using StepBack.DevStatic;
 
 namespace StepBack.ActionFactories
 {

@@ -47,4 +47,14 @@ partial class SceneBackgroundActions
             state.points.push(point);
         }
     }
+
+    /// <summary>
+    /// State that the helpers of this piece share by ref.
+    /// </summary>
+    internal class StarfieldState
+    {
+        public Canvas ctx;
+        public (int, int) canvas;
+        public JsArray<dynamic> points;
+    }
 }

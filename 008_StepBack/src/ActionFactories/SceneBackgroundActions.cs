@@ -1,8 +1,6 @@
-using LunarBind;
 using StepBack.Game;
 using StepBack.Helpers;
 using StepBack.Models;
-using StepBack.Models.Parsed;
 using StepBack.Rendering;
 using StepBack.WorldEmulator;
 using System;
@@ -464,6 +462,19 @@ partial class SceneBackgroundActions
                     workLayer.WriteChar(point.c, point.p);
 
             int cyclevar = pingRate;
+            // Marks the four neighbours of watch with charCheck, one step further from the start;
+            // cells off the layer or already watched are skipped, and reaching the target sets path.
+            void PingEntry(MutableCharWatch watch, char charCheck)
+            {
+                if (path != null) return;
+                foreach (var nextP in new[] { new Point(watch.p.X - 1, watch.p.Y), new Point(watch.p.X + 1, watch.p.Y), new Point(watch.p.X, watch.p.Y - 1), new Point(watch.p.X, watch.p.Y + 1) })
+                {
+                    var nextWatch = new MutableCharWatch(nextP, charCheck) { parent = watch, life = watch.life + 1 };
+                    if (nextP == target) path = nextWatch;
+                    if (nextP.X >= 0 && nextP.Y >= 0 && nextP.X < width && nextP.Y < height && !PathFinding.ContainsPoint(pointWatch, nextP))
+                        pointWatch.Add(nextWatch);
+                }
+            }
             int cycle = 0;
             var frame = GameEngine.Frame;
             while (ActionFactory.CurrentBackground == nameof(BG_Test_PathFinding))
@@ -713,6 +724,11 @@ partial class SceneBackgroundActions
         (ScenePackage pck) =>
         {
             var layer_Empty = pck.Raster.AddNewLayer<CharLayer>();
+            // Writes c on one random cell of the layer.
+            void PlaceBaseRandomPixel(char c)
+            {
+                layer_Empty.WriteChar(c, Globals.IntemporalRandom.Next(pck.Raster.Width), Globals.IntemporalRandom.Next(pck.Raster.Height));
+            }
 
             var startFrame = GameEngine.Frame;
             while (ActionFactory.CurrentBackground == nameof(BG_Battle_Wishful))
@@ -784,6 +800,15 @@ partial class SceneBackgroundActions
             foreach (var p in pointWatch)
             {
                 wormsLayer.WriteChar(p.c, p.p);
+            }
+            // A worm spreads to its four neighbours on the layer that no worm holds yet.
+            void PingEntry(MutableCharWatch watch, char charCheck)
+            {
+                foreach (var nextP in new[] { new Point(watch.p.X - 1, watch.p.Y), new Point(watch.p.X + 1, watch.p.Y), new Point(watch.p.X, watch.p.Y - 1), new Point(watch.p.X, watch.p.Y + 1) })
+                {
+                    if (nextP.X >= 0 && nextP.Y >= 0 && nextP.X < pck.Raster.Width && nextP.Y < pck.Raster.Height && !PathFinding.ContainsPoint(pointWatch, nextP))
+                        pointWatch.Add(new MutableCharWatch(nextP, charCheck) { parent = watch, life = watch.life + 1 });
+                }
             }
 
             var halfswitch = true;

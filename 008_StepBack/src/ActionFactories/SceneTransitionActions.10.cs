@@ -26,7 +26,7 @@ internal partial class SceneTransitionActions {
 	public Action<ScenePackage> TR_ExecuteCavernMicroprogram => (pck) => {
 		try {
 			// Backup the color grid just in case.
-			var colorBackup = ColorGrid.GetColorBackup();
+			(ConsoleColor[][] foregroundBackup, ConsoleColor[][] backgroundBackup) colorBackup = ColorGrid.GetColorBackup();
 
 			// Retrieve the operation context off the UI package.
 			OperationContext ctx = pck.ctx_payload as OperationContext;
@@ -376,7 +376,7 @@ internal partial class SceneTransitionActions {
 
 		try {
 			// Backup the color grid just in case.
-			var colorBackup = ColorGrid.GetColorBackup();
+			(ConsoleColor[][] foregroundBackup, ConsoleColor[][] backgroundBackup) colorBackup = ColorGrid.GetColorBackup();
 
 			// Retrieve the operation context off the UI package.
 			OperationContext ctx = pck.ctx_payload as OperationContext;

@@ -12,12 +12,40 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 
-using static StepBack.Game.SB;
+using static StepBack.SB;
 
 namespace StepBack.ActionFactories
 {
     internal partial class SceneTransitionActions
     {
+        /// <summary>
+        /// Runs the microprogram of the payload's execution context in the transition made for
+        /// its kind, in place on this package.
+        /// </summary>
+        public Action<ScenePackage> TR_ExecuteMicroprogram => (pck) =>
+        {
+            var context = pck.ctx_payload as OperationContext;
+            var mp = context.ctx_ExecutionContext.resume ?? WorldEntityDefaultCache.BLINDMAKE(context.ctx_ExecutionContext.microprogram) as Microprogram;
+            string transition = mp switch
+            {
+                null => null,
+                Assets.Microprograms.Interaction.CavernMicroprogram => nameof(TR_ExecuteCavernMicroprogram),
+                FullscreenMicroprogram => nameof(TR_ExecuteMicroprogramFullscreen),
+                BorderlessMicroprogram => nameof(TR_ExecuteBorderlessMicroprogram),
+                SystemWarningMicroprogram => nameof(TR_ExecuteSystemWarningMicroprogram),
+                SystemCriticalMicroprogram => nameof(TR_ExecuteSystemCriticalMicroprogram),
+                _ => nameof(TR_ExecuteRootMicroprogram),
+            };
+            if (transition == null || ActionFactory.CurrentTransition != nameof(TR_ExecuteMicroprogram))
+            {
+                if (ActionFactory.CurrentTransition == nameof(TR_ExecuteMicroprogram)) ActionFactory.CurrentTransition = null;
+                return;
+            }
+            // The chosen transition runs while CurrentTransition names it and clears it when done.
+            ActionFactory.CurrentTransition = transition;
+            ActionFactory.AnimatedActionDistributor[transition](pck);
+        };
+
         public Action<ScenePackage> TR_ExecuteRootMicroprogram
         {
             get
@@ -288,7 +316,7 @@ namespace StepBack.ActionFactories
                                 // Shuffled cells are split with Split(10) so each later frame
                                 // removes one group at scattered positions instead of sweeping in
                                 // order.
-                                var points2 = points.OrderBy(it => Random.Next());
+                                var points2 = points.OrderBy(it => SB.Random.Next());
                                 var pointGroups = points2.Split(10).ToList();
 
                                 foreach (var group in pointGroups)

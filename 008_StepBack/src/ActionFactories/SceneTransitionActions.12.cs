@@ -63,6 +63,27 @@ namespace StepBack.ActionFactories
 		}
 		
 		/// <summary>
+		/// Like SpreadToNeighbours, but marks the four diagonal neighbours as well.
+		/// </summary>
+		static void MutableBiPoint(MutableCharWatch watch, char charCheck, ref FloodScope a, ref FloodLayer b)
+		{
+			SpreadToNeighbours(watch, charCheck, ref a, ref b);
+			for (int dx = -1; dx <= 1; dx += 2)
+			{
+				for (int dy = -1; dy <= 1; dy += 2)
+				{
+					Point point = new Point(watch.p.X + dx, watch.p.Y + dy);
+					if (IsFreeCell(point.X, point.Y, ref a, ref b))
+					{
+						MutableCharWatch context = new MutableCharWatch(point, charCheck, 0);
+						b.pointWatch.Add(context);
+						b.WorkLayer.WriteChar(context.c, context.p);
+					}
+				}
+			}
+		}
+
+		/// <summary>
 		/// A cell is free when it lies on the raster and has not been marked yet, so the flood
 		/// never revisits or leaves the screen.
 		/// </summary>
@@ -339,6 +360,12 @@ namespace StepBack.ActionFactories
 		
 
         internal static ConsoleColor RandomDimColor() => SB.Random.Next(100) > 69 ? ConsoleColor.DarkGray : ConsoleColor.Black;
+
+		/// <summary>
+		/// Payload (text, entity): the text in a bordered box beside the entity's profile glyph, page
+		/// by page.
+		/// </summary>
+		public Action<ScenePackage> TR_MessageProfile => MessageProfileTransition;
 
 		internal static void MessageProfileTransition(ScenePackage pck)
 		{
@@ -657,6 +684,23 @@ namespace StepBack.ActionFactories
 			public bool firesound;
 			public bool disableColors;
 			public (ConsoleColor[][], ConsoleColor[][]) colorSnapshot;
+		}
+
+		private struct zy
+		{
+			public string keys;
+			public ScenePackage pck;
+		}
+
+		private struct zz
+		{
+			public bool returnSet;
+		}
+
+		private struct aaa
+		{
+			public List<char> target;
+			public List<char> build;
 		}
 	}
 }

@@ -15,7 +15,7 @@ using StepBack.Models;
 
 namespace StepBack.ActionFactories
 {
-    partial class SceneTransitionActions
+    internal partial class SceneTransitionActions
     {
         /// <summary>
         /// Shows a scrambling loading screen while the Action in ctx_payload runs on a background
@@ -490,192 +490,6 @@ namespace StepBack.ActionFactories
         }
 
         /// <summary>
-        /// Grows a bordered box over drawH + 21 steps, 16 ms apart, then blocks until Enter is
-        /// pressed or the transition is cleared.
-        /// </summary>
-        public Action<ScenePackage> TR_MessageProfile
-        {
-            get
-            {
-                return (pck) =>
-                {
-                    try
-                    {
-                        var size = new Size(70, 15);
-
-                        // Create a "notifications" layer of just the user's name, character profile icon and message inside a bordered textbox.
-                        var notifLayer = pck.Raster.AddNewLayer<CharLayer>();
-
-                        // Start the transition to draw that layer in an anchored & expanded & avgrawler-like manor.
-
-                        // Set size and location
-                        int minW = 60;
-                        int minH = 15;
-                        int drawW = size.Width;
-                        int drawH = size.Height;
-                        int wLoc = 0;
-                        // This is the vertical anchor. With Height = 25 it is 12 - 2 - 2 = 8.
-                        int hLoc = (Globals.raster.Height / 2) - (4 / 2) - 2;
-                        int w = 128;
-                        int h = 2;
-
-                        // Draw all notification segments.
-                        var segment_time_total = drawH + 20 + 1;
-                        for (int i = 0; i <= drawH + 20; i++)
-                        {
-                            // Update the render before doing anything else for this segment cycle.
-                            pck.Raster.Synthesize();
-
-                            // Set segment_time to the count of contextual completion. (An expression of what multiple of render work is done as a factor toward the end of all render work.)
-                            int si = System.Math.Min(i + 1, drawH);
-                            // All of these are integer divisions. The quotient is truncated before
-                            // multiplying by 100, so it is 0 until the numerator reaches
-                            // segment_time_total.
-                            int segment_time = ((si + i) / segment_time_total) * 100;
-                            int remove_time = ((((i + 1) + 1) / segment_time_total) * 100) - segment_time;
-                            // The first Put command for a layer will give it the remove_time.
-
-                            {
-                                int yoff = hLoc - (Globals.RenderHeight / 128) * (drawH - i);
-                                int xoff = Calculate.Middle(Globals.RenderWidth, minW * 8) / 8;
-                                int sw_min = xoff;
-                                int sw = minW;
-                                int sh = ((i + 1) * 8) / Globals.RenderHeight;
-
-                                // Calculate anchored sw based on segment_time context & offset.
-                                int sw_lowrange_flippx = System.Math.Min(i + 1, 32);
-                                int lflip_time = ((sw_lowrange_flippx + i) / segment_time_total) * 100;
-                                int sw_highrange = System.Math.Min(sw_lowrange_flippx - 31, drawW - 64);
-                                int sw2 = sw + sw_highrange;
-
-                                // Calculate fps segment_time; The draw cycle has to split up into at least 3 parts.
-                                int fps_latency = 16;
-                                // 1000 / 16 truncates to 62.
-                                int fps = 1000 / fps_latency; // 62
-
-                                int val = segment_time + (fps - 1) / fps;
-                                int stage_time = val - segment_time; // segment_time to remove.
-
-                                var r = new Rect(
-                                    new Rect(sw_min, yoff, sw, sh).Offset(0, 0).Intersect(pck.Raster.Bounds),
-                                    new Rect(sw_min, yoff, sw2, sh).Offset(0, 0).Intersect(pck.Raster.Bounds)
-                                    );
-
-                                int x = r.X;
-                                int y = r.Y;
-                                int wm = r.W;
-                                int hm = r.H;
-
-                                var geom = new Rect(xoff, yoff, sw2, sh);
-
-                                // Before any content is handled, scan through all the layer rows and check to see that any row has been touched previously.
-                                var rgx_blank = notifLayer.Rows.All(it => it.Length == 0); // Empty layers at first, no length value
-
-                                // Draw each line of the bounding box over the user's GameHistory.
-                                // FOR, each row in the rect.
-                                for (int ey = 0; ey < pck.Raster.Height; ey++)
-                                {
-                                    // Match position this line was emulated at, to whether a character line is there as part of this transition draw.
-                                    var match_ypos_notif_context = 0 <= ey && ey < r.H;
-                                    var match_xpos_notif_context = 0 <= ey && ey < r.W;
-
-                                    // Check at what point of the dialogue is about to happen.
-                                    int rs_line = 32;
-                                    int yl_line = 96;
-                                    if (i < rs_line)
-                                    {
-                                        // Check if the up-down of the bounding box is on this line.
-                                        bool rt0 = i < 32;
-                                        if (match_ypos_notif_context)
-                                        {
-                                            notifLayer.WriteLine('┼', new string(
-                                                    new char[2]
-                                                    { '┌', '─' }
-                                                ), 0, 0);
-
-                                            notifLayer.WriteLine('┼', new string(
-                                                    new char[2]
-                                                    { '└', '─' }
-                                                ), 0, 1);
-
-                                            // Check if the left-right of the bounding box/text-line is on this line.
-                                            if (match_xpos_notif_context)
-                                            {
-                                                // Check if the first line is on this row.
-                                                if (rt0) ColorGrid.ColorizeRegion(r.X, r.Y, r.W, r.H, ConsoleColor.Black, ConsoleColor.White);
-
-                                                // Check if the top-bottom/text-write is on this line.
-                                                if (i >= 18)
-                                                {
-                                                    // First line occurs at 16 and stays, always occupying 2 lines.
-                                                    // r.X + 2, r.Y + 1
-                                                    if (r.X + 2 < Globals.RenderWidth)
-                                                        notifLayer.SetText(r.X + 2, r.Y + 1, 0);
-
-                                                    // Second line occurs at 24 and shifts up into the third slot.
-                                                    if (i >= 24)
-                                                    {
-                                                        ColorGrid.ColorizeRegion(r.X + 6, r.Y + 2, r.W - 4, 1, ConsoleColor.Black, ConsoleColor.White);
-                                                        ColorGrid.ColorizeRegion(r.X + 6, r.Y - 2, r.W - 4, 1, ConsoleColor.Black, ConsoleColor.White);
-                                                    }
-                                                }
-
-                                                // Check if the last line is on this row.
-                                                if (i == 31)
-                                                {
-                                                    ColorGrid.ColorizeRegion(r.X + 6, r.Y - 1, r.W, r.H, ConsoleColor.Black, ConsoleColor.White);
-                                                    ColorGrid.ColorizeRegion(r.X, r.Y + 1, r.W, r.H, ConsoleColor.Black, ConsoleColor.White);
-                                                }
-
-                                                // Check if the progress segment (BOTTOM) is on this row.
-                                                if (sw > minW)
-                                                {
-                                                    ColorGrid.ColorizeRegion(r.X + 6, r.Y + 2, r.W - 4, 1, ConsoleColor.Black, ConsoleColor.White);
-                                                    ColorGrid.ColorizeRegion(r.X + 6, r.Y - 2, r.W - 4, 1, ConsoleColor.Black, ConsoleColor.White);
-                                                }
-                                            }
-                                        }
-                                    }
-                                }
-                            }
-
-                            // Sleep for transition's draw segment lag-time.
-                            Thread.Sleep(16);
-                        }
-
-                        // The body runs exactly once. The do/while only groups the input wait.
-                        do
-                        {
-                            // Now that all rendering is done, check for input and exit afterwards.
-                            pck.fn_input = null;
-                            while (ActionFactory.CurrentTransition == "TR_MessageProfile")
-                            {
-                                if (pck.fn_input != null)
-                                {
-                                    if (pck.fn_input == ConsoleKey.Enter)
-                                    {
-                                        break;
-                                    }
-                                    else
-                                    {
-                                        // Keys other than Enter are dropped, so only a fresh Enter
-                                        // can close the box.
-                                        pck.fn_input = null;
-                                    }
-                                }
-                                Thread.Sleep(33);
-                            }
-                        } while (false);
-                    }
-                    finally
-                    {
-                        pck.Raster.ClearLayers();
-                        if (ActionFactory.CurrentTransition == "TR_MessageProfile") ActionFactory.CurrentTransition = null;
-                    }
-                };
-            }
-        }
-        /// <summary>
         /// A 70x15 box opens two rows per frame, types each text frame with sounds, and pauses
         /// wherever a frame is null until Enter is pressed. It then closes row by row, restoring
         /// the saved colors.
@@ -691,7 +505,7 @@ namespace StepBack.ActionFactories
                         // This color snapshot is taken before anything is drawn. It is used to
                         // restore the cells the box covered as it closes and to color the blank
                         // cells inside it on world screens.
-                        var backup = ColorGrid.GetColorBackup();
+                        (ConsoleColor[][] sideBackColor, ConsoleColor[][] sideFrontColor) backup = ColorGrid.GetColorBackup();
 
                         // Gather the across-all context-wide size of the transition targets.
                         var notifLayer = pck.Raster.AddNewLayer<CharLayer>();

@@ -11,7 +11,7 @@ using StepBack.WorldEmulator;
 using static StepBack.ActionFactories.ActionFactory;
 
 namespace StepBack.ActionFactories;
-internal class SceneTransitionActions
+internal partial class SceneTransitionActions
 {
 
     public Action<ScenePackage> TR_MessageNotification => new((pck) => // neutral notification
@@ -33,7 +33,7 @@ internal class SceneTransitionActions
                 SceneForegroundActions.SuspendWorldDrawColors = true;
             }
 
-            var oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
+            (ConsoleColor[][] foregroundOld, ConsoleColor[][] backgroundOld) oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
 
             var layer = pck.Raster.AddNewLayer<CharLayer>(); // use new layer
             layer.SetTransparent(); // clear layer
@@ -45,11 +45,11 @@ internal class SceneTransitionActions
             int boxY = height / 2 - boxheight / 2;
             // The payload must be a (text, sound) tuple of strings. Any other payload falls back
             // to the placeholder text and the default sound.
-            var payloadSet = pck.ctx_payload is (string, string) pca ? pca : (null, null);
+            var payloadSet = pck.ctx_payload is ValueTuple<string, string> pca ? pca : (null, null);
             string tutorial_text = payloadSet.Item1 ?? $"The Notification textbox had no payload.";
             string soundEffect = payloadSet.Item2 ?? "Text_Notify";
-            ConsoleControls.ConsoleTextPanel empty = new(boxwidth, boxheight, "", '┼');
-            ConsoleControls.ConsoleTextPanel text = new(boxwidth, boxheight, tutorial_text, '┼', 1, leaveSpace: true);
+            Rendering.ConsoleControls.ConsoleTextPanel empty = new(boxwidth, boxheight, "", '┼');
+            Rendering.ConsoleControls.ConsoleTextPanel text = new(boxwidth, boxheight, tutorial_text, '┼', 1, leaveSpace: true);
             var panelSurface = empty.GetRaster();
             var panelText = text.GetRasters(leaveScreenOnFinalText: true, singleFrame: true);
             int textSizeTotal = panelText.Count;
@@ -93,7 +93,7 @@ internal class SceneTransitionActions
                     if (currentLowerBorder < panelSurface.Length) // extra print for square negative look
                     {
                         var linesL = panelSurface[currentLower];
-                        var linesLB = panelSurface[^1];
+                        var linesLB = panelSurface[panelSurface.Length - 1];
                         layer.WriteLine(linesLB, boxX, boxY + currentLowerBorder);
                         ColorGrid.ColorizeRegion(boxX, boxY + currentLowerBorder, linesL.Length, 1, ConsoleColor.Black, ConsoleColor.White);
                     }
@@ -109,7 +109,7 @@ internal class SceneTransitionActions
                     char[][]? textPart = panelText[index].Item1;
                     if (textPart is not null)
                     {
-                        layer.WriteText(textPart, boxX, boxY, collab: false);
+                        layer.WriteText(textPart, boxX, boxY, useTransparency: false);
                     }
                 }
                 // The closing phase uses the last panelSurface.Length frames. With 7 rows and T
@@ -172,7 +172,7 @@ internal class SceneTransitionActions
                 SceneForegroundActions.SuspendWorldDrawColors = true;
             }
 
-            var oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
+            (ConsoleColor[][] foregroundOld, ConsoleColor[][] backgroundOld) oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
 
             var layer = pck.Raster.AddNewLayer<CharLayer>(); // use new layer
             layer.SetTransparent(); // clear layer
@@ -182,11 +182,11 @@ internal class SceneTransitionActions
             int boxheight = 7;
             int boxX = width / 2 - boxwidth / 2;
             int boxY = height / 2 - boxheight / 2;
-            var payloadSet = pck.ctx_payload is (string, string) pca ? pca : (null, null);
+            var payloadSet = pck.ctx_payload is ValueTuple<string, string> pca ? pca : (null, null);
             string tutorial_text = payloadSet.Item1 ?? $"The Notification textbox had no payload.";
             string soundEffect = payloadSet.Item2 ?? "Text_Notify";
-            ConsoleControls.ConsoleTextPanel empty = new(boxwidth, boxheight, "", '┼');
-            ConsoleControls.ConsoleTextPanel text = new(boxwidth, boxheight, tutorial_text, '┼', 1, leaveSpace: true);
+            Rendering.ConsoleControls.ConsoleTextPanel empty = new(boxwidth, boxheight, "", '┼');
+            Rendering.ConsoleControls.ConsoleTextPanel text = new(boxwidth, boxheight, tutorial_text, '┼', 1, leaveSpace: true);
             var panelSurface = empty.GetRaster();
             var panelText = text.GetRasters(leaveScreenOnFinalText: true, singleFrame: false);
             int textSizeTotal = panelText.Count;
@@ -223,7 +223,7 @@ internal class SceneTransitionActions
                     if (currentLowerBorder < panelSurface.Length) // extra print for square negative look
                     {
                         var linesL = panelSurface[currentLower];
-                        var linesLB = panelSurface[^1];
+                        var linesLB = panelSurface[panelSurface.Length - 1];
                         layer.WriteLine(linesLB, boxX, boxY + currentLowerBorder);
                         ColorGrid.ColorizeRegion(boxX, boxY + currentLowerBorder, linesL.Length, 1, ConsoleColor.Black, ConsoleColor.White);
                     }
@@ -237,7 +237,7 @@ internal class SceneTransitionActions
                     char[][]? textPart = panelText[index].Item1;
                     if (textPart is not null)
                     {
-                        layer.WriteText(textPart, boxX, boxY, collab: false);
+                        layer.WriteText(textPart, boxX, boxY, useTransparency: false);
                     }
                 }
                 int convergingEdge = total - panelSurface.Length;
@@ -292,7 +292,7 @@ internal class SceneTransitionActions
                 SceneForegroundActions.SuspendWorldDrawColors = true;
             }
 
-            var oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
+            (ConsoleColor[][] foregroundOld, ConsoleColor[][] backgroundOld) oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
 
             var layer = pck.Raster.AddNewLayer<CharLayer>(); // use new layer
             layer.SetTransparent(); // clear layer
@@ -304,12 +304,12 @@ internal class SceneTransitionActions
             int boxY = height / 2 - boxheight / 2;
             // The banner payload is (text, sound, static). With any other payload the text is an
             // error line, no sound plays, and the banner is not static.
-            var payloadSet = pck.ctx_payload is (string, string, bool) pca ? pca : (null, null, false);
+            var payloadSet = pck.ctx_payload is ValueTuple<string, string, bool> pca ? pca : (null, null, false);
             string tutorial_text = payloadSet.Item1 ?? $"Error: The banner had no payload.";
             string? soundEffect = payloadSet.Item2 ?? null;
             bool staticBanner = payloadSet.Item3;
-            ConsoleControls.ConsoleTextPanel empty = new(boxwidth, boxheight, "", ' ', 0);
-            ConsoleControls.ConsoleTextPanel text = new(boxwidth, boxheight, tutorial_text, ' ', 0, leaveSpace: true);
+            Rendering.ConsoleControls.ConsoleTextPanel empty = new(boxwidth, boxheight, "", ' ', 0);
+            Rendering.ConsoleControls.ConsoleTextPanel text = new(boxwidth, boxheight, tutorial_text, ' ', 0, leaveSpace: true);
             var panelSurface = empty.GetRaster();
             var panelText = text.GetRasters(leaveScreenOnFinalText: true, singleFrame: true);
             int textSizeTotal = panelText.Count;
@@ -362,7 +362,7 @@ internal class SceneTransitionActions
                     if (currentLowerBorder < panelSurface.Length) // extra print for square negative look
                     {
                         var linesL = panelSurface[currentLower];
-                        var linesLB = panelSurface[^1];
+                        var linesLB = panelSurface[panelSurface.Length - 1];
                         layer.WriteLine(linesLB, boxX, boxY + currentLowerBorder);
                         ColorGrid.ColorizeRegion(boxX, boxY + currentLowerBorder, linesL.Length, 1, ConsoleColor.Black, ConsoleColor.White);
                     }
@@ -380,7 +380,7 @@ internal class SceneTransitionActions
                     {
                         // The text is centred on the raster width using the message length, not
                         // the box origin, because the banner spans the full width.
-                        layer.WriteText(textPart, width / 2 - tutorial_text.Length / 2, boxY, collab: false);
+                        layer.WriteText(textPart, width / 2 - tutorial_text.Length / 2, boxY, useTransparency: false);
                     }
                 }
                 int convergingEdge = total - panelSurface.Length;
@@ -432,7 +432,7 @@ internal class SceneTransitionActions
                 SceneForegroundActions.SuspendWorldDrawColors = true;
             }
 
-            var oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
+            (ConsoleColor[][] foregroundOld, ConsoleColor[][] backgroundOld) oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
 
             var layer = pck.Raster.AddNewLayer<CharLayer>(); // use new layer
             layer.SetTransparent(); // clear layer
@@ -442,11 +442,11 @@ internal class SceneTransitionActions
             int boxheight = 3;
             int boxX = 0;
             int boxY = height / 2 - boxheight / 2;
-            var payloadSet = pck.ctx_payload is (string, string) pca ? pca : (null, null);
+            var payloadSet = pck.ctx_payload is ValueTuple<string, string> pca ? pca : (null, null);
             string tutorial_text = payloadSet.Item1 ?? $"Error: The banner had no payload.";
             string? soundEffect = payloadSet.Item2 ?? null;
-            ConsoleControls.ConsoleTextPanel empty = new(boxwidth, boxheight, "", ' ', 0);
-            ConsoleControls.ConsoleTextPanel text = new(boxwidth, boxheight, tutorial_text, ' ', 0, leaveSpace: true);
+            Rendering.ConsoleControls.ConsoleTextPanel empty = new(boxwidth, boxheight, "", ' ', 0);
+            Rendering.ConsoleControls.ConsoleTextPanel text = new(boxwidth, boxheight, tutorial_text, ' ', 0, leaveSpace: true);
             var panelSurface = empty.GetRaster();
             // No opening or closing animation is used here. The same text is redrawn for 26 frames
             // on a screen whose colours were all set to black on white before the loop.
@@ -461,8 +461,8 @@ internal class SceneTransitionActions
                 // Rows boxY - 1 to boxY + 1 are blanked over the text's width before the text is
                 // written again on the middle row.
                 for (int i = -1; i < 2; i++)
-                    layer.WriteText(whiteout, width / 2 - whiteout.Length / 2, boxY + i, collab: false); // clean up
-                layer.WriteText(tutorial_text, width / 2 - tutorial_text.Length / 2, boxY, collab: false);
+                    layer.WriteText(whiteout, width / 2 - whiteout.Length / 2, boxY + i, useTransparency: false); // clean up
+                layer.WriteText(tutorial_text, width / 2 - tutorial_text.Length / 2, boxY, useTransparency: false);
                 frameIndex_C++;
                 if (frameIndex_C > total) break;
             }
@@ -484,7 +484,7 @@ internal class SceneTransitionActions
     {
         try
         {
-            var oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
+            (ConsoleColor[][] foregroundOld, ConsoleColor[][] backgroundOld) oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
 
             var layer = pck.Raster.AddNewLayer<CharLayer>(); // use new layer
             layer.SetTransparent(); // clear layer
@@ -514,7 +514,7 @@ internal class SceneTransitionActions
             int boxY = currentLocation.Y;
             // Any non-string payload is shown as "????".
             string dmg = pck.ctx_payload as string; if (dmg is null) dmg = "????";
-            ConsoleControls.ConsolePanel empty = new(boxwidth, boxheight, '┼');
+            Rendering.ConsoleControls.ConsolePanel empty = new(boxwidth, boxheight, '┼');
             var panelSurface = empty.GetRaster();
             // The damage text is centred in boxwidth - 4 = 8 columns, leaving 2 columns at each
             // side inside the 12-wide box.
@@ -540,8 +540,8 @@ internal class SceneTransitionActions
                     int fFrame = frameIndex_C / odds;
                     if (fFrame % 2 == 0)
                     {
-                        layer.WriteText(panelSurface, boxX, boxY, collab: false);
-                        layer.WriteText(paddedDmg, boxX + 2, boxY + 2, collab: false);
+                        layer.WriteText(panelSurface, boxX, boxY, useTransparency: false);
+                        layer.WriteText(paddedDmg, boxX + 2, boxY + 2, useTransparency: false);
 
                         ColorGrid.ColorizeRegion(boxX, boxY, boxwidth, boxheight, ConsoleColor.Black, ConsoleColor.White);
                     }
@@ -559,7 +559,7 @@ internal class SceneTransitionActions
                                 var getB = oldSnapshot.backgroundOld[currY][currX];
                                 ColorGrid.ColorizeRegion(currX, currY, getF, getB);
                             }
-                        layer.WriteText(paddedDmg, boxX + 2, boxY + 2, collab: false);
+                        layer.WriteText(paddedDmg, boxX + 2, boxY + 2, useTransparency: false);
                         ColorGrid.ColorizeRegion(boxX + 2, boxY + 1, paddedDmg.Length, 3, ConsoleColor.Black, ConsoleColor.Gray);
                     }
                 }
@@ -594,7 +594,7 @@ internal class SceneTransitionActions
     {
         try
         {
-            var oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
+            (ConsoleColor[][] foregroundOld, ConsoleColor[][] backgroundOld) oldSnapshot = ColorGrid.GetColorBackup(); // grab color snapshot before drawing.
 
             var layer = pck.Raster.AddNewLayer<CharLayer>(); // use new layer
             layer.SetTransparent(); // clear layer

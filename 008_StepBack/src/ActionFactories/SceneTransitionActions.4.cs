@@ -1,12 +1,9 @@
 using StepBack.Game;
 using StepBack.Helpers;
-using StepBack.ObjectDescriptors;
 using StepBack.Rendering;
 using StepBack.Rendering.ConsoleControls;
 using StepBack.Rendering.Sound;
 using StepBack.Rendering.Voice;
-using StepBack.SceneLogic;
-using StepBack.SceneStreaming;
 using StepBack.WorldEmulator;
 using System.Diagnostics;
 using System.Drawing;
@@ -172,7 +169,7 @@ namespace StepBack.ActionFactories
             // panel always has text.
             if (ex == null)
             {
-                ex = new Exception($"\r\nSimulation encountered a critical error\r\nEngine seats completely full.\r\n\r\n{biv()}");
+                ex = new Exception($"\r\nSimulation encountered a critical error\r\nEngine seats completely full.\r\n\r\n{GenerateFakeStackTrace()}");
             }
             ActionFactory.TransitionScreenshot = null;
             CharLayer? burnAwayCover = pck.Raster.AddNewLayer<CharLayer>();
@@ -408,21 +405,21 @@ namespace StepBack.ActionFactories
 
                 if (duration > 45)
                 {
-                    // These are growing columns of biw() text. They start at frames 46, 51 and 55,
+                    // These are growing columns of PickNoisePattern() text. They start at frames 46, 51 and 55,
                     // and each gains one row per frame, so by frame 89 the first column has 44
                     // rows and runs past a 30-row screen.
                     for (int i = 0; i < (duration - 45); i++)
-                        flashPull.WriteText(biw(), 56, 4 + i, false);
+                        flashPull.WriteText(PickNoisePattern(), 56, 4 + i, false);
                 }
                 if (duration > 50)
                 {
                     for (int i = 0; i < (duration - 50); i++)
-                        flashPull.WriteText(biw(), 76, 4 + i, false);
+                        flashPull.WriteText(PickNoisePattern(), 76, 4 + i, false);
                 }
                 if (duration > 55)
                 {
                     for (int i = 0; i < (duration - 55); i++)
-                        flashPull.WriteText(biw(), 96, 4 + i, false);
+                        flashPull.WriteText(PickNoisePattern(), 96, 4 + i, false);
                 }
                 duration++;
                 if (duration > durationThreshold)

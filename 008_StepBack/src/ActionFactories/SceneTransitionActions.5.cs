@@ -3,7 +3,6 @@ using StepBack.Helpers;
 using StepBack.Rendering;
 using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;
-using StringText;
 using static StepBack.Rendering.GlyphMachine;
 
 namespace StepBack.ActionFactories;

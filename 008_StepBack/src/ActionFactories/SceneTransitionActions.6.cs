@@ -5,9 +5,7 @@ using System.Threading;
 using StepBack;
 using StepBack.Game;
 using StepBack.Helpers;
-using StepBack.Language;
 using StepBack.Rendering;
-using StepBack.Rendering.CrownScreen;
 
 using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;
@@ -20,7 +18,7 @@ namespace StepBack.ActionFactories;
 /// and blocks until its sequence ends. Each keeps running only while
 /// ActionFactory.CurrentTransition still holds its own name.
 /// </summary>
-class SceneTransitionActions
+internal partial class SceneTransitionActions
 {
     /// <summary>
     /// Scripted reboot scene. It prints status lines with coloured results and progress bars,
@@ -297,20 +295,20 @@ class SceneTransitionActions
 
             // Message rows are placed relative to the vertical centre. For example, a height of 25
             // gives rows 8, 9 and 12.
-            physLayer.WriteText("V+ Instance 'Home' has restarted", new Point(3, raster_height / 2 - 4), addExtraSpace: false);
+            physLayer.WriteText("V+ Instance 'Home' has restarted", new Point(3, raster_height / 2 - 4), useTransparency: false);
             Thread.Sleep(69);
-            physLayer.WriteText($"\u00AD> Subsystem initializing", new Point(3, raster_height / 2 - 3), addExtraSpace: false);
+            physLayer.WriteText($"\u00AD> Subsystem initializing", new Point(3, raster_height / 2 - 3), useTransparency: false);
             Thread.Sleep(69);
 
-            physLayer.WriteText("Cluster scenario resumed", new Point(3, raster_height / 2), addExtraSpace: false);
+            physLayer.WriteText("Cluster scenario resumed", new Point(3, raster_height / 2), useTransparency: false);
             Thread.Sleep(69);
             
             
             ColorLogic.SetWholeScreenColors(ConsoleColor.Black, ConsoleColor.White);
             // Rewrite the same three lines in place, at the same positions, with the altered text.
-            physLayer.WriteText("V+ Instance 'Hom e' has restrted\"", new Point(3, raster_height / 2 - 4), addExtraSpace: false);
-            physLayer.WriteText($"\u00AD> Subsystem initializiig", new Point(3, raster_height / 2 - 3), addExtraSpace: false);
-            physLayer.WriteText("Clster scenrio resmed", new Point(3, raster_height / 2), addExtraSpace: false);
+            physLayer.WriteText("V+ Instance 'Hom e' has restrted\"", new Point(3, raster_height / 2 - 4), useTransparency: false);
+            physLayer.WriteText($"\u00AD> Subsystem initializiig", new Point(3, raster_height / 2 - 3), useTransparency: false);
+            physLayer.WriteText("Clster scenrio resmed", new Point(3, raster_height / 2), useTransparency: false);
             
             Thread.Sleep(69);
             physLayer.ResetLayer();
@@ -392,7 +390,7 @@ class SceneTransitionActions
                     var current_frame_obj = frames[current_frame];
                     // Unlike the other two players, this one repeats music and uses the long
                     // delay.
-                    CutsceneManager.RunFrame(current_frame_obj, nextLayer, 0, repeatMusic: true, longDelay: true);
+                    CutsceneManager.RunFrame(current_frame_obj, nextLayer, 0, SetTransparent: true, LastFrameToBackground: true);
                 
                 }
                 current_frame++;
@@ -463,7 +461,7 @@ class SceneTransitionActions
                 if (current_frame < load_count)
                 {
                     var current_frame_obj = frames[current_frame];
-                    CutsceneManager.RunFrame(current_frame_obj, nextLayer, 0, repeatMusic: false, longDelay: false);
+                    CutsceneManager.RunFrame(current_frame_obj, nextLayer, 0, SetTransparent: false, LastFrameToBackground: false);
                 
                 }
                 current_frame++;
@@ -559,7 +557,7 @@ class SceneTransitionActions
                 if (current_frame < load_count)
                 {
                     var current_frame_obj = frames[current_frame];
-                    CutsceneManager.RunFrame(current_frame_obj, nextLayer, 0, repeatMusic: false, longDelay: false);
+                    CutsceneManager.RunFrame(current_frame_obj, nextLayer, 0, SetTransparent: false, LastFrameToBackground: false);
                 
                 }
                 current_frame++;

@@ -77,7 +77,7 @@ namespace StepBack.ActionFactories
                             MusicLogic.StopMusic();
 
                             Rationale rat = SB.Rationale;
-                            bool fw = rat.State.FirmwareContext != ProviderFirmwareContext.NONE;
+                            bool fw = rat.State.FirmwareContext != ProviderFirmwareContext.SURFACE;
                             // With no world hold present, the Neutral sound is used.
                             Element enit = SB.Control.WorldHold?.GetElement() ?? Element.Neutral;
 
@@ -220,7 +220,7 @@ namespace StepBack.ActionFactories
                             MusicLogic.StopMusic();
 
                             Rationale rat = SB.Rationale;
-                            bool fw = rat.State.FirmwareContext != ProviderFirmwareContext.NONE;
+                            bool fw = rat.State.FirmwareContext != ProviderFirmwareContext.SURFACE;
                             Element enit = SB.Control.WorldHold?.GetElement() ?? Element.Neutral;
 
                             SfxLogic.FireSfx("Defeat");
@@ -292,13 +292,15 @@ namespace StepBack.ActionFactories
                     bool firesound = false;
 
                     pck.ctx_rationale = SB.Rationale;
+                    var scope = new ParticleScope { pck = pck };
+                    var particles = new ParticleLayer { width = width, height = height, WorkLayer = WorkLayer, disableColors = disableColors, colorSnapshot = colorSnapshot };
 
                     List<CharAnimatedParticle> spoils_coins = new List<CharAnimatedParticle>();
                     int spoilsCount = pck.ctx_rationale.State.Facts.Spoils;
                     // One animated coin is created per spoil. With zero spoils the list is empty,
                     // so the all-animated check passes on the first frame and the tally ends
                     // immediately.
-                    for (int i=0; i < spoilsCount; i++) spoils_coins.Add(GetNextSpoilsCoin());
+                    for (int i=0; i < spoilsCount; i++) spoils_coins.Add(CreateSpoilParticle(ref particles));
 
                     ColorGrid.FreezeColoring = false;
 
@@ -311,15 +313,15 @@ namespace StepBack.ActionFactories
 
 
 
-                        WorkLayer.WriteText(getSpoilsOrnament());
+                        WorkLayer.WriteText(FadeRaster(ref particles));
 
                         
 
-                        foreach (var sp_coin in spoils_coins) processSpoilParticle(sp_coin);
+                        foreach (var sp_coin in spoils_coins) AdvanceParticle(sp_coin, ref scope, ref particles);
                         // Several coins landing on one frame produce a single coin sound.
-                        if (firesound) { firesound = false; SfxLogic.FireSfx("CoinGet"); }
+                        if (particles.firesound) { particles.firesound = false; SfxLogic.FireSfx("CoinGet"); }
 
-                        processEffects();
+                        ColorizeParticles(ref particles);
 
 
                         ticker++;

@@ -1,11 +1,8 @@
-using LunarBind;
 using StepBack.Game;
 using StepBack.Game.Items;
-using StepBack.Game.Scripting;
 using StepBack.Helpers;
 using StepBack.Rendering;
 using StepBack.Rendering.ConsoleControls;
-using StepBack.Rendering.Particles;
 using StepBack.WorldEmulator;
 using System;
 using System.Collections.Generic;
@@ -24,7 +21,7 @@ namespace StepBack.ActionFactories
                 {
                     // The colour snapshot is taken before the panel colours anything. The closing
                     // step restores from it.
-                    var colorstate_orig = ColorGrid.GetColorBackup();
+                    (ConsoleColor[][] FG, ConsoleColor[][] BG) colorstate_orig = ColorGrid.GetColorBackup();
                     string header = pck.ctx_payload as string;
                     bool multiselect = false;
                     // A trailing '|' on the header switches on multiselect. The marker is removed
@@ -228,7 +225,7 @@ namespace StepBack.ActionFactories
             {
                 try
                 {
-                    var colorstate_orig = ColorGrid.GetColorBackup();
+                    (ConsoleColor[][] FG, ConsoleColor[][] BG) colorstate_orig = ColorGrid.GetColorBackup();
                     string header = pck.ctx_payload as string;
                     bool multiselect = false;
                     if (!string.IsNullOrEmpty(header) && header.Last() == '|')
@@ -399,7 +396,7 @@ namespace StepBack.ActionFactories
             {
                 try
                 {
-                    var colorstate_orig = ColorGrid.GetColorBackup();
+                    (ConsoleColor[][] FG, ConsoleColor[][] BG) colorstate_orig = ColorGrid.GetColorBackup();
                     // The payload must be exactly this tuple type. Anything else throws
                     // InvalidCastException, which the catch below passes to ErrorLogic.
                     var payload = ((string[] list, string header, int def_selected_i))pck.ctx_payload;

@@ -1,12 +1,9 @@
-using StepBack.Actors;
 using StepBack.Game;
 using StepBack.Helpers;
 using StepBack.Models;
-using StepBack.QuestEmulator;
 using StepBack.Rendering;
 using StepBack.Rendering.ConsoleControls;
 using StepBack.Rendering.Sound;
-using StepBack.Storage;
 using StepBack.WorldEmulator;
 using static StepBack.Globals;
 using Console = System.Console;
@@ -14,7 +11,7 @@ using Point = System.Drawing.Point;
 
 namespace StepBack.ActionFactories
 {
-    class SceneTransitionActions
+    internal partial class SceneTransitionActions
     {
         public Action<ScenePackage> TR_GameSelectMenu =>
                   new Action<ScenePackage>((pck) =>
@@ -43,7 +40,7 @@ namespace StepBack.ActionFactories
                           // Snapshot taken before anything is colourised. The close step restores
                           // every cell of the affected rows from it, so it has to capture the
                           // screen as it looked before the menu.
-                          var colorSnapshot = ColorGrid.GetColorBackup();
+                          (ConsoleColor[][] colors, ConsoleColor[][] ogColors) colorSnapshot = ColorGrid.GetColorBackup();
                           var layer = pck.Raster.AddNewLayer<CharLayer>();
                           layer.SetTransparent();
                           var pckWidth = pck.Raster.Width;
@@ -211,7 +208,7 @@ namespace StepBack.ActionFactories
                                                   // the loop exits as soon as it becomes true. The
                                                   // guard therefore never skips anything here.
                                                   if (mustReturn) break;
-                                                  pck.fn_output = optSelect.GetCurrentOption().value;
+                                                  pck.fn_output = optSelect.GetCurrentOption().Item2;
                                                   mustReturn = true;
                                                   break;
                                               case ConsoleKey.Escape: break;
@@ -286,7 +283,7 @@ namespace StepBack.ActionFactories
                       try
                       {
                           if (!Program.neverRepeatKeys) Flags.EvaluateRepeatingKeys = false;
-                          var colorSnapshot = ColorGrid.GetColorBackup();
+                          (ConsoleColor[][] colors, ConsoleColor[][] ogColors) colorSnapshot = ColorGrid.GetColorBackup();
                           var layer = pck.Raster.AddNewLayer<CharLayer>();
                           layer.SetTransparent();
                           var pckWidth = pck.Raster.Width;
@@ -381,8 +378,8 @@ namespace StepBack.ActionFactories
                                               // shifted by 2 when the enemy stance is Offensive.
                                               // For example, Defend against an offensive enemy
                                               // gives camera 3.
-                                              case 0: SceneBackgroundActions.Camera = CoreBattleContext.Instance.EnemyStance == CoreBattleContext.StanceType.Offensive ? 2 : 0; break;
-                                              case 1: SceneBackgroundActions.Camera = 1 + (CoreBattleContext.Instance.EnemyStance == CoreBattleContext.StanceType.Offensive ? 2 : 0); break;
+                                              case 0: SceneBackgroundActions.Camera = CoreBattleContext.Instance.EnemyStance == CoreBattleStance.Attack ? 2 : 0; break;
+                                              case 1: SceneBackgroundActions.Camera = 1 + (CoreBattleContext.Instance.EnemyStance == CoreBattleStance.Attack ? 2 : 0); break;
                                           }
                                       }
                                       if (pck.fn_input != null)
@@ -393,7 +390,7 @@ namespace StepBack.ActionFactories
                                           {
                                               case ConsoleKey.Spacebar:
                                               case ConsoleKey.Enter:
-                                                  pck.fn_output = battleInputSelect.GetCurrentOption().value;
+                                                  pck.fn_output = battleInputSelect.GetCurrentOption().Item2;
                                                   mustReturn = true;
                                                   break;
                                               case ConsoleKey.Escape: break;
@@ -452,7 +449,7 @@ namespace StepBack.ActionFactories
                       try
                       {
                           if (!Program.neverRepeatKeys) Flags.EvaluateRepeatingKeys = false;
-                          var colorSnapshot = ColorGrid.GetColorBackup();
+                          (ConsoleColor[][] colors, ConsoleColor[][] ogColors) colorSnapshot = ColorGrid.GetColorBackup();
                           var layer = pck.Raster.AddNewLayer<CharLayer>();
                           layer.SetTransparent();
                           var pckWidth = pck.Raster.Width;

@@ -15,7 +15,7 @@ using WPoint = StepBack.WorldEmulator.WLoc;
 
 namespace StepBack.ActionFactories
 {
-    partial class SceneTransitionActions
+    internal partial class SceneTransitionActions
     {
         public Action<ScenePackage> TR_StepBack => (pck) =>
         {
@@ -58,7 +58,7 @@ namespace StepBack.ActionFactories
 
               serviceCanvas.DrawGlyph(stepbackGlyph, new Point(x,y));
 
-              ColorGrid.ColorizeRegion(x, y, stepbackGlyph.size.Width, stepbackGlyph.size.Height, setForeground: ConsoleColor.Black, setBackground: ConsoleColor.White);
+              ColorGrid.ColorizeRegion(x, y, stepbackGlyph.size.Width, stepbackGlyph.size.Height, foreColor: ConsoleColor.Black, backColor: ConsoleColor.White);
     
               // prepare a queue for the control channel, containing the ready normal image
               var ints = new int[h];
@@ -266,7 +266,7 @@ namespace StepBack.ActionFactories
 
                 serviceCanvas.DrawGlyph(savingGlyph, new Point(x, y));
 
-                ColorGrid.ColorizeRegion(x, y, savingGlyph.size.Width, savingGlyph.size.Height, setForeground: ConsoleColor.Black, setBackground: ConsoleColor.White);
+                ColorGrid.ColorizeRegion(x, y, savingGlyph.size.Width, savingGlyph.size.Height, foreColor: ConsoleColor.Black, backColor: ConsoleColor.White);
 
                 // prepare a queue for the control channel, containing the ready normal image
                 var ints = new int[h];
@@ -472,7 +472,7 @@ namespace StepBack.ActionFactories
                     ActionFactory.ClearColorsNextFullContextTransition = true;
                     ActionFactory.UseScreenshotNextFullContextTransaction = true;
 
-                    ActionFactory.ScheduleContextTransition(SB.Rationale, reloadLocation: false);
+                    ActionFactory.ScheduleContextTransition(SB.Rationale, instant: false);
 
                     ActionFactory.TransitionScreenshot = Globals.raster.GetRaster();
                 });

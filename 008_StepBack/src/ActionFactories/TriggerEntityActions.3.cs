@@ -1,15 +1,7 @@
 using StepBack.Assets;
 using StepBack.Game;
-using StepBack.Game.BatchEditing;
-using StepBack.Game.GameTime;
 using StepBack.Game.Items;
-using StepBack.Game.Services.FileIO;
-using StepBack.Maps.Entities.Triggers;
 using StepBack.Rendering;
-using StepBack.Rendering.Floaters;
-using StepBack.Rendering.Integrations;
-using StepBack.Rendering.Rogue;
-using StepBack.Rendering.Rogue.GraphicEffect;
 using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;
 

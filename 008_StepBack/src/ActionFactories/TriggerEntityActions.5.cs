@@ -13,9 +13,9 @@ namespace StepBack.ActionFactories
             ocx.ctx_Rationale.State.Facts.KnownPOI.Add(new(Assets.RNDSTR.GET("C_Backhouse"), '○', Game.Locator.Get("Location_OutpostBackhouse")));
             var story = new WorldEntity(Game.Characters.CharacterTemplates.Signpost);
             ocx.ctx_Rationale.State.PushEntity(story, Game.Locator.Get("Mainline1_Artifact"));
-            story.SetBrainValue("TEXT", 
+            ActionFactory.SetBrainValue(story, "TEXT", 
             $"{Assets.RNDSTR.GET("Mainline1_ONCE_CitySignpostText_Part1")} \n> \n\n{Assets.RNDSTR.GET("Mainline1_ONCE_CitySignpostText_Part2")} \n> \n\n{Assets.RNDSTR.GET("Mainline1_ONCE_CitySignpostText_Part3")} \n>");
-            story.SetBrainValue("MUSIC", "EventMystery");
+            ActionFactory.SetBrainValue(story, "MUSIC", "EventMystery");
             Game.BatchEditing.CloseCityWallGap(ocx);
             ocx.ctx_Rationale.State.PushEntity(new WorldEntity(Game.Characters.CharacterTemplates.CityGuard), Game.Locator.Get("Mainline1_InnerCityGuard1"));
             ocx.ctx_Rationale.State.PushEntity(new WorldEntity(Game.Characters.CharacterTemplates.CityGuard), Game.Locator.Get("Mainline1_InnerCityGuard2"));

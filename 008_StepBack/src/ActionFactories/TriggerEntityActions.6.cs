@@ -3,7 +3,6 @@ using StepBack.Game;
 using StepBack.Game.Characters;
 using StepBack.Game.Items;
 using StepBack.Helpers;
-using StepBack.Main.Operations;
 using StepBack.Menus;
 using StepBack.Models;
 using StepBack.Rendering;
@@ -129,8 +128,8 @@ public partial class TriggerEntityActions {
                 ActionFactory.ScheduleSafeDelayedTrigger(x, diso, r2);
 
                 BatchEditing.SetDoorTrigger(r2, "Location_Forgemaster", nameof(TRIGGER_ONCE_Mainline3_Forgemaster));
-                BatchEditing.SetDoorTrigger(r2, "Location_OutpostBackhouse", nameof(TRIGGER_ONCE_Mainline3_EnterBackhouse));
-                BatchEditing.SetDoorTrigger(r2, "Location_OutpostLibrary", nameof(TRIGGER_ONCE_Mainline4_EnterLibrary));
+                BatchEditing.SetDoorTrigger(r2, "Location_OutpostBackhouse", "TRIGGER_ONCE_Mainline3_EnterBackhouse");
+                BatchEditing.SetDoorTrigger(r2, "Location_OutpostLibrary", "TRIGGER_ONCE_Mainline4_EnterLibrary");
 
                 // -------------------------------------
                 // mark it as done and carry out transit

@@ -53,7 +53,7 @@ namespace StepBack.ActionFactories
         => (OperationContext ocx) =>
         {
             SB.RunMicroprogram("MP_YesExecute", null, null, null, ocx, false, true, false, false, true, null, false,
-            (() =>
+            (new Action(() =>
             {
                 Rationale defaultR = SB.Rationale;
                 // With no held surface state there is nothing to restore, and confirming the
@@ -81,7 +81,7 @@ namespace StepBack.ActionFactories
                     FactsManager.DeleteNamespace(FactsManager.DUNGEON, ocx.ctx_Rationale);
                     ActionFactory.RequestTransition(new() { Raster = GameEngine.Transition_SubRaster, Name = "TR_LoadSurface", ctx_payload = () => { Thread.Sleep(666); } });
                 }
-            }
+            })
             , new List<string>() {
                     "Firmware query: Aborting Operation",
                     "-------------------------------",
@@ -165,7 +165,7 @@ namespace StepBack.ActionFactories
             // microprogram running synchronously before this check.
             bool ignoredCall = false;
             SB.RunMicroprogram("MP_ReceiveCall", rationale: ocx.ctx_Rationale, ctx_payload: 
-                (() => { ignoredCall = true; }, new List<string>()
+                (new Action(() => { ignoredCall = true; }), new List<string>()
                 {
                     "Receiving a call from: Stan",
                     "Call originating from: Outsiders Den",
@@ -197,7 +197,7 @@ namespace StepBack.ActionFactories
             });
             bool ignoredCall = false;
             SB.RunMicroprogram("MP_ReceiveCall", rationale: ocx.ctx_Rationale, ctx_payload: 
-                (() => { ignoredCall = true; }, new List<string>()
+                (new Action(() => { ignoredCall = true; }), new List<string>()
                 {
                     "Receiving a call from: Stan",
                     "Call originating from: Outsiders Den",

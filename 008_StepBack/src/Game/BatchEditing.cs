@@ -6,7 +6,6 @@ using StepBack.Game.Terrain;
 using StepBack.Models;
 using StepBack.Rendering;
 using StepBack.WorldEmulator;
-using StepBack.WorldEmulator.Movements;
 namespace StepBack.Game;
 
 /// <summary>
@@ -654,6 +653,14 @@ public static class BatchEditing
         var bossChar = new WorldEntity(CharacterTemplates.Core);
         state.PushEntity(bossChar, Locator.Get("Firmware_CarelessBossLocation"));
     }
+
+    /// <summary>
+    /// The talkative, wishful and unlucky dungeons hold nothing of their own yet: entering one
+    /// only marks the world as a dungeon.
+    /// </summary>
+    internal static void PrepareTalkativeDungeonWorld(WorldState state) => state.Facts.InDungeon = true;
+    internal static void PrepareWishfulDungeonWorld(WorldState state) => state.Facts.InDungeon = true;
+    internal static void PrepareUnluckyDungeonWorld(WorldState state) => state.Facts.InDungeon = true;
 
     /// <summary>
     /// Locks the eight surface outposts. The city dens are not included, unlike

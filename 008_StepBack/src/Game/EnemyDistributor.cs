@@ -23,7 +23,7 @@ public static class EnemyDistributor
     
     public static WorldEntity GetEnemy_SurfaceFirmware(LocalArea area, Element element)
     {
-        var isTheme = area.BaseElement != Element.VOID && area.BaseElement == element;
+        var isTheme = area.BaseElement != Element.Void && area.BaseElement == element;
         
         WorldEntity result = null;
         
@@ -66,7 +66,7 @@ public static class EnemyDistributor
     
     public static WorldEntity GetEnemy_CarelessFirmware(LocalArea area, Element element)
     {
-        var isTheme = area.BaseElement != Element.VOID && area.BaseElement == element;
+        var isTheme = area.BaseElement != Element.Void && area.BaseElement == element;
         
         WorldEntity result = null;
         

@@ -1,6 +1,4 @@
 using StepBack.ActionFactories;
-using StepBack.ActionFactories.Transitions;
-using StepBack.Game.ScreenRenders.TextboxDrawers;
 using StepBack.Helpers;
 using StepBack.WorldEmulator;
 using System;

@@ -3,7 +3,6 @@ using StepBack.Game;
 using StepBack.Rendering;
 using StepBack.Rendering.Midi;
 using StepBack.Rendering.Sound;
-using StepBack.ScriptWorkflow;
 using StepBack.WorldEmulator;
 using NAudio.Utils;
 using System.Text.Json;

@@ -1,7 +1,6 @@
 using NAudio.Midi;
 using StepBack.Models;
 using StepBack.WorldEmulator;
-using StepBackLib.PipelineHDR.Testing;
 using System;
 using System.Collections.Generic;
 using System.Linq;

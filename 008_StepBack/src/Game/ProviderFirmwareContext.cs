@@ -7,6 +7,7 @@ namespace StepBack.Game
         /// </summary>
         SURFACE = 0,
         KERNEL = 101,
+        PULSE = 102,
         PARADOX = 201,
         CARELESS = 301,
         TALKATIVE = 302,

@@ -6,7 +6,7 @@ namespace StepBack.Glyphs
     /// and shift the right-hand edge of a section. Row breaks are the source file's own line
     /// endings, so saving the file as CRLF or LF changes the separators that callers see.
     /// </summary>
-    public class GlyphTemplates
+    public partial class GlyphTemplates
     {
         /// <summary>
         /// Because the text starts on the line after @", the returned string begins with a line

@@ -7,7 +7,7 @@ namespace StepBack.Glyphs
     /// leading "\r\n". Every glyph used is a single UTF-16 char, so a row's string index equals its
     /// drawn column. The source file must stay in an encoding that keeps these glyphs.
     /// </summary>
-    public class GlyphTemplates
+    public partial class GlyphTemplates
     {
         /// <summary>
         /// In the CAVERNDOWNWARDS sections, ¶ appears only at both ends of the first and last rows.

@@ -10,7 +10,7 @@ namespace StepBack.Glyphs
     /// strings are whatever the source file uses, so changing the file from CRLF to LF changes the
     /// values.
     /// </summary>
-    public class GlyphTemplates
+    public partial class GlyphTemplates
     {
         /// <summary>
         /// Portrait size: 11 rows of 20 columns. The ¶ in the corner cells is a marker character.

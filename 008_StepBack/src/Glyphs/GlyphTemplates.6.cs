@@ -8,7 +8,7 @@ namespace StepBack.Glyphs;
 /// value start and end with a line break. Line breaks inside the values are the source file's own,
 /// so converting this file between CRLF and LF changes every string.
 /// </summary>
-public class GlyphTemplates {
+public partial class GlyphTemplates {
     /// <summary>
     /// The UI_STEPBACK banners share one 27x7 frame: a 25-column double-line box with one ¶ column
     /// on each side and ¶ rows above and below. The text row must keep exactly 23 characters

@@ -8,7 +8,7 @@ namespace StepBack.Glyphs;
 /// the facing edge of the neighbouring cell as well. None of the members use instance state, so
 /// every instance returns the same text.
 /// </summary>
-public class GlyphTemplates
+public partial class GlyphTemplates
 {
     /// <summary>
     /// The closing quotes are indented 8 spaces, and the compiler strips exactly that much from

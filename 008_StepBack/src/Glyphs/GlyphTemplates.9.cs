@@ -7,7 +7,7 @@ namespace StepBack.Glyphs;
 /// the last. Trailing spaces are part of each row, so an editor that trims trailing whitespace
 /// would leave the rows at unequal lengths.
 /// </summary>
-public class GlyphTemplates
+public partial class GlyphTemplates
 {
 	public string CAVERNMAIN1_2_1 => @"
 ¶                      │ │                     ¶

@@ -49,12 +49,12 @@ namespace StepBack.Helpers
             return result;
         }
 
-        public static char[][] Get2DCharArray(string square) => Get2DCharArray(GetLines(square));
+        public static char[][] Get2DCharArray(this string square) => Get2DCharArray(GetLines(square));
         public static char[][] Get2DCharArray(string[] lines)
         {
             return lines.Select(it => it.ToCharArray()).ToArray();
         }
-        public static string GetSquare(char[][] squareCharArray) => GetSquare(GetLines(squareCharArray));
+        public static string GetSquare(this char[][] squareCharArray) => GetSquare(GetLines(squareCharArray));
         public static string GetSquare(string[] lines)
         {
             return string.Join(Environment.NewLine, lines);
@@ -63,7 +63,7 @@ namespace StepBack.Helpers
         /// Checks the raster over ir.Width x ir.Height and returns at the first mismatch. A 0x0
         /// raster gives true.
         /// </summary>
-        public static bool IsAllSameChar(IRasterizable ir, char c)
+        public static bool IsAllSameChar(this IRasterizable ir, char c)
         {
             var ra = ir.GetRaster();
             var allMatch = true;
@@ -146,7 +146,7 @@ namespace StepBack.Helpers
 
         internal static bool IsInbound(int width, int height, System.Drawing.Point p) => IsInbound(width, height, p.X, p.Y);
         internal static bool IsInbound(System.Drawing.Size s, int x, int y) => IsInbound(s.Width, s.Height, x, y);
-        internal static bool IsInbound(System.Drawing.Size s, System.Drawing.Point p) => IsInbound(s.Width, s.Height, p.X, p.Y);
+        internal static bool IsInbound(this System.Drawing.Size s, System.Drawing.Point p) => IsInbound(s.Width, s.Height, p.X, p.Y);
 
         /// <summary>
         /// This is the Manhattan distance, not the straight-line one. From (1,2) to (4,6) it is 3 +
@@ -281,7 +281,7 @@ namespace StepBack.Helpers
         /// <summary>
         /// Returns (longest line, line count). An empty string counts as one line of width 0.
         /// </summary>
-        public static System.Drawing.Size ComputeSize(string input)
+        public static System.Drawing.Size ComputeSize(this string input)
         {
             var lines = input.Split(Environment.NewLine);
             var widest = 0;
@@ -551,7 +551,7 @@ namespace StepBack.Helpers
             return charArray;
         }
 
-        public static char[][] GetFilled2dCharArray(int width, int height, char fillChar)
+        public static char[][] GetFilled2dCharArray(int width, int height, char fillChar = ' ')
         {
             var charArray = new char[height][];
 
@@ -569,7 +569,7 @@ namespace StepBack.Helpers
         /// Builds a grid whose outer ring is borderChar and whose inside is fillChar. When the
         /// border is '┼' or '╬', its corners and edges are then joined into box-drawing shapes.
         /// </summary>
-        public static char[][] GetFilled2dCharArrayWithBorder(int width, int height, char fillChar, char borderChar)
+        public static char[][] GetFilled2dCharArrayWithBorder(int width, int height, char fillChar = ' ', char borderChar = Globals.Uniques.LineChar)
         {
             var charArray = new char[height][];
 

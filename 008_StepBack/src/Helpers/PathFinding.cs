@@ -206,7 +206,7 @@ namespace StepBack.Helpers
         /// collisionMap is changed in place by GetPath. Returns null both when no route exists and
         /// when the route has no step.
         /// </summary>
-        internal static List<ConsoleKey> GetPathSteps(char[][] collisionMap, Point startPoint, Point targetPoint, Random random, int deviance = 0)
+        internal static List<ConsoleKey> GetPathSteps(this char[][] collisionMap, Point startPoint, Point targetPoint, Random random, int deviance = 0)
         {
             List<ConsoleKey> pathSteps = new List<ConsoleKey>();
             Point? prevPoint = null;

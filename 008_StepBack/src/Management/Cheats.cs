@@ -1,12 +1,9 @@
 using StepBack.ActionFactories;
 using StepBack.Game;
 using StepBack.Models;
-using StepBack.MusicEmulator;
 using StepBack.Rendering;
-using StepBack.Rendering.ScreenRendering;
 using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;
-using StepBack.WorldEmulator.Terrains;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -15,5 +15,9 @@ namespace StepBack.Models
         Reasonable,
         Prism,
         Void,
+        /// <summary>
+        /// No element at all, e.g. nothing carried.
+        /// </summary>
+        NULL,
     }
 }

@@ -120,7 +120,7 @@ public class Glyph
     {
         for (int y = 0; y < size.Height; y++)
         {
-            char[] row = charArrays[y].Reverse().ToArray();
+            char[] row = Enumerable.Reverse(charArrays[y]).ToArray();
 
             for (int x = 0; x < size.Width; x++)
             {

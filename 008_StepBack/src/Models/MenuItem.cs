@@ -17,15 +17,23 @@ public class MenuItem
     /// </summary>
     public ItemEntity[]? SelectedItem = null;
     public Object Payload = null;
+    /// <summary>
+    /// The menu asks for a wide panel.
+    /// </summary>
+    public bool Wide;
 
+    /// <summary>
+    /// An entity given as entity becomes the payload, so the menu hands it back when chosen.
+    /// </summary>
     public MenuItem(string _name, string _description, List<MenuItem> _subItems = null, bool _isItemSelect = false,
-        Object _payload = null)
+        Object _payload = null, WorldEntity entity = null, bool wide = false)
     {
         Name = _name;
         Description = _description;
         SubItems = _subItems;
         IsItemSelect = _isItemSelect;
-        Payload = _payload;
+        Payload = _payload ?? entity;
+        Wide = wide;
     }
 }
 

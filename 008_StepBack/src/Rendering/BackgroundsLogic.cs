@@ -3,7 +3,6 @@ using System.Linq;
 using StepBack.ActionFactories;
 using StepBack.Game;
 using StepBack.Models;
-using StepBack.Utilities;
 using StepBack.WorldEmulator;
 
 namespace StepBack.Rendering

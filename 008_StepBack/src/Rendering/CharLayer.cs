@@ -101,7 +101,7 @@ namespace StepBack.Rendering
             FillLayer(' ');
         }
 
-        public void FillLayer(char c)
+        public void FillLayer(char c = ' ')
         {
             // Always sized to the parent, ignoring the overrides.
             var wData = AsciiHelpers.GetFilled2dCharArray(parent.Width, parent.Height, c);

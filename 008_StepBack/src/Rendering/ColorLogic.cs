@@ -46,7 +46,7 @@ namespace StepBack.Rendering
                     WLoc l = c.Location;
                     // The sector is looked up from the world coordinates of the entity under
                     // control.
-                    Sector sec = rat.State.GetSector(l.wX, l.wY);
+                    SectorMatrix sec = rat.State.GetSector(l.wX, l.wY);
 
                     if (sec.IsParadox)
                     {
@@ -269,7 +269,7 @@ namespace StepBack.Rendering
         /// Neutral breaks out to the shared return, so colorNeutral decides whether Neutral is
         /// tinted or left plain. Elements without a case take the same return.
         /// </summary>
-        public static (ConsoleColor, ConsoleColor) GetWorldSceneColors(Models.Element elm, bool colorNeutral = false)
+        public static (ConsoleColor back, ConsoleColor front) GetWorldSceneColors(Models.Element elm, bool colorNeutral = false)
         {
             if (standardColors)
             {

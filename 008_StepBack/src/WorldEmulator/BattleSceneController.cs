@@ -3,11 +3,9 @@ using System.Text;
 using System.Drawing;
 using System.Collections.Generic;
 
-using StepBack.Core;
 using StepBack.Models;
 using StepBack.Rendering;
 using StepBack.ActionFactories;
-using StepBack.StaticData.Resources;
 using StepBack.Rendering.ConsoleControls;
 
 namespace StepBack.WorldEmulator

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using StepBack.Services.Plugins;
 
 namespace StepBack.WorldEmulator
 {

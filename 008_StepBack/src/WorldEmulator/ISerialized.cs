@@ -7,6 +7,6 @@ namespace StepBack.WorldEmulator
         /// <summary>
         /// Equality is by Serial alone; other must not be null.
         /// </summary>
-        public bool Equals(ISerialized other) => Serial == other.Serial;
+        new bool Equals(ISerialized other);
     }
 }

@@ -1,8 +1,6 @@
 using StepBack.Game;
 using StepBack.Game.Terrain;
 using StepBack.Models;
-using StepBack.Models.DDNA;
-using StepBack.Game.World;
 
 namespace StepBack.WorldEmulator
 {

@@ -1,17 +1,10 @@
 using Ceras;
-using StepBack.Consonances;
-using StepBack.Contracts;
 using StepBack.Game;
 using StepBack.Game.Characters;
 using StepBack.Game.Items;
-using StepBack.Game.Keybinds;
 using StepBack.Game.Terrain;
-using StepBack.GamePathEmulator;
-using StepBack.Loading;
 using StepBack.Models;
-using StepBack.RogueUI;
 using System.Runtime.CompilerServices;
-using WinFormsGraphicsDevice;
 namespace StepBack.WorldEmulator
 {
     /// <summary>

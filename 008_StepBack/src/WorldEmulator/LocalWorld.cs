@@ -1,13 +1,5 @@
 using StepBack.Game;
-using StepBack.GamePathEmulator;
-using StepBack.Game.AI;
-using StepBack.Game.Keybinds;
-using StepBack.Game.Regions;
-using StepBack.Game.Sector;
-using StepBack.Game.Sector.Directory;
-using StepBack.Game.Sector.Directory.Sectors;
 using StepBack.Models;
-using static StepBack.Game.Keybinds.Globals;
 namespace StepBack.WorldEmulator
 {
 

@@ -2,14 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
-using StepBack.Engine.World.ForSector;
 using StepBack.Game;
 using StepBack.Game.Items;
 using StepBack.Models;
-using StepBack.Tests;
-using StepBack.WorldEmulator.Entitites.Appliance;
-using StepBack.WorldEmulator.Entitites.Universal;
-using StepBack.WorldEmulator.Transitional;
 
 namespace StepBack.WorldEmulator
 {

@@ -1,6 +1,5 @@
 using StepBack.Game;
 using StepBack.Models;
-using StepBack.WorldEmulator.Entitites.Universal;
 
 namespace StepBack.WorldEmulator
 {

@@ -1,6 +1,5 @@
 using StepBack.ActionFactories.Microprograms;
 using StepBack.WorldEmulator;
-using StepBack.WorldEmulator.Character;
 using System.Drawing;
 using static StepBack.WorldEmulator.BattleWorkFlow;
 
@@ -8,6 +7,17 @@ namespace StepBack.WorldEmulator {
 
     public class OperationExecutionContext 
     {
+        /// <summary>
+        /// How a microprogram's run ended, as stored in result.
+        /// </summary>
+        public enum Result : long
+        {
+            Failed = -1,
+            Success = 1,
+        }
+        public const long OX_CancelResult = (long)Result.Failed;
+        public const long OX_SuccessResult = (long)Result.Success;
+
         public string microprogram = null;
         public Microprogram resume = null;
         public object inputPayload = null;
@@ -36,15 +46,22 @@ namespace StepBack.WorldEmulator {
         /// ctx_Actors is built last because OperationActors reads Input, Output and ctx_Rationale
         /// from this object.
         /// </summary>
-        public OperationContext(Rationale _rationale, WorldEntity _input, WorldEntity _output, object _payload = null)
+        public OperationContext(Rationale rationale, WorldEntity target = null, WorldEntity output = null, object payload = null)
         {
-            Input = _input;
-            Output = _output;
-            ctx_Rationale = _rationale;
-            ctx_Payload = _payload;
+            Input = target;
+            Output = output;
+            ctx_Rationale = rationale;
+            ctx_Payload = payload;
             ctx_ExecutionContext = null;
             ctx_Actors = new OperationActors(this);
         }
+        /// <summary>
+        /// The same context, named from the side of an interaction: the targeted entity acts
+        /// (Input) toward the issuer (Output).
+        /// </summary>
+        public OperationContext(Rationale rationale, WorldEntity targetedEntity, WorldEntity issuerEntity)
+            : this(rationale, targetedEntity, issuerEntity, null) { }
+
         private bool IsFriendlyAttacking(WorldEntity attacker)
         {
             // Entries are compared by Serial, not by reference; empty party slots are skipped.

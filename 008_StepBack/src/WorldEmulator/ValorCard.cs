@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
 using StepBack.ActionFactories;
-using StepBack.DungeonGenerator;
 using StepBack.WorldEmulator;
-using StepBack.WorldEmulator.Character;
 using StepBack.Rendering;
-using StepBack.Scenes;
 using System.ComponentModel;
 using StepBack.Helpers;
-using StepBack.Systems;
-using StepBack.Menu;
-using StepBack.Menu.Generator;
 
 namespace StepBack.WorldEmulator
 {

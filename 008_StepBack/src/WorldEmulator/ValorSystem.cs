@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Linq;
 using StepBack.ActionFactories;
-using StepBack.DungeonGenerator;
 using StepBack.WorldEmulator;
-using StepBack.WorldEmulator.Character;
 using StepBack.Rendering;
-using StepBack.Scenes;
 using StepBack.Helpers;
-using StepBack.Systems;
-using StepBack.Menu.Generator;
 
 namespace StepBack.WorldEmulator
 {
@@ -169,7 +164,7 @@ namespace StepBack.WorldEmulator
             if (ocx.ctx_Rationale.State.Context == GameContext.BATTLE)
             {
                 BattleSceneController.ResetActionPanel(ocx.ctx_Rationale);
-                BattleSceneController.BattleForceUpdate(ocx.ctx_Rationale, forceCenter: true);
+                BattleSceneController.BattleForceUpdate(ocx.ctx_Rationale, force: true);
             }
         }
 

@@ -130,7 +130,7 @@ namespace StepBack.WorldEmulator
                     {
                         targetPoint = new Point(drawX, drawY);
                     } 
-                    else if (surroundings[Y][X] == null || surroundings[Y][X].GetFlags(false).Contains(StepBack.Rendering.WorldEntityFlags.BLOCKING)
+                    else if (surroundings[Y][X] == null || surroundings[Y][X].GetFlags(false).Contains(WorldEntityFlags.BLOCKING)
                   || surroundings[Y][X].HasTrigger())
                     {
                         charMap[drawY][drawX] = '▒';

@@ -104,19 +104,19 @@ namespace StepBack.WorldEmulator
         {
             return Name.StartsWith("$");
         }
-        public bool Equals(ISerialized other) => ((ISerialized)this).Equals(other);
+        public bool Equals(ISerialized other) => Serial == other.Serial;
         /// <summary>
         /// A character's element is that of the item it carries; its own Element field is ignored.
         /// Anything with no element counts as Neutral.
         /// </summary>
-        public Element GetElement() => (this is CharacterEntity ? (this as CharacterEntity).Carry?.Element : Element) ?? Element.Neutral;
+        public Element GetElement() => (this is CharacterEntity ? (this as CharacterEntity).Carry?.Element : Element) ?? Models.Element.Neutral;
 
 
         /// <summary>
         /// Example: element Fire and name Sword give "Fire Sword"; a Neutral one gives just
         /// "Sword".
         /// </summary>
-        public string GetNaturalName() => (GetElement() == Element.Neutral ? "" : $"{GetElement()} ") + Name;
+        public string GetNaturalName() => (GetElement() == Models.Element.Neutral ? "" : $"{GetElement()} ") + Name;
 
 
         public string GetNaturalValueName() => ElementLogic.GetNaturalName(this);

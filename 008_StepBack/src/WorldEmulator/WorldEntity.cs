@@ -349,6 +349,11 @@ namespace StepBack.WorldEmulator
             return false;
         }
 
+        /// <summary>
+        /// How this entity is drawn at the given size.
+        /// </summary>
+        public Glyph GetGlyph(Rendering.DisplayLevel dl) => Rendering.EntityAvatar.GetGlyph(this, dl);
+
         public void CleanItems()
         {
             // Remove returns true while a null is still found, so the loop removes every null.

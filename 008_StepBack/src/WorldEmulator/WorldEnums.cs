@@ -54,6 +54,14 @@ namespace StepBack.WorldEmulator
         BATTLE = 3,
         COREBATTLE = 4,
         /// <summary>
+        /// Looking through a drone's eyes instead of the party's.
+        /// </summary>
+        DRONE = 5,
+        /// <summary>
+        /// Making the party's characters; time does not flow.
+        /// </summary>
+        CHAR_CREATION = 6,
+        /// <summary>
         /// This value sits well apart from the regular game flow contexts.
         /// </summary>
         STANDALONE = 420,

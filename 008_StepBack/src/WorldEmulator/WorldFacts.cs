@@ -50,7 +50,7 @@ namespace StepBack.WorldEmulator
                 clone.UniqueTriggered = this.UniqueTriggered.ToList();
             else
                 clone.UniqueTriggered = null;
-            clone.Dynamic = new Dictionary<string, string>(Dynamic.ToArray());
+            clone.Dynamic = new Dictionary<string, string>(Dynamic);
             return clone;
         }
 
@@ -71,7 +71,7 @@ namespace StepBack.WorldEmulator
         public Dictionary<string, string> Dynamic = new Dictionary<string, string>();
         public List<string> UniqueTriggered = new List<string>();
         public DisplayLevel? WorldCameraLevel = null;
-        public List<(string, char, WLoc)> KnownPOI = new List<(string, char, WLoc)>();
+        public List<(string Name, char ichar, WLoc records)> KnownPOI = new List<(string Name, char ichar, WLoc records)>();
 
     }
 }

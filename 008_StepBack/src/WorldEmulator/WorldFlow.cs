@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using StepBack.Game;
-using StepBack.Game.Assets;
 using StepBack.Game.Items;
 using StepBack.Models;
 

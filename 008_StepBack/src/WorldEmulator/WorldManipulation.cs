@@ -3,8 +3,6 @@ using StepBack.ActionFactories;
 using StepBack.Assets;
 using StepBack.Game;
 using StepBack.Game.Terrain;
-using StepBack.Game.World;
-using StepBack.Models.WorldEntities.Skilled;
 
 namespace StepBack.WorldEmulator
 {

@@ -206,7 +206,7 @@ internal class MP_AnnounceEnemy : FullscreenMicroprogram
                         var val = ocx.Input.GetCarry();
                         // Items named Nothing are skipped, so an empty slot never gets durability;
                         // 200 becomes 220.
-                        if (val!=null&&val.Name != nameof(Nothing))
+                        if (val!=null&&val.Name != nameof(Game.Items.ItemTemplates.Nothing))
                         {
                             var val1 = val.Value;
                             val.Value = Convert.ToInt64((double)val1 * 1.1d);
@@ -233,7 +233,7 @@ internal class MP_AnnounceEnemy : FullscreenMicroprogram
                             if (appraise != null)
                             {
                                 var val = appraise.GetCarry();
-                                if (val != null&&val.Name!=nameof(Nothing))
+                                if (val != null&&val.Name!=nameof(Game.Items.ItemTemplates.Nothing))
                                 {
                                     var val1 = val.Value;
                                     val.Value = Convert.ToInt64((double)val1 * 0.8d);

@@ -1,4 +1,5 @@
 using StepBack.Game;
+using StepBack.Helpers;
 using StepBack.Rendering;
 using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;

@@ -44,7 +44,7 @@ namespace StepBack.ActionFactories.Microprograms
                 
                 // Only a (string, string, bool) payload overrides the defaults; any other payload
                 // type is ignored.
-                if(ocx.ctx_Payload is (string, string, bool) prms) {
+                if(ocx.ctx_Payload is ValueTuple<string, string, bool> prms) {
                     quest = prms.Item1;
                     text = prms.Item2;
                     fast = prms.Item3;

@@ -1,4 +1,3 @@
-using DecisionTree;
 using StepBack.Game;
 using StepBack.Rendering;
 using StepBack.Rendering.Midi;

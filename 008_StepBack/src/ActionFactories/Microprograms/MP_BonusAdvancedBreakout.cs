@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using StepBack.Common.Model;
 using StepBack.Game;
 using StepBack.Models;
 using StepBack.Rendering;
 using StepBack.Rendering.Sound;
-using StepBack.Scgets;
-using StepBack.Scripting;
 using StepBack.WorldEmulator;
 
 namespace StepBack.ActionFactories.Microprograms

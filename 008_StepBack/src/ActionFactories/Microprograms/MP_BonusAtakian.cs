@@ -1,6 +1,5 @@
 using StepBack.Models;
 using StepBack.Rendering;
-using StepBack.Rendering.Cli;
 using StepBack.Rendering.Midi;
 using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;
@@ -9,7 +8,6 @@ using System.Drawing;
 using System.Linq;
 using System.Collections.Generic;
 using StepBack.Game;
-using StepBack.Traces;
 
 namespace StepBack.ActionFactories.Microprograms
 {
@@ -108,11 +106,11 @@ namespace StepBack.ActionFactories.Microprograms
             WorkLayer = localRaster.AddNewLayer<CharLayer>();
             WorkLayer.ResetLayer();
 
-            // Outside the selector, the rationale is taken from the global trace and set to the
+            // Outside the selector, the rationale is taken from the game (SB) and set to the
             // world context. Inside the selector the caller's context is kept.
             if (!MP_BonusSelector.inSelector)
             {
-                ocx.ctx_Rationale = Traces.SB.Rationale;
+                ocx.ctx_Rationale = SB.Rationale;
                 ocx.ctx_Rationale.State.Context = StepBack.WorldEmulator.GameContext.WORLD;
             }
 

@@ -144,7 +144,7 @@ public class MP_BonusPoker : Microprogram {
         for (int i = 0; i < 5; i++) {
             // Cards are taken from the end of the list, so each removal is cheap. Five come off
             // here, and at most five more in DrawCards, leaving at least 42 in the 52-card deck.
-            hand[i] = deck[^1];
+            hand[i] = deck[deck.Count - 1];
             deck.RemoveAt(deck.Count - 1);
         }
         // Holds from the previous hand are cleared so no card starts out held.
@@ -157,7 +157,7 @@ public class MP_BonusPoker : Microprogram {
     private void DrawCards() {
         for (int i = 0; i < 5; i++) {
             if (!holds[i]) {
-                hand[i] = deck[^1];
+                hand[i] = deck[deck.Count - 1];
                 deck.RemoveAt(deck.Count - 1);
             }
         }

@@ -1,20 +1,14 @@
 using System;
 using System.Collections.Generic;
 using StepBack.ActionFactories;
-using StepBack.ActionFactories.ActionModKit;
 using StepBack.Game;
 using StepBack.Helpers;
 using StepBack.Models;
 using StepBack.Rendering;
 using StepBack.Rendering.ConsoleControls;
-using StepBack.Rendering.Gradients;
 using StepBack.Rendering.Midi;
 using StepBack.Rendering.Sound;
-using StepBack.Synths;
-using StepBack.Synths.Signals;
-using StepBack.Users;
 using StepBack.WorldEmulator;
-using StepBack.WorldEmulator.MinigameSystem;
 
 namespace StepBack.ActionFactories.Microprograms
 {

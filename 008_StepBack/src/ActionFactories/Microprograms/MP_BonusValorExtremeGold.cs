@@ -1,6 +1,5 @@
 using StepBack.Game;
 using StepBack.WorldEmulator;
-using StepBack.WorldEmulator.MinigameSystem;
 using StepBack.Rendering;
 using StepBack.Helpers;
 using StepBack.ActionFactories.Microprograms;

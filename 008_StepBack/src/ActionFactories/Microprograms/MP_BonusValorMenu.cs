@@ -1,4 +1,3 @@
-using Ceras.Resolvers;
 using StepBack.ActionFactories;
 using StepBack.ActionFactories.Microprograms;
 using StepBack.Game;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using StepBack.Cli;
-using StepBack.Cli.BatchOps;
 using StepBack.Game;
 using StepBack.Game.Items;
 using StepBack.Helpers;

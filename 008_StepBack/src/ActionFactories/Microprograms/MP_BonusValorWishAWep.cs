@@ -1,6 +1,4 @@
 using System;
-using StepBack.Cli;
-using StepBack.Cli.BatchOps;
 using StepBack.Game;
 using StepBack.Game.Items;
 using StepBack.Helpers;

@@ -1,21 +1,13 @@
 using System;
 using StepBack.Rendering;
 using StepBack.WorldEmulator;
-using StepBack.EntityTemplateFactory;
-using LostDepths;
-using StepBack.WorldEmulator.Narration;
 using Ceras;
-using WorldEmulator;
 using StepBack.Rendering.Sound;
-using StepBack.Rendering.EntityRepresentations;
 using StepBack.Models;
 using System.Linq;
 using RenderingFlags = StepBack.Rendering.RenderingFlags;
-using StepBack.WorldEmulator.NarrationSystem;
 using static StepBack.Rendering.BoxFactory;
 using System.Drawing;
-using StepBack.WorldEmulator.GridRealization;
-using Renci.SshNet.Common;
 using MoonSharp.Interpreter;
 
 namespace StepBack.ActionFactories.Microprograms

@@ -5,22 +5,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using MoonSharp.Interpreter;
-using WorldEmulator;
 using static StepBack.Rendering.BoxFactory;
-using LostDepths;
 using System.Drawing;
-using StepBack.WorldEmulator.GridRealization;
-using StepBack.EntityTemplateFactory;
 using System.Numerics;
 using static StepBack.WorldEmulator.OperationContext;
-using NetCore.NetworkCommon;
-using static StepBackLib.ActionFactory;
-using Orientation = StepBack.Models.Orientation;
 using System.Security.Policy;
 using NAudio.Wave;
 using StepBack.Rendering.Sound;
-using Ceras.Resolvers;
-using StepBack.WorldEmulator.GridRealization.Workspaces;
 using StepBack.Models;
 
 namespace StepBack.ActionFactories.Microprograms;
@@ -66,7 +57,7 @@ class MP_Console : RootMicroprogram
         WorkLayer.ResetLayer(-1, -1);
 
         // Initialize with the default context
-        currentContext = _ocx.ctx_Rationale ?? Globals.IntemporalRandom;
+        currentContext = _ocx.ctx_Rationale ?? SB.Rationale;
 
         // Welcome message
         AddOutput("StepBack Engine Shell v128");

@@ -1,7 +1,6 @@
 namespace StepBack.ActionFactories.Microprograms
 {
     using StepBack.Assets;
-    using StepBack.EntityTemplateFactory;
     using StepBack.Game.Characters;
     using StepBack.Models;
     using StepBack.Rendering;

@@ -1,13 +1,8 @@
-using StepBack.EntityTemplateFactory;
-using StepBack.Game.Abilities;
-using StepBack.Game.AI;
 using StepBack.Game.Characters;
 using StepBack.Game.Items;
-using StepBack.Game.Operations.Interpreters;
 using StepBack.Models;
 using StepBack.Rendering;
 using StepBack.Rendering.ConsoleControls;
-using StepBack.Rendering.FxRenderers;
 using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;
 using System;

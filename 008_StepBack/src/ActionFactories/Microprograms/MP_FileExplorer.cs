@@ -4,9 +4,6 @@ using StepBack.Helpers;
 using StepBack.Rendering;
 using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;
-using static StepBack.Microprogram.GetRoomData;
-using static StepBack.Microprogram.ApplyRoomState;
-using static StepBack.Microprogram.GraphicsImmediate;
 using StepBack.Rendering.ConsoleControls;
 
 using static StepBack.Helpers.AsciiHelpers;

@@ -3,14 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using StepBack.ActionFactories.ScriptingFrameworks;
 using StepBack.Game;
 using StepBack.Menus;
 using StepBack.Rendering;
 using StepBack.Rendering.ConsoleControls;
-using StepBack.Rendering.DisplayObjects;
 using StepBack.Rendering.Sound;
-using StepBack.Rendering.ViewModelData;
 using StepBack.WorldEmulator;
 using StepBack.Models;
 

@@ -3,8 +3,6 @@ using StepBack.Game.Items;
 using StepBack.Rendering;
 using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;
-using NetCore;
-using VRUN_GenStandard;
 
 namespace StepBack.ActionFactories.Microprograms
 {

@@ -10,7 +10,6 @@ using StepBack.Game.Items;
 using StepBack.Menus;
 using StepBack.Rendering.Sound;
 using StepBack.Game;
-using StepBack.ActionFactories.StaticActions;
 
 namespace StepBack.ActionFactories.Microprograms
 {
@@ -987,7 +986,7 @@ namespace StepBack.ActionFactories.Microprograms
         {
             ActionFactory.AddCodeInTransitionQueue(() =>
             {
-                this.SB.RunMicroprogram(nameof(MP_InteractCharacter), null, null, null, ocx, true, resumeEntry: this);
+                SB.RunMicroprogram(nameof(MP_InteractCharacter), null, null, null, ocx, true, resumeEntry: this);
             });
         }
 

@@ -178,7 +178,7 @@ internal class MP_MiniBonus : FullscreenMicroprogram
                     {
                         var val = ocx.Input.GetCarry();
                         // Null or Nothing carry is skipped, so nothing is added for an empty slot.
-                        if (val!=null&&val.Name != nameof(Nothing))
+                        if (val!=null&&val.Name != nameof(Game.Items.ItemTemplates.Nothing))
                         {
                             var val1 = val.Value;
                             val.Value = Convert.ToInt64((double)val1 * 1.1d);
@@ -206,7 +206,7 @@ internal class MP_MiniBonus : FullscreenMicroprogram
                             if (appraise != null)
                             {
                                 var val = appraise.GetCarry();
-                                if (val != null&&val.Name!=nameof(Nothing))
+                                if (val != null&&val.Name!=nameof(Game.Items.ItemTemplates.Nothing))
                                 {
                                     var val1 = val.Value;
                                     val.Value = Convert.ToInt64((double)val1 * 0.8d);

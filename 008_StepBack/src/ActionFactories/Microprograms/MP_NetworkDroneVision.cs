@@ -4,9 +4,7 @@ using StepBack.WorldEmulator;
 using StepBack.Rendering;
 using StepBack.Models;
 using StepBack.Nerve;
-using System.Text.Json;
 using StepBack.Rendering.ConsoleControls;
-using StepBack.GUI;
 using StepBack.Rendering.Sound;
 
 namespace StepBack.ActionFactories.Microprograms

@@ -6,22 +6,8 @@ using System.Drawing;
 using StepBack.Models;
 using StepBack.WorldEmulator;
 
-using static StepBack.Debug;
-using static StepBack.Helper;
-using static StepBack.ActionFactories.Fetchers;
 
 using StepBack.Rendering.Sound;
-using static StepBack.GlobalReferences;
-using static StepBack.SimulatedScene;
-using static StepBack.ActionFactories.Messenger;
-using static StepBack.ActionFactories.OutputFactory;
-using static StepBack.ActionFactories.NeuralNetwork;
-using static StepBack.ActionFactories.StoryTeller;
-using static StepBack.ActionFactories.VirtualMealMachine;
-using static StepBack.ActionFactories.VRUN;
-using static StepBack.WorldEmulator.JankLogic;
-using static StepBack.WorldEmulator.Visualcore;
-using static StepBack.WorldEmulator.TransientAccess;
 
 
 namespace StepBack.ActionFactories.Microprograms

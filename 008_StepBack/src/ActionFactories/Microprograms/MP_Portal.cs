@@ -1,7 +1,6 @@
 using StepBack.ActionFactories;
 using StepBack.WorldEmulator;
 using StepBack.Assets;
-using StepBack.ColorfulText;
 using StepBack.Rendering.ConsoleControls;
 using StepBack.Rendering;
 using System;

@@ -1,6 +1,5 @@
 using StepBack.Game;
 using StepBack.Models;
-using StepBack.Models.Fanmade;
 using StepBack.Rendering;
 using StepBack.WorldEmulator;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using StepBack.ActionFactories.Ext;
 using StepBack.Rendering;
 
 namespace StepBack.ActionFactories.Microprograms {
@@ -25,7 +24,7 @@ namespace StepBack.ActionFactories.Microprograms {
 		Rendering.Raster localRaster = null;
 		Rendering.CharLayer WorkLayer = null;
 
-		ConsoleControls.ConsoleSelectList cslPlayers = null;
+		Rendering.ConsoleControls.ConsoleSelectList cslPlayers = null;
 
 		int currentControl = 0;
 
@@ -85,7 +84,7 @@ namespace StepBack.ActionFactories.Microprograms {
 			if (_options.Count == 0) _options.Add(("(No party weapons)", null));
 
 			int oldPos = this.cslPlayers?.selectPos ?? 0;
-			this.cslPlayers = new ConsoleControls.ConsoleSelectList(64, _options, null, false, 5);
+			this.cslPlayers = new Rendering.ConsoleControls.ConsoleSelectList(64, _options, null, false, 5);
 			if (keepPos) this.cslPlayers.selectPos = oldPos;
 		}
 

@@ -1,10 +1,7 @@
-using LunarBind;
-using StepBack.Data.Loaders;
 using StepBack.Helpers;
 using StepBack.Models;
 using StepBack.Rendering;
 using StepBack.WorldEmulator;
-using StepBack.WorldSim;
 using System;
 using System.Drawing;
 using static StepBack.Rendering.CharLayer;

@@ -2,7 +2,6 @@ using System;
 using StepBack.WorldEmulator;
 using StepBack.Rendering;
 using System.Drawing;
-using State = StepBack.WorldEmulator.WorldEmulator.STATE;
 using StepBack.Models;
 using StepBack.Rendering.Sound;
 

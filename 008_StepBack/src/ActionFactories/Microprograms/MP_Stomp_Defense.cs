@@ -4,7 +4,6 @@ using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;
 using System;
 using System.Drawing;
-using State = StepBack.WorldEmulator.WorldEmulator.STATE;
 
 namespace StepBack.ActionFactories.Microprograms
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using StepBack.WorldEmulator;
 using StepBack.Rendering;
 using System.Drawing;
-using State = StepBack.WorldEmulator.WorldEmulator.STATE;
 using StepBack.Models;
 using StepBack.Rendering.Sound;
 

@@ -1,4 +1,3 @@
-using DecisionTree;
 using StepBack.Game;
 using System;
 using System.Collections.Generic;

@@ -1,15 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Numerics;
-using System.Reflection.PortableExecutable;
-using LunarBind;
-using System.Text.Json;
 using MoonSharp.Interpreter;
 using StepBack;
 using StepBack.ActionFactories;
-using static StepBack.ActionFactories.Factories;
-using StepBack.ActionFactories.Conditions;
-using static StepBack.ActionFactories.Conditions.Conditions;
 
 namespace StepBack.ActionFactories.Microprograms
 {

@@ -2,6 +2,7 @@ using StepBack.Helpers;
 using Newtonsoft.Json;
 using StepBack.Rendering;
 using StepBack.WorldEmulator;
+using System.IO.Hashing;
 using System.Net;
 using System.Text;
 

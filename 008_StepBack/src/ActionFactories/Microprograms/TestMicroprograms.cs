@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using StepBack.Models;
 using StepBack.Rendering;
 using StepBack.Rendering.ConsoleControls;
-using StepBack.Rendering.Renderables;
 using StepBack.WorldEmulator;
 
 namespace StepBack.ActionFactories.Microprograms

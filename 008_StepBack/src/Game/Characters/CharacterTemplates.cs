@@ -1,11 +1,8 @@
-using static StepBack.Models.FunctionProcessing;
 using StepBack.Models;
 using StepBack.WorldEmulator;
 using StepBack.Game.Items;
 using StepBack.ActionFactories;
 using StepBack.Assets;
-using SM = StepBack.Models.StaticExtensions;
-using SA = StepBack.ActionFactories.StaticExtensions;
 using SH = StepBack.Helpers.StaticExtensions;
 using static StepBack.SB;
 

@@ -2,19 +2,17 @@ using System;
 using System.Linq;
 using System.Threading;
 
-using ObvaVan.Game;
-using ObvaVan.Input;
-using ObvaVan.Helpers;
-using ObvaVan.Rendering;
-using static ObvaVan.Helpers.JsHelpers;
+using StepBack.Game;
+using StepBack.Helpers;
+using StepBack.Rendering;
 
-namespace ObvaVan.ActionFactories
+namespace StepBack.ActionFactories
 {
     /// <summary>
     /// Each property returns a fresh scene action that adds its own transparent layer and blocks
     /// its calling thread until ActionFactory.CurrentBackground changes to a different name.
     /// </summary>
-    class SceneBackgroundActions
+    partial class SceneBackgroundActions
     {
         #region Top::Bottom
         public Action<ScenePackage> BG_JsPort_FIELD_WobblyBarsShifting
@@ -1046,7 +1044,7 @@ namespace ObvaVan.ActionFactories
                             // is also in 0..1. For example, posX 0.5, lastWinX 0 and speed 0.5
                             // give i = 0.25, then 0.5 - 0.25 + 1 = 1.25, which clamps to 1 and
                             // returns 0.
-                            posX = 1 - Range((posX - i + 1), 0, 1);
+                            posX = 1 - JS.Range((posX - i + 1), 0, 1);
                             return posX;
                         }
 

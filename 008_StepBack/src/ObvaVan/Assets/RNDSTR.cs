@@ -2,12 +2,11 @@ using System;
 using System.Linq;
 using System.IO;
 using System.Text;
-using ObvaVan.Helpers;
+using StepBack.Helpers;
 using System.Reflection;
 using System.Collections.Generic;
-using ObvaVan.Modules.Dialogue;
 
-namespace ObvaVan.Assets
+namespace StepBack.Assets
 {
     /// <summary>
     /// Built-in English text lives here as expression-bodied properties. The property name is the

@@ -50,11 +50,25 @@ namespace StepBack.Rendering.ConsoleControls
 
         CharLayer Layer;
 
-        public ConsoleSelectList(int _stringLength, List<(string, object)> _options, char? _borderChar = null, bool _multiselect = false, int _maxView = -1)
+        private bool disAllowSelection = false;
+        private bool addSep = true;
+
+        /// <summary>
+        /// The window height (border included) comes from _maxView, maxHeight or size, or from
+        /// maxVisibleItems or selectEvery rows plus the border. disAllowSelection makes a
+        /// multi-select list whose Enter records nothing; addSep false leaves out the scroll marks;
+        /// isHighlightable false turns off the battle target highlight.
+        /// </summary>
+        public ConsoleSelectList(int _stringLength, List<(string, object)> _options, char? _borderChar = null, bool multiselect = false, int _maxView = -1,
+            int maxHeight = -1, int size = -1, int maxVisibleItems = -1, int selectEvery = -1, bool disAllowSelection = false, bool addSep = true, bool isHighlightable = true)
         {
             borderChar = _borderChar;
-            multiselect = _multiselect;
-            maxView = _maxView;
+            this.multiselect = multiselect || disAllowSelection;
+            this.disAllowSelection = disAllowSelection;
+            this.addSep = addSep;
+            noMoreHighlight = !isHighlightable;
+            maxView = _maxView != -1 ? _maxView : maxHeight != -1 ? maxHeight : size != -1 ? size
+                : maxVisibleItems != -1 ? maxVisibleItems + 2 : selectEvery != -1 ? selectEvery + 2 : -1;
 
             extraWidthPadding = 0;
             extraHeightPadding = 0;
@@ -85,7 +99,7 @@ namespace StepBack.Rendering.ConsoleControls
 
             // In battle, this saves the foreground and colors before any highlight is drawn. Left
             // and right arrows move the cursor only when some option is a highlight target.
-            if (SB.Rationale != null)
+            if (isHighlightable && SB.Rationale != null)
             {
                 if (SB.Rationale.State.Context == GameContext.BATTLE)
                 {
@@ -193,8 +207,11 @@ namespace StepBack.Rendering.ConsoleControls
 
             // The scroll arrows go in the last column, on rows 1 and lastX - 1, overwriting the
             // border there. Spaces are written when there is nothing more to scroll.
-            result[1][lastY] = expandUpChar;
-            result[lastX - 1][lastY] = expandDownChar;
+            if (addSep)
+            {
+                result[1][lastY] = expandUpChar;
+                result[lastX - 1][lastY] = expandDownChar;
+            }
 
             if (Globals.Flags.ShowUIBoundingBoxes)
             {
@@ -238,7 +255,7 @@ namespace StepBack.Rendering.ConsoleControls
                 case ConsoleKey.Spacebar:
                     // Confirming always records the index, even in a single-select list;
                     // duplicates are skipped.
-                    if (!selectedItems.Contains(selectPos))
+                    if (!disAllowSelection && !selectedItems.Contains(selectPos))
                         selectedItems.Add(selectPos);
                     if (options[selectPos].Item2 is MenuItemHighlight val)
                     {

@@ -25,12 +25,27 @@ namespace StepBack.Rendering.ConsoleControls
 
         char[][] rasterBuffer = null;
 
-        public ConsoleTextPanel(int _width, int _height, string _text, char _borderChar = '╬', int _extraPadding = 0, bool _startFromBottom = false)
+        bool leaveSpace;
+        char padChar;
+        int fps;
+        bool typeWriter;
+
+        /// <summary>
+        /// leaveSpace keeps runs of spaces in the text instead of collapsing them; padChar fills
+        /// the empty cells ('¶' leaves them transparent); typeWriter false makes GetRasters give
+        /// the whole text at once, and fps above 1 shows each typed step for that many frames.
+        /// </summary>
+        public ConsoleTextPanel(int _width, int _height, string _text = "", char _borderChar = '╬', int _extraPadding = 0, bool _startFromBottom = false,
+            bool leaveSpace = false, char padChar = ' ', int fps = 0, bool typeWriter = true)
         {
             width = _width;
             height = _height;
             extraPadding = _extraPadding;
             startFromBottom = _startFromBottom;
+            this.leaveSpace = leaveSpace;
+            this.padChar = padChar;
+            this.fps = fps;
+            this.typeWriter = typeWriter;
 
             borderChar = _borderChar;
 
@@ -55,10 +70,19 @@ namespace StepBack.Rendering.ConsoleControls
 
         /// <summary>
         /// Builds one frame per step, each frame holding the cumulative text. With doubleSpeed,
-        /// each step adds two letters or words.
+        /// each step adds two letters or words; singleFrame adds one per step whatever doubleSpeed
+        /// says. leaveScreenOnFinalText adds a last frame holding the whole text.
         /// </summary>
-        public List<(char[][], string)> GetRasters(bool doubleSpeed = true, bool useLetters = true)
+        public List<(char[][], string)> GetRasters(bool doubleSpeed = true, bool useLetters = true, bool leaveScreenOnFinalText = false, bool singleFrame = false)
         {
+            if (singleFrame)
+                doubleSpeed = false;
+            string fullText = text;
+            if (!typeWriter)
+            {
+                rasterBuffer = null;
+                return new List<(char[][], string)>() { (GetRaster(), text) };
+            }
             string[] words;
             if (useLetters)
             {
@@ -113,10 +137,19 @@ namespace StepBack.Rendering.ConsoleControls
                 // content.
                 text = resul.Item1;
                 rasterBuffer = null;
-                result.Add((GetRaster(), resul.Item2));
+                var frame = GetRaster();
+                for (int f = 0; f < Math.Max(1, fps); f++)
+                    result.Add((frame, f == 0 ? resul.Item2 : ""));
                 // A step that contains '>' is followed by a (null, null) entry in the output.
                 if (resul.Item2.Contains('>'))
                     result.Add((null, null));
+            }
+
+            if (leaveScreenOnFinalText)
+            {
+                text = fullText;
+                rasterBuffer = null;
+                result.Add((GetRaster(), ""));
             }
 
             return result;
@@ -133,7 +166,7 @@ namespace StepBack.Rendering.ConsoleControls
             int innerHeight = height - 2 - 2 * extraPadding;
 
             string[] words = text.Split(' ');
-            char[][] textBox = AsciiHelpers.GetFilled2dCharArray(innerWidth, innerHeight, ' ');
+            char[][] textBox = AsciiHelpers.GetFilled2dCharArray(innerWidth, innerHeight, padChar);
 
             int xb = 0;
             int yb = 0;
@@ -147,7 +180,12 @@ namespace StepBack.Rendering.ConsoleControls
                 string word = words[i];
 
                 if (string.IsNullOrWhiteSpace(word))
+                {
+                    // Kept spaces take their cell like a letter would.
+                    if (leaveSpace && xb < innerWidth)
+                        xb++;
                     continue;
+                }
 
                 // Wraps before a word that would not fit. The +1 counts the trailing space, so a
                 // word that exactly fills the line still wraps.
@@ -163,7 +201,7 @@ namespace StepBack.Rendering.ConsoleControls
                 {
                     for (int gyb = 1; gyb < innerHeight; gyb++)
                         textBox[gyb - 1] = textBox[gyb];
-                    textBox[maxlength] = AsciiHelpers.GetFilledLineChar(' ', innerWidth);
+                    textBox[maxlength] = AsciiHelpers.GetFilledLineChar(padChar, innerWidth);
 
                     yb--;
                 }
@@ -184,7 +222,7 @@ namespace StepBack.Rendering.ConsoleControls
                         {
                             for (int gyb = 1; gyb < innerHeight; gyb++)
                                 textBox[gyb - 1] = textBox[gyb];
-                            textBox[maxlength] = AsciiHelpers.GetFilledLineChar(' ', innerWidth);
+                            textBox[maxlength] = AsciiHelpers.GetFilledLineChar(padChar, innerWidth);
 
                             yb--;
                         }
@@ -208,7 +246,7 @@ namespace StepBack.Rendering.ConsoleControls
                 xb++;
             }
 
-            char[][] result = AsciiHelpers.GetFilled2dCharArrayWithBorder(width, height, ' ', borderChar);
+            char[][] result = AsciiHelpers.GetFilled2dCharArrayWithBorder(width, height, padChar, borderChar);
 
             if (borderChar == '╬')
             {

@@ -1,5 +1,4 @@
 using StepBack.Helpers;
-using StepBack.Overworld;
 using StepBack.Rendering.Midi;
 using System.Collections.Generic;
 using System.IO;

@@ -3,7 +3,6 @@ using StepBack.Helpers;
 using StepBack.Rendering.Sound;
 using StepBack.Rendering.Voice.SAMSharp;
 using System.Text;
-using static StepBack.Rendering.ConsoleControls.Animations;
 using StepBack.Rendering.Voice;
 using System.Reflection;
 using System;

@@ -1,4 +1,3 @@
-using LunarBind;
 using StepBack.ActionFactories;
 using StepBack.Helpers;
 using StepBack.Models;
@@ -8,7 +7,6 @@ using StepBack.WorldEmulator;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using VRUN;
 using static StepBack.Rendering.AlwaysOnTop;
 using static StepBack.Rendering.ColorGrid;
 

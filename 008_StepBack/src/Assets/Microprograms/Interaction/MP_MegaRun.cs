@@ -3,12 +3,10 @@ using StepBack.Models;
 using StepBack.ActionFactories;
 using StepBack.Rendering;
 using StepBack.WorldEmulator;
-using StepBack.ActionKeys.AllKeys;
 using StepBack.Rendering.Sound;
 using System.Drawing;
 using System.Linq;
 using System;
-using Globals;
 
 namespace StepBack.Assets.Microprograms.Interaction
 {

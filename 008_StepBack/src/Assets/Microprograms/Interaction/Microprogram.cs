@@ -1,15 +1,10 @@
 using System;
-using LunarBind;
-using LunarBind.ActionFactories;
 using StepBack.ActionFactories.Microprograms;
 using StepBack.Assets.NanoEntities;
 using StepBack.Rendering;
 using StepBack.Rendering.Sound;
 using StepBack.WorldEmulator;
-using StepBack.Assets.Speakers;
 using System.Drawing;
-using NoreHive = StepBack.Assets.NanoEntities.NoreHive;
-using Program = StepBack.Rendering.Program;
 
 namespace StepBack.Assets.Microprograms.Interaction
 {

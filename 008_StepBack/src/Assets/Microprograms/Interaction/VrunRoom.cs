@@ -1,4 +1,3 @@
-using StepBack.Drawing;
 using StepBack.Rendering;
 using System.Diagnostics.CodeAnalysis;
 using Color = System.Drawing.Color;

@@ -1,0 +1,9 @@
+namespace StepBack.Rendering
+{
+    /// <summary>
+    /// Switches of the renderer, named where a microprogram imports them.
+    /// </summary>
+    public static class RenderingFlags
+    {
+    }
+}

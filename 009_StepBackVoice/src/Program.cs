@@ -1,0 +1,12 @@
+namespace StepBackVoice
+{
+    internal static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.Run(new VoiceTest());
+        }
+    }
+}
