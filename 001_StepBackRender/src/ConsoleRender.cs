@@ -12,7 +12,7 @@ namespace StepBackRender
     {
 
         public static TextRender textRender;
-        private Size tileSize;
+        private Size tileSize = new Size(tileWidth, tileHeight);
 
         /// <summary>
         /// This prevents wasteful draw calls from outside

@@ -86,6 +86,11 @@ namespace System
             public string[] Split(char separator, StringSplitOptions options) => text.Split(new[] { separator }, options);
         }
 
+        extension(Math)
+        {
+            public static double Tau => 2 * Math.PI;
+        }
+
         // (new shims above this line)
     }
 }

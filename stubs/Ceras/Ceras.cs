@@ -75,12 +75,12 @@ namespace Ceras
 
     public class CerasSerializer
     {
-        readonly JsonSerializer json;
+        readonly JsonSerializerSettings settings;
 
         public CerasSerializer(SerializerConfig config = null)
         {
             config = config ?? new SerializerConfig();
-            json = JsonSerializer.Create(new JsonSerializerSettings
+            settings = new JsonSerializerSettings
             {
                 ContractResolver = new MemberResolver(config),
                 TypeNameHandling = TypeNameHandling.Auto,
@@ -91,20 +91,21 @@ namespace Ceras
                 // A type that was renamed or removed since the data was written is skipped, not fatal.
                 MissingMemberHandling = MissingMemberHandling.Ignore,
                 Converters = { new DelegateConverter() },
-            });
+            };
         }
 
         public byte[] Serialize<T>(T obj)
         {
+            // A new serializer each time, so the reference ids of one call never leak into another.
             var sw = new StringWriter();
-            json.Serialize(sw, obj, typeof(T));
+            JsonSerializer.Create(settings).Serialize(sw, obj, typeof(T));
             return Encoding.UTF8.GetBytes(sw.ToString());
         }
 
         public T Deserialize<T>(byte[] buffer)
         {
             using (var reader = new JsonTextReader(new StringReader(Encoding.UTF8.GetString(buffer))))
-                return json.Deserialize<T>(reader);
+                return JsonSerializer.Create(settings).Deserialize<T>(reader);
         }
 
         /// <summary>Picks the members of each type as MemberConfig (or the config) says.</summary>

@@ -17,7 +17,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FallingBlocks => (pck) =>
         {
-            Background_FIELD_FallingBlocks instance;
+            ms instance;
 
             // Each run adds a new layer to the raster. It is made transparent so the scene beneath
             // still shows where nothing is drawn.
@@ -64,7 +64,7 @@ namespace StepBack.ActionFactories
                 // update per engine frame; the 15 ms sleep keeps the poll from spinning a core
                 // while waiting.
                 if (GameEngine.Frame == prevFrame) { Thread.Sleep(15); continue; } else { prevFrame = GameEngine.Frame; }
-                UpdateFrame(ref instance);
+                FallingGridScene(ref instance);
                 // Flushing after the update pushes only complete frames to the layer.
                 instance.ctx.flush(DrawLayer);
             }
@@ -73,7 +73,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FallingSnowBalls => (pck) =>
         {
-            Background_BG_JsPort_FallingSnowBalls instance;
+            mt instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -87,7 +87,7 @@ namespace StepBack.ActionFactories
             // Initialise points
             for (int i = 0; i < instance.canvas.Item1 / instance.speed; i++)
             {
-                instance.pointsX.push(createPointX(ref instance));
+                instance.pointsX.push(RandomX(ref instance));
                 instance.pointsY.push(Math.Floor(random() * instance.canvas.Item2));
             }
 
@@ -97,10 +97,10 @@ namespace StepBack.ActionFactories
             while (ActionFactory.CurrentBackground == "BG_JsPort_FallingSnowBalls")
             {
                 if (GameEngine.Frame == prevFrame) { Thread.Sleep(15); continue; } else { prevFrame = GameEngine.Frame; }
-                UpdateFrame_BG_JsPort_FallingSnowBalls(ref instance);
+                RainScene(ref instance);
                 // Two updates per engine frame make the snow fall at twice the per-update speed
                 // without changing the update routine.
-                UpdateFrame_BG_JsPort_FallingSnowBalls(ref instance);
+                RainScene(ref instance);
                 instance.ctx.flush(DrawLayer);
                 speedUpCounter++;
                 // Every 666 drawn frames the speed grows by 0.0001, so starting from 0.1 it takes
@@ -118,7 +118,7 @@ namespace StepBack.ActionFactories
         {
             // Initialised with default because the update routine receives the struct by ref and
             // fields not set here must already have a value.
-            Background_BG_JsPort_FIELD_FastFillWhite instance = default;
+            mu instance = default;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -155,7 +155,7 @@ namespace StepBack.ActionFactories
                 slowFrame++; //Pffff, times by 2 to slow it down
                 if (slowFrame % 2 == 0)
                 {
-                    UpdateFrame_BG_JsPort_FIELD_FastFillWhite(ref instance);
+                    RANDOM_10PX_VerticalStripesScene(ref instance);
                 }
                 instance.ctx.flush(DrawLayer);
             }
@@ -164,7 +164,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FastSpinningAtom => (pck) =>
         {
-            Background_BG_JsPort_FIELD_FastSpinningAtom instance;
+            mv instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -182,7 +182,7 @@ namespace StepBack.ActionFactories
             while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_FastSpinningAtom")
             {
                 if (GameEngine.Frame == prevFrame) { Thread.Sleep(15); continue; } else { prevFrame = GameEngine.Frame; }
-                UpdateFrame_BG_JsPort_FIELD_FastSpinningAtom(ref instance);
+                SnakeScene(ref instance);
                 instance.ctx.flush(DrawLayer);
             }
         };
@@ -190,7 +190,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FerrisWheel => (pck) =>
         {
-            Background_BG_JsPort_FIELD_FerrisWheel instance = default;
+            mw instance = default;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -210,7 +210,7 @@ namespace StepBack.ActionFactories
             while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_FerrisWheel")
             {
                 if (GameEngine.Frame == prevFrame) { Thread.Sleep(15); continue; } else { prevFrame = GameEngine.Frame; }
-                UpdateFrame_BG_JsPort_FIELD_FerrisWheel(ref instance);
+                Siner(ref instance);
                 instance.ctx.flush(DrawLayer);
             }
         };
@@ -218,7 +218,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FewSpazzingStars => (pck) =>
         {
-            Background_BG_JsPort_FIELD_FewSpazzingStars instance;
+            mx instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -246,11 +246,11 @@ namespace StepBack.ActionFactories
             while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_FewSpazzingStars")
             {
                 if (GameEngine.Frame == prevFrame) { Thread.Sleep(15); continue; } else { prevFrame = GameEngine.Frame; }
-                UpdateFrame_BG_JsPort_FIELD_FewSpazzingStars(ref instance);
+                DrawWaves(ref instance);
                 // Three updates per engine frame make the star motion three times faster than a
                 // single step.
-                UpdateFrame_BG_JsPort_FIELD_FewSpazzingStars(ref instance);
-                UpdateFrame_BG_JsPort_FIELD_FewSpazzingStars(ref instance);
+                DrawWaves(ref instance);
+                DrawWaves(ref instance);
                 instance.ctx.flush(DrawLayer);
             }
         };
@@ -258,7 +258,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_Firelines => (pck) =>
         {
-            Background_BG_JsPort_FIELD_Firelines instance;
+            my instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -272,16 +272,16 @@ namespace StepBack.ActionFactories
             // Initialize fire particles
             for (int i = 0; i < 500; i++)
             {
-                // 500 particles are created once, before the loop starts; CreateParticle gets the
-                // instance by ref, so it can read the canvas and xSpeed set above.
-                instance.particles.push(CreateParticle(ref instance));
+                // 500 particles are created once, before the loop starts; CreateBall gets the
+                // instance by ref, so it can read the canvas set above.
+                instance.particles.push(CreateBall(ref instance));
             }
 
             long prevFrame = GameEngine.Frame;
             while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_Firelines")
             {
                 if (GameEngine.Frame == prevFrame) { Thread.Sleep(15); continue; } else { prevFrame = GameEngine.Frame; }
-                UpdateFrame_BG_JsPort_FIELD_Firelines(ref instance);
+                DrawParticleBackground(ref instance);
                 instance.ctx.flush(DrawLayer);
             }
         };
@@ -289,7 +289,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FireParticles => (pck) =>
         {
-            Background_BG_JsPort_FIELD_FireParticles instance;
+            StarfieldState instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -304,7 +304,7 @@ namespace StepBack.ActionFactories
             while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_FireParticles")
             {
                 if (GameEngine.Frame == prevFrame) { Thread.Sleep(15); continue; } else { prevFrame = GameEngine.Frame; }
-                UpdateFrame_BG_JsPort_FIELD_FireParticles(ref instance);
+                DrawStarfield(ref instance);
                 instance.ctx.flush(DrawLayer);
             }
         };
@@ -312,7 +312,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FlashGrid => (pck) =>
         {
-            Background_BG_JsPort_FIELD_FlashGrid instance;
+            na instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -326,7 +326,7 @@ namespace StepBack.ActionFactories
             while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_FlashGrid")
             {
                 if (GameEngine.Frame == prevFrame) { Thread.Sleep(15); continue; } else { prevFrame = GameEngine.Frame; }
-                UpdateFrame_BG_JsPort_FIELD_FlashGrid(ref instance);
+                drawFrame(ref instance);
                 instance.ctx.flush(DrawLayer);
             }
         };
@@ -338,106 +338,5 @@ namespace StepBack.ActionFactories
 
 
 
-
-        /// <summary>
-        /// State that the helpers of this piece share by ref.
-        /// </summary>
-        internal class Background_BG_JsPort_FIELD_FastFillWhite
-        {
-            public (int, int) canvas;
-            public Canvas ctx;
-            public byte[,] pixelStates;
-            public int[,] ditherPattern;
-        }
-
-        /// <summary>
-        /// State that the helpers of this piece share by ref.
-        /// </summary>
-        internal class Background_BG_JsPort_FIELD_FastSpinningAtom
-        {
-            public dynamic canvas;
-            public Canvas ctx;
-            public dynamic x;
-            public dynamic y;
-            public dynamic speedX;
-            public dynamic speedY;
-        }
-
-        /// <summary>
-        /// State that the helpers of this piece share by ref.
-        /// </summary>
-        internal class Background_BG_JsPort_FIELD_FerrisWheel
-        {
-            public dynamic canvas;
-            public Canvas ctx;
-            public dynamic radius;
-            public dynamic count;
-            public dynamic angle;
-        }
-
-        /// <summary>
-        /// State that the helpers of this piece share by ref.
-        /// </summary>
-        internal class Background_BG_JsPort_FIELD_FewSpazzingStars
-        {
-            public (int, int) canvas;
-            public Canvas ctx;
-            public JsArray<dynamic> waves;
-        }
-
-        /// <summary>
-        /// State that the helpers of this piece share by ref.
-        /// </summary>
-        internal class Background_BG_JsPort_FIELD_FireParticles
-        {
-            public dynamic canvas;
-            public Canvas ctx;
-            public dynamic points;
-        }
-
-        /// <summary>
-        /// State that the helpers of this piece share by ref.
-        /// </summary>
-        internal class Background_BG_JsPort_FIELD_Firelines
-        {
-            public dynamic canvas;
-            public Canvas ctx;
-            public dynamic xSpeed;
-            public JsArray<dynamic> particles;
-        }
-
-        /// <summary>
-        /// State that the helpers of this piece share by ref.
-        /// </summary>
-        internal class Background_BG_JsPort_FIELD_FlashGrid
-        {
-            public dynamic canvas;
-            public Canvas ctx;
-            public dynamic angle;
-        }
-
-        /// <summary>
-        /// State that the helpers of this piece share by ref.
-        /// </summary>
-        internal class Background_BG_JsPort_FallingSnowBalls
-        {
-            public (int, int) canvas;
-            public Canvas ctx;
-            public dynamic speed;
-            public JsArray<double> pointsX;
-            public JsArray<double> pointsY;
-        }
-
-        /// <summary>
-        /// State that the helpers of this piece share by ref.
-        /// </summary>
-        internal class Background_FIELD_FallingBlocks
-        {
-            public dynamic canvas;
-            public Canvas ctx;
-            public dynamic rows;
-            public dynamic cols;
-            public JsArray<JsArray<object>> grid;
-        }
     }
 }

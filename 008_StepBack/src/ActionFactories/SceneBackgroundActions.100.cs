@@ -40,7 +40,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class na
+    internal struct na
     {
         public Canvas ctx;
         public (int, int) canvas;

@@ -139,7 +139,7 @@ internal partial class SceneBackgroundActions
     internal class ne
     {
         public StepBack.Helpers.Canvas ctx;
-        public dynamic canvas;
+        public (int width, int height) canvas;
         public dynamic angleU;
         public dynamic angleV;
         public StepBack.Helpers.JsArray<dynamic> points;

@@ -7,6 +7,13 @@ namespace StepBack.ActionFactories {
 			ayu(ref a);
 			ayv(ref a);
 		}
+
+		/// <summary>
+		/// Last frame step: the background's own frame loop runs RunFrameSteps again for the next
+		/// frame, so nothing is left to schedule here.
+		/// </summary>
+		private static void ayv(ref SceneBackgroundActions.nh a) {
+		}
 		internal static object CreateParticle(double x, double y) {
 			dynamic a = StepBack.Helpers.JS.Object();
 			a.x = x;

@@ -45,6 +45,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
+                    var flickeringDonuts = new nd { canvas = canvas, ctx = ctx, backgroundColor = backgroundColor, lineColor = lineColor, shapes = shapes };
                     var f = GameEngine.Frame;
                     // The loop runs until another background is selected; each property's loop
                     // compares against its own name, so renaming the property without changing
@@ -62,9 +63,9 @@ internal partial class SceneBackgroundActions
                         f=GameEngine.Frame;
                         c++;
 
-                        // The shape list and colours are passed by ref, so the draw method can
-                        // move shapes and keep that state across frames.
-                        DrawFlickeringDonuts(ref canvas, ref ctx, ref backgroundColor, ref lineColor, ref shapes);
+                        // The shape list and colours sit in the state, so the draw method can move
+                        // shapes and keep that state across frames.
+                        ayj(ref flickeringDonuts);
                         // The canvas is flushed into the layer created above only after the full
                         // frame is drawn.
                         ctx.flush(l,false);
@@ -108,6 +109,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
+                    var flowerUniverse = new ne { canvas = canvas, ctx = ctx, points = points, angleU = angleU, angleV = angleV };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_FlowerUniverse") {
 						if (GameEngine.Frame == f) {
@@ -117,7 +119,7 @@ internal partial class SceneBackgroundActions
 						f=GameEngine.Frame;
 						c++;
 						
-						DrawFlowerUniverse(ref canvas, ref ctx, ref points, ref angleU, ref angleV);
+						DrawRotatingPoints(ref flowerUniverse);
 						ctx.flush(l,false);
 					}
 		};
@@ -241,7 +243,7 @@ internal partial class SceneBackgroundActions
                     {
                         // Shrinking the range by 10 keeps each triangle's origin at least 10 cells
                         // from the right and bottom edges, so x is below 109 and y below 48.
-                        wavyElements.push(makeWavy(JS.random() * (canvas.Item1 - 10), JS.random() * (canvas.Item2 - 10)));
+                        wavyElements.push(CreateParticle(JS.random() * (canvas.Item1 - 10), JS.random() * (canvas.Item2 - 10)));
                     }
                     // This 4×4 ordered-dither matrix holds each multiple of 4 from 0 to 60 exactly
                     // once; it is built once and passed to every frame.
@@ -254,6 +256,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
+                    var glitchTriangles = new ni { canvas = canvas, ctx = ctx, wavyElements = wavyElements, ditherMatrix = ditherMatrix };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GlitchTriangles") {
                         if (GameEngine.Frame == f) {
@@ -263,7 +266,7 @@ internal partial class SceneBackgroundActions
                         f=GameEngine.Frame;
                         c++;
                         
-                        DrawGlitchTriangles(ref canvas, ref ctx, ref wavyElements, ref ditherMatrix);
+                        DrawWavyBackground(ref glitchTriangles);
                         ctx.flush(l,false);
                     }
 		};

@@ -39,7 +39,7 @@ namespace StepBack.ActionFactories
                         double x = (i - 50) * 0.1;
                         double y = (j - 50) * 0.1;
                         double z = JS.sin(JS.sqrt(x * x + y * y));
-                        points.push(make_point(x, y, z));
+                        points.push(CreatePoint(x, y, z));
                     }
                 }
 
@@ -49,6 +49,7 @@ namespace StepBack.ActionFactories
                 // The loop runs on the calling thread and only redraws when GameEngine.Frame has
                 // moved on, so each engine frame yields at most one update however fast the loop
                 // spins.
+                var sunBurn = new BackgroundState { ctx = ctx, canvas = canvas, pixelSize = pixelSize, angleX = angleX, angleY = angleY, points = points };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_SunBurnParticles")
                 {
@@ -65,10 +66,7 @@ namespace StepBack.ActionFactories
                     frame = GameEngine.Frame;
 
                     frameCount++;
-                    // The update overload is picked by the types of the ref arguments, so each
-                    // background's state list must keep its order and types to reach its own
-                    // drawing routine.
-                    update(ref ctx, ref pixelSize, ref angleX, ref angleY, ref points);
+                    DrawRotatingPoints(ref sunBurn);
                     // Flushing after update pushes one finished canvas to the layer per engine
                     // frame.
                     ctx.flush(layer, false);
@@ -138,6 +136,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
+                var swingingNet = new qz { ctx = ctx, canvas = canvas, angle = angle, speed = speed, waveSpeed = waveSpeed, pixels = pixels };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SwingingNet")
                 {
@@ -149,7 +148,7 @@ namespace StepBack.ActionFactories
                     frame = GameEngine.Frame;
 
                     frames++;
-                    update(ref ctx, ref angle, ref pixels, ref speed);
+                    BuildMatrix(ref swingingNet);
                     ctx.flush(layer, false);
                 }
                 #endregion
@@ -172,6 +171,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
+                var wave = new rb { ctx = ctx, canvas = canvas, x = x, y = y, speedX = speedX, speedY = speedY, amplitude = amplitude };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_ThickSeaweed")
                 {
@@ -183,7 +183,7 @@ namespace StepBack.ActionFactories
                     frame = GameEngine.Frame;
 
                     frames++;
-                    update(ref ctx, ref x, ref y, ref speedX, ref speedY, ref amplitude);
+                    BuildWave(ref wave);
                     ctx.flush(layer, false);
                 }
                 #endregion
@@ -205,6 +205,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
+                var smoke = new rc { ctx = ctx, canvas = canvas, angle = angle, speed = speed };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_ThickSmokeUp")
                 {
@@ -216,7 +217,7 @@ namespace StepBack.ActionFactories
                     frame = GameEngine.Frame;
 
                     frames++;
-                    update(ref ctx, ref angle, ref speed);
+                    BuildMatrixRain(ref smoke);
                     ctx.flush(layer, false);
                 }
                 #endregion
@@ -249,6 +250,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
+                var bullets = new BackgroundScene { ctx = ctx, canvas = canvas, points = points };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_TrailingBullets")
                 {
@@ -260,11 +262,11 @@ namespace StepBack.ActionFactories
                     frame = GameEngine.Frame;
 
                     frames++;
-                    // Update runs three times before each flush, so these points move three steps
+                    // DrawFrame runs three times before each flush, so these points move three steps
                     // per engine frame and only the result of the third step is shown.
-                    update(ref ctx, ref points);
-                    update(ref ctx, ref points);
-                    update(ref ctx, ref points);
+                    DrawFrame(ref bullets);
+                    DrawFrame(ref bullets);
+                    DrawFrame(ref bullets);
                     ctx.flush(layer, false);
                 }
                 #endregion
@@ -287,6 +289,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frameCounter = 0;
                 bool rotateClockwise = true;
+                var lasers = new re { ctx = ctx, canvas = canvas, frames = frames };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_TriWingLasers")
                 {
@@ -298,7 +301,7 @@ namespace StepBack.ActionFactories
                     frame = GameEngine.Frame;
 
                     frameCounter++;
-                    update(ref ctx, ref frames);
+                    DrawSpiralBackground(ref lasers);
                     ctx.flush(layer, false);
                 }
                 #endregion
@@ -329,6 +332,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
+                var undecisive = new rf { ctx = ctx, canvas = canvas, points = points };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_UndecisivePoints")
                 {
@@ -340,7 +344,7 @@ namespace StepBack.ActionFactories
                     frame = GameEngine.Frame;
 
                     frames++;
-                    update(ref ctx, ref points);
+                    DrawPointsBackground(ref undecisive);
                     ctx.flush(layer, false);
                 }
                 #endregion

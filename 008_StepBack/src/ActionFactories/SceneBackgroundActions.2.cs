@@ -29,6 +29,7 @@ namespace StepBack.ActionFactories
                 int Life = 20;
 
                 var pointWatch = new List<MutableCharWatch>();
+                var spread = new oj { pointWatch = pointWatch, WorkLayer = WorkLayer, pck = pck };
                 // These are the initial seeds, each with full life, drawn immediately so the first
                 // frame already shows them.
                 for (int i = 0; i < Cells; i++)
@@ -108,7 +109,7 @@ namespace StepBack.ActionFactories
                                 if (odds > 80)
                                 {
                                     item.life--;
-                                    cloneToNextPoint(item, '▓', item.life, grid);
+                                    BulletPath(item, '▓', item.life, grid, ref spread);
                                     // This turns the cell to '▒' only after cloning, so the clone
                                     // is placed while this cell still reads as solid in grid.
                                     item.c = '▒';
@@ -480,7 +481,7 @@ namespace StepBack.ActionFactories
                                 // scroll in opposite directions.
                                 if (i % 2 == 0)
                                 {
-                                    charA = charA.Reverse().Select(it => it == '▓' ? ' ' : it).ToArray();
+                                    charA = charA.AsEnumerable().Reverse().Select(it => it == '▓' ? ' ' : it).ToArray();
                                 }
                                 walls.WriteLine(charA, new Point(0, i));
                             }
@@ -568,7 +569,7 @@ namespace StepBack.ActionFactories
                                 // alternating lanes.
                                 if (i % 3 == 0)
                                 {
-                                    charA = charA.Reverse().Select(it => it == '▒' ? ' ' : it).ToArray();
+                                    charA = charA.AsEnumerable().Reverse().Select(it => it == '▒' ? ' ' : it).ToArray();
                                 }
                                 walls.WriteLine(charA, new Point(0, i));
                             }
@@ -942,6 +943,7 @@ namespace StepBack.ActionFactories
                 int Life = 138;
 
                 var pointWatch = new List<MutableCharWatch>();
+                var spread = new oj { pointWatch = pointWatch, WorkLayer = WorkLayer, pck = pck };
                 for (int i = 0; i < cells; i++)
                 {
                     int rRaster_x = Globals.IntemporalRandom.Next(pck.Raster.Width);
@@ -1037,7 +1039,7 @@ namespace StepBack.ActionFactories
                                 if (odds < 69)
                                 {
                                     item.life--;
-                                    cloneToNextPoint(item, "▀▄".PickOne(), item.life, grid);
+                                    BulletPath(item, "▀▄".PickOne(), item.life, grid, ref spread);
                                     item.c = '▒';
                                 }
                                 break;
@@ -1095,10 +1097,11 @@ namespace StepBack.ActionFactories
                 }.PickOne();
 
                 char trail = "·∙~`,".PickOne();
+                var neutral = new rl { cw = cw, ch = ch, combo = combo, WorkLayer = WorkLayer, trail = trail, pixels = pixels };
                 // 69 updates run before the first frame, so the effect starts already populated.
                 for (int i = 0; i < 69; i++)
                 {
-                    FirmwareNeutral_Update(true);
+                    apn(ref neutral, true);
                 }
 
                 int triggerThreshold = 2;
@@ -1129,7 +1132,7 @@ namespace StepBack.ActionFactories
                     if (triggerCounter > triggerThreshold)
                         triggerCounter = 1;
 
-                    FirmwareNeutral_Update();
+                    apn(ref neutral);
 
 
                 }
@@ -1152,6 +1155,7 @@ namespace StepBack.ActionFactories
                 var lines = new List<object>();
 
                 string linechars = "█▓▒░";
+                var wishful = new rw { width = cw, height = ch, lines = lines, WorkLayer = WorkLayer, linechars = linechars, cw = cw, ch = ch };
 
                 int triggerThreshold = 2;
                 int triggerCounter = 0;
@@ -1181,7 +1185,7 @@ namespace StepBack.ActionFactories
                     if (triggerCounter > triggerThreshold)
                         triggerCounter = 1;
 
-                    FirmwareWishful_Update();
+                    UpdateScene(ref wishful);
 
 
                 }

@@ -53,6 +53,7 @@ partial class SceneBackgroundActions {
 
         // Drawing happens only when the engine frame number changes, so one redraw per frame at
         // most, however often the loop wakes.
+        var scene = new sf { ctx = ctx, canvas = canvas, wave = wave };
         long currentFrame = GameEngine.Frame;
 
         while (ActionFactory.CurrentBackground == "BG_JsPort_ONCE_BallsFromSideToCenter")
@@ -64,7 +65,7 @@ partial class SceneBackgroundActions {
 
                 n++;
 
-                bgc(ref ctx);
+                bgc(ref scene);
 
 
                 // forceClear is false, so cells the canvas leaves alone keep their earlier
@@ -105,6 +106,7 @@ partial class SceneBackgroundActions {
         var loop = true;
 
 
+        var scene = new sg { ctx = ctx, canvas = canvas, angle = angle, radius = radius, centerX = centerX, centerY = centerY };
         long currentFrame = GameEngine.Frame;
 
         while (ActionFactory.CurrentBackground == "BG_JsPort_ONCE_BigBallExplosion")
@@ -116,9 +118,9 @@ partial class SceneBackgroundActions {
 
                 // The step runs twice per frame, so the effect moves at double speed compared with
                 // one call.
-                bgf(ref ctx);
+                DrawSwirl(ref scene);
 
-                bgf(ref ctx);
+                DrawSwirl(ref scene);
 
 
                 ctx.flush(charLayer);
@@ -156,6 +158,7 @@ partial class SceneBackgroundActions {
 
         var n = 0;
         var loop = true;
+        var scene = new sh { ctx = ctx, canvas = canvas, points = points };
         long currentFrame = GameEngine.Frame;
 
         while (ActionFactory.CurrentBackground == "BG_JsPort_ONCE_CrushingStars")
@@ -166,9 +169,9 @@ partial class SceneBackgroundActions {
                 n++;
 
                 // Two steps per frame, as in the other doubled effects.
-                bgg(ref ctx);
+                bgg(ref scene);
 
-                bgg(ref ctx);
+                bgg(ref scene);
 
 
                 ctx.flush(charLayer);
@@ -196,12 +199,13 @@ partial class SceneBackgroundActions {
 
         // 1000 particles are built up front from the canvas; setup cost grows with this count
         // before the first frame is drawn.
-        for (int i = 0; i < 1000; i++) particles.push(bgh(ref ctx));
+        for (int i = 0; i < 1000; i++) particles.push(CreateParticle(canvas));
 
 
 
         var n = 0;
         var loop = true;
+        var scene = new sj { ctx = ctx, canvas = canvas, particles = particles };
         long currentFrame = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_ONCE_FlushingDiamondBalls")
         {
@@ -211,8 +215,8 @@ partial class SceneBackgroundActions {
                 n++;
 
                 // The frame counter n is handed to the step, so this effect can vary over time,
-                // unlike the others, which take only the canvas.
-                bgi(n, ref ctx);
+                // unlike the others, which take only their scene state.
+                bgi(n, ref scene);
 
                 ctx.flush(charLayer);
             }
@@ -239,7 +243,7 @@ partial class SceneBackgroundActions {
 
         for (int i = 0; i < 100; i++)
         {
-            var particle = bgj(
+            var particle = CreateElement(
               floor(random() * canvas.width),
               floor(random() * canvas.height),
               (random() - 0.5) * 0.5,
@@ -254,6 +258,7 @@ partial class SceneBackgroundActions {
         var n = 0;
         var loop = true;
 
+        var scene = new sk { ctx = ctx, canvas = canvas, elements = elements };
         long currentFrame = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_ONCE_GlassExplosion")
         {
@@ -264,11 +269,11 @@ partial class SceneBackgroundActions {
 
                 // Three steps per frame, so this effect advances three times as fast as a single
                 // call would.
-                bgl(ref ctx);
+                DrawElements(ref scene);
 
-                bgl(ref ctx);
+                DrawElements(ref scene);
 
-                bgl(ref ctx);
+                DrawElements(ref scene);
 
                 ctx.flush(charLayer);
             }

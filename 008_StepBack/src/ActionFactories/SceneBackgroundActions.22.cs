@@ -60,6 +60,7 @@ namespace StepBack.ActionFactories
 
                     int f = 0;
                     bool flush = true;
+                    var scene = new sq { canvas = canvas, ctx = ctx, particles = particles };
                     long lastRenderedFrame = GameEngine.Frame;
                     // The loop only ends when the current background name changes. If the name
                     // stays the same, this delegate never returns, so it has to run on a thread
@@ -83,8 +84,8 @@ namespace StepBack.ActionFactories
                         f++;
                         // bgt is called twice before each flush, so the particles advance two
                         // steps for every frame that is shown.
-                        bgt(canvas,ctx,particles);
-                        bgt(canvas,ctx,particles);
+                        bgt(ref scene);
+                        bgt(ref scene);
                         ctx.flush(layer);
                     }
                 };
@@ -125,6 +126,7 @@ namespace StepBack.ActionFactories
 
                     int f = 0;
                     bool flush = true;
+                    var scene = new sr { canvas = canvas, ctx = ctx, wave = wave };
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_ONCE_SmokeParticles))
                     {
@@ -136,7 +138,7 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        bgu(canvas,ctx,wave);
+                        bgu(ref scene);
                         ctx.flush(layer);
                     }
                 };
@@ -518,6 +520,7 @@ namespace StepBack.ActionFactories
 
                     int f = 0;
                     bool flush = true;
+                    var scene = new td { canvas = canvas, ctx = ctx, xOff = xOff, yOff = yOff, waveSpeedX = waveSpeedX, waveSpeedY = waveSpeedY };
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_EggSheet))
                     {
@@ -529,7 +532,7 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        bhe(canvas, ctx);
+                        DrawSineInterference(ref scene);
                         ctx.flush(layer);
                     }
                 };
@@ -556,6 +559,7 @@ namespace StepBack.ActionFactories
 
                     int f = 0;
                     bool flush = true;
+                    var scene = new te { canvas = canvas, ctx = ctx, waveOffset = waveOffset, waveHeight = waveHeight, waveSpeed = waveSpeed };
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_FlickeingWaves))
                     {
@@ -567,7 +571,7 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        bhf(canvas, ctx);
+                        DrawWaveLines(ref scene);
                         ctx.flush(layer);
                     }
                 };
@@ -596,6 +600,7 @@ namespace StepBack.ActionFactories
 
                     int f = 0;
                     bool flush = true;
+                    var scene = new tf { canvas = canvas, ctx = ctx, angle = angle, waveSpeed = waveSpeed };
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_FlickeringLongSines))
                     {
@@ -607,7 +612,7 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        bhh(canvas, ctx);
+                        DrawMirroredWaves(ref scene);
                         ctx.flush(layer);
                     }
                 };

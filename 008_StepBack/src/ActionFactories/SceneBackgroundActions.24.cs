@@ -313,11 +313,11 @@ namespace StepBack.ActionFactories
         /// </summary>
         internal class rl
         {
-            public dynamic cw;
-            public dynamic ch;
-            public dynamic combo;
+            public int cw;
+            public int ch;
+            public string combo;
             public CharLayer WorkLayer;
-            public dynamic trail;
+            public char trail;
             public List<dynamic> pixels;
         }
     }

@@ -3,10 +3,10 @@ using System;
 namespace StepBack.ActionFactories {
     internal partial class SceneBackgroundActions {
         /// <summary>
-        /// Per-frame step: erodes existing trail cells, spawns at most one glyph, then moves every
-        /// glyph one step along its sine path.
+        /// Per-frame step: erodes existing trail cells, spawns at most one glyph (anywhere across the
+        /// width when randX is set), then moves every glyph one step along its sine path.
         /// </summary>
-        private static void apn(ref SceneBackgroundActions.rl state) {
+        private static void apn(ref SceneBackgroundActions.rl state, bool randX = false) {
             char[][] raster = state.WorkLayer.GetRaster();
             int row = 0;
             int col;
@@ -23,7 +23,7 @@ namespace StepBack.ActionFactories {
                 }
             }
             if (state.pixels.Count < 69) {
-                state.pixels.Add(MakeRandomSineAudioPoint(false, ref state));
+                state.pixels.Add(MakeRandomSineAudioPoint(randX, ref state));
             }
             int index = 0;
             dynamic pixel, px, py;

@@ -49,6 +49,7 @@ namespace StepBack.ActionFactories
                 string linechars = "█▓▒░";
 
                 int framesToDrawNew = 4;
+                var reasonable = new si { TopLayer = TopLayer, WorkLayer = WorkLayer, lines = lines, cw = cw, ch = ch };
                 int drawWhen = 0;
 
                 var start = GameEngine.Frame;
@@ -72,11 +73,11 @@ namespace StepBack.ActionFactories
                     if (flag)
                         continue;
 
-                    // pushNewLineStep runs when drawWhen exceeds 4 and the counter then restarts
+                    // CascadeImagePass runs when drawWhen exceeds 4 and the counter then restarts
                     // at 0, so it fires on the first processed frame after five counted frames.
                     if (drawWhen > framesToDrawNew)
                     {
-                        pushNewLineStep(ref lines);
+                        CascadeImagePass(ref reasonable);
                         drawWhen = 0;
                     }
                 }
@@ -96,6 +97,7 @@ namespace StepBack.ActionFactories
                 bool flag = true;
 
                 dynamic linechars = "█▓▒░";
+                var silly = new rw { WorkLayer = WorkLayer, linechars = linechars, cw = cw, ch = ch };
 
                 int framesToDrawNew = 2;
                 int drawWhen = 0;
@@ -127,7 +129,7 @@ namespace StepBack.ActionFactories
                     if (drawWhen > framesToDrawNew)
                         drawWhen = 1;
 
-                    adjustickyLineStep(ref WorkLayer, linechars, cw, ch);
+                    DecayAndDrawWaves(ref silly);
                 }
             };
         }
@@ -147,6 +149,7 @@ namespace StepBack.ActionFactories
                 dynamic linechars = "█▓▒░";
 
                 List<dynamic> pixels = new();
+                var talkative = new tg { WorkLayer = WorkLayer, pixels = pixels };
 
                 // Seeds 69 bits with a fractional x inside the 119-column width and a whole-number
                 // row from 0 to 57; all start moving left.
@@ -183,7 +186,7 @@ namespace StepBack.ActionFactories
                     if (drawWhen > framesToDrawNew)
                         drawWhen = 1;
 
-                    bitflyStep(ref WorkLayer, ref pixels, linechars, cw, ch);
+                    AnimateDriftingBackground(ref talkative);
                 }
             };
         }
@@ -202,11 +205,12 @@ namespace StepBack.ActionFactories
 
                 dynamic linechars = "█▓▒░";
 
-                // Holds the rotation angle for this backdrop's lifetime; it starts at 0 and is
-                // passed to no call in this loop.
+                // The rotation angle starts at 0; updateStaticRandom advances the copy held in the
+                // state.
                 double angle = 0.0;
 
                 List<dynamic> points = new();
+                var unlucky = new ts { WorkLayer = WorkLayer, points = points, angle = angle };
 
                 // Seeds 250 points in a cube from -2 to 2 on each axis, centred on the origin.
                 for (int i = 0; i < 250; i++)
@@ -242,7 +246,7 @@ namespace StepBack.ActionFactories
                     if (drawWhen > framesToDrawNew)
                         drawWhen = 1;
 
-                    starflightStep(ref WorkLayer, ref points, linechars, cw, ch);
+                    updateStaticRandom(ref unlucky);
                 }
             };
         }
@@ -378,6 +382,7 @@ namespace StepBack.ActionFactories
 
                 bool dir = true;
 
+                var scene = new BackgroundState { ctx = ctx, canvas = canvas, particles = particles };
                 var start = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_LineGravity")
                 {
@@ -392,7 +397,7 @@ namespace StepBack.ActionFactories
                     // again in this loop.
                     r++;
 
-                    LineGravityFrame(ref ctx, ref particles);
+                    Update(ref scene);
 
                     ctx.flush(WorkLayer, false);
                 }

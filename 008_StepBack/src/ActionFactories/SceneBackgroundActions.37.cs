@@ -4,7 +4,7 @@ internal partial class SceneBackgroundActions
 {
     /// <summary>
     /// Each frame repaints the whole canvas, then moves every particle and links each pair exactly
-    /// once, so n particles give n*(n-1)/2 calls to LineSegment.
+    /// once, so n particles give n*(n-1)/2 calls to AddDust.
     /// </summary>
     private static void Update(ref SceneBackgroundActions.BackgroundState args)
     {

@@ -3,7 +3,7 @@ using static StepBack.Helpers.JS;
 namespace StepBack.ActionFactories;
 partial class SceneBackgroundActions
 {
-     internal static object CreateParticle(double x, double y)
+     internal static object LineGravityParticle(double x, double y)
 {
 dynamic particle = Object();
 particle.x = x;

@@ -20,8 +20,9 @@ namespace StepBack.ActionFactories
                 {
                     object particle = a.particles[i];
                     particleProc(particle, i, ref a);
-                    // The same particle is passed to particleProc three times in a row, so whatever particleProc
-                    // does to it happens three times per frame before the circle is drawn.
+                    // The same particle is passed to particleProc three times in a row, so whatever
+                    // particleProc does to it happens three times per frame before the circle is
+                    // drawn.
                     particleProc(particle, i, ref a);
                     particleProc(particle, i, ref a);
                     a.ctx.fillStyle = "white";

@@ -270,6 +270,7 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
+                var spaghetti = new ji { ctx = ctx, canvas = canvas, wavyLines = wavyLines };
                 long last = GameEngine.Frame;
 
 
@@ -280,7 +281,7 @@ internal partial class SceneBackgroundActions
                     last = GameEngine.Frame;
                     frame++;
 
-                    DrawSpachettiWaves(canvas, ctx, wavyLines);
+                    WavyBackgroundChange(ref spaghetti);
                     ctx.flush(layer, false);
                 }
             });
@@ -305,6 +306,7 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
+                var spirals = new jj { ctx = ctx, xOff = xOff, yOff = yOff, angle = angle };
                 long last = GameEngine.Frame;
 
 
@@ -316,8 +318,8 @@ internal partial class SceneBackgroundActions
                     frame++;
 
                     // Unlike the other scenes, this one does not pass the canvas size, so the draw
-                    // method relies only on ctx.
-                    DrawThickDualSpirals(ctx, ref xOff, ref yOff, ref angle);
+                    // method relies only on ctx and its offsets.
+                    asr(ref spirals);
                     ctx.flush(layer, false);
                 }
             });

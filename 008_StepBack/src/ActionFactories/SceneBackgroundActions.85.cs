@@ -19,7 +19,7 @@ namespace StepBack.ActionFactories
         {
             public double phase;
             public Canvas ctx;
-            public (int, int) canvas;
+            public (int width, int height) canvas;
         }
         struct RingContext
         {

@@ -112,7 +112,7 @@ namespace StepBack.ActionFactories
             }
             a.angle += 0.01;
         }
-        static void wave(ref WaveContext a) {
+        static void wave(ref GridContext a) {
 
             a.ctx.fillStyle = "Black";
             a.ctx.fillRect(0, 0, a.canvas.width, a.canvas.height);

@@ -44,6 +44,7 @@ namespace StepBack.ActionFactories
 				var running = true;
 				// The frame is captured before the loop, so the first draw waits for the next
 				// engine frame rather than the current one.
+				var scene = new WaveState { ctx = ctx, canvas = canvas, waves = waves };
 				var lastframe = GameEngine.Frame;
 
 				// The loop ends once the scene's background name changes, so this string literal
@@ -57,7 +58,7 @@ namespace StepBack.ActionFactories
 					lastframe = GameEngine.Frame;
 
 					frameCount++;
-					draw(ref ctx, waves, frameCount);
+					DrawWaves(ref scene);
 
 					// The flush comes after drawing so the layer only receives a finished frame.
 					ctx.flush(r);
@@ -80,6 +81,7 @@ namespace StepBack.ActionFactories
 
 				var freq = 2;
 
+				var scene = new StaticDotsState { ctx = ctx, canvas = canvas, frameCounter = frameCounter };
 				var lastframe = GameEngine.Frame;
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_DrillBit")
@@ -88,7 +90,7 @@ namespace StepBack.ActionFactories
 					lastframe = GameEngine.Frame;
 
 					frame++;
-					draw_frame(ref ctx);
+					DrawStaticDots(ref scene);
 
 					ctx.flush(r);
 				}
@@ -121,6 +123,7 @@ namespace StepBack.ActionFactories
 				int frameCount = 0;
 				var running = true;
 
+				var scene = new FallingLinesState { ctx = ctx, canvas = canvas, points = points, lines = lines };
 				var lastframe = GameEngine.Frame;
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_DroppingSignalLines")
@@ -129,7 +132,7 @@ namespace StepBack.ActionFactories
 					lastframe = GameEngine.Frame;
 
 					frameCount++;
-					drawElecParticles(ref ctx, points);
+					DrawFallingLines(ref scene);
 
 					ctx.flush(r);
 				}
@@ -156,6 +159,7 @@ namespace StepBack.ActionFactories
 				int frameCount = 0;
 				var running = true;
 
+				var scene = new ZigzagWaveState { ctx = ctx, canvas = canvas, x = x, offset = offset, amplitude = amplitude, speed = speed };
 				var lastframe = GameEngine.Frame;
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_ElectricTeeth")
@@ -166,9 +170,9 @@ namespace StepBack.ActionFactories
 					frameCount++;
 					// Three ticks per engine frame make this animation advance three times as fast
 					// as a single tick would. The count sets the visible speed.
-					ElectricTeethTick(ref ctx);
-					ElectricTeethTick(ref ctx);
-					ElectricTeethTick(ref ctx);
+					DrawZigzagWave(ref scene);
+					DrawZigzagWave(ref scene);
+					DrawZigzagWave(ref scene);
 
 					ctx.flush(r);
 				}
@@ -203,6 +207,7 @@ namespace StepBack.ActionFactories
 				int frameCount = 0;
 				var running = true;
 
+				var scene = new mm { ctx = ctx, canvas = canvas, x = x, angle = angle, y1 = y1, y2 = y2 };
 				var lastframe = GameEngine.Frame;
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_ElectricWaveShimmer")
@@ -211,7 +216,7 @@ namespace StepBack.ActionFactories
 					lastframe = GameEngine.Frame;
 
 					frameCount++;
-					ElectricWaveShimmer(ref ctx);
+					axo(ref scene);
 
 					ctx.flush(r);
 				}

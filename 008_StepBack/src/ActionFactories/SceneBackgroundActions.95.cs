@@ -170,42 +170,42 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ms
+        internal struct ms
         {
             public Canvas ctx;
             public (int, int) canvas;
             public dynamic rows;
             public dynamic cols;
-            public dynamic grid;
+            public JsArray<JsArray<object>> grid;
         }
 
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class mt
+        internal struct mt
         {
             public (int, int) canvas;
             public Canvas ctx;
-            public JsArray<dynamic> pointsX;
-            public dynamic pointsY;
+            public JsArray<double> pointsX;
+            public JsArray<double> pointsY;
             public dynamic speed;
         }
 
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class mu
+        internal struct mu
         {
             public Canvas ctx;
             public (int, int) canvas;
-            public dynamic ditherPattern;
-            public dynamic pixelStates;
+            public int[,] ditherPattern;
+            public byte[,] pixelStates;
         }
 
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class mv
+        internal struct mv
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -218,7 +218,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class mw
+        internal struct mw
         {
             public Canvas ctx;
             public (int, int) canvas;

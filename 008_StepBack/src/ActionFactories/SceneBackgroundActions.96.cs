@@ -48,7 +48,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class mx
+    internal struct mx
     {
         public Canvas ctx;
         public (int, int) canvas;

@@ -31,7 +31,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class my
+    internal struct my
     {
         public (int, int) canvas;
         public Canvas ctx;

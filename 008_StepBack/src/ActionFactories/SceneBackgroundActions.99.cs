@@ -51,7 +51,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class StarfieldState
+    internal struct StarfieldState
     {
         public Canvas ctx;
         public (int, int) canvas;

@@ -23,11 +23,12 @@ namespace StepBack.ActionFactories
 
 				for (var i = 0; i < 100; i++)
 				{
-					particles.push(aqr(JS.random() * canvas.Item1, JS.random() * canvas.Item2));
+					particles.push(CreateParticle(JS.random() * canvas.Item1, JS.random() * canvas.Item2, 1));
 				}
 
 				var frameCount = 0;
 				var running = true;
+				var scene = new uf { ctx = ctx, canvas = canvas, particles = particles };
 				var oldFrame = GameEngine.Frame;
 				// The loop ends only when another backdrop is selected; the string must match this
 				// property's name exactly or the effect stops after its first pass.
@@ -42,7 +43,7 @@ namespace StepBack.ActionFactories
 					}
 					oldFrame = GameEngine.Frame;
 					frameCount++;
-					aqu(ref canvas, ref ctx, ref particles, ref frameCount, ref running);
+					DrawParticles(ref scene);
 					ctx.flush(layer);
 				}
 			});
@@ -66,12 +67,13 @@ namespace StepBack.ActionFactories
 				{
 					// Each set gets ten particles; the third argument differs between the two sets
 					// (0.69 versus 0.42), giving them different behaviour.
-					particles.push(aqv(JS.random() * canvas.Item1, JS.random() * canvas.Item2, 0.69));
-					particles2.push(aqv(JS.random() * canvas.Item1, JS.random() * canvas.Item2, 0.42));
+					particles.push(CreateParticle(JS.random() * canvas.Item1, JS.random() * canvas.Item2, 0.69));
+					particles2.push(CreateParticle(JS.random() * canvas.Item1, JS.random() * canvas.Item2, 0.42));
 				}
 
 				var frameCount = 0;
 				var running = true;
+				var scene = new ug { canvas = canvas, ctx = ctx, ctx2 = ctx2, particles = particles, particles2 = particles2 };
 				var oldFrame = GameEngine.Frame;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_BouncyParticles")
 				{
@@ -82,7 +84,7 @@ namespace StepBack.ActionFactories
 					}
 					oldFrame = GameEngine.Frame;
 					frameCount++;
-					aqz(ref canvas, ref ctx, ref ctx2, ref particles, ref particles2, ref frameCount, ref running);
+					SetupParticleLayers(ref scene);
 					ctx2.flush(layer);
 					// The second canvas is flushed first and the first canvas after it with the
 					// extra flag, so the first set of particles is layered over the second on the
@@ -119,6 +121,7 @@ namespace StepBack.ActionFactories
 
 				var frameCount = 0;
 				var running = true;
+				var scene = new uh { ctx = ctx, canvas = canvas, points = points };
 				var oldFrame = GameEngine.Frame;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_LinkedParticles")
 				{
@@ -129,7 +132,7 @@ namespace StepBack.ActionFactories
 					}
 					oldFrame = GameEngine.Frame;
 					frameCount++;
-					ara(ref canvas, ref ctx, ref points, ref frameCount, ref running);
+					DrawPointNetwork(ref scene);
 					ctx.flush(layer);
 				}
 			});
@@ -238,6 +241,7 @@ namespace StepBack.ActionFactories
 				var frameCount = 0;
 
 				var running = true;
+				var scene = new ul { ctx = ctx, canvas = canvas };
 				var oldFrame = GameEngine.Frame;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_MeltingWeb")
 				{
@@ -253,7 +257,7 @@ namespace StepBack.ActionFactories
 					// visible before the first 64-frame cycle.
 					if (frameCount % 64 == 0 || frameCount == 3)
 					{
-						ard(ref canvas, ref ctx, ref frameCount);
+						DrawWaveBackground(ref scene);
 					}
 
 					var rand = Globals.IntemporalRandom;
@@ -353,6 +357,7 @@ namespace StepBack.ActionFactories
 				var frameCount = 0;
 				var t = 0.0;
 				var t2 = 0.0;
+				var scene = new un { ctx = ctx, canvas = canvas, t = t, t2 = t2 };
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_PulseWave")
 				{
@@ -368,7 +373,7 @@ namespace StepBack.ActionFactories
 					// rate; flushing still happens every frame.
 					if (frameCount % 2 == 0)
 					{
-						arf(ref canvas, ref ctx, ref t, ref t2);
+						DrawZigzagBackground(ref scene);
 					}
 
 					ctx.flush(layer);
@@ -406,6 +411,7 @@ namespace StepBack.ActionFactories
 				}
 
 				var frameCount = 0;
+				var scene = new uo { ctx = ctx, canvas = canvas, points = points };
 				var oldFrame = GameEngine.Frame;
 				var running = true;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_SinWiggling")
@@ -418,7 +424,7 @@ namespace StepBack.ActionFactories
 					oldFrame = GameEngine.Frame;
 					frameCount++;
 
-					arg(ref canvas, ref ctx, ref frameCount, ref _, ref points);
+					arg(ref scene);
 
 					ctx.flush(layer);
 				}

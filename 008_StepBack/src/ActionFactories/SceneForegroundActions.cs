@@ -82,7 +82,6 @@ namespace StepBack.ActionFactories
                         var rat = SB.Rationale;
                         rat.State.Context = GameContext.WORLD;
                         ActionFactory.ScheduleContextTransition(rat);
-                        ActionFactory.ExecuteRootTrigger(rat);
                         break;
                 }
                 ActionFactory.WaitForTransitionQueue();

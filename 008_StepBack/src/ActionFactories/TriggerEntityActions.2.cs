@@ -21,7 +21,7 @@ public Action<OperationContext> TRIGGER_MANY_Cavern2 => (OperationContext ocx) =
 	CavernWorkFlow.RunFlow(ocx, "CAVERNTRAINING1", new Point(31, 12), "MP_CavernRun", new Point(10, 10), "CavernLearning");
 }, delegate
 {
-	BatchEditing.ReplaceMapMarker(ocx, "Location_CavernBottomRightCorner", "C_Cavern");
+	BatchEditing.ReplaceMapMarker(ocx, "Location_CavernBottomRightCorner", "C_Cavern", '≡');
 });
 
 public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNTRAINING1_10_10_Exit => (OperationContext ocx) => CavernWorkFlow.ExitCleanToLocation(ocx,"Location_CavernBottomRightCorner");
@@ -58,7 +58,7 @@ public Action<OperationContext> TRIGGER_MANY_Cavern3 => (OperationContext ocx) =
 	CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new Point(23, 11), "MP_CavernRun", new Point(1, 0));
 }, delegate
 {
-	BatchEditing.ReplaceMapMarker(ocx, "Location_CavernBottomRightAtopCorner", "C_Cavern");
+	BatchEditing.ReplaceMapMarker(ocx, "Location_CavernBottomRightAtopCorner", "C_Cavern", '≡');
 });
 
 public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNISOLATED_1_0_Exit => (OperationContext ocx) => CavernWorkFlow.ExitCleanToLocation(ocx,"Location_CavernBottomRightAtopCorner");
@@ -102,7 +102,7 @@ public Action<OperationContext> TRIGGER_MANY_Cavern15 => (OperationContext ocx) 
 	CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new Point(23, 11), "MP_CavernRun", new Point(2, 0));
 }, delegate
 {
-	BatchEditing.ReplaceMapMarker(ocx, "Location_CavernBottomLeftCorner", "C_Cavern");
+	BatchEditing.ReplaceMapMarker(ocx, "Location_CavernBottomLeftCorner", "C_Cavern", '≡');
 });
 
 public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNISOLATED_2_0_Exit => (OperationContext ocx) => CavernWorkFlow.ExitCleanToLocation(ocx,"Location_CavernBottomLeftCorner");
@@ -147,7 +147,7 @@ public Action<OperationContext> TRIGGER_MANY_Caverns1 => (OperationContext ocx) 
 	CavernWorkFlow.RunFlow(ocx, "CAVERNMAIN1", new Point(22, 12), "MP_CavernRun", new Point(0, 2));
 }, delegate
 {
-	BatchEditing.ReplaceMapMarker(ocx, "Location_CavernBehindCity", "C_Cavern");
+	BatchEditing.ReplaceMapMarker(ocx, "Location_CavernBehindCity", "C_Cavern", '≡');
 });
 
 public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNMAIN1_0_2_Exit => (OperationContext ocx) => CavernWorkFlow.ExitCleanToLocation(ocx,"Location_CavernBehindCity");
@@ -307,7 +307,7 @@ public Action<OperationContext> TRIGGER_MANY_Cavern7 => (OperationContext ocx) =
 	CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new Point(23, 11), "MP_CavernRun", new Point(0, 0));
 }, delegate
 {
-	BatchEditing.ReplaceMapMarker(ocx, "Location_CavernTopMountainLeft", "C_Cavern");
+	BatchEditing.ReplaceMapMarker(ocx, "Location_CavernTopMountainLeft", "C_Cavern", '≡');
 });
 
 public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNISOLATED_0_0_Exit => (OperationContext ocx) => CavernWorkFlow.ExitCleanToLocation(ocx,"Location_CavernTopMountainLeft");

@@ -42,7 +42,7 @@ public partial class TriggerEntityActions
         // the flow EnterCavern takes; the string must match that property name exactly.
         CavernWorkFlow.EnterCavern(ocx, RNDSTR.GET("Caverns_ONCE_Cavern5_Name"), UniqueTriggers.IsLocked(ocx.ctx_Rationale, "TRIGGER_INTERCONNECT_CAVERNRACE2_14_0_Exit"), 6,
            CaverExitFlow: () => CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new(23, 11), "MP_CavernRun", new(2, 1)),
-           StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernLeftMid", "C_Cavern"));
+           StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernLeftMid", "C_Cavern", '≡'));
 
     };
     /// <summary>
@@ -75,7 +75,7 @@ public partial class TriggerEntityActions
         // Keyed to the CAVERNDOWNWARDS exit at cell 0,28, the bottom of that map.
         CavernWorkFlow.EnterCavern(ocx, RNDSTR.GET("Caverns_ONCE_Cavern11_Name"), UniqueTriggers.IsLocked(ocx.ctx_Rationale, "TRIGGER_INTERCONNECT_CAVERNDOWNWARDS_0_28_Exit"), 6,
            CaverExitFlow: () => CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new(23, 11), "MP_CavernRun", new(1, 1)),
-           StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernRightMid", "C_Cavern"));
+           StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernRightMid", "C_Cavern", '≡'));
     };
     public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNISOLATED_1_1_Exit => (ocx) => CavernWorkFlow.ExitCleanToLocation(ocx, "Location_CavernRightMid");
     public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNISOLATED_1_1_Stairs => (ocx) =>
@@ -100,7 +100,7 @@ public partial class TriggerEntityActions
     {
         CavernWorkFlow.EnterCavern(ocx, RNDSTR.GET("Caverns_ONCE_Cavern9_Name"), UniqueTriggers.IsLocked(ocx.ctx_Rationale, "TRIGGER_INTERCONNECT_CAVERNSTEALTH_10_10_Exit"), 6,
     CaverExitFlow: () => CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new(23, 11), "MP_CavernRun", new(0, 2)),
-    StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernTopRightCorner", "C_Cavern"));
+    StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernTopRightCorner", "C_Cavern", '≡'));
     };
     /// <summary>
     /// The stealth cavern has two ways out to the same marker: 10,10 leaves with no reward, and 7,8
@@ -128,7 +128,7 @@ public partial class TriggerEntityActions
     {
         CavernWorkFlow.EnterCavern(ocx, RNDSTR.GET("Caverns_ONCE_Cavern8_Name"), UniqueTriggers.IsLocked(ocx.ctx_Rationale, "TRIGGER_INTERCONNECT_CAVERNCLIMB1_0_0_Exit"), 6,
     CaverExitFlow: () => CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new(23, 11), "MP_CavernRun", new(0, 1)),
-    StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernTopMountainRight", "C_Cavern"));
+    StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernTopMountainRight", "C_Cavern", '≡'));
     };
     public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNISOLATED_0_1_Exit => (ocx) => CavernWorkFlow.ExitCleanToLocation(ocx, "Location_CavernTopMountainRight");
     public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNISOLATED_0_1_Stairs => (ocx) =>
@@ -151,7 +151,7 @@ public partial class TriggerEntityActions
         // caught at compile time.
         CavernWorkFlow.EnterCavern(ocx, RNDSTR.GET("Caverns_ONCE_Cavern12_Name"), UniqueTriggers.IsLocked(ocx.ctx_Rationale, nameof(TRIGGER_INTERCONNECT_CAVERNGAUNTLET_11_5_Exit)), 6,
     CaverExitFlow: () => CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new(23, 11), "MP_CavernRun", new(2, 2)),
-    StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernRightDeep", "C_Cavern"));
+    StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernRightDeep", "C_Cavern", '≡'));
     };
     public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNISOLATED_2_2_Exit => (ocx) => CavernWorkFlow.ExitCleanToLocation(ocx, "Location_CavernRightDeep");
     public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNGAUNTLET_10_10_Exit => (ocx) => CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new(27, 4), "MP_CavernRun", new(2, 2));
@@ -169,13 +169,13 @@ public partial class TriggerEntityActions
     /// </summary>
     public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNGAUNTLET_11_5_Exit => (ocx) => CavernWorkFlow.GetCloverAndLeave(ocx, nameof(TRIGGER_INTERCONNECT_CAVERNGAUNTLET_11_5_Exit), 2, "Location_CavernRightDeep", () =>
     {
-        BatchEditing.ReplaceMapMarker(ocx, "Location_CavernRightDeep", "C_Cavern");
+        BatchEditing.ReplaceMapMarker(ocx, "Location_CavernRightDeep", "C_Cavern", '≡');
     });
     public Action<OperationContext> TRIGGER_MANY_Cavern4 => (ocx) =>
     {
         CavernWorkFlow.EnterCavern(ocx, RNDSTR.GET("Caverns_ONCE_Cavern4_Name"), UniqueTriggers.IsLocked(ocx.ctx_Rationale, "TRIGGER_INTERCONNECT_CAVERNHYPERDASH3_1_0_Exit"), 6,
   CaverExitFlow: () => CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new(23, 11), "MP_CavernRun", new(1, 2)),
-  StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernLeftmost", "C_Cavern"));
+  StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernLeftmost", "C_Cavern", '≡'));
     };
     public Action<OperationContext> TRIGGER_INTERCONNECT_CAVERNISOLATED_1_2_Exit => (ocx) => CavernWorkFlow.ExitCleanToLocation(ocx, "Location_CavernLeftmost");
     /// <summary>

@@ -25,13 +25,25 @@ namespace StepBack.EntityTemplateFactory
                 if (factories != null) return factories;
                 var found = new Dictionary<string, PropertyInfo>();
                 var all = new Dictionary<string, WorldBaseEntity>();
-                foreach (var type in new[] { typeof(CharacterTemplates), typeof(ItemTemplates), typeof(TerrainTemplates) })
-                    foreach (var p in type.GetProperties(BindingFlags.Public | BindingFlags.Static).Where(it => typeof(WorldBaseEntity).IsAssignableFrom(it.PropertyType)))
-                    {
-                        if (p.GetValue(null) is not WorldBaseEntity entity || entity.Name == null || found.ContainsKey(entity.Name)) continue;
-                        found[entity.Name] = p;
-                        all[entity.Name] = entity;
-                    }
+                // Templates roll their stats on the temporal random; the scan rolls on one of its
+                // own so that the first lookup does not shift the current world's seeded sequence.
+                var state = TimeFlow.getCurrentState();
+                var worldRandom = state?.rnd;
+                if (state != null) state.rnd = new Random(0);
+                try
+                {
+                    foreach (var type in new[] { typeof(CharacterTemplates), typeof(ItemTemplates), typeof(TerrainTemplates) })
+                        foreach (var p in type.GetProperties(BindingFlags.Public | BindingFlags.Static).Where(it => typeof(WorldBaseEntity).IsAssignableFrom(it.PropertyType)))
+                        {
+                            if (p.GetValue(null) is not WorldBaseEntity entity || entity.Name == null || found.ContainsKey(entity.Name)) continue;
+                            found[entity.Name] = p;
+                            all[entity.Name] = entity;
+                        }
+                }
+                finally
+                {
+                    if (state != null) state.rnd = worldRandom;
+                }
                 templates = all;
                 return factories = found;
             }

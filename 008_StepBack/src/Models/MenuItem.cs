@@ -17,13 +17,10 @@ public class MenuItem
     /// </summary>
     public ItemEntity[]? SelectedItem = null;
     public Object Payload = null;
-    /// <summary>
-    /// The menu asks for a wide panel.
-    /// </summary>
-    public bool Wide;
 
     /// <summary>
-    /// An entity given as entity becomes the payload, so the menu hands it back when chosen.
+    /// An entity given as entity becomes the payload, so the menu hands it back when chosen. A
+    /// wide menu spans the inventory: like _isItemSelect, it first asks for one of the items.
     /// </summary>
     public MenuItem(string _name, string _description, List<MenuItem> _subItems = null, bool _isItemSelect = false,
         Object _payload = null, WorldEntity entity = null, bool wide = false)
@@ -31,9 +28,8 @@ public class MenuItem
         Name = _name;
         Description = _description;
         SubItems = _subItems;
-        IsItemSelect = _isItemSelect;
+        IsItemSelect = _isItemSelect || wide;
         Payload = _payload ?? entity;
-        Wide = wide;
     }
 }
 

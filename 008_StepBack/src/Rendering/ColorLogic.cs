@@ -170,7 +170,7 @@ namespace StepBack.Rendering
         /// Base colors for a whole battle screen. An element without a case falls to the default:
         /// dark gray on black in the standard palette, white on black in the alternate one.
         /// </summary>
-        public static (ConsoleColor, ConsoleColor) GetBattleSceneBaseColors(Models.Element elm)
+        public static (ConsoleColor Background, ConsoleColor Foreground) GetBattleSceneBaseColors(Models.Element elm)
         {
             if (standardColors)
             {
@@ -227,7 +227,7 @@ namespace StepBack.Rendering
         /// gives a neutral pair. Void exists only in the standard palette, where it inverts to
         /// black on white; in the alternate one it falls to the default.
         /// </summary>
-        public static (ConsoleColor, ConsoleColor) GetBattleSceneCharacterColors(Models.Element? elm)
+        public static (ConsoleColor Background, ConsoleColor Foreground) GetBattleSceneCharacterColors(Models.Element? elm)
         {
             if (standardColors)
             {

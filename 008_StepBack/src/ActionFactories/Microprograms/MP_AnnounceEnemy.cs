@@ -1,3 +1,4 @@
+using Sound = StepBack.Rendering.Sound;
 using StepBack.Helpers;
 using StepBack.Rendering;
 using StepBack.Rendering.Sound;
@@ -198,7 +199,7 @@ internal class MP_AnnounceEnemy : FullscreenMicroprogram
                     {
                         // The null-forgiving cast assumes GetValue returns a value; HP is scaled
                         // by 1.1, for example 50 becomes 55.
-                        var val = ocx.Input.GetValue(sync: false)!;
+                        var val = ocx.Input.GetValue(getDefault: false)!;
                         ocx.Input.SetValue((double)val * 1.1d);
                     }),
                     ("+10% DUR", () =>
@@ -220,7 +221,7 @@ internal class MP_AnnounceEnemy : FullscreenMicroprogram
                             // Empty enemy slots are null and skipped; 40 HP becomes 34.
                             if (appraise != null)
                             {
-                                var val = appraise.GetValue(sync: false)!;
+                                var val = appraise.GetValue(getDefault: false)!;
                                 appraise.SetValue((double)val * 0.85d);
                             }
                         }
@@ -265,7 +266,7 @@ internal class MP_AnnounceEnemy : FullscreenMicroprogram
                             {
                                 // Only members with positive value get a full bar, so defeated
                                 // members stay idle.
-                                if (appraise.GetValue(sync: false) > 0)
+                                if (appraise.GetValue(getDefault: false) > 0)
                                 {
                                     // FriendlyWaiting is indexed like FriendlyParty, so both
                                     // arrays must keep the same length and order.

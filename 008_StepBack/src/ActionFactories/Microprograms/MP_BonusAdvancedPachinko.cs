@@ -218,8 +218,8 @@ public class MP_BonusAdvancedPachinko : Microprogram
             {
                 WorkLayer.WriteChar('●', px, py);
                 scene.ColorizeRegion(px, py, 1, 1,
-                    backgroundColor: ConsoleColor.DarkBlue,
-                    foregroundColor: ConsoleColor.White);
+                    back: ConsoleColor.DarkBlue,
+                    front: ConsoleColor.White);
             }
         }
 
@@ -241,28 +241,28 @@ public class MP_BonusAdvancedPachinko : Microprogram
             {
                 if (bin.IsDivider)
                     scene.ColorizeRegion(bx, by, bw, 2,
-                        backgroundColor: ConsoleColor.Red,
-                        foregroundColor: ConsoleColor.Black);
+                        back: ConsoleColor.Red,
+                        front: ConsoleColor.Black);
                 else if (bin.IsMultiplier)
                     scene.ColorizeRegion(bx, by, bw, 2,
-                        backgroundColor: ConsoleColor.Cyan,
-                        foregroundColor: ConsoleColor.Black);
+                        back: ConsoleColor.Cyan,
+                        front: ConsoleColor.Black);
                 else
                     scene.ColorizeRegion(bx, by, bw, 2,
-                        backgroundColor: ConsoleColor.DarkYellow,
-                        foregroundColor: ConsoleColor.Black);
+                        back: ConsoleColor.DarkYellow,
+                        front: ConsoleColor.Black);
             }
             else if (bin.IsDivider)
             {
                 scene.ColorizeRegion(bx, by, bw, 2,
-                    backgroundColor: ConsoleColor.DarkRed,
-                    foregroundColor: ConsoleColor.Black);
+                    back: ConsoleColor.DarkRed,
+                    front: ConsoleColor.Black);
             }
             else if (bin.IsMultiplier)
             {
                 scene.ColorizeRegion(bx, by, bw, 2,
-                    backgroundColor: ConsoleColor.DarkCyan,
-                    foregroundColor: ConsoleColor.Black);
+                    back: ConsoleColor.DarkCyan,
+                    front: ConsoleColor.Black);
             }
         }
 
@@ -282,8 +282,8 @@ public class MP_BonusAdvancedPachinko : Microprogram
             {
                 WorkLayer.WriteChar('@', bx, by);
                 scene.ColorizeRegion(bx, by, 1, 1,
-                    backgroundColor: ConsoleColor.Black,
-                    foregroundColor: ConsoleColor.White);
+                    back: ConsoleColor.Black,
+                    front: ConsoleColor.White);
             }
         }
     }

@@ -285,7 +285,7 @@ namespace StepBack.ActionFactories.Microprograms
                             if (csl != null && (sub_mp == null || !sub_mp.isExecuting))
                             {
                                 var current = csl.GetCurrentOption();
-                                (current.nextValue as Action)?.Invoke();
+                                (current.Item2 as Action)?.Invoke();
                             }
                             break;
 

@@ -1,3 +1,4 @@
+using StepBack.EntityTemplateFactory;
 using System;
 using StepBack.Rendering;
 using StepBack.WorldEmulator;

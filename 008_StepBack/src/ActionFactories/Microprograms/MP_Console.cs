@@ -1,3 +1,4 @@
+using StepBack.EntityTemplateFactory;
 using StepBack.Rendering;
 using StepBack.WorldEmulator;
 using System;

@@ -1,3 +1,4 @@
+using StepBack.EntityTemplateFactory;
 namespace StepBack.ActionFactories.Microprograms
 {
     using StepBack.Assets;

@@ -1,3 +1,4 @@
+using StepBack.EntityTemplateFactory;
 using StepBack.Game.Characters;
 using StepBack.Game.Items;
 using StepBack.Models;
@@ -116,7 +117,7 @@ namespace StepBack.ActionFactories.Microprograms
             var item = csl.GetCurrentOption();
             // The glyphs are set from the first list entry, so the first frame already shows the
             // current selection.
-            SetGlyph((WorldBaseEntity)item.Payload);
+            SetGlyph((WorldBaseEntity)item.Item2);
         }
 
         public override char[][] ProcessFrame(OperationContext ocx, ScenePackage pck)
@@ -196,7 +197,7 @@ namespace StepBack.ActionFactories.Microprograms
                 case ConsoleKey.DownArrow:
                      csl.EvalConsoleKey(scene.fn_input.Value);
                     var item = csl.GetCurrentOption();
-                    SetGlyph((WorldBaseEntity)item.Payload);
+                    SetGlyph((WorldBaseEntity)item.Item2);
                     break;
                 case ConsoleKey.LeftArrow:
                     // elem cycles through -1 to 6, where -1 means no element override. Stepping
@@ -204,7 +205,7 @@ namespace StepBack.ActionFactories.Microprograms
                     elem--;
                     if (elem < -1) elem = 6;
                     {
-                        var it = csl.GetCurrentOption(); SetGlyph((WorldBaseEntity)it.Payload);
+                        var it = csl.GetCurrentOption(); SetGlyph((WorldBaseEntity)it.Item2);
                         SfxLogic.FireSfx("Menu_Move");
                     }
                     break;
@@ -213,7 +214,7 @@ namespace StepBack.ActionFactories.Microprograms
                     // Stepping right from 6 wraps back to -1.
                     if (elem > 6) elem = -1;
                     {
-                        var it = csl.GetCurrentOption(); SetGlyph((WorldBaseEntity)it.Payload);
+                        var it = csl.GetCurrentOption(); SetGlyph((WorldBaseEntity)it.Item2);
                         SfxLogic.FireSfx("Menu_Move");
                     }
                     break;

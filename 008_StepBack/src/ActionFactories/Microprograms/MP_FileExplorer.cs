@@ -129,9 +129,9 @@ namespace StepBack.ActionFactories.Microprograms
                     ColorLogic.SetWholeScreenColors(System.ConsoleColor.Black, System.ConsoleColor.DarkRed);
                     StepBack.Rendering.ColorGrid.ColorizeRegion(24, 2, 90, 1, System.ConsoleColor.Black, System.ConsoleColor.Red);
                     WorkLayer.WriteLine($"StepBack File Explorer - Copyright (C) {Clock.GetEpochSmall()} Sylanix Software", 24, 2);
-                    var line = AsciiHelpers.GetFilled2dCharArrayWithBorder(92, 4, symbol: '¶', cornerSymbol: '┼');
+                    var line = AsciiHelpers.GetFilled2dCharArrayWithBorder(92, 4, fillChar: '¶', borderChar: '┼');
                     WorkLayer.WriteText(line, 14, 21, true);
-                    var fill = AsciiHelpers.GetFilled2dCharArrayWithBorder(92, 24, symbol: '¶', cornerSymbol: '╬');
+                    var fill = AsciiHelpers.GetFilled2dCharArrayWithBorder(92, 24, fillChar: '¶', borderChar: '╬');
                     WorkLayer.WriteText(fill, 14, 3, true);
                     WorkLayer.WriteLine($"ACTION : Select a dataset", 16, 22);
                     WorkLayer.WriteLine($"↑  ↓  : Select Item", 75, 22);

@@ -80,7 +80,7 @@ namespace StepBack.ActionFactories.Microprograms
                         // draw "found" glyph
                         int gx = (WorkLayer.Width / 2) - (bonusGlyph.size.Width / 2);
                         int gy = (WorkLayer.Height / 2) - (bonusGlyph.size.Height / 2);
-                        WorkLayer.DrawGlyph(bonusGlyph, gx, gy, invert: false);
+                        WorkLayer.DrawGlyph(bonusGlyph, gx, gy, flattenTransparency: false);
                     }
                 }
                 else

@@ -171,7 +171,7 @@ namespace StepBack.ActionFactories.Microprograms
                 Glyph g = EntityAvatar.GetGlyph(entity1, DisplayLevel.PROFILE);
 
                 var colorsProf1 = ColorLogic.GetBattleSceneCharacterColors(entity1.GetElement());
-                ColorGrid.ColorizeRegion(Profile1_xDrift, Profile1_yDrift, size: g.size.Width, height: g.size.Height, foreColor: colorsProf1.BrightForeground, backColor: colorsProf1.Background);
+                ColorGrid.ColorizeRegion(Profile1_xDrift, Profile1_yDrift, size: g.size.Width, height: g.size.Height, foreColor: colorsProf1.Foreground, backColor: colorsProf1.Background);
             }
 
             if (entity2 == null)
@@ -184,7 +184,7 @@ namespace StepBack.ActionFactories.Microprograms
                 Glyph g = EntityAvatar.GetGlyph(entity2, DisplayLevel.PROFILE);
 
                 var colorsProf2 = ColorLogic.GetBattleSceneCharacterColors(entity2.GetElement());
-                ColorGrid.ColorizeRegion(Profile2_xDrift, Profile2_yDrift, size: g.size.Width, height: g.size.Height, foreColor: colorsProf2.BrightForeground, backColor: colorsProf2.Background);
+                ColorGrid.ColorizeRegion(Profile2_xDrift, Profile2_yDrift, size: g.size.Width, height: g.size.Height, foreColor: colorsProf2.Foreground, backColor: colorsProf2.Background);
             }
 
             // KEEP RESETTING THE LAYER
@@ -918,7 +918,7 @@ namespace StepBack.ActionFactories.Microprograms
                     TimeFlow.PerformStep(false);
                 });
 
-                ActionFactory.RequestTransition(new ScenePackage { Raster = GameEngine.Transition_SubRaster, Name = "TR_SaveState" }, requestExitFlag: false);
+                ActionFactory.RequestTransition(new ScenePackage { Raster = GameEngine.Transition_SubRaster, Name = "TR_SaveState" }, insertFirst: false);
 
                 ActionFactory.AddCodeInTransitionQueue(() =>
                 {

@@ -1,3 +1,4 @@
+using Sound = StepBack.Rendering.Sound;
 using StepBack.Helpers;
 using StepBack.Rendering;
 using StepBack.Rendering.Sound;
@@ -171,7 +172,7 @@ internal class MP_MiniBonus : FullscreenMicroprogram
                     ("+10% HP", () =>
                     {
                         // HP scaled by 1.1; the cast relies on GetValue returning a value.
-                        var val = ocx.Input.GetValue(sync: false)!;
+                        var val = ocx.Input.GetValue(getDefault: false)!;
                         ocx.Input.SetValue((double)val * 1.1d);
                     }),
                     ("+10% DUR", () =>
@@ -193,7 +194,7 @@ internal class MP_MiniBonus : FullscreenMicroprogram
                             {
                                 // Each present enemy keeps 85 percent of its HP; null slots are
                                 // skipped.
-                                var val = appraise.GetValue(sync: false)!;
+                                var val = appraise.GetValue(getDefault: false)!;
                                 appraise.SetValue((double)val * 0.85d);
                             }
                         }
@@ -236,7 +237,7 @@ internal class MP_MiniBonus : FullscreenMicroprogram
                             if (appraise != null)
                             {
                                 // Only living members with value above 0 get their bar set.
-                                if (appraise.GetValue(sync: false) > 0)
+                                if (appraise.GetValue(getDefault: false) > 0)
                                 {
                                     ocx.ctx_Rationale.GameCtx.FriendlyWaiting[a] = 10; // forgive me, for I sin.
                                 }

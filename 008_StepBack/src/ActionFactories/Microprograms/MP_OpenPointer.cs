@@ -1,3 +1,4 @@
+using Sound = StepBack.Rendering.Sound;
 using StepBack.Game;
 using StepBack.Helpers;
 using StepBack.Rendering;
@@ -103,7 +104,7 @@ namespace StepBack.ActionFactories.Microprograms
 
                 
 
-                ctx.flush(canvasLayer, reuseCanvas: false);
+                ctx.flush(canvasLayer, blackPassthrough: false);
                 char[][] currentRaster = canvasLayer.GetRaster();
                
 

@@ -1,3 +1,4 @@
+using Sound = StepBack.Rendering.Sound;
 using StepBack.ActionFactories;
 using StepBack.WorldEmulator;
 using StepBack.Assets;
@@ -82,14 +83,14 @@ namespace StepBack.ActionFactories.Microprograms
 
                 // KnownPOI entries appear to be value tuples. FirstOrDefault returns default when
                 // nothing matches, which is why the result is compared to default.
-                var v = ocx.ctx_Rationale.State.Facts.KnownPOI.FirstOrDefault(it => it.loc.Equals(loc));
+                var v = ocx.ctx_Rationale.State.Facts.KnownPOI.FirstOrDefault(it => it.Item3.Equals(loc));
 
                 // A location missing from KnownPOI is labelled "ERROR". An entry with icon '?'
                 // overrides any label with "UNDISCOVERED".
                 if (v.Equals(default))
                     naviString = "ERROR";
 
-                if (ocx.ctx_Rationale.State.Facts.KnownPOI.FirstOrDefault(it => it.loc.Equals(loc)).icon == '?')
+                if (ocx.ctx_Rationale.State.Facts.KnownPOI.FirstOrDefault(it => it.Item3.Equals(loc)).Item2 == '?')
                     naviString = "UNDISCOVERED";
 
                 // The whole cavern tuple is stored as the option data. SendKey pattern-matches on
@@ -132,7 +133,7 @@ namespace StepBack.ActionFactories.Microprograms
 
                     var loc = Game.Locator.Get(var.id_locator);
 
-                    var v = rat.State.Facts.KnownPOI.FirstOrDefault(it => it.loc.Equals(loc));
+                    var v = rat.State.Facts.KnownPOI.FirstOrDefault(it => it.Item3.Equals(loc));
 
                     ConsoleColor colorBg = ConsoleColor.Black;
                     ConsoleColor colorFg = ConsoleColor.White;
@@ -144,12 +145,12 @@ namespace StepBack.ActionFactories.Microprograms
                         colorBg = ConsoleColor.Black;
                         colorFg = ConsoleColor.DarkGray;
                     }
-                    else if (v.icon == Uncharted)
+                    else if (v.Item2 == Uncharted)
                     {
                         colorBg = ConsoleColor.Black;
                         colorFg = ConsoleColor.DarkGray;
                     }
-                    else if (v.icon == Current)
+                    else if (v.Item2 == Current)
                     {
                         colorBg = ConsoleColor.Black;
                         colorFg = ConsoleColor.White;
@@ -196,12 +197,12 @@ namespace StepBack.ActionFactories.Microprograms
 
                         WLoc loc = Game.Locator.Get(id_locator);
 
-                        var v = ocx.ctx_Rationale.State.Facts.KnownPOI.FirstOrDefault(it => it.loc.Equals(loc));
+                        var v = ocx.ctx_Rationale.State.Facts.KnownPOI.FirstOrDefault(it => it.Item3.Equals(loc));
 
                         bool UseCollapsed = false;
                         // Travel is allowed only to caverns present in KnownPOI and not marked
                         // '?'. Others give the back sound and nothing else.
-                        if (!v.Equals(default) && v.icon != '?')
+                        if (!v.Equals(default) && v.Item2 != '?')
                             UseCollapsed = true;
 
                         if (UseCollapsed)

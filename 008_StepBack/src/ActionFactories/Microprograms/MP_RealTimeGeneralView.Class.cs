@@ -193,7 +193,7 @@ public class MP_RealTimeGeneralView : FullscreenMicroprogram
                                         int y1 = Window_yDrift + point.Y + cy;
                                         // Only the selected tile gets a background colour; every
                                         // other tile keeps its foreground only.
-                                        if (y1 > 0) ColorGrid.ColorizeRegion(x1, y1, colors.fg, s ? colors.bg : null);
+                                        if (y1 > 0) ColorGrid.ColorizeRegion(x1, y1, colors.front, s ? colors.back : null);
                                     }
                                 }
                             }

@@ -317,7 +317,7 @@ namespace StepBack.ActionFactories.Microprograms {
 											var colY= targetLocation.Y + j;
 											// Row 0 is never coloured.
 											if (colY> 0)
-												ColorGrid.ColorizeRegion(colX, colY, regionColors.fg, isSelectedTile? regionColors.bg: null);
+												ColorGrid.ColorizeRegion(colX, colY, regionColors.front, isSelectedTile? regionColors.back: null);
 										} else {
 											var colX= targetLocation.X + i;
 											var colY= targetLocation.Y + j;
@@ -394,7 +394,7 @@ namespace StepBack.ActionFactories.Microprograms {
 											// Right-click asks the selected entity to path to the
 											// clicked entity and draws a marker there for this
 											// frame.
-											_= LocalWorldContext.TryEntityPath(ocx.ctx_Rationale, selected!, e);
+											LocalWorldContext.TryEntityPath(ocx.ctx_Rationale, selected!, e);
 											Glyph refGlyph= new Glyph("SYMBOLXSML");
 											layer.DrawGlyph(refGlyph, targetLocation, false);
 										}
@@ -699,7 +699,7 @@ namespace StepBack.ActionFactories.Microprograms {
 					// The selection is re-read from its location before pathing. Each arrow key
 					// assumes a selection exists.
 					selected= scene.ctx_rationale!.State.GetEntity(selected!.Location);
-					_= LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
+					LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
 					// Re-anchor selection after structural changes
 					if (selected!= null)
 					{
@@ -712,7 +712,7 @@ namespace StepBack.ActionFactories.Microprograms {
 					if(!mouseAreaTrigger)
 						Sound.SfxLogic.FireSfx("World_Move");
 					selected= scene.ctx_rationale!.State.GetEntity(selected!.Location);
-					_= LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
+					LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
 					// Re-anchor selection after structural changes
 					if (selected!= null)
 					{
@@ -725,7 +725,7 @@ namespace StepBack.ActionFactories.Microprograms {
 					if(!mouseAreaTrigger)
 						Sound.SfxLogic.FireSfx("World_Move");
 					selected= scene.ctx_rationale!.State.GetEntity(selected!.Location);
-					_= LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
+					LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
 					// Re-anchor selection after structural changes
 					if (selected!= null)
 					{
@@ -738,7 +738,7 @@ namespace StepBack.ActionFactories.Microprograms {
 					if(!mouseAreaTrigger)
 						Sound.SfxLogic.FireSfx("World_Move");
 					selected= scene.ctx_rationale!.State.GetEntity(selected!.Location);
-					_= LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
+					LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
 					// Re-anchor selection after structural changes
 					if (selected!= null)
 					{

@@ -345,7 +345,7 @@ namespace StepBack.ActionFactories.Microprograms {
 					var dkpt = rt.State.Facts.KnownPOI.DistinctBy(x => x.ichar).ToArray();
 					for (int x = 0; x < dkpt.Length; x++) {
 						var entr = dkpt[x];
-						WorkLayer.WriteLine($"{entr.name} : {entr.ichar}", 0, 5 + x);
+						WorkLayer.WriteLine($"{entr.Item1} : {entr.ichar}", 0, 5 + x);
 					}
 
 					SendKey(scene);

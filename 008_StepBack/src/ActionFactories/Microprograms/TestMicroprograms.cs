@@ -639,7 +639,7 @@ namespace StepBack.ActionFactories.Microprograms
                 Point? marker = null;
                 // The viewport is read again every frame, so the glyphs follow the world while the
                 // colours stay as they were at the first frame.
-                var vp = LocalViewport.GetViewport(rationale, viewportSize, centerInLoc: true);
+                var vp = LocalViewport.GetViewport(rationale, viewportSize, fixOOB: true);
 
                 for (int i = 0; i < viewportSize.Height; i++)
                 {
@@ -698,7 +698,7 @@ namespace StepBack.ActionFactories.Microprograms
             var control = rationale.GameCtx.GetControlEntity();
 
             Point? marker = null;
-            var vp = LocalViewport.GetViewport(rationale, viewportSize, centerInLoc: true);
+            var vp = LocalViewport.GetViewport(rationale, viewportSize, fixOOB: true);
 
             for (int i = 0; i < viewportSize.Height; i++)
             {
@@ -720,7 +720,7 @@ namespace StepBack.ActionFactories.Microprograms
                     if (isControl)
                         InFocus_element = control.GetCarry().Element.Value;
 
-                    var map_colors = ColorLogic.GetWorldSceneColors(InFocus_element, invertCompute: false);
+                    var map_colors = ColorLogic.GetWorldSceneColors(InFocus_element, colorNeutral: false);
 
                     // Do the air blocks have any foreground?
                     bool isAirbrush = entity.GetEntity() is TerrainAir;
@@ -754,7 +754,7 @@ namespace StepBack.ActionFactories.Microprograms
                                     int xx = Window_xDrift + tarDest.X + i_x;
                                     int yy = Window_yDrift + tarDest.Y + j_y;
 
-                                    ColorGrid.ColorizeRegion(xx, yy, map_colors.fg, isControl ? map_colors.bg : null);
+                                    ColorGrid.ColorizeRegion(xx, yy, map_colors.front, isControl ? map_colors.back : null);
                                 }
                                 else
                                 {

@@ -69,12 +69,12 @@ namespace StepBack.Rendering.ConsoleControls
             writePanel.WriteText(name, new Point(1, 0), false);
 
             var glyph = EntityAvatar.GetGlyph(entity, DisplayLevel.PROFILE, null);
-            // GOOD-side characters whose exact runtime type is one of these three have their glyph
+            // FRIENDLY-side characters whose exact runtime type is one of these three have their glyph
             // mirrored. Subclasses do not match, because the check is on the exact type, not
             // assignability.
             var typesToFlip = new[] { typeof(CharacterCitizen), typeof(CharacterGuard), typeof(CharacterParty) };
             if (entity.CharacterIdentity != null
-                && entity.CharacterIdentity.Side == AllegianceType.GOOD
+                && entity.CharacterIdentity.Side == CharacterSide.FRIENDLY
                 && typesToFlip.Any(it => entity.CharacterIdentity.GetType() == it))
                 glyph.FlipHorizontally();
 

@@ -59,7 +59,7 @@ namespace StepBack.Rendering.ConsoleControls
         /// multi-select list whose Enter records nothing; addSep false leaves out the scroll marks;
         /// isHighlightable false turns off the battle target highlight.
         /// </summary>
-        public ConsoleSelectList(int _stringLength, List<(string, object)> _options, char? _borderChar = null, bool multiselect = false, int _maxView = -1,
+        public ConsoleSelectList(int Width, List<(string, object)> _options, char? _borderChar = null, bool multiselect = false, int _maxView = -1,
             int maxHeight = -1, int size = -1, int maxVisibleItems = -1, int selectEvery = -1, bool disAllowSelection = false, bool addSep = true, bool isHighlightable = true)
         {
             borderChar = _borderChar;
@@ -88,7 +88,7 @@ namespace StepBack.Rendering.ConsoleControls
             int horizontalPadding = 2 + extraWidthPadding;
             int verticalPadding = 2 + extraHeightPadding;
 
-            width = _stringLength + horizontalPadding;
+            width = Width + horizontalPadding;
             // A maxView that is not -1 is the full height including the border, so it shows
             // maxView - 2 rows.
             height = maxView != -1 ? maxView : _options.Count + verticalPadding;

@@ -1,3 +1,4 @@
+using StepBack.Game;
 using StepBack.Helpers;
 using StepBack.Models;
 using StepBack.WorldEmulator;

@@ -1,0 +1,18 @@
+using StepBack.WorldEmulator;
+
+namespace StepBack.Assets.Microprograms.Interaction
+{
+    /// <summary>
+    /// The long cavern races: a MP_MegaRun level (all parts of the map joined, camera on the
+    /// character) that CavernWorkFlow starts by name and resumes from its own checkpoints.
+    /// </summary>
+    public class MP_LongRun : MP_MegaRun
+    {
+        public override CavernCheckpoint Checkpoint(System.Action<OperationContext> act)
+        {
+            var cp = base.Checkpoint(act);
+            cp.microprogram = nameof(MP_LongRun);
+            return cp;
+        }
+    }
+}
