@@ -233,6 +233,45 @@ namespace StepBack.Helpers
 
 
         /// <summary>
+        /// Plots one pixel in the grey level of a console colour, named as getByteFromColorName
+        /// knows it.
+        /// </summary>
+        public void drawPixel(double _x, double _y, ConsoleColor color) => drawPixel(_x, _y, getByteFromColorName(color.ToString()));
+
+        /// <summary>
+        /// Plots one pixel with a shade from 0 to 255; values outside are clamped.
+        /// </summary>
+        public void drawPixel(double _x, double _y, double shade) => drawPixel(_x, _y, (byte)Math.Max(0, Math.Min(255, shade)));
+
+        /// <summary>
+        /// Plots one pixel in the grey level of an RGB triple (the mean of its parts).
+        /// </summary>
+        public void drawPixel(double _x, double _y, (int, int, int) rgb) => drawPixel(_x, _y, (rgb.Item1 + rgb.Item2 + rgb.Item3) / 3.0);
+
+        /// <summary>
+        /// Fills the whole canvas with a console colour, black when none is given.
+        /// </summary>
+        public void fillAll(ConsoleColor color = ConsoleColor.Black)
+        {
+            byte tempCol = currentDrawingColor;
+            currentDrawingColor = getByteFromColorName(color.ToString());
+            fillRect(0, 0, width, height);
+            currentDrawingColor = tempCol;
+        }
+
+        /// <summary>
+        /// Draws a line at once in white scaled by opacity (0 to 1), leaving the drawing color as
+        /// it was.
+        /// </summary>
+        public void drawLine(double x1, double y1, double x2, double y2, double opacity)
+        {
+            byte tempCol = currentDrawingColor;
+            currentDrawingColor = (byte)Math.Max(0, Math.Min(255, 255 * opacity));
+            RAW_lineTo((int)x1, (int)y1, (int)x2, (int)y2);
+            currentDrawingColor = tempCol;
+        }
+
+        /// <summary>
         /// Also sets the shared static current point back to 0,0.
         /// </summary>
         public void beginPath()

@@ -114,6 +114,7 @@ namespace StepBack
         enum BootMode { Menu, YueIDE, BackgroundTest }
         static BootMode bootMode = BootMode.Menu;
         static bool debugServer = false;
+        static bool noSound = false;
         static bool running = false;
 
         /// <summary>
@@ -132,7 +133,7 @@ namespace StepBack
                     case "color": ColorGrid.ColorEnabled = true; break;
                     case "nocolor": ColorGrid.ColorEnabled = false; break;
                     case "sound": MusicLogic.MusicEnabled = true; SfxLogic.SfxEnabled = true; break;
-                    case "nosound": MusicLogic.MusicEnabled = false; SfxLogic.SfxEnabled = false; break;
+                    case "nosound": noSound = true; MusicLogic.MusicEnabled = false; SfxLogic.SfxEnabled = false; break;
                     case "audiolow": AudioWrapper_NAudio.ChangeProcessVolume(25); break;
                     case "debug": forceDebug = true; break;
                     case "noclone": noClone = true; break;
@@ -166,6 +167,12 @@ namespace StepBack
             }
 
             GameEngine.PrepareMultimedia();
+            // Starting the sound reads the saved sound settings; "nosound" still wins for this run.
+            if (noSound)
+            {
+                MusicLogic.MusicEnabled = false;
+                SfxLogic.SfxEnabled = false;
+            }
 
             if (!headless)
             {
@@ -321,7 +328,7 @@ namespace StepBack
                         File.WriteAllText(Path.Combine(Globals.nodeStatusDir, $"{Process.GetCurrentProcess().Id}.out"), NodeStatus());
                     }
                 }
-                catch (Exception ex)
+                catch (Exception ex) when (!(ex is ThreadAbortException))
                 {
                     Globals.Logger?.Message(ex.ToString());
                     Thread.Sleep(50);

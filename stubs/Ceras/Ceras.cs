@@ -161,7 +161,7 @@ namespace Ceras
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 var prop = base.CreateProperty(member, memberSerialization);
-                prop.PropertyName = member.DeclaringType.Name + "." + member.Name;
+                prop.PropertyName = member.Name;
                 prop.Readable = true;
                 prop.Writable = true;
                 prop.Ignored = false;

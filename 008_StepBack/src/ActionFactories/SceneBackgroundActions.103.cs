@@ -151,7 +151,7 @@ internal partial class SceneBackgroundActions
     internal class nf
     {
         public StepBack.Helpers.Canvas ctx;
-        public dynamic canvas;
+        public (int width, int height) canvas;
         public dynamic angle;
         public dynamic frameCount;
     }
@@ -161,7 +161,7 @@ internal partial class SceneBackgroundActions
     /// </summary>
     internal class ng
     {
-        public dynamic canvas;
+        public (int width, int height) canvas;
         public StepBack.Helpers.Canvas ctx;
         public dynamic radius;
         public dynamic angle;

@@ -144,6 +144,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
+                    var flyingNet = new nf { canvas = canvas, ctx = ctx, frameCount = frameCount, angle = angle };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_FlyingNet") {
                         if (GameEngine.Frame == f) {
@@ -153,7 +154,7 @@ internal partial class SceneBackgroundActions
                         f=GameEngine.Frame;
                         c++;
                         
-                        DrawFlyingNet(ref canvas, ref ctx, ref frameCount, ref angle);
+                        DrawSwirl(ref flyingNet);
                         ctx.flush(l,false);
                     }
 		};
@@ -178,6 +179,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
+                    var giantEye = new ng { canvas = canvas, ctx = ctx, angle = angle, radius = radius };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GiantEyeLines") {
                         if (GameEngine.Frame == f) {
@@ -187,7 +189,7 @@ internal partial class SceneBackgroundActions
                         f=GameEngine.Frame;
                         c++;
                         
-                        DrawGiantEyeLines(ref canvas, ref ctx, ref angle, ref radius);
+                        DrawWarp(ref giantEye);
                         ctx.flush(l,false);
                     }
 		};
@@ -210,6 +212,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
+                    var glitchQuarter = new nh { ctx = ctx };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GlitchQuarter") {
                         if (GameEngine.Frame == f) {
@@ -219,7 +222,7 @@ internal partial class SceneBackgroundActions
                         f=GameEngine.Frame;
                         c++;
                         
-                        DrawGlitchQuarter(ref ctx);
+                        RunFrameSteps(ref glitchQuarter);
                         ctx.flush(l,false);
                     }
 		};
@@ -303,6 +306,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
+                    var glitteringBalls = new nj { canvas = canvas, ctx = ctx, points = points };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GlitteringBalls") {
                         if (GameEngine.Frame == f) {
@@ -312,7 +316,7 @@ internal partial class SceneBackgroundActions
                         f=GameEngine.Frame;
                         c++;
                         
-                        DrawGlitteringBalls(ref canvas, ref ctx, ref points);
+                        aza(ref glitteringBalls);
                         ctx.flush(l,false);
                     }
 		};
@@ -332,6 +336,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
+                    var glitterSplit = new nk { canvas = canvas, ctx = ctx };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GlitterSplit") {
                         if (GameEngine.Frame == f) {
@@ -341,7 +346,7 @@ internal partial class SceneBackgroundActions
                         f=GameEngine.Frame;
                         c++;
                         
-                        DrawGlitterSplit(ref canvas, ref ctx);
+                        DrawDotGrid(ref glitterSplit);
                         ctx.flush(l,false);
                     }
 		};
@@ -366,6 +371,7 @@ internal partial class SceneBackgroundActions
                     var c = 0;
                     double  speed = 0.01;
                     var _ = true;
+                    var flippingLines = new nl { canvas = canvas, ctx = ctx, angle = angle, offset = offset };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GrandFlippingLines") {
                         if (GameEngine.Frame == f) {
@@ -377,7 +383,7 @@ internal partial class SceneBackgroundActions
                         
                         angle += speed;
                         offset +=0.01;
-                        DrawGrandFlippingLines(ref canvas, ref ctx, ref angle, ref offset);
+                        DrawWaveBars(ref flippingLines);
                         ctx.flush(l,false);
                     }
 		};
@@ -403,6 +409,7 @@ internal partial class SceneBackgroundActions
                     var c = 0;
                     
                     var _ = true;
+                    var sineField = new nm { canvas = canvas, ctx = ctx, angle = angle, speed = speed };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GrandSineField") {
                         if (GameEngine.Frame == f) {
@@ -412,7 +419,7 @@ internal partial class SceneBackgroundActions
                         f=GameEngine.Frame;
                         c++;
                         
-                        DrawGrandSineField(ref canvas, ref ctx, ref angle, ref speed);
+                        DrawRippleLines(ref sineField);
                         ctx.flush(l,false);
                     }
 		};

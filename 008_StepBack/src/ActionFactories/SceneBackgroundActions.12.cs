@@ -676,6 +676,21 @@ namespace StepBack.ActionFactories
 
 			int i = 0;
 			bool _do = true;
+			// One frame: the canvas takes the second state colour, and a cell in the first colour sits in
+			// the middle, its radius swelling and shrinking with the frame counter i.
+			void animate()
+			{
+				int[] back = state[1], cell = state[0];
+				for (int y = 0; y < canvas.Item2; y++)
+					for (int x = 0; x < canvas.Item1; x++)
+						ctx.drawPixel(x, y, (back[0], back[1], back[2]));
+				double radius = 10 + 5 * JS.sin(i * 0.1);
+				for (int y = 0; y < canvas.Item2; y++)
+					for (int x = 0; x < canvas.Item1; x++)
+						if (JS.hypot(x - canvas.Item1 / 2, y - canvas.Item2 / 2) <= radius)
+							ctx.drawPixel(x, y, (cell[0], cell[1], cell[2]));
+			}
+
 			long lastGameFrameRef = GameEngine.Frame;
 			while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_LivingCell")
 			{

@@ -9,7 +9,7 @@ namespace StepBack.ActionFactories
         /// Draws the torus points, then rotates every point by 0.01 radians about the Y axis, so
         /// the spin shows on the next call. The ref tuple carries the state between frames.
         /// </summary>
-        private static void torusStep(ref (StepBack.Helpers.Canvas ctx, (double, double) canvas, StepBack.Helpers.JsArray<dynamic> torusPoints) a)
+        private static void torusStep(ref CanvasScope a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0d, 0d, a.canvas.Item1, a.canvas.Item2);
@@ -19,7 +19,7 @@ namespace StepBack.ActionFactories
             for (int i = 0; i < a.torusPoints.length; i++)
             {
                 object torus = a.torusPoints[i];
-                dynamic projected = projectPoint(torus, ref a);
+                dynamic projected = ProjectPoint(torus, ref a);
                 a.ctx.fillRect(projected[0], projected[1], 1, 1);
             }
 

@@ -4,12 +4,13 @@ partial class SceneBackgroundActions
 {
     sealed class SceneState
     {
-        public context ctx;
+        public StepBack.Helpers.Canvas ctx;
         public (int, int) canvas;
         public double angle;
         public int frameCount;
+        public StepBack.Helpers.JsArray<dynamic> points;
     }
-    static void nShapes((int, int) canvas, context ctx, dynamic waves)
+    static void nShapes((int, int) canvas, StepBack.Helpers.Canvas ctx, dynamic waves)
     {
         ctx.fillStyle = "black";
         ctx.fillRect(0, 0, canvas.Item1, canvas.Item2);
@@ -26,6 +27,17 @@ partial class SceneBackgroundActions
                     (-10, random() * 2, random() * 3);
             drawParticle(wave, ctx);
         }
+    }
+    /// <summary>
+    /// Moves the particle by its velocity, then plots it as one white pixel; nShapes only changes
+    /// the velocity.
+    /// </summary>
+    static void drawParticle(dynamic p, StepBack.Helpers.Canvas ctx)
+    {
+        p.x += p.vx;
+        p.y += p.vy;
+        ctx.fillStyle = "white";
+        ctx.fillRect(p.x, p.y, 1, 1);
     }
     static void drawPixel(int x, int y, byte intensity = 0xff, SceneState a = default)
     {
@@ -113,14 +125,5 @@ partial class SceneBackgroundActions
         }
 
         a.frameCount++;
-    }
-
-    /// <summary>
-    /// State that the helpers of this piece share by ref.
-    /// </summary>
-    internal class context
-    {
-        public dynamic fillStyle;
-        public dynamic fillRect;
     }
 }

@@ -32,6 +32,7 @@ partial class SceneBackgroundActions
         var animFrame1 = true;
         // Seeding with the current engine frame makes the first draw wait for the next engine
         // frame instead of drawing right away.
+        var scene = new mapAreaValues { ctx = ctx, canvas = canvas };
         long lastTickCount = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpaceWarpStars")
         {
@@ -46,7 +47,8 @@ partial class SceneBackgroundActions
             frame++;
             // The angle is read before it is advanced, so the first frame draws at 0 and each
             // later frame is 0.02 further on, for example 1.0 after 50 drawn frames.
-            spaceWarpStars(angle);
+            scene.angle = angle;
+            matrixValues(ref scene);
 
             angle += 0.02;
 
@@ -214,6 +216,7 @@ partial class SceneBackgroundActions
         var frame = 0;
 
         var animFrame1 = true;
+        var scene = new wavyFieldValue { ctx = ctx, canvas = canvas, x = x, y = y };
         long lastTickCount = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_SpinningBarbWire")
         {
@@ -226,11 +229,11 @@ partial class SceneBackgroundActions
             frame++;
             // Five steps run per engine frame, so this effect advances five times faster than one
             // that steps once per frame, and only the fifth state is flushed.
-            spinningBarbWire();
-            spinningBarbWire();
-            spinningBarbWire();
-            spinningBarbWire();
-            spinningBarbWire();
+            wavyField(ref scene);
+            wavyField(ref scene);
+            wavyField(ref scene);
+            wavyField(ref scene);
+            wavyField(ref scene);
 
             ctx.flush(layer);
         }
@@ -249,6 +252,7 @@ partial class SceneBackgroundActions
         var frame = 0;
 
         var animFrame1 = true;
+        var scene = new chaosFieldValues { ctx = ctx, canvas = canvas, angle = angle, waveSpeed = waveSpeed };
         long lastTickCount = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpinningLs")
         {
@@ -259,7 +263,7 @@ partial class SceneBackgroundActions
             }
             lastTickCount = GameEngine.Frame;
             frame++;
-            spinningLs();
+            chaosField(ref scene);
 
             ctx.flush(layer);
         }
@@ -288,6 +292,7 @@ partial class SceneBackgroundActions
         var frame = 0;
 
         var animFrame1 = true;
+        var scene = new uberWavesValues { ctx = ctx, canvas = canvas, nPoints = nPoints, offsetX = offsetX, offsetY = offsetY, xCoords = xCoords, yCoords = yCoords };
         long lastTickCount = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpinningSineOfBalls")
         {
@@ -298,7 +303,7 @@ partial class SceneBackgroundActions
             }
             lastTickCount = GameEngine.Frame;
             frame++;
-            spinningSineOfBalls();
+            uberWaves(ref scene);
 
             ctx.flush(layer);
         }
@@ -317,6 +322,7 @@ partial class SceneBackgroundActions
         var frame = 0;
 
         var animFrame1 = true;
+        var scene = new blackHoleValues { ctx = ctx, canvas = canvas, angle = angle, speed = speed };
         long lastTickCount = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpinningThunderbolt")
         {
@@ -329,9 +335,9 @@ partial class SceneBackgroundActions
             frame++;
             // Three steps per engine frame triple the animation rate; changing the count changes
             // the speed.
-            spinningThunderbolt();
-            spinningThunderbolt();
-            spinningThunderbolt();
+            blackHole(ref scene);
+            blackHole(ref scene);
+            blackHole(ref scene);
 
             ctx.flush(layer);
         }

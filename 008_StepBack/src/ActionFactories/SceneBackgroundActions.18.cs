@@ -88,11 +88,12 @@ namespace StepBack.ActionFactories
                 dynamic particleArray = JS.Array();
                 // Seeds 100 particles at random positions anywhere within the 119 by 58 canvas.
                 for (int i = 0; i < 100; i++)
-                    particleArray.push(create_particle(JS.random() * canvas.Item1, JS.random() * canvas.Item2));
+                    particleArray.push(GetParticleData(JS.random() * canvas.Item1, JS.random() * canvas.Item2));
 
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
+                var lasers = new qy { ctx = ctx, canvas = canvas, particleArray = particleArray, frameCount = frameCount };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_SweepingLasers")
                 {
@@ -104,7 +105,7 @@ namespace StepBack.ActionFactories
                     frame = GameEngine.Frame;
 
                     frames++;
-                    update(ref ctx, ref frameCount, ref particleArray);
+                    DrawParticleBackground(ref lasers);
                     ctx.flush(layer, false);
                 }
                 #endregion

@@ -14,7 +14,7 @@ namespace StepBack.ActionFactories
 		{
 			state.ctx.fillStyle = "black";
 			state.ctx.fillRect(0.0, 0.0, (double)state.canvas.Item1, (double)state.canvas.Item2);
-			(double camX, double camY, _, _, bool playerInDash, double velocityY, double playerPushY, bool hasDashAbility, int stateTimer, _) = SceneBackgroundActions.bih();
+			(double camX, double camY, _, _, bool playerInDash, double velocityY, double playerPushY, (bool hasDashAbility, int stateTimer, _)) = SceneBackgroundActions.GetRunnerState();
 			double deltaX = camX - state.prevCamX;
 			double deltaY = camY - state.prevCamY;
 			state.prevCamX = camX;

@@ -7,6 +7,15 @@ namespace StepBack.ActionFactories
     {
         private sealed partial class ui
         {
+            public Canvas ctx;
+            public (int, int) canvas;
+            public double speed;
+            public double gap;
+            public double startY;
+            public double startLength;
+            public JsArray<object> lines;
+            public JsArray<object> sideLines;
+
             internal void fdq(dynamic sideLine)
             {
                 ctx.beginPath();
@@ -37,8 +46,8 @@ namespace StepBack.ActionFactories
                 // startY on roughly one frame in 25.
                 if (JS.random() + 0.04 < 0.08)
                 {
-                    lines.push(arb(startY, startLength));
-                    sideLines.push(arc(startY, startLength));
+                    lines.push(CreateLineSegment(startY, startLength));
+                    sideLines.push(CreateShortLineSegment(startY, startLength));
                 }
             }
         }
@@ -50,6 +59,42 @@ namespace StepBack.ActionFactories
             public int sideLines_i;
 
             public ui fds;
+
+            /// <summary>
+            /// Draws one centre line on the road's middle, then moves it down and lengthens it by
+            /// the speed, so it comes toward the viewer; a line past the bottom is removed.
+            /// </summary>
+            internal void fdt(object o)
+            {
+                dynamic line = o;
+                fds.ctx.beginPath();
+                fds.ctx.moveTo(fds.canvas.Item1 / 2, (double)line.y - (double)line.length);
+                fds.ctx.lineTo(fds.canvas.Item1 / 2, (double)line.y);
+                fds.ctx.strokeStyle = "white";
+                fds.ctx.stroke();
+                line.y += fds.speed * line.length;
+                line.length += fds.speed;
+                if (line.y - line.length > fds.canvas.Item2)
+                    fds.lines.splice(lines_i, 1);
+                else
+                    lines_i++;
+            }
+
+            /// <summary>
+            /// Draws one pair of side strokes with fdq, then moves and lengthens them like the centre
+            /// lines; a pair past the bottom is removed.
+            /// </summary>
+            internal void fdu(object o)
+            {
+                dynamic sideLine = o;
+                fds.fdq(sideLine);
+                sideLine.y += fds.speed * sideLine.length;
+                sideLine.length += fds.speed;
+                if (sideLine.y - sideLine.length > fds.canvas.Item2)
+                    fds.sideLines.splice(sideLines_i, 1);
+                else
+                    sideLines_i++;
+            }
         }
     }
 }

@@ -14,6 +14,13 @@ namespace StepBack.ActionFactories;
 partial class SceneBackgroundActions
 {
     /// <summary>
+    /// A UI element that can be handed to Credits; Credits reads none of its members.
+    /// </summary>
+    internal class GameUI
+    {
+    }
+
+    /// <summary>
     /// The two optional NPC tuples and hideDeadDopamin are accepted but not read by the star logic
     /// below.
     /// </summary>

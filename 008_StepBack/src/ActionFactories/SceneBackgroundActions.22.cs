@@ -53,7 +53,7 @@ namespace StepBack.ActionFactories
                             // 5 are not seeded.
                             if (dlen < 5)
                             {
-                                bgr(nx,ny,canvas,ctx,particles);
+                                AddParticle(nx, ny, particles);
                             }
                         }
                     }
@@ -639,6 +639,7 @@ namespace StepBack.ActionFactories
                     // counts the frames that were drawn.
                     int f2 = 0;
                     bool flush = true;
+                    var scene = new th { canvas = canvas, ctx = ctx, frameCount = frameCount };
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_MarchingSpikyLine))
                     {
@@ -650,7 +651,7 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f2++;
-                        bhi(canvas, ctx);
+                        DrawBeadedWave(ref scene);
                         ctx.flush(layer);
                     }
                 };

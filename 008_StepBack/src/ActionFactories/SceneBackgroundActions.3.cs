@@ -281,6 +281,7 @@ namespace StepBack.ActionFactories
                 var framesToDrawNew = 4;
                 var drawWhen = 0;
 
+                var unstable = new ra { pck = pck, pointWatch = pointWatch, WorkLayer = WorkLayer };
                 var start = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_Event_Unstable")
                 {
@@ -328,9 +329,9 @@ namespace StepBack.ActionFactories
                                 c = Globals.IntemporalRandom.Next(100);
                                 if(c > 80)
                                 {
-                                    // deterioratingCharAction receives the ▓ character and the
-                                    // speck's current life just before the character changes to ▒.
-                                    deterioratingCharAction(point, '▓', point.life, ref pck);
+                                    // BulletStep receives the ▓ character and the speck's current
+                                    // life just before the character changes to ▒.
+                                    BulletStep(point, '▓', point.life, WorkLayer.GetRaster(), ref unstable);
                                     point.c = '▒';
                                 }
 
@@ -420,13 +421,16 @@ namespace StepBack.ActionFactories
                 // Seeds 100 cloud particles across the area.
                 for (var i = 0; i < 100; i++)
                 {
-                    particles.push(CloudsParticle((JS.random() * canvas.Item1), (JS.random() * canvas.Item2)));
+                    particles.push(createParticle((JS.random() * canvas.Item1), (JS.random() * canvas.Item2)));
                 }
 
                 int r = 0;
 
                 bool dir = true;
 
+                this.ctx = ctx;
+                this.canvas = canvas;
+                this.particles = particles;
                 var start = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_Clouds")
                 {
@@ -439,7 +443,7 @@ namespace StepBack.ActionFactories
 
                     r++;
 
-                    CloudsFrame(ref ctx, ref particles);
+                    step();
 
                     ctx.flush(WorkLayer, false);
                 }
@@ -466,6 +470,7 @@ namespace StepBack.ActionFactories
 
                 bool dir = true;
 
+                var snowField = new ParticleField { canvas = canvas, ctx = ctx, particles = particles };
                 var start = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_Snow")
                 {
@@ -478,7 +483,7 @@ namespace StepBack.ActionFactories
 
                     r++;
 
-                    SnowFrame(ref ctx, ref particles);
+                    animateParticles(ref snowField);
 
                     ctx.flush(WorkLayer, false);
                 }

@@ -57,6 +57,12 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
+                // The Canvas also answers width and height, as the script canvas element did.
+                dynamic env = JS.Object();
+                env.ctx = ctx;
+                env.canvas = ctx;
+                env.t = t;
+                env.points = points;
                 long last = GameEngine.Frame;
 
 
@@ -77,8 +83,8 @@ internal partial class SceneBackgroundActions
                     // Each game frame advances this animation twice, so it runs at double speed;
                     // remove one call to halve it. The flush comes after both steps, so only the
                     // second step's image reaches the layer.
-                    DrawLinesBuildingColumn(canvas, ctx, ref t, points);
-                    DrawLinesBuildingColumn(canvas, ctx, ref t, points);
+                    stars(env);
+                    stars(env);
                     // This copies the finished canvas to the transparent layer once per game
                     // frame, after all of that frame's steps have run.
                     ctx.flush(layer, false);
@@ -111,6 +117,13 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
+                // The Canvas also answers width and height, as the script canvas element did.
+                dynamic env = JS.Object();
+                env.ctx = ctx;
+                env.canvas = ctx;
+                env.angle = angle;
+                env.waveSpeed = waveSpeed;
+                env.bubbleX = bubbleX;
                 long last = GameEngine.Frame;
 
 
@@ -121,7 +134,7 @@ internal partial class SceneBackgroundActions
                     last = GameEngine.Frame;
                     frame++;
 
-                    DrawLineSineTall(canvas, ctx, ref angle, ref waveSpeed, ref bubbleX);
+                    underwater(env);
                     ctx.flush(layer, false);
                 }
             });
@@ -145,6 +158,14 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
+                // The Canvas also answers width and height, as the script canvas element did.
+                dynamic env = JS.Object();
+                env.ctx = ctx;
+                env.canvas = ctx;
+                env.x = x;
+                env.y = y;
+                env.angle = angle;
+                env.radius = radius;
                 long last = GameEngine.Frame;
 
 
@@ -155,8 +176,8 @@ internal partial class SceneBackgroundActions
                     last = GameEngine.Frame;
                     frame++;
 
-                    DrawMovingGraphBars(canvas, ctx, ref x, ref y, ref angle, ref radius);
-                    DrawMovingGraphBars(canvas, ctx, ref x, ref y, ref angle, ref radius);
+                    sine(env);
+                    sine(env);
                     ctx.flush(layer, false);
                 }
             });
@@ -181,6 +202,7 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
+                var box = new RotatingShapeState(rotation) { ctx = ctx, canvas = canvas };
                 long last = GameEngine.Frame;
 
 
@@ -191,7 +213,7 @@ internal partial class SceneBackgroundActions
                     last = GameEngine.Frame;
                     frame++;
 
-                    DrawNonEucledianBox(canvas, ctx, ref rotation);
+                    DrawRotatingShape(ref box);
                     ctx.flush(layer, false);
                 }
             });
@@ -215,6 +237,7 @@ internal partial class SceneBackgroundActions
 
                 int frameCount = 0;
                 bool runStuff = true;
+                var morphs = new WarpPatternState(frame, canvas, ctx);
                 long last = GameEngine.Frame;
 
 
@@ -229,9 +252,9 @@ internal partial class SceneBackgroundActions
                     // This scene advances three times per game frame and keeps its animation
                     // counter in frame, which is passed by ref. frameCount only counts game frames
                     // and does not reach the draw method.
-                    DrawSideViewMorphs(canvas, ctx, ref frame);
-                    DrawSideViewMorphs(canvas, ctx, ref frame);
-                    DrawSideViewMorphs(canvas, ctx, ref frame);
+                    DrawWarpPattern(ref morphs);
+                    DrawWarpPattern(ref morphs);
+                    DrawWarpPattern(ref morphs);
                     ctx.flush(layer, false);
                 }
             });
@@ -352,6 +375,11 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
+                dynamic wiggle = JS.Object();
+                wiggle.ctx = ctx;
+                wiggle.canvas = canvas;
+                wiggle.pointsX = pointsX;
+                wiggle.pointsY = pointsY;
                 long last = GameEngine.Frame;
 
 
@@ -363,7 +391,7 @@ internal partial class SceneBackgroundActions
                     frame++;
 
 
-                    DrawWiggleLines(canvas, ctx, pointsX, pointsY);
+                    _BG_anim(wiggle);
                     ctx.flush(layer, false);
                 }
             });
@@ -387,6 +415,7 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
+                var flower = new jl { ctx = ctx, canvas = canvas, angle = angle };
                 long last = GameEngine.Frame;
 
 
@@ -397,7 +426,7 @@ internal partial class SceneBackgroundActions
                     last = GameEngine.Frame;
                     frame++;
 
-                    DrawAtomicFlower(canvas, ctx, ref angle);
+                    DrawFrame(ref flower);
                     ctx.flush(layer, false);
                 }
             });
@@ -448,6 +477,7 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
+                var balls = new jm { ctx = ctx, canvas = canvas, pixels = pixels, angle = angle };
                 long last = GameEngine.Frame;
 
 
@@ -459,8 +489,8 @@ internal partial class SceneBackgroundActions
                     frame++;
                     // This scene also advances twice per game frame, with angle carried between
                     // calls by ref.
-                    DrawBallsGravitingInAngle(canvas, ctx, pixels, ref angle);
-                    DrawBallsGravitingInAngle(canvas, ctx, pixels, ref angle);
+                    asw(ref balls);
+                    asw(ref balls);
                     ctx.flush(layer, false);
                 }
             });

@@ -100,7 +100,7 @@ namespace StepBack.ActionFactories
         internal class jm
         {
             public Canvas ctx;
-            public dynamic canvas;
+            public (int x, int y) canvas;
             public JsArray<dynamic> pixels;
             public dynamic angle;
         }

@@ -103,6 +103,7 @@ namespace StepBack.ActionFactories
                     var angle = 0d;
                     var num = 0;
                     var running = true;
+                    var atom = new iz { ctx = ctx, canvas = canvas };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_AtomicForce") {
                         if (GameEngine.Frame == lastFrame) {
@@ -111,7 +112,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        JS_AtomicForce(ref ctx);
+                        DrawAtom(ref atom);
                         ctx.flush(bg);
                     }
                 };

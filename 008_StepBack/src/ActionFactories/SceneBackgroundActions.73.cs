@@ -40,5 +40,29 @@ namespace StepBack.ActionFactories {
                 }
             }
         }
+
+        /// <summary>
+        /// Fills a black dot of the given radius at (x, y) on the white background; the canvas
+        /// keeps one shade per colour, so alpha does not change it.
+        /// </summary>
+        static void drawDot(double x, double y, double radius, double alpha, ref SceneState m)
+        {
+            m.ctx.fillStyle = "black";
+            m.ctx.beginPath();
+            m.ctx.RAW_arc_fill(x, y, radius, 0, 2 * System.Math.PI);
+        }
+
+        /// <summary>
+        /// Strokes a black line of the given width from (x1, y1) to (x2, y2).
+        /// </summary>
+        static void drawLine(double x1, double y1, double x2, double y2, double width, ref SceneState m)
+        {
+            m.ctx.beginPath();
+            m.ctx.moveTo(x1, y1);
+            m.ctx.lineTo(x2, y2);
+            m.ctx.strokeStyle = "black";
+            m.ctx.lineWidth = width;
+            m.ctx.stroke();
+        }
     }
 }

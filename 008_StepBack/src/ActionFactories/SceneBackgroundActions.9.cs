@@ -236,6 +236,7 @@ namespace StepBack.ActionFactories
 				int frameCount = 0;
 				bool running = true;
 
+				var scene = new mn { ctx = ctx, canvas = canvas, angle = angle };
 				var lastframe = GameEngine.Frame;
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_ElectronBeam")
@@ -245,7 +246,7 @@ namespace StepBack.ActionFactories
 
 					frameCount++;
 
-					ElectronBeam(ref ctx);
+					axp(ref scene);
 
 					ctx.flush(r);
 				}
@@ -265,6 +266,7 @@ namespace StepBack.ActionFactories
 				int frameCount = 0;
 				bool running = true;
 
+				var scene = new mo { ctx = ctx, canvas = canvas, t = t };
 				var lastframe = GameEngine.Frame;
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_EtherealSpirals")
@@ -274,8 +276,8 @@ namespace StepBack.ActionFactories
 
 					frameCount++;
 					// Two steps per engine frame double the animation rate.
-					EtherealSpirals(ref ctx);
-					EtherealSpirals(ref ctx);
+					axq(ref scene);
+					axq(ref scene);
 
 					ctx.flush(r);
 				}
@@ -309,6 +311,19 @@ namespace StepBack.ActionFactories
 
 				int frameCount = 0;
 				bool running = true;
+
+				// One step: clear and plot every element, then bounce moves them all by the shared speed,
+				// which flips at the edges so the field drifts on 45 degree diagonals.
+				var excited = new BounceArgs { elements = elements, speedX = speedX, speedY = speedY, canvas = canvas };
+				void ExcitedParticles(ref Canvas c)
+				{
+					c.fillStyle = "black";
+					c.fillRect(0, 0, canvas.Item1, canvas.Item2);
+					c.fillStyle = "white";
+					for (int i = 0; i < excited.elements.length; i++)
+						c.fillRect(excited.elements[i].x, excited.elements[i].y, 1, 1);
+					bounce(ref excited);
+				}
 
 				var lastframe = GameEngine.Frame;
 
@@ -350,6 +365,21 @@ namespace StepBack.ActionFactories
 
 				int frameCount = 0;
 				bool running = true;
+
+				// One step: clear, then move every point by its velocity, wrapping at the edges, and plot it.
+				void EyeOfSpace(ref Canvas c)
+				{
+					c.fillStyle = "black";
+					c.fillRect(0, 0, canvas.Item1, canvas.Item2);
+					c.fillStyle = "white";
+					for (int i = 0; i < points.length; i++)
+					{
+						dynamic point = points[i];
+						point.x = (point.x + point.vx + canvas.Item1) % canvas.Item1;
+						point.y = (point.y + point.vy + canvas.Item2) % canvas.Item2;
+						c.fillRect(point.x, point.y, 1, 1);
+					}
+				}
 
 				var lastframe = GameEngine.Frame;
 

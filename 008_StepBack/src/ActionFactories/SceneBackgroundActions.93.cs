@@ -37,6 +37,40 @@ namespace StepBack.ActionFactories
 			CreateBackgroundTriangle(ref a);
 		}
 
+		/// <summary>
+		/// Strokes a small triangle with its top corner at (x, y), in the current stroke colour.
+		/// </summary>
+		private static void CreateTriangleShape(double x, double y, ref MethodQueue a)
+		{
+			a.ctx.beginPath();
+			a.ctx.moveTo(x, y);
+			a.ctx.lineTo(x + 3, y + 4);
+			a.ctx.lineTo(x - 3, y + 4);
+			a.ctx.closePath();
+			a.ctx.stroke();
+		}
+
+		/// <summary>
+		/// Plots a single white dot at (x, y).
+		/// </summary>
+		private static void PutDotOfTriangleLine(double x, double y, ref MethodQueue a)
+		{
+			a.ctx.fillStyle = "White";
+			a.ctx.fillRect(x, y, 1, 1);
+		}
+
+		/// <summary>
+		/// Strokes a small square around every element.
+		/// </summary>
+		private static void CreateBackgroundSquares(ref MethodQueue a)
+		{
+			for (int i = 0; i < a.elements.length; i++)
+			{
+				dynamic e = a.elements[i];
+				a.ctx.strokeRect(e.x - 2, e.y - 2, 4, 4);
+			}
+		}
+
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>

@@ -166,6 +166,7 @@ namespace StepBack.ActionFactories
 				var sprite = "█▓▒░";
 
 				var frameCount = 0;
+				var highway = new ui { canvas = canvas, ctx = ctx, speed = speed, lines = lines, sideLines = sideLines, startY = startY, startLength = startLength, gap = gap };
 				var oldFrame = GameEngine.Frame;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_Highway")
 				{
@@ -177,7 +178,7 @@ namespace StepBack.ActionFactories
 					oldFrame = GameEngine.Frame;
 					frameCount++;
 
-					fdr(ref canvas, ref ctx, ref speed, ref lines, ref sideLines, ref startY, ref startLength, ref gap, ref sprite, ref frameCount);
+					highway.fdr();
 
 					ctx.flush(layer);
 				}
@@ -200,6 +201,7 @@ namespace StepBack.ActionFactories
 
 				var tick = 0;
 				var running = true;
+				var scene = new StarBackgroundScene { WorkLayer = WorkLayer, canvas = canvas, ctx = ctx, frameCount = frameCount, stars = stars };
 				var oldFrame = GameEngine.Frame;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_SpinningStar")
 				{
@@ -217,11 +219,11 @@ namespace StepBack.ActionFactories
 					{
 						running = false;
 						for (int i = 0; i < 2469; i++)
-							fdy(ref WorkLayer, ref canvas, ref ctx, ref frameCount, ref stars);
+							scene.BackgroundStarUpdate();
 					}
 					else
 					{
-						fdy(ref WorkLayer, ref canvas, ref ctx, ref frameCount, ref stars);
+						scene.BackgroundStarUpdate();
 					}
 				}
 			});
@@ -323,6 +325,7 @@ namespace StepBack.ActionFactories
 
 				var tick = 0;
 				var running = true;
+				var spike = getSplashWorkedYet(ctx, canvas);
 				var oldFrame = GameEngine.Frame;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_Spike")
 				{
@@ -334,7 +337,7 @@ namespace StepBack.ActionFactories
 					oldFrame = GameEngine.Frame;
 					tick++;
 
-					fed(ref canvas, ref ctx, ref frameCount, ref stars);
+					spike();
 
 					ctx.flush(layer);
 				}

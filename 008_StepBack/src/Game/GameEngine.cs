@@ -67,6 +67,9 @@ namespace StepBack.Game
 			ws.rnd = new Random(ws.SEED);
 
 			TimeFlow.PreSitWorldState(ws);
+			// The facts were rolled when ws was made, before its seeded Random was current; they
+			// are made again so that the seed decides them too.
+			ws.Facts = new WorldFacts();
 
 			Globals.Log("[StepBack Engine] Constructing world");
 			var new_state = WorldStateFactory.GetInitialWorld(ws);

@@ -95,7 +95,7 @@ public class OnlineBackend
 
             try
             {
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream responseStream = response.GetResponseStream();
                 StreamReader streamReader = new StreamReader(responseStream);
                 string responseFromServer = streamReader.ReadToEnd();

@@ -1,0 +1,192 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using StepBack.ActionFactories;
+using StepBack.ActionFactories.Microprograms;
+using StepBack.WorldEmulator;
+using Xunit;
+
+namespace StepBack.Tests
+{
+    /// <summary>
+    /// Microprograms run through their own frame loop: Init, then one ProcessFrame per frame with
+    /// the key of that frame in the scene package, as the transitions drive them.
+    /// </summary>
+    [Collection("Engine")]
+    public class MicroprogramTests
+    {
+        private static readonly Assembly Engine = typeof(Microprogram).Assembly;
+
+        /// <summary>
+        /// The screen and its background, foreground and transition layers, as the game engine
+        /// lays them out, which the microprograms draw their scenes on.
+        /// </summary>
+        public MicroprogramTests()
+        {
+            if (Globals.raster == null) Globals.raster = new Rendering.Raster(120, 30);
+            if (Game.GameEngine.Background_SubRaster == null)
+            {
+                Game.GameEngine.Background_SubRaster = Globals.raster.AddNewLayer<Rendering.Raster>();
+                Game.GameEngine.Foreground_SubRaster = Globals.raster.AddNewLayer<Rendering.Raster>();
+                Game.GameEngine.Transition_SubRaster = Globals.raster.AddNewLayer<Rendering.Raster>();
+            }
+        }
+
+        private static (Microprogram mp, OperationContext ocx, ScenePackage pck) Start(string name, object payload = null, Rationale rat = null)
+        {
+            var mp = WorldEntityDefaultCache.BLINDMAKE(name) as Microprogram;
+            Assert.NotNull(mp);
+            Assert.Equal(name, mp.GetType().Name);
+            var ocx = new OperationContext(rat)
+            {
+                ctx_ExecutionContext = new OperationExecutionContext(),
+                ctx_Payload = payload,
+            };
+            var pck = new ScenePackage();
+            mp.Init(ocx, pck);
+            return (mp, ocx, pck);
+        }
+
+        private static string Frame(Microprogram mp, OperationContext ocx, ScenePackage pck, ConsoleKey? key = null)
+        {
+            pck.fn_input = key;
+            var raster = mp.ProcessFrame(ocx, pck);
+            return string.Join("\n", raster.Select(line => new string(line)));
+        }
+
+        private static void InSelector(bool value) =>
+            Engine.GetType("StepBack.ActionFactories.Microprograms.MP_BonusSelector")
+                .GetField("inSelector", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, value);
+
+        [Fact]
+        public void MinesweeperIsPlayedByKeysToItsSpoils()
+        {
+            InSelector(true);
+            try
+            {
+                var rat = new Rationale(new WorldState());
+                var (mp, ocx, pck) = Start("MP_BonusMinesweeper", rat: rat);
+                for (int i = 0; i < 20; i++) Frame(mp, ocx, pck); // the BONUS intro
+
+                Frame(mp, ocx, pck, ConsoleKey.Enter);  // actions menu on the cursor cell
+                Frame(mp, ocx, pck, ConsoleKey.Enter);  // Reveal: the first dig never hits a mine
+                Assert.True(mp.isExecuting);
+                Frame(mp, ocx, pck, ConsoleKey.Backspace); // cash out
+
+                Assert.False(mp.isExecuting);
+                Assert.True(rat.State.Facts.Spoils > 0);
+                Assert.Equal(0, rat.State.Facts.Spoils % 5);
+            }
+            finally { InSelector(false); }
+        }
+
+        [Fact]
+        public void TheSelectorOffersEveryBonusGameAndEachNameMakesThatGame()
+        {
+            var (mp, ocx, pck) = Start("MP_BonusSelector");
+            try
+            {
+                var offered = (string[])mp.GetType().GetField("bonusMicroprograms", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mp);
+                Assert.Contains("MP_Bonus2048", offered);
+                Assert.Contains("MP_BonusMinesweeper", offered);
+                Assert.DoesNotContain("MP_BonusSelector", offered);
+                // What Enter hands to SB.RunMicroprogram is the name; each must make its own game.
+                foreach (var name in offered)
+                    Assert.Equal(name, WorldEntityDefaultCache.BLINDMAKE(name).GetType().Name);
+
+                Assert.Contains("SELECTOR", Frame(mp, ocx, pck));
+                var list = (Rendering.ConsoleControls.ConsoleSelectList)mp.GetType().GetField("csl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mp);
+                int before = list.selectPos;
+                Frame(mp, ocx, pck, ConsoleKey.DownArrow);
+                Assert.Equal(before + 1, list.selectPos);
+
+                Frame(mp, ocx, pck, ConsoleKey.Backspace);
+                Assert.Equal(2, ocx.ctx_ExecutionContext.result);
+                Assert.False(mp.isExecuting);
+            }
+            finally { InSelector(false); }
+        }
+
+        [Fact]
+        public void ADialogueAdvancesToItsChoiceAndFollowsTheChosenLabel()
+        {
+            string script = string.Join(Environment.NewLine,
+                "SPEAKER:BOTH",
+                "TEXT:Hello there",
+                "WAIT",
+                "========================",
+                "TEXT:Which way?",
+                "CHOICE:LEFT",
+                "GOTO:WENT_LEFT",
+                "CHOICE:RIGHT",
+                "GOTO:WENT_RIGHT",
+                "========================",
+                "LABEL:WENT_LEFT",
+                "TEXT:Left it is",
+                "WAIT",
+                "========================",
+                "LABEL:WENT_RIGHT",
+                "TEXT:Right it is",
+                "WAIT");
+            var (mp, ocx, pck) = Start("MP_Dialogue", script);
+
+            string screen = null;
+            for (int i = 0; i < 300 && !(screen ?? "").Contains(">"); i++) screen = Frame(mp, ocx, pck);
+            Assert.Contains("Hello there", screen);
+
+            Frame(mp, ocx, pck, ConsoleKey.Enter);
+            for (int i = 0; i < 300 && !screen.Contains("> LEFT"); i++) screen = Frame(mp, ocx, pck);
+            Assert.Contains("> LEFT", screen);
+            Assert.Contains("  RIGHT", screen);
+
+            screen = Frame(mp, ocx, pck, ConsoleKey.RightArrow);
+            screen = Frame(mp, ocx, pck);
+            Assert.Contains("> RIGHT", screen);
+
+            Frame(mp, ocx, pck, ConsoleKey.Enter);
+            for (int i = 0; i < 300 && !screen.Contains("Right it is"); i++) screen = Frame(mp, ocx, pck);
+            Assert.Contains("Right it is", screen);
+            Assert.True(mp.isExecuting);
+        }
+
+        [Fact]
+        public void TheOnlineLayerReadsTheTokenCountFromTheBank()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "bank_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "tokens.json"),
+                "[{\"type\":2,\"token_value\":\"40\"},{\"type\":2,\"token_value\":\"2\"},{\"type\":3,\"token_value\":\"7\"},{\"type\":1,\"token_value\":\"APP_FLAG\"}]");
+            var bank = new OnlineBank.OnlineBank(folder, 500);
+            bank.Start();
+            try
+            {
+                Game.GameEngine.InitializeNewSimulation(1);
+                Rendering.AlwaysOnTop.CurrentBankAddress = "localhost";
+                OnlineBackend.timeout = 2000;
+                typeof(OnlineBackend).GetMethod("ResetSession", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+
+                var getMaterials = typeof(OnlineBackend).GetMethod("GetMaterials", BindingFlags.NonPublic | BindingFlags.Static);
+                Assert.Equal(42, getMaterials.Invoke(null, new object[] { TokenType.EXOTIC }));
+                Assert.Equal(7, getMaterials.Invoke(null, new object[] { TokenType.GRANULAR }));
+            }
+            finally
+            {
+                bank.Stop();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ADisabledBankGivesNoTokens()
+        {
+            Rendering.AlwaysOnTop.CurrentBankAddress = "disabled.bank.example";
+            OnlineBackend.timeout = 2000;
+            typeof(OnlineBackend).GetMethod("ResetSession", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            var getMaterials = typeof(OnlineBackend).GetMethod("GetMaterials", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal(0, getMaterials.Invoke(null, new object[] { TokenType.EXOTIC }));
+            Rendering.AlwaysOnTop.CurrentBankAddress = "localhost";
+        }
+    }
+}
