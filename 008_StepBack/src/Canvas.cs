@@ -15,7 +15,7 @@ namespace StepBack.Helpers
         public double lineWidth = 0;
         public byte[][] pixelBuffer;
         /// <summary>
-        /// Unknown names, and black, give 0.
+        /// Unknown names, and black, give 0; "#rrggbb" gives its grey level.
         /// </summary>
         public byte getByteFromColorName(string value)
         {
@@ -25,7 +25,8 @@ namespace StepBack.Helpers
                 case "WHITE": return 255;
                 case "GRAY": return 128;
                 case "DARKGRAY": return 112;
-                default: return 0;
+                // "#rrggbb" gives the mean of its three parts.
+                default: return value.Length == 7 && value[0] == '#' ? (byte)((Convert.ToInt32(value.Substring(1, 2), 16) + Convert.ToInt32(value.Substring(3, 2), 16) + Convert.ToInt32(value.Substring(5, 2), 16)) / 3) : (byte)0;
             }
         }
 
@@ -60,15 +61,19 @@ namespace StepBack.Helpers
 
             // Sizes are cut down to whole numbers; a 10.7 width gives 10 columns.
             pixelBuffer = new byte[(int)height][];
+            charRows = new string[(int)height][];
             for (int i = 0; i < height; i++)
+            {
                 pixelBuffer[i] = new byte[(int)width];
+                charRows[i] = new string[(int)width];
+            }
         }
 
 
         /// <summary>
         /// The size as (width, height), read by script code as ctx.canvas.
         /// </summary>
-        public (double, double) canvas => (width, height);
+        public (double width, double height) canvas => (width, height);
 
         /// <summary>
         /// Adds the outline of the rectangle to the current path.
@@ -87,6 +92,7 @@ namespace StepBack.Helpers
         /// </summary>
         public void arc(double x, double y, double radius, double startAngle, double endAngle, bool anticlockwise = false)
         {
+            if (currentPath == null) beginPath();
             var points = transform.TransformCoords(x, y);
             currentPath.Arc(points.Item1, points.Item2, radius, startAngle, endAngle, anticlockwise);
         }
@@ -115,24 +121,36 @@ namespace StepBack.Helpers
         }
 
         /// <summary>
-        /// Draws a circle outline in the named color; the drawing color stays as it was.
+        /// Draws a circle outline in the named color, or in the drawing color when none is given;
+        /// the drawing color stays as it was.
         /// </summary>
-        public void strokeCircle(double x, double y, double radius, string color)
+        public void strokeCircle(double x, double y, double radius, string color = null)
         {
             byte tempCol = currentDrawingColor;
-            currentDrawingColor = getByteFromColorName(color);
+            if (color != null) currentDrawingColor = getByteFromColorName(color);
             RAW_arc_stroke(x, y, radius, 0, 2 * Math.PI);
             currentDrawingColor = tempCol;
         }
 
-        public void fillRect(double _x, double _y, double _width, double _height)
+        /// <summary>
+        /// Fills the rectangle in a named colour, leaving the drawing color as it was.
+        /// </summary>
+        public void fillRect(double _x, double _y, double _width, double _height, string color)
+        {
+            byte tempCol = currentDrawingColor;
+            currentDrawingColor = getByteFromColorName(color);
+            fillRect(_x, _y, _width, _height);
+            currentDrawingColor = tempCol;
+        }
+
+        public void fillRect(double x, double y, double width, double height)
         {
             // Steps one unit at a time from the start value, so fractional starts sample positions
             // offset by that fraction.
-            for (double y = _y; y < _y + _height; y++)
+            for (double py = y; py < y + height; py++)
             {
-                for (double x = _x; x < _x + _width; x++)
-                    drawPixel(x, y, currentDrawingColor);
+                for (double px = x; px < x + width; px++)
+                    drawPixel(px, py, currentDrawingColor);
             }
         }
 
@@ -228,6 +246,7 @@ namespace StepBack.Helpers
             if (_y < 0) return;
             if (_x >= width) return;
             if (_y >= height) return;
+            if (clipArcs != null && !clipArcs.Exists(a => (_x - a.X) * (_x - a.X) + (_y - a.Y) * (_y - a.Y) <= a.Radius * a.Radius)) return;
             pixelBuffer[(int)_y][(int)_x] = _color;
         }
 
@@ -247,6 +266,32 @@ namespace StepBack.Helpers
         /// Plots one pixel in the grey level of an RGB triple (the mean of its parts).
         /// </summary>
         public void drawPixel(double _x, double _y, (int, int, int) rgb) => drawPixel(_x, _y, (rgb.Item1 + rgb.Item2 + rgb.Item3) / 3.0);
+
+        /// <summary>
+        /// Plots one pixel in the grey level of an [r, g, b] array (the mean of its parts).
+        /// </summary>
+        public void setPixel(double _x, double _y, JsArray<int> rgb) => drawPixel(_x, _y, (rgb[0] + rgb[1] + rgb[2]) / 3.0);
+
+        /// <summary>
+        /// Plots one pixel in a named colour, as getByteFromColorName reads it.
+        /// </summary>
+        public void setPixel(double _x, double _y, string color) => drawPixel(_x, _y, getByteFromColorName(color));
+
+        /// <summary>
+        /// Kept as set; text is written with the layer's own characters, in one size.
+        /// </summary>
+        public string font { get; set; }
+
+        /// <summary>
+        /// Text waiting for the next flush, at canvas coordinates.
+        /// </summary>
+        public List<(double x, double y, string text)> textOverlays = new List<(double, double, string)>();
+
+        /// <summary>
+        /// Writes text over the picture at (x, y): it is put on the layer, one character per cell,
+        /// by the next flush.
+        /// </summary>
+        public void fillText(string text, double x, double y) => textOverlays.Add((x, y, text));
 
         /// <summary>
         /// Fills the whole canvas with a console colour, black when none is given.
@@ -281,6 +326,7 @@ namespace StepBack.Helpers
 
         public void moveTo(double x, double y)
         {
+            if (currentPath == null) beginPath();
             var points = transform.TransformCoords(x, y);
             currentPath.MoveTo(points.Item1, points.Item2);
         }
@@ -329,9 +375,68 @@ namespace StepBack.Helpers
             }
         }
 
+        /// <summary>
+        /// Fills the inside of the current path in the drawing color: its segments by the even-odd
+        /// rule, row by row, and each arc as a whole disc. The path stays.
+        /// </summary>
         public void fill()
         {
+            if (currentPath == null) return;
+            for (int y = 0; y < height; y++)
+            {
+                var xs = new List<double>();
+                foreach (var l in currentPath.lines)
+                    if ((l.Y1 <= y + 0.5) != (l.Y2 <= y + 0.5))
+                        xs.Add(l.X1 + (y + 0.5 - l.Y1) * (l.X2 - l.X1) / (l.Y2 - l.Y1));
+                xs.Sort();
+                for (int i = 0; i + 1 < xs.Count; i += 2)
+                    for (var x = Math.Ceiling(xs[i] - 0.5); x < xs[i + 1] - 0.5; x++)
+                        drawPixel(x, y, currentDrawingColor);
+            }
+            foreach (var a in currentPath.arcs)
+                if (a.Radius > 0) RAW_arc_fill(a.X, a.Y, a.Radius, 0, 2 * Math.PI);
         }
+
+        /// <summary>
+        /// Same as fill(); the fill rule is not used.
+        /// </summary>
+        public void fill(string fillRule) => fill();
+
+        /// <summary>
+        /// The back colour as "#rrggbb".
+        /// </summary>
+        public string backgroundColor => "#" + backColor.ToString("x2") + backColor.ToString("x2") + backColor.ToString("x2");
+
+        /// <summary>
+        /// The pixel at (x, y) as "#rrggbb" (grey), black outside the canvas.
+        /// </summary>
+        public string getPixelStr(double x, double y)
+        {
+            byte b = x < 0 || y < 0 || x >= width || y >= height ? (byte)0 : pixelBuffer[(int)y][(int)x];
+            return "#" + b.ToString("x2") + b.ToString("x2") + b.ToString("x2");
+        }
+
+        /// <summary>
+        /// Circles of the current path that drawing is limited to from now on; null draws
+        /// everywhere.
+        /// </summary>
+        public List<JsArc> clipArcs = null;
+
+        /// <summary>
+        /// Limits all later drawing to the inside of the circles (arcs) of the current path.
+        /// </summary>
+        public void clip() => clipArcs = new List<JsArc>(currentPath.arcs);
+
+        /// <summary>
+        /// One flake: a random pixel of the canvas lit white.
+        /// </summary>
+        public void flake() => drawPixel(JS.random() * width, JS.random() * height, (byte)255);
+
+        /// <summary>
+        /// Writes one character over the picture at canvas (x, y), like fillText; the colours are
+        /// not kept, the layer has one.
+        /// </summary>
+        public void textOverlayChar(double x, double y, string c, string color, string backColor) => fillText(c, x, y);
 
         /// <summary>
         /// Draws each stored segment, then starts a new empty path. Arcs are not drawn here.
@@ -372,6 +477,7 @@ namespace StepBack.Helpers
 
         public void lineTo(double x, double y)
         {
+            if (currentPath == null) beginPath();
             var points = transform.TransformCoords(x, y);
             currentPath.LineTo(points.Item1, points.Item2);
         }
@@ -625,6 +731,98 @@ namespace StepBack.Helpers
                     }
                 }
             }
+
+            // Written characters go on over the pixels; of two rows in one cell the lower wins.
+            for (int y = 0; y < charRows.Length; y++)
+                for (int x = 0; x < charRows[y].Length; x++)
+                    if (!string.IsNullOrEmpty(charRows[y][x])) workLayer.WriteChar(charRows[y][x][0], x, y / 2);
+
+            // Text from fillText goes on after the pixels; two pixel rows make one cell row.
+            foreach (var (x, y, text) in textOverlays)
+                workLayer.WriteText(text, (int)x, (int)y / 2);
+            textOverlays.Clear();
+        }
+
+        /// <summary>
+        /// Characters written on the canvas by cell, rows first (null where none is written). They
+        /// stay until overwritten and go on over the pixels at every flush.
+        /// </summary>
+        public string[][] charRows;
+
+        /// <summary>
+        /// The row of written characters at y, read and written as ctx[y][x].
+        /// </summary>
+        public string[] this[int y] => charRows[y];
+
+        /// <summary>
+        /// Writes character c at canvas cell (x, y); cells outside the canvas are skipped.
+        /// </summary>
+        public void schar(double x, double y, string c)
+        {
+            if (x < 0 || y < 0 || x >= width || y >= height) return;
+            charRows[(int)y][(int)x] = c;
+        }
+
+        /// <summary>
+        /// A line of character c from (x1, y1) to (x2, y2).
+        /// </summary>
+        public void line(double x1, double y1, double x2, double y2, string c)
+        {
+            var steps = Math.Max(Math.Abs(x2 - x1), Math.Abs(y2 - y1));
+            for (var i = 0; i <= steps; i++)
+                schar(Math.Round(x1 + (x2 - x1) * i / Math.Max(steps, 1)), Math.Round(y1 + (y2 - y1) * i / Math.Max(steps, 1)), c);
+        }
+
+        /// <summary>
+        /// A circle outline of c around (x, y); with fill the inside is written with fillChar.
+        /// </summary>
+        public void circle(double x, double y, double radius, char fillChar = default, bool fill = false, string c = "#")
+        {
+            for (var cy = Math.Floor(y - radius); cy <= y + radius; cy++)
+                for (var cx = Math.Floor(x - radius); cx <= x + radius; cx++)
+                {
+                    var d = Math.Sqrt((cx - x) * (cx - x) + (cy - y) * (cy - y));
+                    if (Math.Abs(d - radius) < 0.5) schar(cx, cy, c);
+                    else if (fill && d < radius) schar(cx, cy, fillChar.ToString());
+                }
+        }
+
+        /// <summary>
+        /// Like circle, with outline as the outline character when c is not given.
+        /// </summary>
+        public void circleov(double x, double y, double radius, char outline = default, bool fill = false, char fillChar = default, string c = null) => circle(x, y, radius, fillChar, fill, c ?? outline.ToString());
+
+        /// <summary>
+        /// A w by h box of c from (x, y): the whole box with fill, else its border; where a mask is
+        /// given, only cells whose mask entry (by cell / scale, repeating) is true are written, and
+        /// with fill the others get fillChar.
+        /// </summary>
+        public void rect(double x, double y, double w, double h, bool fill, char fillChar, bool[,] mask, int scale, string c)
+        {
+            scale = Math.Max(scale, 1);
+            for (var j = 0; j < h; j++)
+                for (var i = 0; i < w; i++)
+                {
+                    if (!fill && j != 0 && i != 0 && j != (int)h - 1 && i != (int)w - 1) continue;
+                    if (mask == null || mask[j / scale % mask.GetLength(0), i / scale % mask.GetLength(1)]) schar(x + i, y + j, c);
+                    else if (fill) schar(x + i, y + j, fillChar.ToString());
+                }
+        }
+
+        /// <summary>
+        /// The same box as rect, written with the character c.
+        /// </summary>
+        public void over(double x, double y, double w, double h, bool fill, char c, bool[,] mask, int scale) => rect(x, y, w, h, fill, default, mask, scale, c.ToString());
+
+        /// <summary>
+        /// A filled ellipse w wide and h high centred on (x, y), writing c on the cells where
+        /// mask(x)(y) is true.
+        /// </summary>
+        public void sharm(double x, double y, double w, double h, Func<int, Func<int, bool>> mask, object unused1 = null, object unused2 = null, string c = "#")
+        {
+            for (var cy = (int)(y - h / 2); cy <= y + h / 2; cy++)
+                for (var cx = (int)(x - w / 2); cx <= x + w / 2; cx++)
+                    if (Math.Pow((cx - x) / (w / 2), 2) + Math.Pow((cy - y) / (h / 2), 2) <= 1 && mask(cx)(cy)) schar(cx, cy, c);
         }
 
         /// <summary>

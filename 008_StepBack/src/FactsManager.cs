@@ -53,7 +53,7 @@ namespace StepBack
         /// <summary>
         /// ctx is a Rationale or a WorldState.
         /// </summary>
-        public static bool IsSet(string fact, object ctx = null) => ((ctx as WorldState ?? (ctx as Rationale)?.State ?? TimeFlow.getCurrentState()).Facts.Dynamic).ContainsKey(fact);
+        public static bool IsSet(string fact, object ctx = null) => (ctx as WorldState ?? (ctx as Rationale)?.State ?? TimeFlow.getCurrentState()).Facts.Dynamic.ContainsKey(fact);
 
         public static void Remove(string fact, Rationale rat = null) => Facts(rat).Remove(fact);
 

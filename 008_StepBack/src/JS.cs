@@ -43,6 +43,16 @@ namespace StepBack.Helpers
         public static double sin(double a) => System.Math.Sin(a);
         public static double ceil(double a) => System.Math.Ceiling(a);
 
+        /// <summary>
+        /// Cuts a number to a whole int toward zero, as script code does with parseInt on a number.
+        /// </summary>
+        public static int @int(double value) => (int)value;
+
+        /// <summary>
+        /// A clock whose now() gives milliseconds since 1970, like the script Date.now().
+        /// </summary>
+        public static JsDate Date() => new JsDate();
+
         public static double Now() => DateTime.Now.Ticks;
 
         public static double Log(double value) => System.Math.Log(value);
@@ -88,7 +98,40 @@ namespace StepBack.Helpers
         /// </summary>
         public static double Range(double value, double min, double max) => value < min ? min : value > max ? max : value;
 
+        /// <summary>
+        /// Calls body with arg and returns what it returns; the name is kept for reading only.
+        /// </summary>
+        public static dynamic Function(string name, Func<dynamic, dynamic> body, dynamic arg) => body(arg);
+
         public static dynamic Object() => new ExpandoObject();
+
+        /// <summary>
+        /// string.Format under the script name.
+        /// </summary>
+        public static string format(string format, params object[] args) => string.Format(format, args);
+
+        /// <summary>
+        /// Named colours as "#rrggbb" strings for fillStyle.
+        /// </summary>
+        public static class Color
+        {
+            public const string Sand = "#c2b280";
+            public const string White = "#ffffff";
+            public const string Grey20 = "#333333";
+            public const string LightBlue = "#add8e6";
+            public const string BGColor = "#2b3e50";
+        }
+
+        /// <summary>
+        /// Six blobs, three along the top corners and three along the bottom, each a filled circle
+        /// that grows with intensity (a radius of intensity / 2, at most a sixth of the height).
+        /// </summary>
+        public static void draw6Blobs(int intensity, Canvas ctx)
+        {
+            var r = System.Math.Min(intensity / 2.0, ctx.height / 6);
+            for (var i = 0; i < 6; i++)
+                ctx.RAW_arc_fill(i % 3 * ctx.width / 2, i / 3 * ctx.height, r, 0, 2 * System.Math.PI);
+        }
         /// <summary>
         /// Returns its argument as it is, with no copy.
         /// </summary>
@@ -173,5 +216,24 @@ namespace StepBack.Helpers
         /// A script-style array of the results of func on each item, in order.
         /// </summary>
         public static JsArray<TResult> map<T, TResult>(this List<T> list, Func<T, TResult> func) => new JsArray<TResult>(list.Select(func));
+    }
+
+    /// <summary>
+    /// Angle helpers.
+    /// </summary>
+    public static class Helper_Rotation
+    {
+        /// <summary>
+        /// The same angle brought into [-pi, pi).
+        /// </summary>
+        public static double WrapPI(double angle) => angle - 2 * System.Math.PI * System.Math.Floor((angle + System.Math.PI) / (2 * System.Math.PI));
+    }
+
+    /// <summary>
+    /// Script-style date: now() gives the current time in milliseconds since 1970 (UTC).
+    /// </summary>
+    public class JsDate
+    {
+        public double now() => (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
     }
 }

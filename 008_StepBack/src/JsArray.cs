@@ -29,6 +29,17 @@ namespace StepBack.Helpers
         }
 
 
+        /// <summary>
+        /// Appends several items in order.
+        /// </summary>
+        public void push(params T[] items)
+        {
+            lock (arrLock)
+            {
+                base.AddRange(items);
+            }
+        }
+
         public T shift()
         {
             lock (arrLock)

@@ -27,6 +27,7 @@ namespace StepBack.Helpers
         public double sin(double a) => Math.Sin(a);
         public double ceil(double a) => Math.Ceiling(a);
         public double log(double value) => Math.Log(value);
+        public double random() => JS.random();
         public double Floor(double val1) => Math.Floor(val1);
         public double Sqrt(double d) => Math.Sqrt(d);
         public double Min(double val1, double val2) => Math.Min(val1, val2);

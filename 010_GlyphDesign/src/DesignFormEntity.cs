@@ -149,11 +149,10 @@ namespace GlyphDesign
 			KeyCheck.Interval = 10;
 		}
 
-		[DllImport("User32.dll")]
-		public static extern short GetAsyncKeyState(Keys ArrowKeys);
+		// user32 is not there under Mono: the state comes from Windows Forms (KeyState).
+		public static short GetAsyncKeyState(Keys ArrowKeys) => KeyState.Get(ArrowKeys);
 
-		[DllImport("user32.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-		public static extern short GetKeyState(int keyCode);
+		public static short GetKeyState(int keyCode) => KeyState.Get((Keys)keyCode);
 
 		private bool state = false;
 

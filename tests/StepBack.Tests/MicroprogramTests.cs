@@ -1,9 +1,11 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using StepBack.ActionFactories;
 using StepBack.ActionFactories.Microprograms;
+using StepBack.Assets.Microprograms.Interaction;
 using StepBack.WorldEmulator;
 using Xunit;
 
@@ -107,6 +109,31 @@ namespace StepBack.Tests
                 Assert.False(mp.isExecuting);
             }
             finally { InSelector(false); }
+        }
+
+        [Fact]
+        public void ACavernRunnerRunsWhereTheKeySaysAndFallsIntoTheRoomBelow()
+        {
+            var room = new SubWorldContext { MapName = "CAVERNTRAINING1", WorldCoords = new Point(10, 10), CurrentWorldCoords = new Point(10, 10), StartPos = new Point(20, 11) };
+            var (mp, ocx, pck) = Start("MP_CavernRun", room, new Rationale(new WorldState()));
+            var runner = (CavernMicroprogram)mp;
+            try
+            {
+                Frame(mp, ocx, pck);
+                int x0 = RunnerCommon.getCurrentPos(runner).X;
+                Frame(mp, ocx, pck, ConsoleKey.RightArrow);
+                // Open floor below the start: the character drops out of the bottom edge.
+                for (int i = 0; i < 10 && room.CurrentWorldCoords.Y == 10; i++) Frame(mp, ocx, pck);
+
+                Assert.Equal(new Point(10, 11), room.CurrentWorldCoords);
+                Assert.True(RunnerCommon.getCurrentPos(runner).X > x0);
+                Assert.Same(mp, RunnerCommon.mpRef);
+
+                ocx.ctx_ExecutionContext.result = -1;
+                Frame(mp, ocx, pck);
+                Assert.False(mp.isExecuting);
+            }
+            finally { CavernWorkFlow.IsInCavern = false; }
         }
 
         [Fact]

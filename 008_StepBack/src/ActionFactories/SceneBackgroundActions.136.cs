@@ -462,6 +462,7 @@ namespace StepBack.ActionFactories
             public Canvas ctx;
             public (int, int) canvas;
             public dynamic waveSpeedX;
+            public dynamic waveSpeedY;
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Threading;
 using StepBack.Game;
 using StepBack.Helpers;
 using StepBack.Rendering;
+using JsMath = StepBack.Helpers.JS;
 
 namespace StepBack.ActionFactories
 {
@@ -22,7 +23,7 @@ namespace StepBack.ActionFactories
             int canvasHeight = 58;
             var canvas = (canvasWidth, canvasHeight);
             var ctx = new Canvas(canvasWidth, canvasHeight, "black");
-            var wavyLines = new JsArray<object>();
+            var wavyLines = new JsArray<dynamic>();
 
             // The bound is inclusive, so this creates canvasWidth + 1 lines (120 for a width of
             // 119), one for every x from 0 through the right edge.
@@ -491,7 +492,7 @@ namespace StepBack.ActionFactories
             int canvasHeight = 58;
             var canvas = (canvasWidth, canvasHeight);
             var ctx = new Canvas(canvasWidth, canvasHeight, "black");
-            var pixels = new JsArray<object>();
+            var pixels = new JsArray<dynamic>();
 
             // The grid is stored as pixels[x][y], so the update below must index it in the same
             // column-first order.

@@ -261,10 +261,10 @@ namespace StepBack.ActionFactories
                             var circleY = centerY + y * squareSize;
                             // The grid starts at the centre, so this distance is 2·√(x² + y²). For
                             // example, x = 3 and y = 4 gives 10.
-                            var dist = JS.Math().sqrt(JS.Math().pow(circleX - centerX, 2) + JS.Math().pow(circleY - centerY, 2));
+                            var dist = JS.Math.sqrt(JS.Math.pow(circleX - centerX, 2) + JS.Math.pow(circleY - centerY, 2));
 
                             // adjust the threshold to create a dithered circle
-                            if (dist <= 10 + 10 * JS.Math().sin((frameCount + i) * 0.1))
+                            if (dist <= 10 + 10 * JS.Math.sin((frameCount + i) * 0.1))
                             {
                                 ctx.fillRect(circleX, circleY, squareSize, squareSize);
                             }
@@ -665,6 +665,7 @@ namespace StepBack.ActionFactories
 
             var frameCount = 0;
 
+            var donut = new CanvasScope { ctx = ctx, canvas = canvas, torusPoints = torusPoints };
             var frame = GameEngine.Frame;
             while (ActionFactory.CurrentBackground == nameof(BG_JsPort_FIELD_RotatingDonutParticles))
             {
@@ -677,7 +678,7 @@ namespace StepBack.ActionFactories
 
                 frameCount++;
 
-                DrawRotatingDonutParticles(canvas, ctx, torusPoints);
+                torusStep(ref donut);
                 ctx.flush(charLayer, false);
             }
         });
@@ -696,6 +697,7 @@ namespace StepBack.ActionFactories
 
             var frameCount = 0;
 
+            var spine = new SquareWaveState { ctx = ctx, canvas = canvas, RESOLUTION = RESOLUTION, angle = angle, waveHeight = waveHeight, speed = speed };
             var frame = GameEngine.Frame;
             while (ActionFactory.CurrentBackground == nameof(BG_JsPort_FIELD_RotatingSquareSpine))
             {
@@ -710,8 +712,8 @@ namespace StepBack.ActionFactories
 
                 // angle is passed by ref so the change from the first call carries into the second
                 // within the same frame.
-                DrawRotatingSquareSpine(canvas, ctx, RESOLUTION, ref angle, waveHeight, speed);
-                DrawRotatingSquareSpine(canvas, ctx, RESOLUTION, ref angle, waveHeight, speed);
+                DrawSquareWave(ref spine);
+                DrawSquareWave(ref spine);
                 ctx.flush(charLayer, false);
             }
         });
@@ -790,13 +792,13 @@ namespace StepBack.ActionFactories
 
                 // Draw main spine
                 ctx.beginPath();
-                ctx.moveTo(x, y + (5 * JS.Math().cos(x * 0.05))); // offsetting the spine in the y-axis by 5 pixels
+                ctx.moveTo(x, y + (5 * JS.Math.cos(x * 0.05))); // offsetting the spine in the y-axis by 5 pixels
                 for (int i = 0; i <= canvas.width; i++)
                 {
                     var xi = i + x;
                     // A ±10-row sine of about 51 columns per cycle (7° per column), raised 10 rows
                     // above y and floored to whole rows.
-                    var yi = JS.Math().floor(((double)y - 10d) + (10 * JS.Math().sin(xi * 7 * JS.PI / 180)) + (5 * JS.Math().cos(x * 0.05))); // offsetting the spine in the y-axis by 5 pixels
+                    var yi = JS.Math.floor(((double)y - 10d) + (10 * JS.Math.sin(xi * 7 * JS.PI / 180)) + (5 * JS.Math.cos(x * 0.05))); // offsetting the spine in the y-axis by 5 pixels
                     ctx.lineTo(xi, yi);
                 }
                 ctx.stroke();
@@ -893,13 +895,13 @@ namespace StepBack.ActionFactories
                 for (int angle = 0; angle < 360; angle++)
                 {
                     // Calculate the size of the scanning beam based on overlap with other shapes
-                    var distanceToMid = JS.Math().sqrt(JS.Math().pow(x - canvas.width / 2, 2) + JS.Math().pow(y - canvas.height / 2, 2));
-                    var maxRadius = JS.Math().max(distanceToMid, radius);
-                    var currentRadius = JS.Math().abs(JS.Math().sin(2 * JS.PI * JS.cos((double)angle * JS.PI / 180 / 8 * waveSpeed * 10))) * maxRadius;
+                    var distanceToMid = JS.Math.sqrt(JS.Math.pow(x - canvas.width / 2, 2) + JS.Math.pow(y - canvas.height / 2, 2));
+                    var maxRadius = JS.Math.max(distanceToMid, radius);
+                    var currentRadius = JS.Math.abs(JS.Math.sin(2 * JS.PI * JS.cos((double)angle * JS.PI / 180 / 8 * waveSpeed * 10))) * maxRadius;
 
                     // floor(4r / 20) = floor(r / 5). Since maxRadius is at least 10, size ranges
                     // from 0 up to about distanceToMid / 5.
-                    var size = (int)JS.Math().floor(4 * currentRadius / (2 * radius));
+                    var size = (int)JS.Math.floor(4 * currentRadius / (2 * radius));
 
                     // Fill in each pixel based on dither pattern
                     for (int row = 0; row < size; row++)
@@ -908,8 +910,8 @@ namespace StepBack.ActionFactories
                         {
                             // col / 2 and row / 2 are integer divisions in C#, so floor and ceil
                             // get a whole number. ceil(3 / 2) is 1, not 2.
-                            var i = row % 2 == 0 ? row + JS.Math().floor(col / 2) : row + JS.Math().ceil(col / 2);
-                            var j = col % 2 == 0 ? col - JS.Math().floor(row / 2) : col - JS.Math().ceil(row / 2);
+                            var i = (int)(row % 2 == 0 ? row + JS.Math.floor(col / 2) : row + JS.Math.ceil(col / 2));
+                            var j = (int)(col % 2 == 0 ? col - JS.Math.floor(row / 2) : col - JS.Math.ceil(row / 2));
                             // Only matrix entries 0 and 1 are drawn, both in white. Every other
                             // cell leaves the canvas unchanged.
                             if (ditherMatrix[i][j] == 0)
@@ -1030,7 +1032,7 @@ namespace StepBack.ActionFactories
                             for (var j = 0; j < JS.@int(canvas.height / 4); j++)
                             {
                                 ctx.fillStyle = color;
-                                ctx.fillRect(JS.@int((x * canvas.width / 4) + (canvas.width / 4) * JS.Math().random()), JS.@int((y * canvas.height / 4) + (canvas.height / 4) * JS.Math().random()), 1, 1);
+                                ctx.fillRect(JS.@int((x * canvas.width / 4) + (canvas.width / 4) * JS.Math.random()), JS.@int((y * canvas.height / 4) + (canvas.height / 4) * JS.Math.random()), 1, 1);
                             }
                         }
                     }
@@ -1147,8 +1149,8 @@ namespace StepBack.ActionFactories
                     {
                         var dx = x - centerX;
                         var dy = y - centerY;
-                        var dist = JS.Math().sqrt(dx * dx + dy * dy);
-                        var pixelAngle = JS.Math().atan2(dy, dx);
+                        var dist = JS.Math.sqrt(dx * dx + dy * dy);
+                        var pixelAngle = JS.Math.atan2(dy, dx);
 
                         // Skips pixels whose direction lies within 0.01 rad of the sweep angle.
                         // Three calls per frame move the sweep by 0.03 rad.
@@ -1211,12 +1213,12 @@ namespace StepBack.ActionFactories
                 var centerY = canvas.height / 2;
 
                 // First sine wave
-                var x1 = centerX + waveHeight * JS.Math().sin(centerY * speedX1);
-                var y1 = centerY + waveHeight * JS.Math().cos(centerX * speedY1);
+                var x1 = centerX + waveHeight * JS.Math.sin(centerY * speedX1);
+                var y1 = centerY + waveHeight * JS.Math.cos(centerX * speedY1);
 
                 // Second sine wave
-                var x2 = centerX + waveHeight * JS.Math().sin(centerY * speedX2);
-                var y2 = centerY + waveHeight * JS.Math().cos(centerX * speedY2);
+                var x2 = centerX + waveHeight * JS.Math.sin(centerY * speedX2);
+                var y2 = centerY + waveHeight * JS.Math.cos(centerX * speedY2);
 
                 // Draw pixels
                 ctx.fillStyle = "#FFFFFF";
@@ -1261,8 +1263,8 @@ namespace StepBack.ActionFactories
             {
                 // Driven by the wall clock in milliseconds rather than frameCount, so the position
                 // depends on elapsed time, not on frame rate.
-                var x = centerX + radius * JS.Math().sin(speedX * JS.Date().now());
-                var y = centerY + radius * JS.Math().cos(speedY * JS.Date().now());
+                var x = centerX + radius * JS.Math.sin(speedX * JS.Date().now());
+                var y = centerY + radius * JS.Math.cos(speedY * JS.Date().now());
 
                 ctx.translate(x, y);
                 ctx.fillStyle = "white";
@@ -1308,8 +1310,8 @@ namespace StepBack.ActionFactories
             void fn()
             {
                 // Whole numbers: amplitude is 1 to 3 and size is 1 to 10.
-                var amplitude = JS.Math().floor((double)JS.Math().random() * (maxAmplitude - minAmplitude + 1)) + minAmplitude;
-                var size = JS.Math().floor((double)JS.Math().random() * (maxSize - minSize + 1)) + minSize;
+                var amplitude = JS.Math.floor((double)JS.Math.random() * (maxAmplitude - minAmplitude + 1)) + minAmplitude;
+                var size = JS.Math.floor((double)JS.Math.random() * (maxSize - minSize + 1)) + minSize;
 
                 ctx.fillStyle = "black";
                 ctx.fillRect(0, 0, canvas.width, canvas.height);
@@ -1318,7 +1320,7 @@ namespace StepBack.ActionFactories
                 ctx.lineWidth = 2;
                 ctx.beginPath();
                 var posX = x;
-                var posY = y + (amplitude * JS.Math().sin(x));
+                var posY = y + (amplitude * JS.Math.sin(x));
                 ctx.moveTo(posX, posY);
                 for (var i = 0; i < size; i++)
                 {
@@ -1326,7 +1328,7 @@ namespace StepBack.ActionFactories
                     // sin(x + speedX) does not change inside the loop, so every step adds the same
                     // vertical offset and the stroke is a straight slanted line 0.1 column per
                     // step.
-                    var newPosY = posY + (amplitude * JS.Math().sin(x + speedX));
+                    var newPosY = posY + (amplitude * JS.Math.sin(x + speedX));
                     ctx.lineTo(newPosX, newPosY);
                     posX = newPosX;
                     posY = newPosY;
@@ -1385,15 +1387,15 @@ namespace StepBack.ActionFactories
                     {
                         var dx = x - canvas.width / 2;
                         var dy = y - canvas.height / 2;
-                        var angleOffset = JS.Math().atan2(dy, dx);
+                        var angleOffset = JS.Math.atan2(dy, dx);
                         var angleWithOffset = angle + angleOffset;
-                        var dist = JS.Math().sqrt(dx * dx + dy * dy);
+                        var dist = JS.Math.sqrt(dx * dx + dy * dy);
                         ctx.fillStyle = "black";
                         ctx.fillRect(x, y, 2, 2);
                         // angle stays 0, so this is sin(atan2(dy, dx)) = dy / dist > 0.9. That
                         // holds within about 26° of straight down from the centre, since y grows
                         // downward.
-                        if (JS.Math().sin(angleWithOffset) > 0.9)
+                        if (JS.Math.sin(angleWithOffset) > 0.9)
                         {
                             ctx.fillStyle = "white";
                             ctx.fillRect(x, y, 2, 2);

@@ -32,7 +32,6 @@ partial class SceneBackgroundActions
         var animFrame1 = true;
         // Seeding with the current engine frame makes the first draw wait for the next engine
         // frame instead of drawing right away.
-        var scene = new mapAreaValues { ctx = ctx, canvas = canvas };
         long lastTickCount = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpaceWarpStars")
         {
@@ -47,14 +46,25 @@ partial class SceneBackgroundActions
             frame++;
             // The angle is read before it is advanced, so the first frame draws at 0 and each
             // later frame is 0.02 further on, for example 1.0 after 50 drawn frames.
-            scene.angle = angle;
-            matrixValues(ref scene);
+            spaceWarpStars(angle);
 
             angle += 0.02;
 
             // Flushing after the step pushes the finished canvas to the layer once, so the layer
             // is updated with a whole frame each time.
             ctx.flush(layer);
+        }
+
+        // Stars on fixed rays from the centre, pushed outwards as the angle grows.
+        void spaceWarpStars(double a)
+        {
+            ctx.fillAll();
+            for (var i = 0; i < 60; i++)
+            {
+                var ray = i * 2.399;
+                var dist = (i * 7 + a * 60) % 70;
+                ctx.drawPixel(canvas.w / 2 + Math.Cos(ray + a) * dist, canvas.h / 2 + Math.Sin(ray + a) * dist, (byte)(100 + dist * 2));
+            }
         }
     });
 
@@ -91,6 +101,7 @@ partial class SceneBackgroundActions
         var frame = 0;
 
         var animFrame1 = true;
+        var scene = new qc { ctx = ctx, canvas = canvas, wavyLines = wavyLines };
         long lastTickCount = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpazzingClouds")
         {
@@ -101,7 +112,7 @@ partial class SceneBackgroundActions
             }
             lastTickCount = GameEngine.Frame;
             frame++;
-            spazzingClouds();
+            DrawWavyLines(ref scene);
 
             ctx.flush(layer);
         }
@@ -133,6 +144,15 @@ partial class SceneBackgroundActions
 
             ctx.flush(layer);
         }
+
+        // One horizontal beam that jumps to a random row and shakes every frame.
+        void spazzingLazerLine()
+        {
+            ctx.fillAll();
+            var y = canvas.h / 2 + Math.Sin(frame / 10.0) * canvas.h / 3;
+            for (var x = 0; x < canvas.w; x++)
+                ctx.drawPixel(x, y + (JS.random() - 0.5) * 3, (byte)255);
+        }
     });
 
     public Action<ScenePackage> BG_JsPort_FIELD_SpikySunset => new((pck) =>
@@ -160,6 +180,20 @@ partial class SceneBackgroundActions
             spikySunset();
 
             ctx.flush(layer);
+        }
+
+        // A half sun on the horizon whose spikes grow and shrink with the frame.
+        void spikySunset()
+        {
+            ctx.fillAll();
+            ctx.fillStyle = "white";
+            for (var i = 0; i < 24; i++)
+            {
+                var a = Math.PI + i * Math.PI / 23;
+                var len = 15 + (i % 2 == 0 ? 10 + Math.Sin(frame / 8.0) * 5 : 0);
+                ctx.drawLine(canvas.w / 2, canvas.h - 1, canvas.w / 2 + Math.Cos(a) * len * 2, canvas.h - 1 + Math.Sin(a) * len, 1);
+            }
+            ctx.RAW_arc_fill(canvas.w / 2, canvas.h - 1, 10, Math.PI, 2 * Math.PI);
         }
     });
 
@@ -200,6 +234,19 @@ partial class SceneBackgroundActions
             spinning3dRandomShape();
 
             ctx.flush(layer);
+        }
+
+        // The points turn about the y axis and are drawn in perspective.
+        void spinning3dRandomShape()
+        {
+            ctx.fillAll();
+            rotation += 0.02;
+            foreach (var p in points)
+            {
+                double x = p.x * Math.Cos(rotation) - p.z * Math.Sin(rotation);
+                double z = p.x * Math.Sin(rotation) + p.z * Math.Cos(rotation) + 300;
+                ctx.drawPixel(canvas.w / 2 + x * 150 / z, canvas.h / 2 + p.y * 75 / z, (byte)(255 - z / 2));
+            }
         }
     });
 

@@ -17,7 +17,7 @@ namespace StepBack.ActionFactories
 		/// </summary>
 		public Action<ScenePackage> BG_JsPort_SpinningZ 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_15__ = pck;
 				// The locals are dynamic so they can be passed by ref to a worker that uses them
@@ -52,6 +52,7 @@ namespace StepBack.ActionFactories
 				// The loop runs until another backdrop is selected. Then it returns and the action
 				// ends. The layer added above stays in the raster after exit, since nothing here
 				// removes it.
+				var scene = new lissajousCurvesValues { canvas = N_canvas, ctx = N_ctx, x = N_x, y = N_y, speedX = N_speedX, speedY = N_speedY, points = N_points, numPoints = N_numPoints };
 				while (CurrentBackground == "BG_JsPort_SpinningZ")
 				{
 					// This polls for a new engine frame. It sleeps 15 ms per check so the thread
@@ -66,7 +67,7 @@ namespace StepBack.ActionFactories
 					// All state is passed by ref, so what the worker changes (position, speed,
 					// points) carries over to the next frame. These locals are the effect's only
 					// memory between redraws.
-					BG_JsPort_SpinningZ_Worker(ref N_canvas, ref N_ctx, ref N_x, ref N_y, ref N_speedX, ref N_speedY, ref N_points, ref N_numPoints);
+					lissajousCurves(ref scene);
 					// The flush comes after the worker so the layer shows the fully drawn frame.
 					// Swapping the two would show the previous frame's drawing.
 					N_ctx.flush(N_visualLayer_1_1, false);
@@ -76,7 +77,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_FIELD_SpiralGradient 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_28__ = pck;
 				dynamic N_cw = 0;
@@ -99,6 +100,7 @@ namespace StepBack.ActionFactories
 				N_offset = 5d;
 				N_speed = 0.05;
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				var scene = new myFloydSteinbergWithPatternValues { cw = N_cw, ch = N_ch, canvas = N_canvas, ctx = N_ctx, angle = N_angle, offset = N_offset, speed = N_speed };
 				while (CurrentBackground == "BG_JsPort_FIELD_SpiralGradient")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -107,7 +109,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_FIELD_SpiralGradient_Worker(ref N_cw, ref N_ch, ref N_canvas, ref N_ctx, ref N_angle, ref N_offset, ref N_speed);
+					floydSteinbergWithPatternAnimation(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -115,7 +117,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_FIELD_StarJunction 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_22__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -128,6 +130,7 @@ namespace StepBack.ActionFactories
 				N_ctx = new Canvas(N_canvas.Item1, N_canvas.Item2, "black");
 				N_angle = 0d;
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				var scene = new mapAreaValues { canvas = N_canvas, ctx = N_ctx, angle = N_angle };
 				while (CurrentBackground == "BG_JsPort_FIELD_StarJunction")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -136,7 +139,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_FIELD_StarJunction_Worker(ref N_canvas, ref N_ctx, ref N_angle);
+					matrixValues(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -144,7 +147,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_FIELD_StaticDiagonalBars 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_25__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -157,6 +160,7 @@ namespace StepBack.ActionFactories
 				N_ctx = new Canvas(N_canvas.Item1, N_canvas.Item2, "black");
 				N_waveOffsetX = 0d;
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				var scene = new windyDiagonalsValues { canvas = N_canvas, ctx = N_ctx, waveOffsetX = N_waveOffsetX };
 				while (CurrentBackground == "BG_JsPort_FIELD_StaticDiagonalBars")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -165,7 +169,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_FIELD_StaticDiagonalBars_Worker(ref N_canvas, ref N_ctx, ref N_waveOffsetX);
+					windyDiagonals(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -173,7 +177,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_FIELD_StaticScanlines 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_25__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -190,6 +194,7 @@ namespace StepBack.ActionFactories
 				N_waveSpeedX = 0.05;
 				N_waveSpeedY = 0.01;
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				var scene = new flashyBarsValues { canvas = N_canvas, ctx = N_ctx, waveSpeedX = N_waveSpeedX, waveSpeedY = N_waveSpeedY };
 				while (CurrentBackground == "BG_JsPort_FIELD_StaticScanlines")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -198,7 +203,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_FIELD_StaticScanlines_Worker(ref N_canvas, ref N_ctx, ref N_waveSpeedX, ref N_waveSpeedY);
+					flashyBars(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -206,7 +211,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_StaticScanlinesDarker 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_27__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -229,6 +234,7 @@ namespace StepBack.ActionFactories
 					N_pixels.push(N_pixel);
 				}
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				var scene = new qp { canvas = N_canvas, ctx = N_ctx, pixels = N_pixels };
 				while (CurrentBackground == "BG_JsPort_StaticScanlinesDarker")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -237,7 +243,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_StaticScanlinesDarker_Worker(ref N_canvas, ref N_ctx, ref N_pixels);
+					noiseSquares(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -245,7 +251,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_StaticWallJello 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_24__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -281,6 +287,7 @@ namespace StepBack.ActionFactories
 					}
 				}
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				var scene = new qq { canvas = N_canvas, ctx = N_ctx, frame = N_frame, wave = N_wave };
 				while (CurrentBackground == "BG_JsPort_StaticWallJello")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -289,7 +296,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_StaticWallJello_Worker(ref N_canvas, ref N_ctx, ref N_frame, ref N_wave);
+					DrawWaveBackground(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -297,7 +304,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_FIELD_StaticWaterfall 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_26__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -326,6 +333,10 @@ namespace StepBack.ActionFactories
 					}
 				}
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				dynamic scene = JS.Object();
+				scene.canvas = N_canvas;
+				scene.ctx = N_ctx;
+				scene.lines = N_lines;
 				while (CurrentBackground == "BG_JsPort_FIELD_StaticWaterfall")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -334,7 +345,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_FIELD_StaticWaterfall_Worker(ref N_canvas, ref N_ctx, ref N_lines);
+					DrawScanLines(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -342,7 +353,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_StretchContract 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_26__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -363,6 +374,13 @@ namespace StepBack.ActionFactories
 				N_xoffset = 0d;
 				N_yoffset = 0d;
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				dynamic scene = JS.Object();
+				scene.canvas = N_canvas;
+				scene.ctx = N_ctx;
+				scene.angle = N_angle;
+				scene.scale = N_scale;
+				scene.xoffset = N_xoffset;
+				scene.yoffset = N_yoffset;
 				while (CurrentBackground == "BG_JsPort_StretchContract")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -371,7 +389,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_StretchContract_Worker(ref N_canvas, ref N_ctx, ref N_angle, ref N_scale, ref N_xoffset, ref N_yoffset);
+					AnimatePattern(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -379,7 +397,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_FIELD_StretchyHole 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_24__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -400,6 +418,13 @@ namespace StepBack.ActionFactories
 				N_ySpeed = 0.05;
 				N_frameCount = 0;
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				dynamic scene = JS.Object();
+				scene.canvas = N_canvas;
+				scene.ctx = N_ctx;
+				scene.angle = N_angle;
+				scene.xSpeed = N_xSpeed;
+				scene.ySpeed = N_ySpeed;
+				scene.frameCount = N_frameCount;
 				while (CurrentBackground == "BG_JsPort_FIELD_StretchyHole")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -408,7 +433,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_FIELD_StretchyHole_Worker(ref N_canvas, ref N_ctx, ref N_angle, ref N_xSpeed, ref N_ySpeed, ref N_frameCount);
+					DrawOrbitingDots(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -416,7 +441,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_FIELD_StretchyStatic 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_25__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -429,6 +454,10 @@ namespace StepBack.ActionFactories
 				N_ctx = new Canvas(N_canvas.Item1, N_canvas.Item2, "black");
 				N_waveOffsetX = 0d;
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				dynamic scene = JS.Object();
+				scene.canvas = N_canvas;
+				scene.ctx = N_ctx;
+				scene.waveOffsetX = N_waveOffsetX;
 				while (CurrentBackground == "BG_JsPort_FIELD_StretchyStatic")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -437,7 +466,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_FIELD_StretchyStatic_Worker(ref N_canvas, ref N_ctx, ref N_waveOffsetX);
+					DrawNoiseWaves(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -445,7 +474,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_FIELD_StrongFire 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_23__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -462,6 +491,11 @@ namespace StepBack.ActionFactories
 				N_white = "White";
 				N_black = "Black";
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				dynamic scene = JS.Object();
+				scene.canvas = N_canvas;
+				scene.ctx = N_ctx;
+				scene.white = N_white;
+				scene.black = N_black;
 				while (CurrentBackground == "BG_JsPort_FIELD_StrongFire")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -470,7 +504,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_FIELD_StrongFire_Worker(ref N_canvas, ref N_ctx, ref N_white, ref N_black);
+					DrawWaves(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );
@@ -478,7 +512,7 @@ namespace StepBack.ActionFactories
 		
 		public Action<ScenePackage> BG_JsPort_FIELD_StrongSines 
 		{
-			get => new Action<StepBack.Background.BackgroundFunc.ScenePackage>((ScenePackage pck) => 
+			get => new Action<ScenePackage>((ScenePackage pck) => 
 			{
 				ScenePackage __PARAM_PACKAGE_1_25__ = pck;
 				dynamic N_canvas = new ValueTuple<int, int>(0, 0);
@@ -495,6 +529,11 @@ namespace StepBack.ActionFactories
 				N_angle = 0d;
 				N_phase = 0d;
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
+				dynamic scene = JS.Object();
+				scene.canvas = N_canvas;
+				scene.ctx = N_ctx;
+				scene.angle = N_angle;
+				scene.phase = N_phase;
 				while (CurrentBackground == "BG_JsPort_FIELD_StrongSines")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
@@ -503,7 +542,7 @@ namespace StepBack.ActionFactories
 						continue;
 					}
 					N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-					BG_JsPort_SpinningZ_FIELD_StrongSines_Worker(ref N_canvas, ref N_ctx, ref N_angle, ref N_phase);
+					DrawSineLines(ref scene);
 					N_ctx.flush(N_visualLayer_1_1, false);
 				}
 			} );

@@ -156,7 +156,7 @@ var ctx = new Canvas(canvasWidth, canvasHeight, "black");
 var points = JS.Array();
 for (var i = 0; i < 50; i++) {
 	// Seeds 50 points at whole-number coordinates inside the canvas.
-	points.push(SceneBackgroundActions.CreateVibratingPoint(JS.floor(JS.random() * canvas.Item1), JS.floor(JS.random() * canvas.Item2)));
+	points.push(SceneBackgroundActions.CreatePoint(JS.floor(JS.random() * canvas.Item1), JS.floor(JS.random() * canvas.Item2)));
 	
 }
 long lastFrame = GameEngine.Frame;
@@ -255,7 +255,7 @@ var pixelSize = 2;
 var pixels = JS.Array();
 // The first call passes false for the last argument; each frame after that passes redrawAble,
 // which is always true.
-SceneBackgroundActions.computeWaterfallPixels(pixels, pixelSize, color, color2, waveSpeed, false);
+SceneBackgroundActions.computeWaterfallPixels(pixels, pixelSize, color, color2, waveSpeed, false, ctx);
 long lastFrame = GameEngine.Frame;
 	int frameCount = 0;
 	var redrawAble = true;
@@ -266,7 +266,7 @@ long lastFrame = GameEngine.Frame;
 		}
 		lastFrame = GameEngine.Frame;
 		frameCount++;
-		SceneBackgroundActions.computeWaterfallPixels(pixels, pixelSize, color, color2, waveSpeed, redrawAble);
+		SceneBackgroundActions.computeWaterfallPixels(pixels, pixelSize, color, color2, waveSpeed, redrawAble, ctx);
 		ctx.flush(layer);
 		
 	}
@@ -502,11 +502,10 @@ long lastFrame = GameEngine.Frame;
 		}
 		lastFrame = GameEngine.Frame;
 		loopCount++;
-		// wiggleTreesPixels is given no canvas or layer, so ctx is only flushed here.
-		SceneBackgroundActions.wiggleTreesPixels(waveSpeed, color, color2, pixelSize);
-		SceneBackgroundActions.wiggleTreesPixels(waveSpeed, color, color2, pixelSize);
-		SceneBackgroundActions.wiggleTreesPixels(waveSpeed, color, color2, pixelSize);
-		SceneBackgroundActions.wiggleTreesPixels(waveSpeed, color, color2, pixelSize);
+		SceneBackgroundActions.wiggleTreesPixels(waveSpeed, color, color2, pixelSize, ctx);
+		SceneBackgroundActions.wiggleTreesPixels(waveSpeed, color, color2, pixelSize, ctx);
+		SceneBackgroundActions.wiggleTreesPixels(waveSpeed, color, color2, pixelSize, ctx);
+		SceneBackgroundActions.wiggleTreesPixels(waveSpeed, color, color2, pixelSize, ctx);
 		ctx.flush(layer);
 		
 	}
@@ -571,6 +570,74 @@ long lastFrame = GameEngine.Frame;
 		
 	}
 			}; }
-		
+
+		/// <summary>
+		/// The sixteen world colours of the renderer: DarkColor is the colour at half strength,
+		/// Reversed its opposite, both as "#rrggbb" for fillStyle.
+		/// </summary>
+		static class Owner { internal static class Engine { internal static class Renderer {
+			static readonly int[] palette = { 0x000000, 0x000080, 0x008000, 0x008080, 0x800000, 0x800080, 0x808000, 0xc0c0c0, 0x808080, 0x0000ff, 0x00ff00, 0x00ffff, 0xff0000, 0xff00ff, 0xffff00, 0xffffff };
+			internal static readonly (string DarkColor, string Reversed)[] worldColors = Array.ConvertAll(palette, c => ("#" + ((c >> 1) & 0x7f7f7f).ToString("x6"), "#" + (0xffffff - c).ToString("x6")));
+		} } }
+
+		/// <summary>
+		/// A falling stream: each call scrolls the column pattern down by waveSpeed, blends color
+		/// and color2 by a sine of the row, and paints pixelSize blocks. With redraw false only the
+		/// pixel list is built.
+		/// </summary>
+		static void computeWaterfallPixels(JsArray<dynamic> pixels, int pixelSize, int[] color, int[] color2, double waveSpeed, bool redraw, Canvas ctx)
+		{
+			pixels.Clear();
+			var t = JS.Date().now() / 1000.0 * waveSpeed * 10;
+			for (var x = 0; x < ctx.width; x += pixelSize)
+				for (var y = 0; y < ctx.height; y += pixelSize)
+				{
+					var k = (Math.Sin((y - t) / 3.0 + x * 0.7) + 1) / 2;
+					pixels.push(JS.Array(x, y, color[0] + (color2[0] - color[0]) * k));
+				}
+			if (!redraw) return;
+			foreach (dynamic p in pixels) ctx.fillRect(p[0], p[1], pixelSize, pixelSize, "black");
+			foreach (dynamic p in pixels) { ctx.currentDrawingColor = (byte)p[2]; ctx.fillRect(p[0], p[1], pixelSize, pixelSize); }
+		}
+
+		/// <summary>
+		/// Trees as vertical trunks in color2 on color, each swaying by a sine that runs at
+		/// waveSpeed; the wider pixelSize, the thicker the trunk.
+		/// </summary>
+		static void wiggleTreesPixels(double waveSpeed, int[] color, int[] color2, double pixelSize, Canvas ctx)
+		{
+			var t = JS.Date().now() / 1000.0 * waveSpeed;
+			ctx.currentDrawingColor = (byte)((color[0] + color[1] + color[2]) / 3);
+			ctx.fillRect(0, 0, ctx.width, ctx.height);
+			ctx.currentDrawingColor = (byte)((color2[0] + color2[1] + color2[2]) / 3);
+			for (var tree = 0; tree < 8; tree++)
+				for (var y = 0; y < ctx.height; y++)
+				{
+					var sway = Math.Sin(t * 2 + tree + y / 10.0) * (ctx.height - y) / 10;
+					ctx.fillRect(tree * 15 + 7 + sway, y, pixelSize, 1);
+				}
+		}
+
+		/// <summary>
+		/// One cell of a diamond pattern around center: the pattern index counts diamond rings of
+		/// four cells, shifted by the two offsets.
+		/// </summary>
+		static dynamic squarePixel(dynamic center, dynamic pos, dynamic yOffset, dynamic xOffset)
+		{
+			double d = Math.Abs(pos.x - center.x + xOffset * 10) + Math.Abs(pos.y - center.y + yOffset * 10);
+			dynamic cell = JS.Object();
+			cell.PatternIndex = (int)(d / 4) % 2;
+			return cell;
+		}
+
+		/// <summary>
+		/// A wave (algae blob) at x, y with its speed and size.
+		/// </summary>
+		static dynamic createWave(double x, double y, double speed, double size)
+		{
+			dynamic wave = JS.Object();
+			wave.x = x; wave.y = y; wave.speed = speed; wave.size = size;
+			return wave;
+		}
 	}
 }

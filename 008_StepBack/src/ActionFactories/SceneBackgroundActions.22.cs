@@ -208,6 +208,26 @@ namespace StepBack.ActionFactories
                         fdn();
                         ctx.flush(layer);
                     }
+
+                    // Every line moves its ends by its speed, marks the cells it crosses in
+                    // pixels, and the marked cells fade out.
+                    void fdn()
+                    {
+                        ctx.fillAll();
+                        foreach (dynamic line in lines)
+                        {
+                            line.x2 = (line.x2 + line.speed * 10) % w;
+                            line.y1 = (line.y1 + line.speed * 5) % h;
+                            for (double t = 0; t <= 1; t += 0.02)
+                                pixels[(int)(line.x1 + (line.x2 - line.x1) * t)][(int)(line.y1 + (line.y2 - line.y1) * t)] = 255;
+                        }
+                        for (int x = 0; x < w; x++)
+                            for (int y = 0; y < h; y++)
+                            {
+                                ctx.drawPixel(x, y, (byte)pixels[x][y]);
+                                pixels[x][y] = pixels[x][y] * 9 / 10;
+                            }
+                    }
                 };
             }
         }
@@ -474,11 +494,12 @@ namespace StepBack.ActionFactories
                     var canvas = (w, h);
                     var ctx = new Canvas(w, h);
 
-                    // The points list is created once and passed to bhd on every frame, so it
+                    // The points list is created once and passed to SceneBgDraw on every frame, so it
                     // keeps its contents across frames for as long as this background runs.
                     var points = JS.Array();
 
                     int f = 0;
+                    var scene = new SceneBgState { canvas = canvas, ctx = ctx, points = points };
                     bool flush = true;
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_DroppingWireDot))
@@ -491,7 +512,7 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        bhd(canvas, ctx, points);
+                        SceneBgDraw(ref scene);
                         ctx.flush(layer);
                     }
                 };
@@ -655,6 +676,90 @@ namespace StepBack.ActionFactories
                         ctx.flush(layer);
                     }
                 };
+            }
+        }
+
+        /// <summary>
+        /// Seconds on the wall clock, the phase for helpers that get no state of their own.
+        /// </summary>
+        static double bgClock => JS.Date().now() / 1000.0;
+
+        /// <summary>
+        /// Rows of glitch dashes; even rows slide right and odd rows slide left.
+        /// </summary>
+        static void bgv((int, int) canvas, Canvas ctx)
+        {
+            ctx.fillAll();
+            for (int y = 0; y < canvas.Item2; y += 2)
+            {
+                var shift = (int)(bgClock * 30 * (y % 4 == 0 ? 1 : -1)) % canvas.Item1;
+                for (int x = 0; x < canvas.Item1; x++)
+                    if ((x + shift + y * 7 + canvas.Item1) % 13 < 4 && JS.random() < 0.9) ctx.drawPixel(x, y, (byte)255);
+            }
+        }
+
+        /// <summary>
+        /// Particles in columns at 45 degrees, scrolling along the diagonal.
+        /// </summary>
+        static void bgw((int, int) canvas, Canvas ctx, dynamic state)
+        {
+            ctx.fillAll();
+            var offset = bgClock * 10 * state.speedX;
+            for (int x = 0; x < canvas.Item1; x++)
+                for (int y = 0; y < canvas.Item2; y++)
+                    if ((int)(x + y + offset) % 8 == 0 && (y + (int)offset) % state.waveHeight < 2) ctx.drawPixel(x, y, (byte)255);
+        }
+
+        /// <summary>
+        /// Drifting smoke: a value from crossing sines picks a dither pattern for every cell.
+        /// </summary>
+        static void bgy((int, int) canvas, Canvas ctx, byte[][] ditherPatterns)
+        {
+            var t = bgClock;
+            for (int x = 0; x < canvas.Item1; x++)
+                for (int y = 0; y < canvas.Item2; y++)
+                {
+                    var v = (Math.Sin(x / 9.0 + t) + Math.Sin(y / 7.0 - t * 0.7) + Math.Sin((x + y) / 13.0 + t * 0.3) + 3) / 6;
+                    var pattern = ditherPatterns[(int)(v * (ditherPatterns.Length - 1))];
+                    var on = pattern.Length == 1 ? pattern[0] : pattern[(y % 3) * 3 + x % 3];
+                    ctx.drawPixel(x, y, (byte)(on * 255));
+                }
+        }
+
+        /// <summary>
+        /// A grid of lines every gap cells, scrolling down and to the right.
+        /// </summary>
+        static void bgGrid((int, int) canvas, Canvas ctx, int gap)
+        {
+            ctx.fillAll();
+            var offset = (int)(bgClock * 8);
+            for (int x = 0; x < canvas.Item1; x++)
+                for (int y = 0; y < canvas.Item2; y++)
+                    if ((x - offset + 1000 * gap) % gap == 0 || (y - offset + 1000 * gap) % gap == 0) ctx.drawPixel(x, y, (byte)255);
+        }
+
+        static void bgz((int, int) canvas, Canvas ctx) => bgGrid(canvas, ctx, 10);
+
+        /// <summary>
+        /// The same grid as bgz, with the lines closer together.
+        /// </summary>
+        static void bha((int, int) canvas, Canvas ctx) => bgGrid(canvas, ctx, 5);
+
+        /// <summary>
+        /// A checkered floor in perspective that moves towards the viewer.
+        /// </summary>
+        static void bhb((int, int) canvas, Canvas ctx)
+        {
+            ctx.fillAll();
+            var t = bgClock * 4;
+            for (int y = canvas.Item2 / 3; y < canvas.Item2; y++)
+            {
+                var depth = 200.0 / (y - canvas.Item2 / 3 + 1);
+                for (int x = 0; x < canvas.Item1; x++)
+                {
+                    var u = (x - canvas.Item1 / 2) * depth / 20;
+                    if (((int)Math.Floor(u) + (int)Math.Floor(depth + t)) % 2 == 0) ctx.drawPixel(x, y, (byte)(255 - depth * 2));
+                }
             }
         }
     }

@@ -588,13 +588,13 @@ internal partial class SceneBackgroundActions
 
             var layers = new JsArray<object>();                   // Створюємо порожній масив layers
 
-            layers.push(LayerOne());  // push — додаємо перший шар у масив
+            layers.push(setMagicCircle());  // push — додаємо перший шар у масив
 
-            layers.push(LayerTwo());  // Другий шар з іншими параметрами
+            layers.push(setCircleParticles());  // Другий шар з іншими параметрами
 
-            layers.push(LayerThree()); // Третій шар ще повільніший
+            layers.push(setGreenLineParticles()); // Третій шар ще повільніший
 
-            layers.push(LayerFour()); // Четвертий шар найповільніший
+            layers.push(setSmallStarParticles()); // Четвертий шар найповільніший
 
 
             // ✨ ДОДАЄМО PARTICLE EFFECT
@@ -623,8 +623,10 @@ internal partial class SceneBackgroundActions
             char[][] prevFrame = null;
 
             // Setup runs once before the loop, using the layers and grids already built.
-            // UpdateParallax then changes the same objects by ref on every frame.
-            SetupParallax(ref ctx, ref layers, ref spatialGrids);
+            // DrawCameraParticles then changes the same objects on every frame.
+            var setup = new SceneBackground { layers = layers, spatialGrids = spatialGrids, cw = cw, ch = ch };
+            UpdateGridCamera(ref setup);
+            var parallax = new ua { ctx = ctx, canvas = canvas, layers = layers, spatialGrids = spatialGrids, cw = cw, ch = ch, prevCamX = prevCamX, prevCamY = prevCamY, hadDashAbility = hadDashAbility, hasPerformedDash = hasPerformedDash, dashStartedInAir = dashStartedInAir, prevPlayerInDash = prevPlayerInDash, prevPlayerVelocityY = prevPlayerVelocityY, prevPlayerPushY = prevPlayerPushY };
 
             long prevEngineFrame = GameEngine.Frame;
             while (CurrentBackground == "BG_JsPort_FIELD_ParallaxDepth")
@@ -636,19 +638,19 @@ internal partial class SceneBackgroundActions
                 }
                 prevEngineFrame = GameEngine.Frame;
 
-                UpdateParallax(ref ctx, ref layers, ref spatialGrids,
-                    ref prevCamX, ref prevCamY, ref hadDashAbility, ref hasPerformedDash, ref dashStartedInAir,
-                    ref prevPlayerInDash, ref prevPlayerVelocityY, ref prevPlayerPushY);
+                DrawCameraParticles(ref parallax);
+                prevCamX = parallax.prevCamX; prevCamY = parallax.prevCamY;
+                hadDashAbility = parallax.hadDashAbility; hasPerformedDash = parallax.hasPerformedDash; dashStartedInAir = parallax.dashStartedInAir;
 
-                // The player state is read again after UpdateParallax, so the clear and trail
+                // The player state is read again after DrawCameraParticles, so the clear and trail
                 // choices use the values for this frame. Item1 and Item2 are compared with the
-                // camera values, and Items 5, 6, 7, 9 and 10 are unpacked below.
-                var playerState = ReadPlayerState();
-                bool isTeleporting = playerState.Item5;
-                double playerPushY = playerState.Item6;
-                double playerVelocityY = playerState.Item7;
-                double playerSpeedX = playerState.Item10;
-                int playerActionState = playerState.Item9;
+                // camera values.
+                var playerState = GetRunnerState();
+                bool isTeleporting = playerState.inDash;
+                double playerPushY = playerState.pushY;
+                double playerVelocityY = playerState.velocityY;
+                double playerSpeedX = playerState.Item8.velocityX;
+                int playerActionState = playerState.Item8.tempNoGravity;
 
                 // ✨ Conditions for full screen clear:
                 // 1. PlayerActionState == 0 (player stopped)
@@ -657,7 +659,7 @@ internal partial class SceneBackgroundActions
                 bool shouldClearScreen = playerActionState <= 0 && !isTeleporting &&
                     JS.abs(playerVelocityY) < 0.01 && JS.abs(playerPushY) < 0.01;
 
-                // The deltas are measured against prevCamX and prevCamY, which UpdateParallax
+                // The deltas are measured against prevCamX and prevCamY, which DrawCameraParticles
                 // updates by ref earlier in the same iteration. Moving this read above that call
                 // would compare against last frame's stored values instead.
                 double camDeltaX = playerState.Item1 - prevCamX;
@@ -820,6 +822,159 @@ internal partial class SceneBackgroundActions
     }
 
 
+    // The scroll scenes below get the canvas (and a few values) by ref; what moves without a
+    // value of its own takes its phase from the wall clock (bgClock, seconds).
+
+    /// <summary>Blobs that melt downwards from the top, turning with angle.</summary>
+    static void MeltedForms(ref Canvas ctx, ref double angle, string black, string white)
+    {
+        ctx.fillRect(0, 0, ctx.width, ctx.height, black);
+        angle += 0.03;
+        for (var x = 0; x < ctx.width; x++)
+        {
+            var drip = (Math.Sin(x / 7.0 + angle) + Math.Sin(x / 3.0 - angle * 1.7) * 0.5 + 1.5) * ctx.height / 4;
+            ctx.fillRect(x, 0, 1, drip, white);
+        }
+    }
+
+    /// <summary>One flickering fire line from the bottom at a random column.</summary>
+    static void RandomFireLine(ref Canvas ctx)
+    {
+        ctx.fillRect(0, 0, ctx.width, ctx.height, "black");
+        var x = JS.random() * ctx.width;
+        var top = ctx.height / 2 + Math.Sin(bgClock * 2) * ctx.height / 3;
+        for (var y = ctx.height - 1; y > top; y--) ctx.drawPixel(x + (JS.random() - 0.5) * 3, y, (byte)(255 * (y - top) / (ctx.height - top)));
+    }
+
+    /// <summary>A particle at a random column below the bottom edge, with its own speed.</summary>
+    static dynamic WavePoint(ref (int, int) canvas)
+    {
+        dynamic p = JS.Object();
+        p.x = JS.random() * canvas.Item1;
+        p.y = canvas.Item2 + JS.random() * canvas.Item2;
+        p.speed = JS.random() * 2 + 0.5;
+        return p;
+    }
+
+    /// <summary>The particles race upwards, swaying, and start again from the bottom.</summary>
+    static void ParticleRace(ref Canvas ctx, JsArray<dynamic> wavePoints)
+    {
+        ctx.fillAll();
+        foreach (var p in wavePoints)
+        {
+            p.y -= p.speed;
+            if (p.y < 0) p.y = ctx.height + JS.random() * 10;
+            ctx.fillRect(p.x + Math.Sin(p.y / 5.0) * 2, p.y, 1, 3, "white");
+        }
+    }
+
+    /// <summary>A sine wave of particles over a row of platforms, moving by offset.</summary>
+    static void WavesAndPlatforms(ref Canvas ctx, double waveHeight, ref double offset)
+    {
+        ctx.fillAll();
+        offset += 0.1;
+        for (var x = 0; x < ctx.width; x++)
+        {
+            ctx.drawPixel(x, ctx.height / 3 + Math.Sin(x / 8.0 + offset) * waveHeight, (byte)255);
+            if ((x + (int)(offset * 5)) % 20 < 12) ctx.drawPixel(x, ctx.height * 3 / 4, (byte)160);
+        }
+    }
+
+    /// <summary>Rib-like vertical stripes that bend with a sine and scroll by the offsets.</summary>
+    static void ScrollingRibs(ref Canvas ctx, ref double xOff, ref double yOff, double amp, double speedX, double speedY)
+    {
+        ctx.fillAll();
+        xOff += speedX; yOff += speedY;
+        for (var y = 0; y < ctx.height; y++)
+            for (var x = 0; x < ctx.width; x++)
+                if ((int)(x + xOff + Math.Sin(y / 6.0 + yOff) * amp + 1000) % 8 < 2) ctx.drawPixel(x, y, (byte)255);
+    }
+
+    /// <summary>The noise table scrolled sideways by offset, lit where its value is positive.</summary>
+    static void StaticSync(ref Canvas ctx, ref int offset, JsArray<object> wave)
+    {
+        offset = (offset + 1) % wave.Count;
+        for (var x = 0; x < ctx.width; x++)
+        {
+            dynamic column = wave[(x + offset) % wave.Count];
+            for (var y = 0; y < ctx.height; y++) ctx.drawPixel(x, y, column[y] > 0 ? (byte)255 : (byte)0);
+        }
+    }
+
+    /// <summary>The phase one step further, kept within a full turn.</summary>
+    static double progressWavePhaseHorizont(double wavePhase) => (wavePhase + 0.1) % (2 * Math.PI);
+
+    /// <summary>A flat band of random heights, like a bar chart of noise.</summary>
+    static void StatisticalWaveFlat(ref Canvas ctx)
+    {
+        ctx.fillAll();
+        for (var x = 0; x < ctx.width; x++)
+            ctx.fillRect(x, ctx.height / 2 - JS.random() * 4, 1, JS.random() * 8, "white");
+    }
+
+    /// <summary>Smoke puffs rising from the bottom at the given speed, fading out as they rise.</summary>
+    static void SmokeTrail(ref Canvas ctx, double speed)
+    {
+        ctx.fillAll();
+        var t = bgClock * speed * 100;
+        for (var i = 0; i < 30; i++)
+        {
+            var y = ctx.height - (t + i * 7) % ctx.height;
+            ctx.currentDrawingColor = (byte)(255 * y / ctx.height);
+            ctx.RAW_arc_fill(ctx.width / 2 + Math.Sin(y / 8.0 + i) * 15, y, 1 + (ctx.height - y) / 15, 0, 2 * Math.PI);
+        }
+    }
+
+    /// <summary>Static lines that roll like a television losing vertical hold.</summary>
+    static void StaticLinesVhold(ref Canvas ctx, double angle, double speed)
+    {
+        ctx.fillAll();
+        var roll = (bgClock * speed * 20 + angle) % ctx.height;
+        for (var y = 0; y < ctx.height; y++)
+        {
+            if (Math.Abs(y - roll) < 3) continue;
+            for (var x = 0; x < ctx.width; x++) if (JS.random() < 0.3) ctx.drawPixel(x, y, (byte)(JS.random() * 255));
+        }
+    }
+
+    /// <summary>A point that bounces around the canvas, tracing a thin line behind it.</summary>
+    static void ThinLineGraph(ref Canvas ctx, ref double x, ref double y, ref double dx, ref double dy)
+    {
+        if (x + dx < 0 || x + dx >= ctx.width) dx = -dx;
+        if (y + dy < 0 || y + dy >= ctx.height) dy = -dy;
+        ctx.drawLine(x, y, x + dx, y + dy, 1);
+        x += dx; y += dy;
+    }
+
+    /// <summary>Fast horizontal streaks along the bottom edge.</summary>
+    static void UnderSideHorizontalFast(ref Canvas ctx)
+    {
+        ctx.fillAll();
+        var shift = bgClock * 80;
+        for (var y = ctx.height * 2 / 3; y < ctx.height; y += 2)
+            for (var x = 0; x < ctx.width; x++)
+                if ((int)(x + shift * (y % 4 + 1)) % 15 < 6) ctx.drawPixel(x, y, (byte)255);
+    }
+
+    /// <summary>Sine lines drifting up the canvas.</summary>
+    static void WavyLinesGoingUp(ref Canvas ctx)
+    {
+        ctx.fillAll();
+        var rise = bgClock * 10;
+        for (var line = 0; line < ctx.height; line += 8)
+            for (var x = 0; x < ctx.width; x++)
+                ctx.drawPixel(x, (line - rise % 8 + ctx.height) % ctx.height + Math.Sin(x / 6.0 + line) * 2, (byte)255);
+    }
+
+    /// <summary>Soft white smoke in a window, drawn as a crossing of sines.</summary>
+    static void WhiteWindowSmoke(ref Canvas ctx)
+    {
+        var t = bgClock;
+        for (var x = 0; x < ctx.width; x++)
+            for (var y = 0; y < ctx.height; y++)
+                ctx.drawPixel(x, y, 128 + 127 * Math.Sin(x / 10.0 + t) * Math.Sin(y / 7.0 - t * 0.8));
+    }
+
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
@@ -841,7 +996,7 @@ internal partial class SceneBackgroundActions
     {
         public dynamic target;
         public dynamic path;
-        public List<dynamic> pointWatch;
+        public List<MutableCharWatch> pointWatch;
         public dynamic skipDraw;
         public CharLayer WorkLayer;
         public dynamic pck;

@@ -27,7 +27,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
         {
             // All per-run animation state lives in this instance. Selecting the background again
             // starts from fresh state.
-            var local = new BG_BlackHoleFlare();
+            var local = new jb();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -50,8 +50,8 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
             for (var i = 0; i < 1000; i++)
             {
                 var star = JS.Object();
-                star.x = JS.floor(JS.random() * local.canvas.width);
-                star.y = JS.floor(JS.random() * local.canvas.height);
+                star.x = JS.floor(JS.random() * local.canvas.Item1);
+                star.y = JS.floor(JS.random() * local.canvas.Item2);
                 star.z = JS.floor(JS.random() * 10) + 5;
                 star.w = JS.floor(JS.random() * 10) + 5;
                 local.points.push(star);
@@ -79,7 +79,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                DrawProjectedPoints(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -95,7 +95,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
         // one redraw per engine tick until CurrentBackground changes.
         get => (pck) =>
         {
-            var local = new BG_CircleCU();
+            var local = new jo();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -105,7 +105,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
             var (width, height) = local.canvas = (119, 58);
             local.ctx = new Canvas(width, height, "black");
             // The angle starts at 0, the radius at 10 canvas units, and the angle advances by
-            // speed 0.01 per step inside ActualBackgroundLoop.
+            // speed 0.01 per step inside DrawSwirlBackground.
             local.angle = 0;
             local.radius = 10;
             local.speed = 0.01;
@@ -121,7 +121,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                DrawSwirlBackground(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -193,7 +193,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_CirculatingBalls();
+            var local = new jr();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -221,7 +221,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                atd(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -235,7 +235,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_DancingCrosses();
+            var local = new js();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -256,7 +256,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                atg(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -270,7 +270,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_DepthCircleLoop();
+            var local = new jt();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -292,11 +292,11 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                // ActualBackgroundLoop is called three times per engine tick, so this animation
+                // ath is called three times per engine tick, so this animation
                 // moves three steps per shown frame. Only the last step's canvas is flushed.
-                local.ActualBackgroundLoop();
-                local.ActualBackgroundLoop();
-                local.ActualBackgroundLoop();
+                ath(ref local);
+                ath(ref local);
+                ath(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -310,7 +310,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_FireSnake();
+            var local = new ju();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -330,9 +330,9 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
             // stars above, these are not floored.
             for (var i = 0; i < 100; i++)
             {
-                double x = JS.random() * local.canvas.width;
-                double y = JS.random() * local.canvas.height;
-                local.fireParticles.push(local.CreateFireParticle(x, y));
+                double x = JS.random() * local.canvas.Item1;
+                double y = JS.random() * local.canvas.Item2;
+                local.fireParticles.push(ati(x, y));
             }
             var frameCounter = GameEngine.Frame;
             while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_FireSnake") // a new one is created if the background gets swapped out
@@ -347,7 +347,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frame++;
                 // Both canvases are drawn in one step and flushed right after, so the two layers
                 // always show the same step.
-                local.ActualBackgroundLoop();
+                DrawFrame(ref local);
                 // ready to flush canvas to target
                 local.fireLayer.flush(raster, false);
                 local.ctx.flush(raster, true);
@@ -362,7 +362,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_HexagonsPerspective();
+            var local = new registeredActions_WaterLoop_Info();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -385,7 +385,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                backgroundActions_WaterLoop(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -399,7 +399,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_HyperFlower();
+            var local = new registeredActions_PolarZen_Info();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -424,7 +424,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                backgroundActions_PolarZen(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -438,7 +438,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_ObstructedCircle();
+            var local = new registeredActions_PlasmaP_Info();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -459,7 +459,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                backgroundActions_PlasmaP(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -473,7 +473,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_ParticleOrbitsSpaz();
+            var local = new registeredActions_OrbitalMind_Info();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -499,7 +499,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                backgroundActions_OrbitalMind(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -513,7 +513,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_PhasingBlobDiagonalLines();
+            var local = new registeredActions_LiquidHarmony_Info();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -523,7 +523,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
             var (width, height) = local.canvas = (119, 58);
             local.ctx = new Canvas(width, height, "black");
             // The x and y speeds have opposite signs, so the blob starts moving diagonally up-left
-            // or down-right, depending on how ActualBackgroundLoop applies y.
+            // or down-right, depending on how backgroundActions_LiquidHarmony applies y.
             local.speedX = -1;
             local.speedY = 1;
             local.speed = 0.1;
@@ -540,7 +540,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                backgroundActions_LiquidHarmony(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -554,7 +554,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_RotatingBallsInCircle();
+            var local = new registeredActions_SpinningParticles_Info();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -564,8 +564,8 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
             var (width, height) = local.canvas = (119, 58);
             local.ctx = new Canvas(width, height, "black");
             local.angle = 0;
-            // The particle count is fixed at 100 when the background starts. ActualBackgroundLoop
-            // reads it from the local state.
+            // The particle count is fixed at 100 when the background starts.
+            // backgroundActions_SpinningParticles reads it from the local state.
             local.particleCount = 100;
             int frame = 0;
             var frameCounter = GameEngine.Frame;
@@ -579,7 +579,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                backgroundActions_SpinningParticles(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -593,7 +593,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_RotatingParticleSquares();
+            var local = new registeredActions_FractalFire_Info();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -618,7 +618,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                backgroundActions_FractalFire(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -632,7 +632,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new BG_RotatingSquares();
+            var local = new registeredActions_MicCheck_Info();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -655,7 +655,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                local.ActualBackgroundLoop();
+                backgroundActions_MicCheck(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -663,4 +663,35 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
         };
     }
     #endregion BG_JsPort_CIRCLE_RotatingSquares
+
+    /// <summary>
+    /// State of CircleRing: the ring's points (x, y, z) and its two turning angles.
+    /// </summary>
+    internal class BG_CircleRing
+    {
+        public Canvas ctx;
+        public (int width, int height) canvas;
+        public double angleX;
+        public double angleY;
+        public JsArray<object?> points;
+
+        /// <summary>
+        /// One frame: turns the ring about both axes and plots every point in perspective,
+        /// nearer points brighter.
+        /// </summary>
+        public void ActualBackgroundLoop()
+        {
+            ctx.fillAll();
+            angleX += 0.02;
+            angleY += 0.01;
+            foreach (dynamic p in points)
+            {
+                double y = p.y * JS.cos(angleX) - p.z * JS.sin(angleX);
+                double z = p.y * JS.sin(angleX) + p.z * JS.cos(angleX);
+                double x = p.x * JS.cos(angleY) + z * JS.sin(angleY);
+                z = z * JS.cos(angleY) - p.x * JS.sin(angleY) + 200;
+                ctx.drawPixel(canvas.width / 2 + x * 100 / z, canvas.height / 2 + y * 50 / z, 255 * 150 / z);
+            }
+        }
+    }
 }

@@ -75,6 +75,7 @@ namespace StepBack.ActionFactories
                     var rotation = 0d;
                     var num = 0;
                     var running = true;
+                    var scene = new ki { ctx = ctx, canvas = canvas, torusMajorRadius = torusMajorRadius, rotation = rotation };
                     long lastFrame = GameEngine.Frame;
                     // This scene shares its drawing function with the CIRCLE variant but stops on
                     // its own background name, so only one of the two loops runs at a time.
@@ -85,7 +86,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        JS_SpinningHollowMoon(ref ctx);
+                        auc(ref scene);
                         ctx.flush(bg);
                     }
                 };
@@ -131,6 +132,7 @@ namespace StepBack.ActionFactories
                     var radius = 30d;
                     var num = 0;
                     var running = true;
+                    var scene = new kt { ctx = ctx, canvas = canvas, angle = angle, radius = radius };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_BlackHole") {
                         if (GameEngine.Frame == lastFrame) {
@@ -139,7 +141,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        JS_BlackHole(ref ctx);
+                        ava(ref scene);
                         ctx.flush(bg);
                     }
                 };
@@ -212,6 +214,7 @@ namespace StepBack.ActionFactories
                     var angle = 0d;
                     var num = 0;
                     var running = true;
+                    var scene = new kh { ctx = ctx, canvas = canvas, angle = angle };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpinningFlower") {
                         if (GameEngine.Frame == lastFrame) {
@@ -220,7 +223,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        JS_SpinningFlower(ref ctx);
+                        aub(ref scene);
                         ctx.flush(bg);
                     }
 
@@ -437,6 +440,7 @@ namespace StepBack.ActionFactories
                     var laserOffset = 0d;
                     var num = 0;
                     var running = true;
+                    var scene = new kg { ctx = ctx, canvas = canvas, waveOffset = waveOffset, waveSpeed = waveSpeed, waveHeight = waveHeight, bubbleCount = bubbleCount, bubbleOffset = bubbleOffset, bubbleSpeed = bubbleSpeed, bubbleSize = bubbleSize, laserOffset = laserOffset, laserSpeed = laserSpeed };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpinningBlocksWaves") {
                         if (GameEngine.Frame == lastFrame) {
@@ -445,7 +449,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        JS_SpinningBlocksWaves(ref ctx);
+                        aua(ref scene);
                         ctx.flush(bg);
                     }
 
@@ -530,6 +534,7 @@ namespace StepBack.ActionFactories
                     var rotation = 0d;
                     var num = 0;
                     var running = true;
+                    var scene = new ki { ctx = ctx, canvas = canvas, torusMajorRadius = torusMajorRadius, rotation = rotation };
                     long lastFrame = GameEngine.Frame;
                     // The same drawing as the FIELD moon scene, selected under a different name.
                     // Each loop checks only its own name.
@@ -540,7 +545,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        JS_SpinningHollowMoon(ref ctx);
+                        auc(ref scene);
                         ctx.flush(bg);
                     }
                 };
@@ -560,6 +565,7 @@ namespace StepBack.ActionFactories
                     var angle = 0d;
                     var num = 0;
                     var running = true;
+                    var scene = new kh { ctx = ctx, canvas = canvas, angle = angle };
                     long lastFrame = GameEngine.Frame;
                     // Shares its drawing function with the FIELD spinning flower, and is kept
                     // running by this name only.
@@ -570,7 +576,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        JS_SpinningFlower(ref ctx);
+                        aub(ref scene);
                         ctx.flush(bg);
                     }
 
@@ -632,6 +638,7 @@ namespace StepBack.ActionFactories
                     var radius = 10d;
                     var num = 0;
                     var running = true;
+                    var scene = new registeredActions_PulsatingLights_Info { ctx = ctx, canvas = canvas, radius = radius, x = x, dx = dx, y = y, dy = dy };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpazzyCircleBalls") {
                         if (GameEngine.Frame == lastFrame) {
@@ -640,7 +647,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        JS_SpazzyCircleBalls(ref ctx);
+                        backgroundActions_PulsatingLights(ref scene);
                         ctx.flush(bg);
                     }
 
@@ -663,6 +670,7 @@ namespace StepBack.ActionFactories
 
                     var num = 0;
                     var running = true;
+                    var scene = new ln { ctx = ctx, canvas = canvas, points = points };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpiderYoyo") {
                         if (GameEngine.Frame == lastFrame) {
@@ -671,7 +679,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        JS_SpiderYoyo(ref ctx);
+                        atz(ref scene);
 
                         // After every 4000 drawn frames, the canvas is painted black and the point
                         // list is replaced with an empty one, so accumulated drawing starts over.
@@ -687,7 +695,7 @@ namespace StepBack.ActionFactories
                                 width: canvas.Item1,
                                 height: canvas.Item2
                             );
-                            points = JS.Array();
+                            scene.points = JS.Array();
                         }
                         // The flush comes after the possible clear, so the frame that triggers a
                         // reset is shown already blank.
@@ -699,5 +707,125 @@ namespace StepBack.ActionFactories
         }
 #endregion CIRCLE SCENES
 
+        // The JS_ scenes get only the canvas, so they take their phase from the wall clock
+        // (bgClock, seconds) and draw a whole frame on every call.
+
+        /// <summary>Vertical bars of random length bursting out of the middle row.</summary>
+        static void JS_BarCodeExplosion(ref Canvas ctx)
+        {
+            ctx.fillAll();
+            var spread = (bgClock * 20) % ctx.height;
+            for (var x = 0; x < ctx.width; x += 2)
+            {
+                var len = JS.random() * spread;
+                ctx.drawLine(x, ctx.height / 2 - len / 2, x, ctx.height / 2 + len / 2, 1);
+            }
+        }
+
+        /// <summary>A white field with a black spot that wanders across it.</summary>
+        static void JS_BlackSpot(ref Canvas ctx)
+        {
+            ctx.fillRect(0, 0, ctx.width, ctx.height, "gray");
+            ctx.currentDrawingColor = 0;
+            ctx.RAW_arc_fill(ctx.width / 2 + Math.Cos(bgClock) * 40, ctx.height / 2 + Math.Sin(bgClock * 1.3) * 18, 8, 0, 2 * Math.PI);
+        }
+
+        /// <summary>Vertical bars whose heights follow a travelling sine.</summary>
+        static void JS_BarWaves(ref Canvas ctx)
+        {
+            ctx.fillAll();
+            for (var x = 0; x < ctx.width; x += 3)
+            {
+                var h = (Math.Sin(x / 10.0 + bgClock * 3) + 1) * ctx.height / 4;
+                ctx.fillRect(x, ctx.height - h, 2, h, "white");
+            }
+        }
+
+        /// <summary>Specks rushing out of the deep, brighter as they come closer.</summary>
+        static void JS_AbyssSpace(ref Canvas ctx)
+        {
+            ctx.fillAll();
+            for (var i = 0; i < 150; i++)
+            {
+                var z = 1 - (bgClock * 0.3 + i * 0.618) % 1;
+                var a = i * 2.399;
+                ctx.drawPixel(ctx.width / 2 + Math.Cos(a) * 8 / z, ctx.height / 2 + Math.Sin(a) * 4 / z, 255 * (1 - z));
+            }
+        }
+
+        /// <summary>A big square that hides behind a glitter of random dots and shows again.</summary>
+        static void JS_BigSquareHideGlittering(ref Canvas ctx)
+        {
+            ctx.fillAll();
+            var size = Math.Abs(Math.Sin(bgClock)) * 40;
+            ctx.strokeStyle = "white";
+            ctx.strokeRect(ctx.width / 2 - size, ctx.height / 2 - size / 2, size * 2, size);
+            for (var i = 0; i < 300; i++) ctx.drawPixel(JS.random() * ctx.width, JS.random() * ctx.height, (byte)255);
+        }
+
+        /// <summary>Horizontal bars that climb up the screen and come back in at the bottom.</summary>
+        static void JS_BarsMarchingUp(ref Canvas ctx)
+        {
+            ctx.fillAll();
+            var offset = (bgClock * 10) % 8;
+            for (var y = ctx.height - offset; y > 0; y -= 8)
+                for (var x = 0; x < ctx.width; x++)
+                    ctx.fillRect(x, y + Math.Sin(x / 8.0 + bgClock) * 2, 1, 3, "white");
+        }
+
+        /// <summary>Rings from the top-left corner that pulse outwards like a beeper.</summary>
+        static void JS_BeeperSpiral(ref Canvas ctx)
+        {
+            for (var x = 0; x < ctx.width; x++)
+                for (var y = 0; y < ctx.height; y++)
+                    ctx.drawPixel(x, y, Math.Sin(Math.Sqrt(x * x + y * y) - bgClock * 5) > 0 ? (byte)255 : (byte)0);
+        }
+
+        /// <summary>A wheel with spokes that turns.</summary>
+        static void JS_RotatingWheel(ref Canvas ctx)
+        {
+            ctx.fillAll();
+            ctx.strokeCircle(ctx.width / 2, ctx.height / 2, 25, "white");
+            for (var i = 0; i < 8; i++)
+            {
+                var a = bgClock + i * Math.PI / 4;
+                ctx.drawLine(ctx.width / 2, ctx.height / 2, ctx.width / 2 + Math.Cos(a) * 25, ctx.height / 2 + Math.Sin(a) * 25, 1);
+            }
+        }
+
+        /// <summary>A disc with spikes round its edge that turns.</summary>
+        static void JS_SpinningSpikeDisc(ref Canvas ctx)
+        {
+            ctx.fillAll();
+            for (var i = 0; i < 16; i++)
+            {
+                var a = bgClock * 2 + i * Math.PI / 8;
+                var r = i % 2 == 0 ? 26 : 16;
+                ctx.drawLine(ctx.width / 2 + Math.Cos(a) * 16, ctx.height / 2 + Math.Sin(a) * 8, ctx.width / 2 + Math.Cos(a) * r * 2, ctx.height / 2 + Math.Sin(a) * r, 1);
+            }
+        }
+
+        /// <summary>A square and a circle moving round each other.</summary>
+        static void JS_SquareCircleRotate(ref Canvas ctx)
+        {
+            ctx.fillAll();
+            var x = Math.Cos(bgClock * 2) * 30;
+            var y = Math.Sin(bgClock) * 15;
+            ctx.strokeStyle = "white";
+            ctx.strokeRect(ctx.width / 2 + x - 8, ctx.height / 2 + y - 4, 16, 8);
+            ctx.strokeCircle(ctx.width / 2 - x, ctx.height / 2 - y, 6, "white");
+        }
+
+        /// <summary>A line that splits into more and more petals and folds back.</summary>
+        static void JS_SplittingLineFlower(ref Canvas ctx)
+        {
+            ctx.fillAll();
+            var n = 1 + (int)(bgClock % 12);
+            for (var i = 0; i < n; i++)
+            {
+                var a = i * Math.PI / n + bgClock * 0.3;
+                ctx.drawLine(ctx.width / 2 - Math.Cos(a) * 50, ctx.height / 2 - Math.Sin(a) * 25, ctx.width / 2 + Math.Cos(a) * 50, ctx.height / 2 + Math.Sin(a) * 25, 1);
+            }
+        }
     }
 }

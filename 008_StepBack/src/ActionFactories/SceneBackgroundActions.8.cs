@@ -2,6 +2,7 @@ using StepBack.Game;
 using StepBack.Helpers;
 using StepBack.Rendering;
 using Math = System.Math;
+using static StepBack.Helpers.JS.Color;
 
 namespace StepBack.ActionFactories
 {
@@ -21,6 +22,8 @@ namespace StepBack.ActionFactories
 		var o  = JS.Object();
 		o.x = JS.random() * (canvas.Item1 - 1);
 		o.y = JS.random() * canvas.Item2;
+		// Unlit until the first flash; an unset member cannot be read from a script-style object.
+		o.c = "black";
 		wave.push(o);
 	}
 	var f           = 0;
@@ -681,7 +684,8 @@ namespace StepBack.ActionFactories
 			ctx.fillRect(0, 0, canvas.Item1, canvas.Item2);
 		}
 
-	    // draw
+	    // draw, reading the palette back from the canvas's own top row
+	    var imgdata = ctx.pixelBuffer[0];
 	    for (var y=0;y<canvas.Item2;y++) {
 	        // x runs three cells beyond each side, and after the +3 shift drawing spans 0 to 124
 	        // plus t % 3.
@@ -760,9 +764,9 @@ namespace StepBack.ActionFactories
 		// Texture
 		var n = 5500;
 		var size = JS.sqrt(ctx.canvas.width * ctx.canvas.height);
-		for(var x = 0; x < ctx.canvas.width; x += size / 200)
+		for(var x = 0d; x < ctx.canvas.width; x += size / 200)
 		{
-			for(var y = 0; y < ctx.canvas.height; y += size / 1700)
+			for(var y = 0d; y < ctx.canvas.height; y += size / 1700)
 			{
 				ctx.fillStyle = JS.Array("white", "black", "white", "#D1E8F7").getRandom();
 				ctx.rect(x, y, JS.random() * size / 400, JS.random() * size / 100);

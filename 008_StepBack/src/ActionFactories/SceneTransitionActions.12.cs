@@ -564,6 +564,11 @@ namespace StepBack.ActionFactories
 			}
 		}
 
+		/// <summary>
+		/// Runs a fullscreen microprogram frame by frame at its origin until it stops executing.
+		/// </summary>
+		public Action<ScenePackage> TR_ExecuteMicroprogramFullscreen => ExecuteMicroprogramFullscreenTransition;
+
 		internal static void ExecuteMicroprogramFullscreenTransition(ScenePackage pck)
 		{
 			try

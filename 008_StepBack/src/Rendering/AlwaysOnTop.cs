@@ -82,7 +82,7 @@ namespace StepBack.Rendering
             string line;
             var n = notice;
             if (n != null && n.Value.until > DateTime.UtcNow)
-                line = (n.Value.title ?? "") + " " + n.Value.text;
+                line = n.Value.title == null || n.Value.text.StartsWith(n.Value.title) ? n.Value.text : n.Value.title + " " + n.Value.text;
             else if (state == null)
                 line = "StepBack Engine";
             else if (FlipFlopAllowed && FactsManager.CurrentMainQuest != null && DateTime.UtcNow.Second / FlipSeconds % 2 == 1)
@@ -104,7 +104,7 @@ namespace StepBack.Rendering
         }
 
         /// <summary>
-        /// Shows a text in the header for a few seconds.
+        /// Shows a text in the header for a few seconds, after its title unless it starts with it.
         /// </summary>
         internal static void ShowNotice(string text, string title)
         {

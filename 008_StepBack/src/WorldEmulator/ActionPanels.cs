@@ -109,7 +109,7 @@ namespace StepBack.WorldEmulator
             var layer = raster.AddNewLayer<CharLayer>();
             layer.WriteText(new ConsolePanel(width, height, borderChar).GetRaster(), 0, 0);
             if (FocusedControl != null)
-                layer.WriteText(FocusedControl.GetRaster(), 2, 1);
+                layer.WriteText(FocusedControl.GetRaster(), 1, 1);
             return raster.GetRaster();
         }
     }

@@ -57,8 +57,9 @@ namespace StepBack.WorldEmulator
         /// <summary>
         /// Plays the map (rooms "&lt;map&gt;_&lt;x&gt;_&lt;y&gt;") with the runner microprogram, starting at
         /// startPos in the room worldCoords. Unless NewGame is set, a checkpoint of the same map
-        /// is resumed instead. The run ends when an exit sets the result; an aborted run (a
-        /// negative result) leaves the party where it entered.
+        /// is resumed instead. The run ends when an exit sets the result (a RunnerState); a crash
+        /// starts again from the checkpoint, an abort or a failure leaves the party where it
+        /// entered.
         /// </summary>
         public static void RunFlow(OperationContext operationContext, string caverntestsubject, Point MapCanvasSizeInEnvironment, string beforetestsubject, Point portalPointTo,
             string music = null, bool NewGame = true, bool SizeExtensionFlag = false, bool IsParadox = false, bool AllowTimeFlow = false, bool retroReary = false, bool secureSubject = false)
@@ -110,8 +111,20 @@ namespace StepBack.WorldEmulator
             var runOcx = new OperationContext(rat, operationContext.Input, operationContext.Output, ctx);
             IsInCavern = true;
             var result = SB.RunMicroprogram(ctx.Microprogram, extOcx: runOcx);
-            if (result.HasValue && result.Value < 0)
+            if (result == (long)RunnerState.Crashed)
             {
+                // A crash starts the run again from its checkpoint, once this run has closed.
+                var retry = lastCheckpoint?.actionPayload;
+                if (retry != null)
+                {
+                    ActionFactory.AddCodeInTransitionQueue(() => retry(operationContext));
+                    return;
+                }
+            }
+            if (!IsSuccess(result))
+            {
+                // Aborted, failed (or crashed with nothing to resume): the party is still at the
+                // entrance.
                 IsInCavern = false;
                 var now = SB.Rationale;
                 if (now != null && now.State.Context == GameContext.WORLD)
@@ -120,13 +133,18 @@ namespace StepBack.WorldEmulator
         }
 
         /// <summary>
+        /// Runner results 10 to 19 are the successes (RunnerState.SuccessExit .. MoveNext).
+        /// </summary>
+        static bool IsSuccess(long? result) => result >= (long)RunnerState.SuccessExit && result < (long)RunnerState.FailureExit;
+
+        /// <summary>
         /// Plays the VRUN challenge; a won run fires the success trigger.
         /// </summary>
         public static void RunVRUN(OperationContext ocx, int level, string successTrigger)
         {
             var runOcx = new OperationContext(ocx.ctx_Rationale, ocx.Input, ocx.Output, level);
             var result = SB.RunMicroprogram("MP_VRUN", extOcx: runOcx);
-            if (result.HasValue && result.Value > 0)
+            if (IsSuccess(result))
                 ActionFactory.FetchTriggerEntityAction(successTrigger)?.Invoke(ocx);
         }
 
@@ -169,7 +187,7 @@ namespace StepBack.WorldEmulator
         public static void ExitCleanToLocation(OperationContext ocx, string locationName)
         {
             if (ocx.ctx_ExecutionContext != null && ocx.ctx_ExecutionContext.result == null)
-                ocx.ctx_ExecutionContext.result = 1;
+                ocx.ctx_ExecutionContext.result = (long)RunnerState.SuccessExit;
             var location = Locator.Get(locationName);
             ActionFactory.AddCodeInTransitionQueue(() =>
             {

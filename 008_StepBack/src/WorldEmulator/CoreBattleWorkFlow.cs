@@ -93,7 +93,7 @@ namespace StepBack.WorldEmulator
                                     var QTE_Strs = QTEs.Split(' ');
                                     var QTE = QTE_Strs.PickOne();
 
-                                    ActionFactory.RequestTransition(new ScenePackage() { Raster = GameEngine.Transition_SubRaster, Name = "TR_LineWipeScreenReverseShow" }, priority: false);
+                                    ActionFactory.RequestTransition(new ScenePackage() { Raster = GameEngine.Transition_SubRaster, Name = "TR_LineWipeScreenReverseShow" }, insertFirst: false);
                                     SetupAnimationScene(Camera_Str, Anim, context);
                                     // This sets the prompt word and clears QTE_Success, so the
                                     // result node sees only this prompt's outcome.
@@ -282,7 +282,7 @@ namespace StepBack.WorldEmulator
                                 ActionFactory.SetAnimatedBackground(null);
                                 ActionFactory.ExecuteTrigger(SB.Rationale, SB.Control, SB.Control, CoreBattleYaml.Instance.Battle["ROOT"]["EndVictoryTrigger"]);
 
-                            },priority: false);
+                            },insertFirst: false);
                             // Exit has no case in the switch, so later ticks do nothing.
                             context.State = CoreBattleState.Exit;
                         }
@@ -295,7 +295,7 @@ namespace StepBack.WorldEmulator
                                 ActionFactory.SetAnimatedBackground(null);
                                 ActionFactory.ExecuteTrigger(SB.Rationale, SB.Control, SB.Control, CoreBattleYaml.Instance.Battle["ROOT"]["EndDefeatTrigger"]);
 
-                            }, priority: false);
+                            }, insertFirst: false);
                             // Exit has no case in the switch, so later ticks do nothing.
                             context.State = CoreBattleState.Exit;
                         }

@@ -366,7 +366,7 @@ namespace StepBack.WorldEmulator
             }
             else
             {
-                ActionFactory.RequestTransition(new ScenePackage() { Name = "TR_StepBack", Raster = GameEngine.Transition_SubRaster }, playWind: false);
+                ActionFactory.RequestTransition(new ScenePackage() { Name = "TR_StepBack", Raster = GameEngine.Transition_SubRaster });
                 TimeFlow.PerformStep(isPass);
             }
             return SB.Rationale;

@@ -1,0 +1,37 @@
+using System.Linq;
+using System.Threading;
+using StepBack.ActionFactories;
+using StepBack.Rendering;
+using Xunit;
+
+namespace StepBack.Tests
+{
+    [Collection("Engine")]
+    public class BackgroundTests
+    {
+        [Fact]
+        public void BackgroundStartedByNameDrawsOnItsLayerAndStopsWhenTheBackgroundChanges()
+        {
+            // A transparent raster shows '¶' wherever no layer has drawn.
+            var raster = new Raster(20, 10);
+            raster.SetTransparent();
+            Assert.All(raster.GetRaster(), row => Assert.All(row, c => Assert.Equal('¶', c)));
+
+            ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = "BG_Empty" });
+            var first = ActionFactory.BackgroundTask;
+            Assert.Equal("BG_Empty", ActionFactory.CurrentBackground);
+            // BG_Empty fills its own layer with blanks, which cover the transparent cells.
+            Assert.True(SpinWait.SpinUntil(() => raster.GetRaster().All(row => row.All(c => c == ' ')), 2000));
+
+            ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = "BG_Transparent" });
+            Assert.True(first.Wait(2000));
+            Assert.Equal("BG_Transparent", ActionFactory.CurrentBackground);
+            var second = ActionFactory.BackgroundTask;
+
+            // A name that no background has stops the running one and starts nothing.
+            ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = "BG_NoSuchBackground" });
+            Assert.True(second.Wait(2000));
+            Assert.Null(ActionFactory.CurrentBackground);
+        }
+    }
+}
