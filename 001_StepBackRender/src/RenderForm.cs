@@ -306,14 +306,14 @@ namespace StepBackRender
       // Clears transition, layer and cavern state before any context change is scheduled.
       CavernWorkFlow.ResetWorkFlow();
       // Fix states after pressing SelectQuit
-      if (rat.State.Context == GameContext.Battle)
+      if (rat.State.Context == GameContext.BATTLE)
       {
         // Enemy references are refreshed before the party is evacuated and battle variables are
-        // reset, and the context drops back to Room.
+        // reset, and the context drops back to WORLD.
         BattleWorkFlow.RefreshEnemyPartyReferences(rat);
         BattleWorkFlow.EvacuateEnemyParty(rat);
         BattleWorkFlow.ResetBattleVariables(rat);
-        rat.State.Context = GameContext.Room;
+        rat.State.Context = GameContext.WORLD;
       }
       ActionFactory.ScheduleContextTransition(rat, true);
       // Colour and music are only updated once the queued transition runs, not immediately.
@@ -474,7 +474,7 @@ namespace StepBackRender
         var v = LocalWorldWorkFlow.GetTargetEntity(rat);
         var l = v.Location;
         var dirt = new WorldEntity(StepBack.Game.Terrain.TerrainTemplates.Dirt);
-        // Door state is recognised by name. Toggling it keeps the name and the DoorLocked flag in
+        // Door state is recognised by name. Toggling it keeps the name and the BLOCKING flag in
         // step.
         bool isUnlocked = v.GetName() == "Door";
         bool isLocked = v.GetName() == "LockedDoor";
@@ -482,7 +482,7 @@ namespace StepBackRender
         {
           v.CharacterIdentity.Name = "LockedDoor";
           var flags = v.GetFlags().ToList();
-          flags.Add(WorldEntityFlags.DoorLocked);
+          flags.Add(WorldEntityFlags.BLOCKING);
           v.CharacterIdentity.Flags = flags.ToArray();
           StepBack.Rendering.Sound.SfxLogic.FireSfx("Menu_Action");
         }
@@ -490,7 +490,7 @@ namespace StepBackRender
         {
           v.CharacterIdentity.Name = "Door";
           var flags = v.GetFlags().ToList();
-          flags.Remove(WorldEntityFlags.DoorLocked);
+          flags.Remove(WorldEntityFlags.BLOCKING);
           v.CharacterIdentity.Flags = flags.ToArray();
           StepBack.Rendering.Sound.SfxLogic.FireSfx("Menu_Action");
         }
@@ -500,8 +500,8 @@ namespace StepBackRender
           rat.State.PushEntity(dirt, l);
           StepBack.Rendering.Sound.SfxLogic.FireSfx("Bonk");
         }
-        // A forced redraw only happens in the Room context.
-        if (rat.State.Context == GameContext.Room) WorldSceneController.WorldForceUpdate(rat);
+        // A forced redraw only happens in the WORLD context.
+        if (rat.State.Context == GameContext.WORLD) WorldSceneController.WorldForceUpdate(rat);
       }
       else if (msg.Msg == WM_KEYDOWN && keyCode == Keys.F12 && !Debugger.IsAttached)
       {
@@ -557,11 +557,11 @@ namespace StepBackRender
 
         if (StepBack.Game.GameEngine.InPOST || StepBack.Game.GameEngine.Debug || userRescue)
         {
-          // From POST or Boot, the context is forced to POST and the boot sounds are stopped
+          // From POST or the boot intro, the context is forced to BIOS and the boot sounds are stopped
           // before the common reset.
-          if (StepBack.Game.GameEngine.InPOST || StepBack.SB.Rationale.State.Context == StepBack.WorldEmulator.GameContext.Boot)
+          if (StepBack.Game.GameEngine.InPOST || StepBack.SB.Rationale.State.Context == StepBack.WorldEmulator.GameContext.INTRO)
           {
-            StepBack.SB.Rationale.State.Context = GameContext.POST;
+            StepBack.SB.Rationale.State.Context = GameContext.BIOS;
             StepBack.Rendering.Sound.SfxLogic.StopAllSfx("Boot1", "Boot2", "Boot3", "Boot4", "Boot5");
           }
           SafetyBreak();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace StepBack.Helpers
 {
@@ -15,7 +16,7 @@ namespace StepBack.Helpers
         public double lineWidth = 0;
         public byte[][] pixelBuffer;
         /// <summary>
-        /// Unknown names, and black, give 0; "#rrggbb" gives its grey level.
+        /// Unknown names, and black, give 0; hex, rgb() and named colours give their grey level.
         /// </summary>
         public byte getByteFromColorName(string value)
         {
@@ -25,9 +26,16 @@ namespace StepBack.Helpers
                 case "WHITE": return 255;
                 case "GRAY": return 128;
                 case "DARKGRAY": return 112;
-                // "#rrggbb" gives the mean of its three parts.
-                default: return value.Length == 7 && value[0] == '#' ? (byte)((Convert.ToInt32(value.Substring(1, 2), 16) + Convert.ToInt32(value.Substring(3, 2), 16) + Convert.ToInt32(value.Substring(5, 2), 16)) / 3) : (byte)0;
             }
+            // "#rrggbb", "rgb(r, g, b)" / "rgba(r, g, b, a)" and the named web colours give the mean
+            // of their three parts; anything else gives 0.
+            if (value.Length == 7 && value[0] == '#')
+                return (byte)((Convert.ToInt32(value.Substring(1, 2), 16) + Convert.ToInt32(value.Substring(3, 2), 16) + Convert.ToInt32(value.Substring(5, 2), 16)) / 3);
+            var rgb = System.Text.RegularExpressions.Regex.Match(value, @"^rgba?\(\s*(\d+)\s*,\s*(\d+)\s*,\s*(\d+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            if (rgb.Success)
+                return (byte)Math.Min(255, (int.Parse(rgb.Groups[1].Value) + int.Parse(rgb.Groups[2].Value) + int.Parse(rgb.Groups[3].Value)) / 3);
+            var named = System.Drawing.Color.FromName(value);
+            return named.IsKnownColor && named.A > 0 ? (byte)((named.R + named.G + named.B) / 3) : (byte)0;
         }
 
         /// <summary>
@@ -377,25 +385,40 @@ namespace StepBack.Helpers
 
         /// <summary>
         /// Fills the inside of the current path in the drawing color: its segments by the even-odd
-        /// rule, row by row, and each arc as a whole disc. The path stays.
+        /// rule, row by row, and each arc as a whole disc. The path stays, but a later fill() of
+        /// the same path takes only what was added to it since, so code that adds a shape and fills
+        /// it again and again (without beginPath) stays linear in time.
         /// </summary>
         public void fill()
         {
             if (currentPath == null) return;
-            for (int y = 0; y < height; y++)
+            if (filledPath != currentPath) { filledPath = currentPath; filledLines = 0; filledArcs = 0; }
+            var lines = currentPath.lines.GetRange(filledLines, currentPath.lines.Count - filledLines);
+            var arcs = currentPath.arcs.GetRange(filledArcs, currentPath.arcs.Count - filledArcs);
+            filledLines = currentPath.lines.Count;
+            filledArcs = currentPath.arcs.Count;
+            if (lines.Count > 0)
             {
-                var xs = new List<double>();
-                foreach (var l in currentPath.lines)
-                    if ((l.Y1 <= y + 0.5) != (l.Y2 <= y + 0.5))
-                        xs.Add(l.X1 + (y + 0.5 - l.Y1) * (l.X2 - l.X1) / (l.Y2 - l.Y1));
-                xs.Sort();
-                for (int i = 0; i + 1 < xs.Count; i += 2)
-                    for (var x = Math.Ceiling(xs[i] - 0.5); x < xs[i + 1] - 0.5; x++)
-                        drawPixel(x, y, currentDrawingColor);
+                int top = Math.Max(0, (int)lines.Min(l => Math.Min(l.Y1, l.Y2)));
+                int bottom = Math.Min((int)height - 1, (int)lines.Max(l => Math.Max(l.Y1, l.Y2)));
+                for (int y = top; y <= bottom; y++)
+                {
+                    var xs = new List<double>();
+                    foreach (var l in lines)
+                        if ((l.Y1 <= y + 0.5) != (l.Y2 <= y + 0.5))
+                            xs.Add(l.X1 + (y + 0.5 - l.Y1) * (l.X2 - l.X1) / (l.Y2 - l.Y1));
+                    xs.Sort();
+                    for (int i = 0; i + 1 < xs.Count; i += 2)
+                        for (var x = Math.Ceiling(xs[i] - 0.5); x < xs[i + 1] - 0.5; x++)
+                            drawPixel(x, y, currentDrawingColor);
+                }
             }
-            foreach (var a in currentPath.arcs)
+            foreach (var a in arcs)
                 if (a.Radius > 0) RAW_arc_fill(a.X, a.Y, a.Radius, 0, 2 * Math.PI);
         }
+
+        JsPath filledPath;
+        int filledLines, filledArcs;
 
         /// <summary>
         /// Same as fill(); the fill rule is not used.
@@ -815,14 +838,14 @@ namespace StepBack.Helpers
         public void over(double x, double y, double w, double h, bool fill, char c, bool[,] mask, int scale) => rect(x, y, w, h, fill, default, mask, scale, c.ToString());
 
         /// <summary>
-        /// A filled ellipse w wide and h high centred on (x, y), writing c on the cells where
-        /// mask(x)(y) is true.
+        /// A filled ellipse w wide and h high centred on (x, y), writing c on the cells of the canvas
+        /// where mask(x)(y) is true.
         /// </summary>
         public void sharm(double x, double y, double w, double h, Func<int, Func<int, bool>> mask, object unused1 = null, object unused2 = null, string c = "#")
         {
             for (var cy = (int)(y - h / 2); cy <= y + h / 2; cy++)
                 for (var cx = (int)(x - w / 2); cx <= x + w / 2; cx++)
-                    if (Math.Pow((cx - x) / (w / 2), 2) + Math.Pow((cy - y) / (h / 2), 2) <= 1 && mask(cx)(cy)) schar(cx, cy, c);
+                    if (cx >= 0 && cy >= 0 && cx < width && cy < height && Math.Pow((cx - x) / (w / 2), 2) + Math.Pow((cy - y) / (h / 2), 2) <= 1 && mask(cx)(cy)) schar(cx, cy, c);
         }
 
         /// <summary>

@@ -104,7 +104,7 @@ namespace StepBackVoice
         private void sliders_Changed(object sender, EventArgs e)
         {
             if (ignoreSlidersChange) return;
-            string i = selectVoice.SelectedText;
+            string i = (selectVoice.SelectedItem as dynamic)?.Text;
             SpeechVoice voice = selectVoice.SelectedItem as SpeechVoice;
 
             if (i != "Custom")
@@ -193,7 +193,12 @@ namespace StepBackVoice
             };
 
             var custom = selectVoice.Items.Cast<dynamic>().FirstOrDefault(it => it.Text == "Custom");
+            // The item still holds the Custom voice of the load, so it takes the new one, and the
+            // sliders show it even when Custom was already selected (no SelectedIndexChanged).
+            selectVoice.Items[selectVoice.Items.IndexOf(custom)] = custom = new { Text = "Custom", Value = VoiceTemplates.Custom };
             selectVoice.SelectedItem = custom;
+            doNotLoadCustom = false;
+            LoadSliders(VoiceTemplates.Custom);
         }
 
         private void saveCustom_Click(object sender, EventArgs e)

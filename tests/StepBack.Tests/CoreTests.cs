@@ -33,14 +33,20 @@ namespace StepBack.Tests
         public void RunHeadlessBuildsTheScreenAndItsLayers()
         {
             Program.headless = true;
-            Program.minimalRender = true;
-            Program.Run();
+            try
+            {
+                Program.Run();
 
-            var frame = Globals.raster.GetRaster();
-            Assert.Equal(GameEngine.resolutionY, frame.Length);
-            Assert.Equal(GameEngine.resolutionX, frame[0].Length);
-            Assert.NotNull(GameEngine.AlwaysOnTop_SubRaster);
-            Assert.StartsWith("StepBack Engine", new string(frame[0]));
+                var frame = Globals.raster.GetRaster();
+                Assert.Equal(GameEngine.resolutionY, frame.Length);
+                Assert.Equal(GameEngine.resolutionX, frame[0].Length);
+                Assert.NotNull(GameEngine.AlwaysOnTop_SubRaster);
+                Assert.StartsWith("StepBack Engine", new string(frame[0]));
+            }
+            finally
+            {
+                Program.headless = false;
+            }
         }
 
         [Fact]

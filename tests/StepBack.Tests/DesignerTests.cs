@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using GlyphDesign;
 using RTCV.NetCore;
+using StepBack.ActionFactories;
 using StepBack.Helpers;
 using StepBack.Rendering;
 using Xunit;
@@ -42,6 +43,7 @@ namespace StepBack.Tests
             try
             {
                 GlyphMachine.InitCache();
+                ActionFactory.ClearTransactionQueue(true);
                 NetCoreConnector.DefaultPort = Server.server.connector.Port;
                 Call(form, "btnEnableServerEdit_Click", null, EventArgs.Empty);
                 Call(form, "btnHotReload_Click", null, EventArgs.Empty);
@@ -59,9 +61,11 @@ namespace StepBack.Tests
             }
             finally
             {
+                Thread.Sleep(100); // the update notice the Server queues after the glyph goes too
                 NetCoreConnector.DefaultPort = port;
                 form.client?.connector.Dispose();
                 Server.server.connector.Dispose();
+                ActionFactory.ClearTransactionQueue(true);
             }
         }
 

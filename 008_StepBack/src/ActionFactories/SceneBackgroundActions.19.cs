@@ -37,6 +37,7 @@ for (var i = 0; i < 500; i++) {
 	// Each speed component lies in [-1, 1), so a shape moves at most one pixel per axis per frame.
 	newShape.speedX = JS.random() * 2 - 1;
 	newShape.speedY = JS.random() * 2 - 1;
+	newShape.parentShade = null;
 	shapes.push(newShape);
 	
 }
@@ -73,8 +74,8 @@ long lastFrame = GameEngine.Frame;
 			ctx.fillStyle = "#" + color;
 			for (var i = 0; i < shapes.length; i++) {
 				dynamic shape = shapes[i];
-				// Only shapes that have parentShade set and pass this test get drawn. The test
-				// uses non-short-circuit | on dynamic values.
+				// parentShade is never given a value, so both comparisons with null are false and
+				// every shape is drawn. The test uses non-short-circuit | on dynamic values.
 				if (shape.parentShade == 16 | shape.parentShade < shade) {
 					continue;
 				}
@@ -253,7 +254,7 @@ var color2 = new int[] { 255, 255, 255 };
 var waveSpeed = 1.0;
 var pixelSize = 2;
 var pixels = JS.Array();
-// The first call passes false for the last argument; each frame after that passes redrawAble,
+// The first call passes false for redraw; each frame after that passes redrawAble,
 // which is always true.
 SceneBackgroundActions.computeWaterfallPixels(pixels, pixelSize, color, color2, waveSpeed, false, ctx);
 long lastFrame = GameEngine.Frame;

@@ -222,6 +222,18 @@ public partial class GlyphTemplates {
 """; }
 
     /// <summary>
+    /// The main menu's logo. The art is missing, so this is a blank placeholder: one transparent
+    /// cell, which the menu skips.
+    /// </summary>
+    public string ETERNALDEGRADE_LOGO {
+        get =>
+"""
+
+¶
+
+"""; }
+
+    /// <summary>
     /// The three UNKNOWN boxes grow by two columns and one row per size: 5x3, 7x4 and 9x5 overall,
     /// holding 3x1, 5x2 and 7x3 question marks.
     /// </summary>
