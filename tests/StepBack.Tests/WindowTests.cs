@@ -4,14 +4,119 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
+using StepBack.ActionFactories;
+using StepBack.Helpers;
 using Xunit;
 
 namespace StepBack.Tests
 {
+    [CollectionDefinition("Modes", DisableParallelization = true)]
+    public class ModesCollection { }
+
     /// <summary>
-    /// StepBack.exe's licence check: a start without DATA/serial.key runs in a child process.
+    /// StepBack.exe's modes, entered as its Main enters them once the licence check has passed. Each
+    /// runs in an application domain of its own, so every start finds the engine as a new process
+    /// would; the domain's engine works in the folder that was current when it was made.
     /// </summary>
-    [Collection("Engine")]
+    public class ModeRunner : MarshalByRefObject
+    {
+        public ModeRunner()
+        {
+            _ = Globals.currentDir;
+        }
+
+        public static string Screen() => Globals.raster == null ? "" : string.Join("\n", Globals.raster.GetRaster().Select(r => new string(r)));
+
+        /// <summary>
+        /// The window path of Main: YUEIDE and BACKGROUNDTEST set their mode, then the loader opens
+        /// the render window on a thread of its own.
+        /// </summary>
+        public void StartWindow(string[] args)
+        {
+            var ui = new Thread(() =>
+            {
+                if (args.Any(it => it.ToUpper() == "YUEIDE")) Program.MainYueIDE(args);
+                if (args.Any(it => it.ToUpper() == "BACKGROUNDTEST")) Program.MainBackgroundTest(args);
+                Program.EvalArgs(args);
+                Params.SetParam("NO_UPDATE_CHECK", null);
+                Application.Run(new StepBackWindows.WinFormsLoader());
+            }) { IsBackground = true };
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(SpinWait.SpinUntil(() => StepBackRender.RenderForm.rf?.ready == true, 30000));
+        }
+
+        public bool ScreenShows(string text, int seconds = 30) => SpinWait.SpinUntil(() => Screen().Contains(text), seconds * 1000);
+
+        public string[] WindowOpens()
+        {
+            StartWindow(new[] { "nosound" });
+            var rf = StepBackRender.RenderForm.rf;
+            var first = rf.framebuffer.Pixels.ToArray();
+            Assert.True(ScreenShows("> New Game"));
+            Thread.Sleep(500);
+            bool changed = !first.SequenceEqual(rf.framebuffer.Pixels);
+            // Down, as the window's message filter gets it from the keyboard.
+            rf.Invoke((Action)(() =>
+            {
+                var down = Message.Create(rf.Handle, 0x100, (IntPtr)Keys.Down, IntPtr.Zero);
+                rf.PreFilterMessage(ref down);
+            }));
+            return new[] { rf.Text, rf.Visible.ToString(), changed.ToString(), ScreenShows("> Options").ToString() };
+        }
+
+        public string[] BackgroundTest()
+        {
+            StartWindow(new[] { "BACKGROUNDTEST", "nosound" });
+            string first = null, next = null;
+            SpinWait.SpinUntil(() => (first = ActionFactory.CurrentBackground)?.StartsWith("BG_") == true, 30000);
+            Program.EvalKey(ConsoleKey.Enter);
+            SpinWait.SpinUntil(() => (next = ActionFactory.CurrentBackground)?.StartsWith("BG_") == true && next != first, 5000);
+            return new[] { first, next };
+        }
+
+        /// <summary>
+        /// CLASSIC as CONSOLE starts it, fed with keys from standard input, each key once the screen
+        /// shows what it waits for, until the input ends.
+        /// </summary>
+        public void Classic(params (string waitFor, char key)[] keys)
+        {
+            Console.SetOut(terminal);
+            Console.SetIn(new KeysAsScreenShows(keys));
+            Program.MainClassic(new[] { "classic", "sound", "enhanced", "color", "noclone", "audiolow ", "animated" });
+        }
+
+        readonly StringWriter terminal = new StringWriter();
+
+        // Console.Out is the synchronised writer that the engine's frames go through.
+        public string Terminal()
+        {
+            lock (Console.Out) return terminal.ToString();
+        }
+
+        class KeysAsScreenShows : TextReader
+        {
+            readonly (string waitFor, char key)[] keys;
+            int next = 0;
+
+            public KeysAsScreenShows((string, char)[] keys) { this.keys = keys; }
+
+            public override int Read()
+            {
+                if (next == keys.Length) return -1;
+                var (waitFor, key) = keys[next++];
+                SpinWait.SpinUntil(() => Screen().Contains(waitFor), 30000);
+                return key;
+            }
+        }
+    }
+
+    /// <summary>
+    /// StepBack.exe's licence check (a start without DATA/serial.key runs in a child process) and
+    /// the modes it lets through.
+    /// </summary>
+    [Collection("Modes")]
     public class WindowTests
     {
         // The build folder (the test runner loads this assembly from a shadow copy).
@@ -84,6 +189,63 @@ namespace StepBack.Tests
             {
                 Directory.Delete(dir, true);
             }
+        }
+
+        static ModeRunner InDomain(string name)
+        {
+            string dir = NewFolder(name);
+            string current = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(dir);
+            try
+            {
+                var domain = AppDomain.CreateDomain(name, null, new AppDomainSetup { ApplicationBase = bin });
+                return (ModeRunner)domain.CreateInstanceAndUnwrap(typeof(ModeRunner).Assembly.FullName, typeof(ModeRunner).FullName);
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(current);
+            }
+        }
+
+        [Fact]
+        public void TheWindowOpensDrawsFramesAndTakesKeysThroughItsFilter()
+        {
+            var opened = InDomain("window").WindowOpens();
+            Assert.StartsWith("Eternal Degrade", opened[0]);
+            Assert.Equal("True", opened[1]);
+            // The framebuffer changed as frames were drawn, and Down moved the menu.
+            Assert.Equal("True", opened[2]);
+            Assert.Equal("True", opened[3]);
+        }
+
+        [Fact]
+        public void ClassicDrawsTheGameInTheTerminalAndAnswersKeys()
+        {
+            var runner = InDomain("classic");
+            runner.Classic(("> New Game", 's'));
+            Assert.True(runner.ScreenShows("> Options"));
+            Assert.True(SpinWait.SpinUntil(() => runner.Terminal().Contains("> Options"), 5000));
+        }
+
+        [Fact]
+        public void YueIdeEmptiesTheSessionAndOpensTheIdePanel()
+        {
+            string session = Path.Combine(Path.GetTempPath(), "WindowTests.yueide." + Process.GetCurrentProcess().Id, "DATA", "SESSION");
+            var runner = InDomain("yueide");
+            Directory.CreateDirectory(session);
+            File.WriteAllText(Path.Combine(session, "old.json"), "{}");
+            runner.StartWindow(new[] { "YUEIDE", "nosound" });
+            Assert.True(runner.ScreenShows("StepBack Engine Yue IDE Mode"));
+            Assert.False(File.Exists(Path.Combine(session, "old.json")));
+        }
+
+        [Fact]
+        public void BackgroundTestShowsTheBackgroundsInTurnAndEnterGoesOn()
+        {
+            var shown = InDomain("backgroundtest").BackgroundTest();
+            Assert.StartsWith("BG_", shown[0]);
+            Assert.StartsWith("BG_", shown[1]);
+            Assert.NotEqual(shown[0], shown[1]);
         }
     }
 }
