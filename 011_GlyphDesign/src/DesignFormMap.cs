@@ -6,6 +6,747 @@ using _UI_ = System.Windows.Forms;
 
 namespace GlyphDesign {
 	public partial class DesignFormMap : _UI_.Form, RTCV.NetCore.IMessageReceiver {
+		public StepBack.ClientImplementation client;
+
+		/// <summary>
+		/// A new map is one room of the cavern runners (their mapPartSizeX by mapPartSizeY).
+		/// </summary>
+		private const int MapWidth = 48;
+
+		private const int MapHeight = 14;
+
+		private MapDesignModel Model = null;
+
+		private int CurrentX = 0;
+
+		private int CurrentY = 0;
+
+		private char SelectedChar = ' ';
+
+		private _UI_.Panel SelectedBrush = null;
+
+		private _UI_.Panel[][] PanelMatrix = null;
+
+		private Image Tileset = null;
+
+		private Dictionary<char, Image> CharacterImages = new Dictionary<char, Image>();
+
+		/// <summary>
+		/// While Shift is held, the cells the mouse passes over are painted.
+		/// </summary>
+		private bool state = false;
+
+		private System.ComponentModel.IContainer components = null;
+
+		private _UI_.Label label3;
+
+		private _UI_.Label lbSelectedBrush;
+
+		private _UI_.Panel pnTopPanel;
+
+		private _UI_.Button btnExpand10Y;
+
+		private _UI_.Button btnExpand10X;
+
+		private _UI_.TextBox tbMmaPath;
+
+		private _UI_.Label label8;
+
+		private _UI_.Button btnExpandMap;
+
+		private _UI_.CheckBox cbdrawPanels;
+
+		private _UI_.Button btnDeleteMapLocation;
+
+		private _UI_.Button btnNewMapLocation;
+
+		private _UI_.Button btnImportSelectedNetwork;
+
+		private _UI_.Button btnRenderCs;
+
+		private _UI_.TextBox tbAuthor;
+
+		private _UI_.ComboBox cbBakedNetworks;
+
+		private _UI_.Label label6;
+
+		private _UI_.Label label5;
+
+		private _UI_.TextBox tbNetworkName;
+
+		private _UI_.Label label1;
+
+		private _UI_.Button btnNewMap;
+
+		private _UI_.Button btnSaveNetwork;
+
+		private _UI_.Button btnSaveNetworkAs;
+
+		private _UI_.Button btnLoadMapNetwork;
+
+		private _UI_.TextBox tbXCoord;
+
+		private _UI_.TextBox tbYCoord;
+
+		private _UI_.Button btnGoToCoordinates;
+
+		private _UI_.Label label7;
+
+		private _UI_.Label label2;
+
+		private _UI_.Button btnGotoBottom;
+
+		private _UI_.Button btnGotoTop;
+
+		private _UI_.Button btnGotoRight;
+
+		private _UI_.Button btnGotoLeft;
+
+		private _UI_.Panel pnLighterRectangle;
+
+		private _UI_.Panel pnSelected;
+
+		private _UI_.Panel pnTransparentRectangle;
+
+		private _UI_.Panel pnBlackDot;
+
+		private _UI_.Panel pnWhiteDot;
+
+		private _UI_.Panel pnWhiteRectangle;
+
+		private _UI_.Panel pnLightRectangle;
+
+		private _UI_.Panel pnDarkRectangle;
+
+		private _UI_.Panel pnBlackRectangle;
+
+		private _UI_.Panel pnMatrixDraw;
+
+		private _UI_.ComboBox cbRasterColorPalette;
+
+		private _UI_.Panel panel1;
+
+		private _UI_.TextBox tbSurroundings;
+
+		private _UI_.CheckBox cbAutoTransparent;
+
+		private _UI_.CheckBox cbShowTransparentChar;
+
+		private _UI_.TextBox tbGlyphRaster;
+
+		private _UI_.Label label4;
+
+		private _UI_.Panel pnBrushes;
+
+		private _UI_.Panel pnBounce;
+
+		private _UI_.Label lbLastLocation;
+
+		private _UI_.Panel pnExploder;
+
+		private _UI_.Panel pnFollower;
+
+		private _UI_.Panel pnHorizontalMover;
+
+		private _UI_.Panel pnVerticalMover;
+
+		private _UI_.Panel pnSword;
+
+		private _UI_.Panel pnBomb;
+
+		private _UI_.Panel pnDash;
+
+		private _UI_.Panel pnCoin;
+
+		private _UI_.Panel pnPlatformBackslash;
+
+		private _UI_.Panel pnPlatformSlash;
+
+		private _UI_.Panel pnPlatformDash;
+
+		private _UI_.Panel pnContextSpike;
+
+		private _UI_.Panel pnContextLava;
+
+		private _UI_.Label lbRelatedCharacter;
+
+		private _UI_.Panel pnContextLevel;
+
+		private _UI_.Panel pnContextAlt;
+
+		private _UI_.Panel pnContextMain;
+
+		private _UI_.Panel pnContextStairs;
+
+		private _UI_.Panel pnEnemy;
+
+		private _UI_.Panel pnStairs;
+
+		private _UI_.Panel pnSilTree;
+
+		private _UI_.Panel pnUnTree;
+
+		private _UI_.Panel pnResTree;
+
+		private _UI_.Panel pnCubeTree;
+
+		private _UI_.Panel pnWishTree;
+
+		private _UI_.Panel pnLockedDoor;
+
+		private _UI_.Panel pnDoor;
+
+		private _UI_.Panel pnStone;
+
+		private _UI_.Panel pnTree;
+
+		private _UI_.Panel pnLineRectangle;
+
+		private _UI_.Panel pnPipeRectangle;
+
+		private _UI_.Panel panel2;
+
+		private _UI_.Label label9;
+
+		private _UI_.Panel panel3;
+
+		private _UI_.CheckBox cbSecure;
+
+		private _UI_.RadioButton rbWorld;
+
+		private _UI_.Label label10;
+
+		private _UI_.CheckBox cbBomb;
+
+		private _UI_.Button btnEnableServerEdit;
+
+		private _UI_.RadioButton rbMega;
+
+		private _UI_.Label label12;
+
+		private _UI_.CheckBox cbSword;
+
+		private _UI_.Label label11;
+
+		private _UI_.CheckBox cbDash;
+
+		private _UI_.TextBox tbCharPosX;
+
+		private _UI_.RadioButton rbLong;
+
+		private _UI_.TextBox tbCharPosY;
+
+		private _UI_.RadioButton rbClimb;
+
+		private _UI_.Button btnLoadMap;
+
+		private _UI_.RadioButton rbTunnel;
+
+		private _UI_.Label label14;
+
+		private _UI_.RadioButton rbCavern;
+
+		private _UI_.Label label13;
+
+		private _UI_.TextBox tbWorldPosY;
+
+		private _UI_.TextBox tbWorldPosX;
+
+		private _UI_.Panel pnWallLeft;
+
+		private _UI_.Panel pnWallRight;
+
+		private _UI_.Panel pnWallUp;
+
+		private _UI_.Panel pnWallDown;
+
+		public DesignFormMap()
+		{
+			InitializeComponent();
+			pnMatrixDraw.AutoScroll = true;
+		}
+
+		/// <summary>
+		/// The map character each brush paints, as the engine reads it: the world's areas
+		/// (LocalAreaFactory.FillArea), the runners (MP_BonusRun's platforms, coins and spikes, the
+		/// shades of MP_TunnelRun and MP_BigRun), the cavern enemies (NanoEntity.SpawnIfNeeded), and
+		/// the pipe and line fillers that AsciiHelpers.LinkPipes and LinkLines join.
+		/// </summary>
+		private static char BrushChar(string brush) => brush switch
+		{
+			"pnBlackRectangle" => ' ',
+			"pnDarkRectangle" => '░',
+			"pnLightRectangle" => '▒',
+			"pnLighterRectangle" => '▓',
+			"pnWhiteRectangle" => '█',
+			"pnTransparentRectangle" => '¶',
+			"pnPipeRectangle" => StepBack.Globals.Uniques.PipeChar,
+			"pnLineRectangle" => StepBack.Globals.Uniques.LineChar,
+			"pnTree" => 'T',
+			"pnWishTree" => 'W',
+			"pnCubeTree" => 'Q',
+			"pnSilTree" => 'I',
+			"pnResTree" => 'R',
+			"pnUnTree" => 'U',
+			"pnStone" => 'S',
+			"pnDoor" => 'D',
+			"pnLockedDoor" => 'L',
+			"pnStairs" => 'H',
+			"pnEnemy" => 'E',
+			"pnCoin" => '.',
+			"pnPlatformDash" => '-',
+			"pnPlatformSlash" => '/',
+			"pnPlatformBackslash" => '\\',
+			"pnContextSpike" => '▲',
+			"pnHorizontalMover" => '↔',
+			"pnVerticalMover" => '↕',
+			"pnFollower" => '☺',
+			"pnExploder" => 'Σ',
+			// No reader names the rest: each is picked from the panel's name (the contexts, pickups
+			// and lava from the characters the baked caverns hold).
+			"pnWhiteDot" => '•',
+			"pnBlackDot" => '◘',
+			"pnWallLeft" => '▌',
+			"pnWallRight" => '▐',
+			"pnWallUp" => '▀',
+			"pnWallDown" => '▄',
+			"pnContextStairs" => '≡',
+			"pnContextMain" => '*',
+			"pnContextAlt" => '♣',
+			"pnContextLevel" => '☻',
+			"pnContextLava" => '!',
+			"pnDash" => '♫',
+			"pnSword" => '§',
+			"pnBomb" => '☼',
+			"pnBounce" => '^',
+		};
+
+		/// <summary>
+		/// The network's name in capitals, the prefix of its glyphs (NAME_X_Y).
+		/// </summary>
+		private string NetworkName => tbNetworkName.Text.Trim().ToUpper();
+
+		private static string Key(int x, int y) => $"{x}_{y}";
+
+		private char[][] CurrentMap() => Model != null && Model.Maps.TryGetValue(Key(CurrentX, CurrentY), out var map) ? map : null;
+
+		/// <summary>
+		/// The .mma files go to DATA/MAP_DESIGN, beside the entity designer's DATA/GLYPH_DESIGN.
+		/// </summary>
+		private static string MapDesignDir => Directory.CreateDirectory(Path.Combine(StepBack.Globals.dataDir, "MAP_DESIGN")).FullName;
+
+		public void OnMessageReceived(RTCV.NetCore.NetCoreEventArgs e)
+		{
+			if (e.message is RTCV.NetCore.NetCoreAdvancedMessage m)
+			{
+				Console.WriteLine(m.objectValue.ToString());
+				return;
+			}
+
+			Console.WriteLine(e.message.Type);
+		}
+
+		private void MainForm_Load(object sender, EventArgs e)
+		{
+			var p = Path.Combine(StepBack.Globals.tilesetsDir, "BaseTilesetConsole.png");
+			Tileset = Image.FromStream(new MemoryStream(File.ReadAllBytes(p)));
+			cbBakedNetworks.Items.AddRange(StepBack.Rendering.GlyphMachine.GetUniqueMapNetworks());
+		}
+
+		/// <summary>
+		/// The map character drawn from the engine's base tileset (code page 437 places).
+		/// </summary>
+		public Image GetCharacter(char c)
+		{
+			if (CharacterImages.TryGetValue(c, out var image)) return image;
+			int id = StepBack.Helpers.AsciiMapper.AsciiCharToByte(c);
+			Bitmap b = new Bitmap(9, 17);
+			using (Graphics g = Graphics.FromImage(b))
+			{
+				g.DrawImage(Tileset, new Rectangle(0, 0, 9, 17), new Rectangle(id % 16 * 9, id / 16 * 17, 9, 17), GraphicsUnit.Pixel);
+			}
+			return CharacterImages[c] = b;
+		}
+
+		/// <summary>
+		/// One panel per cell of the map at the current location, unless Draw Panels is off.
+		/// </summary>
+		private void GenerateMatrix()
+		{
+			pnMatrixDraw.Hide();
+			pnMatrixDraw.Controls.Clear();
+			PanelMatrix = null;
+			var map = CurrentMap();
+			if (map != null && cbdrawPanels.Checked)
+			{
+				PanelMatrix = new _UI_.Panel[map.Length][];
+				for (int y = 0; y < map.Length; y++)
+				{
+					PanelMatrix[y] = new _UI_.Panel[map[y].Length];
+					for (int x = 0; x < map[y].Length; x++)
+					{
+						var pn = new _UI_.Panel
+						{
+							BackColor = Color.Black,
+							BackgroundImageLayout = _UI_.ImageLayout.Zoom,
+							BackgroundImage = GetCharacter(map[y][x]),
+							Size = new Size(23, 47),
+							Location = new Point(24 + x * 24, 24 + y * 48),
+							Tag = new Point(x, y),
+						};
+						pn.MouseEnter += Pn_MouseEnter;
+						pn.MouseDown += pn_MouseDown;
+						pnMatrixDraw.Controls.Add(pn);
+						PanelMatrix[y][x] = pn;
+					}
+				}
+			}
+			pnMatrixDraw.Show();
+		}
+
+		private void Pn_MouseEnter(object sender, EventArgs e)
+		{
+			var p = (Point)((_UI_.Panel)sender).Tag;
+			if (state) HandlePanelClick(p.X, p.Y);
+		}
+
+		private void pn_MouseDown(object sender, _UI_.MouseEventArgs e)
+		{
+			var p = (Point)((_UI_.Panel)sender).Tag;
+			HandlePanelClick(p.X, p.Y, e.Button == _UI_.MouseButtons.Right);
+		}
+
+		/// <summary>
+		/// Paints the selected brush's character at x, y of the current map; right clears it.
+		/// </summary>
+		public void HandlePanelClick(int x, int y, bool right = false)
+		{
+			var c = right ? ' ' : SelectedChar;
+			CurrentMap()[y][x] = c;
+			if (PanelMatrix != null) PanelMatrix[y][x].BackgroundImage = GetCharacter(c);
+			RequestRaster();
+		}
+
+		private void DesignFormMap_KeyDown(object sender, _UI_.KeyEventArgs e)
+		{
+			if (e.KeyCode == _UI_.Keys.ShiftKey) state = true;
+		}
+
+		private void DesignFormMap_KeyUp(object sender, _UI_.KeyEventArgs e)
+		{
+			if (e.KeyCode == _UI_.Keys.ShiftKey) state = false;
+		}
+
+		private void BrushSelect(object sender, EventArgs e)
+		{
+			SelectedBrush = (_UI_.Panel)sender;
+			SelectedChar = BrushChar(SelectedBrush.Name);
+			pnSelected.BackColor = SelectedBrush.BackColor;
+			lbSelectedBrush.Text = "Selected Brush: \n" + SelectedBrush.Name.Substring(2);
+			lbRelatedCharacter.Text = "Related Character: " + SelectedChar;
+			pnBrushes.Invalidate();
+		}
+
+		private void pnBrushes_Paint(object sender, _UI_.PaintEventArgs e)
+		{
+			if (SelectedBrush != null) e.Graphics.DrawRectangle(Pens.White, Rectangle.Inflate(SelectedBrush.Bounds, 1, 1));
+		}
+
+		/// <summary>
+		/// The glyph of a map as the game takes it: the pipe and line fillers joined, blank corners
+		/// made transparent (so the glyph keeps its size), then the raster options.
+		/// </summary>
+		private string Raster(char[][] map)
+		{
+			var chars = StepBack.Helpers.AsciiHelpers.Copy2DCharArray(map);
+			StepBack.Helpers.AsciiHelpers.AddTransparentCorners(chars, '¶');
+			StepBack.Helpers.AsciiHelpers.LinkPipes(chars);
+			StepBack.Helpers.AsciiHelpers.LinkLines(chars);
+			var str = StepBack.Helpers.AsciiHelpers.GetSquare(chars);
+			if (cbAutoTransparent.Checked) str = StepBack.Helpers.AsciiHelpers.AutoTransparent(str);
+			if (!cbShowTransparentChar.Checked) str = str.Replace('¶', ' ');
+			return str;
+		}
+
+		/// <summary>
+		/// Shows the current map's raster and, around it, its eight neighbours (one room each).
+		/// </summary>
+		private string RequestRaster()
+		{
+			var map = CurrentMap();
+			tbGlyphRaster.Text = map == null ? "" : Raster(map);
+			var s = StepBack.Helpers.AsciiHelpers.GetFilled2dCharArray(MapWidth * 3, MapHeight * 3, ' ');
+			for (int dy = -1; dy <= 1; dy++)
+				for (int dx = -1; dx <= 1; dx++)
+					if (Model != null && Model.Maps.TryGetValue(Key(CurrentX + dx, CurrentY + dy), out var m))
+						for (int y = 0; y < MapHeight && y < m.Length; y++)
+							for (int x = 0; x < MapWidth && x < m[y].Length; x++)
+								s[(dy + 1) * MapHeight + y][(dx + 1) * MapWidth + x] = m[y][x];
+			tbSurroundings.Text = StepBack.Helpers.AsciiHelpers.GetSquare(s);
+			return tbGlyphRaster.Text;
+		}
+
+		private void cbShowTransparentChar_CheckedChanged(object sender, EventArgs e)
+		{
+			RequestRaster();
+		}
+
+		private void cbAutoTransparent_CheckedChanged(object sender, EventArgs e)
+		{
+			RequestRaster();
+		}
+
+		/// <summary>
+		/// Shows the raster in black and white, inverted, or on the colour the palette names.
+		/// </summary>
+		private void cbRasterColorPalette_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			var i = cbRasterColorPalette.SelectedIndex;
+			var back = new[] { ConsoleColor.Black, ConsoleColor.White, ConsoleColor.Red, ConsoleColor.DarkBlue, ConsoleColor.DarkGray, ConsoleColor.DarkCyan, ConsoleColor.DarkGreen, ConsoleColor.DarkMagenta, ConsoleColor.DarkRed, ConsoleColor.DarkYellow }[i];
+			tbGlyphRaster.BackColor = StepBack.Rendering.TextRender.ConsoleRGB(back);
+			tbGlyphRaster.ForeColor = i == 1 ? Color.Black : Color.White;
+		}
+
+		/// <summary>
+		/// Moves to the location x, y: its map, if it has one, is drawn and can be painted, grown or
+		/// deleted; otherwise a new one can be made there.
+		/// </summary>
+		private void GoTo(int x, int y)
+		{
+			CurrentX = x;
+			CurrentY = y;
+			bool exists = CurrentMap() != null;
+			btnNewMapLocation.Enabled = !exists;
+			btnDeleteMapLocation.Enabled = btnExpandMap.Enabled = btnExpand10X.Enabled = btnExpand10Y.Enabled = exists;
+			lbLastLocation.Text = Key(x, y);
+			GenerateMatrix();
+			RequestRaster();
+		}
+
+		private void OpenNetwork(MapDesignModel model)
+		{
+			Model = model;
+			tbNetworkName.Text = model.name;
+			tbAuthor.Text = model.author;
+			btnSaveNetworkAs.Enabled = btnRenderCs.Enabled = btnGoToCoordinates.Enabled = tbXCoord.Enabled = tbYCoord.Enabled = true;
+			btnGotoLeft.Enabled = btnGotoRight.Enabled = btnGotoTop.Enabled = btnGotoBottom.Enabled = true;
+			GoTo(0, 0);
+		}
+
+		private void btnNewMap_Click(object sender, EventArgs e)
+		{
+			if (Model != null && _UI_.MessageBox.Show("Are you sure you want to create a new Map Network? This will discard all progress.", "NEW MAP NETWORK", _UI_.MessageBoxButtons.YesNo, _UI_.MessageBoxIcon.Warning) != _UI_.DialogResult.Yes) return;
+
+			tbMmaPath.Text = "";
+			btnSaveNetwork.Enabled = false;
+			OpenNetwork(new MapDesignModel());
+		}
+
+		private void btnImportSelectedNetwork_Click(object sender, EventArgs e)
+		{
+			if (cbBakedNetworks.SelectedIndex == -1) return;
+
+			var name = cbBakedNetworks.SelectedItem.ToString();
+			var model = new MapDesignModel { name = name, author = "IMPORT" };
+			StepBack.Rendering.GlyphMachine.InitCache(false);
+			foreach (var glyph in StepBack.Rendering.GlyphMachine.GetMapNetwork(name))
+			{
+				model.Maps[glyph.Substring(name.Length + 1)] = StepBack.Helpers.AsciiHelpers.Get2DCharArray(StepBack.Rendering.GlyphMachine.QueryGlyph(glyph).Value.Item1);
+			}
+			tbMmaPath.Text = "";
+			btnSaveNetwork.Enabled = false;
+			OpenNetwork(model);
+		}
+
+		private void btnNewMapLocation_Click(object sender, EventArgs e)
+		{
+			Model.Maps[Key(CurrentX, CurrentY)] = StepBack.Helpers.AsciiHelpers.GetFilled2dCharArray(MapWidth, MapHeight, ' ');
+			GoTo(CurrentX, CurrentY);
+		}
+
+		private void btnDeleteMapLocation_Click(object sender, EventArgs e)
+		{
+			Model.Maps.Remove(Key(CurrentX, CurrentY));
+			GoTo(CurrentX, CurrentY);
+		}
+
+		/// <summary>
+		/// Grows the current map by columns to the right and rows below, blank.
+		/// </summary>
+		private void ExpandMap(int columns, int rows)
+		{
+			var map = CurrentMap();
+			var bigger = StepBack.Helpers.AsciiHelpers.GetFilled2dCharArray(map[0].Length + columns, map.Length + rows, ' ');
+			for (int y = 0; y < map.Length; y++) Array.Copy(map[y], bigger[y], map[y].Length);
+			Model.Maps[Key(CurrentX, CurrentY)] = bigger;
+			GoTo(CurrentX, CurrentY);
+		}
+
+		private void button1_Click(object sender, EventArgs e)
+		{
+			ExpandMap(10, 0);
+		}
+
+		private void button2_Click(object sender, EventArgs e)
+		{
+			ExpandMap(0, 10);
+		}
+
+		private void btnExpandMap_Click(object sender, EventArgs e)
+		{
+			ExpandMap(10, 10);
+		}
+
+		private void btnGotoLeft_Click(object sender, EventArgs e)
+		{
+			GoTo(CurrentX - 1, CurrentY);
+		}
+
+		private void btnGotoRight_Click(object sender, EventArgs e)
+		{
+			GoTo(CurrentX + 1, CurrentY);
+		}
+
+		private void btnGotoTop_Click(object sender, EventArgs e)
+		{
+			GoTo(CurrentX, CurrentY - 1);
+		}
+
+		private void btnGotoBottom_Click(object sender, EventArgs e)
+		{
+			GoTo(CurrentX, CurrentY + 1);
+		}
+
+		private void btnGoToCoordinates_Click(object sender, EventArgs e)
+		{
+			GoTo(Convert.ToInt32(tbXCoord.Text), Convert.ToInt32(tbYCoord.Text));
+		}
+
+		private void btnLoadMapNetwork_Click(object sender, EventArgs e)
+		{
+			LoadNetwork();
+		}
+
+		public void LoadNetwork(string filename = null)
+		{
+			if (filename == null)
+			{
+				_UI_.OpenFileDialog ofd = new _UI_.OpenFileDialog()
+				{
+					Title = @"Open MMA File",
+					Filter = @"MMA file|*.mma",
+					InitialDirectory = MapDesignDir,
+					RestoreDirectory = true,
+				};
+
+				if (ofd.ShowDialog() != _UI_.DialogResult.OK)
+				{
+					return;
+				}
+
+				filename = ofd.FileName;
+			}
+
+			var model = new CerasSerializer().Deserialize<MapDesignModel>(File.ReadAllBytes(filename));
+			tbMmaPath.Text = filename;
+			btnSaveNetwork.Enabled = true;
+			OpenNetwork(model);
+		}
+
+		private void btnSaveNetworkAs_Click(object sender, EventArgs e)
+		{
+			SaveNetworkAs();
+		}
+
+		private void SaveNetworkAs(string filename = null)
+		{
+			if (filename == null)
+			{
+				_UI_.SaveFileDialog ofd = new _UI_.SaveFileDialog()
+				{
+					Title = @"Save MMA File",
+					Filter = @"mma files|*.mma",
+					InitialDirectory = MapDesignDir,
+					RestoreDirectory = true,
+				};
+
+				if (ofd.ShowDialog() != _UI_.DialogResult.OK)
+				{
+					return;
+				}
+
+				filename = ofd.FileName;
+			}
+			tbMmaPath.Text = filename;
+			Model.name = NetworkName;
+			Model.author = tbAuthor.Text;
+			File.WriteAllBytes(filename, new CerasSerializer().Serialize(Model));
+			btnSaveNetwork.Enabled = true;
+		}
+
+		private void btnSaveNetwork_Click(object sender, EventArgs e)
+		{
+			SaveNetworkAs(tbMmaPath.Text);
+		}
+
+		/// <summary>
+		/// Writes output.cs: every map of the network as a GlyphTemplates glyph NAME_X_Y.
+		/// </summary>
+		private void btnRenderCs_Click(object sender, EventArgs e)
+		{
+			var sw = new StringWriter();
+			sw.WriteLine("namespace StepBack.Glyphs\n{\n    public partial class GlyphTemplates\n    {");
+			foreach (var map in Model.Maps)
+			{
+				sw.WriteLine($"        public string {NetworkName}_{map.Key} => @\"\n{Raster(map.Value)}\n\";\n");
+			}
+			sw.WriteLine("    }\n}");
+			File.WriteAllText("output.cs", sw.ToString());
+		}
+
+		private void btnEnableServerEdit_Click(object sender, EventArgs e)
+		{
+			btnEnableServerEdit.Enabled = false;
+			client = new StepBack.ClientImplementation(this);
+			try
+			{
+				client.SendMessage("StepBack_MessageBox", "Client Connected (Glyph Design Map)");
+			}
+			catch
+			{
+			}
+			btnLoadMap.Enabled = true;
+		}
+
+		/// <summary>
+		/// Plays the network in the running game: its maps replace the game's TEST glyphs as
+		/// TESTNAME_X_Y, the checked abilities are given, and the chosen runner starts in the room
+		/// at WorldPos with the character at X, Y (Secure lets the player leave). World plays the
+		/// maps with MP_BigRun, the full-screen runner.
+		/// </summary>
+		private void btnLoadMap_Click(object sender, EventArgs e)
+		{
+			var name = "TEST" + NetworkName;
+			client.SendMessage("StepBack_ClearTempMaps");
+			foreach (var map in Model.Maps)
+			{
+				client.SendMessage("StepBack_PushGlyphUpdate", new[] { $"{name}_{map.Key}", Raster(map.Value) });
+			}
+			if (cbDash.Checked) client.SendMessage("StepBack_SetCavernFlag", "DASH");
+			if (cbSword.Checked) client.SendMessage("StepBack_SetCavernFlag", "SWORD");
+			if (cbBomb.Checked) client.SendMessage("StepBack_SetCavernFlag", "BOMB");
+			var microprogram = rbTunnel.Checked ? "MP_TunnelRun" : rbMega.Checked ? "MP_MegaRun" : rbLong.Checked ? "MP_LongRun" : rbClimb.Checked ? "MP_ClimbRun" : rbWorld.Checked ? "MP_BigRun" : "MP_CavernRun";
+			client.SendMessage("StepBack_PushMapUpdate", new[] { name, microprogram, tbCharPosX.Text, tbCharPosY.Text, tbWorldPosX.Text, tbWorldPosY.Text, cbSecure.Checked ? "SECURE" : "" });
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && (components != null))
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
 
 		/// <summary>
 		/// Every brush panel shares BrushSelect; KeyPreview routes keys to the form first.

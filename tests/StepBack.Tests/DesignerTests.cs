@@ -9,6 +9,7 @@ using RTCV.NetCore;
 using StepBack.ActionFactories;
 using StepBack.Helpers;
 using StepBack.Rendering;
+using StepBack.WorldEmulator;
 using Xunit;
 
 namespace StepBack.Tests
@@ -69,6 +70,60 @@ namespace StepBack.Tests
             }
         }
 
+        [Fact]
+        public void AMapNetworkSavedByTheMapDesignerLoadsBackTheSame()
+        {
+            var file = Path.Combine(Globals.dataDir, "TESTER.mma");
+            var form = NewDrawnNetwork();
+            Call(form, "SaveNetworkAs", file);
+
+            var loaded = new DesignFormMap();
+            Call(loaded, "MainForm_Load", null, EventArgs.Empty);
+            loaded.LoadNetwork(file);
+
+            var maps = Field<MapDesignModel>(loaded, "Model").Maps;
+            Assert.Equal("TESTER", Field<TextBox>(loaded, "tbNetworkName").Text);
+            Assert.Equal(Field<MapDesignModel>(form, "Model").Maps, maps);
+            Assert.Equal('.', maps["0_0"][2][3]);
+            Assert.Equal('S', maps["1_0"][5][5]);
+        }
+
+        [Fact]
+        public void AMapNetworkPushedFromTheMapDesignerStartsItsRunInTheGame()
+        {
+            int port = NetCoreConnector.DefaultPort;
+            NetCoreConnector.DefaultPort = 0; // the game's Server takes a free loopback port
+            new Server();
+            var form = NewDrawnNetwork();
+            try
+            {
+                GlyphMachine.InitCache();
+                ActionFactory.ClearTransactionQueue(true);
+                CavernWorkFlow.ResetWorkFlow();
+                NetCoreConnector.DefaultPort = Server.server.connector.Port;
+                Call(form, "btnEnableServerEdit_Click", null, EventArgs.Empty);
+                Call(form, "btnLoadMap_Click", null, EventArgs.Empty);
+
+                for (int i = 0; i < 100 && CavernWorkFlow.lastCheckpoint == null; i++) Thread.Sleep(50);
+                Assert.Equal("TESTTESTER", CavernWorkFlow.lastCheckpoint?.entryPoint);
+                Assert.Equal("MP_CavernRun", CavernWorkFlow.lastCheckpoint.microprogram);
+                Assert.True(CavernWorkFlow.hasDash && CavernWorkFlow.hasSword && CavernWorkFlow.hasBomb);
+                var room = GlyphMachine.QueryGlyph("TESTTESTER_1_0");
+                Assert.Equal(new Size(48, 14), room.Value.Item2);
+                Assert.Equal('S', room.Value.Item1.Get2DCharArray()[5][5]);
+            }
+            finally
+            {
+                NetCoreConnector.DefaultPort = port;
+                form.client?.connector.Dispose();
+                Server.server.connector.Dispose();
+                ActionFactory.ClearTransactionQueue(true); // the run waits for a game loop that is not there
+                CavernWorkFlow.ResetWorkFlow();
+                CavernWorkFlow.IsInCavern = false;
+                GlyphMachine.ClearTemp();
+            }
+        }
+
         /// <summary>
         /// An entity designer with one character (id 1) drawn in the middle row of its small glyph.
         /// </summary>
@@ -81,6 +136,27 @@ namespace StepBack.Tests
             Call(form, "SelectCharacter", 1, 1, 0);
             form.HandlePanelClick(2, 1);
             Field<TextBox>(form, "tbGlyphName").Text = name;
+            return form;
+        }
+
+        /// <summary>
+        /// A map designer with a new network TESTER of two rooms: a coin painted in 0_0 and a stone
+        /// in 1_0.
+        /// </summary>
+        static DesignFormMap NewDrawnNetwork()
+        {
+            if (!File.Exists(Path.Combine(Globals.tilesetsDir, "BaseTilesetConsole.png"))) new TextRender(true, null);
+            var form = new DesignFormMap();
+            Call(form, "MainForm_Load", null, EventArgs.Empty);
+            Call(form, "btnNewMap_Click", null, EventArgs.Empty);
+            Field<TextBox>(form, "tbNetworkName").Text = "tester";
+            Call(form, "btnNewMapLocation_Click", null, EventArgs.Empty);
+            Call(form, "BrushSelect", Field<Panel>(form, "pnCoin"), EventArgs.Empty);
+            form.HandlePanelClick(3, 2);
+            Call(form, "btnGotoRight_Click", null, EventArgs.Empty);
+            Call(form, "btnNewMapLocation_Click", null, EventArgs.Empty);
+            Call(form, "BrushSelect", Field<Panel>(form, "pnStone"), EventArgs.Empty);
+            form.HandlePanelClick(5, 5);
             return form;
         }
 

@@ -66,6 +66,21 @@ namespace StepBack.Tests
             return new[] { rf.Text, rf.Visible.ToString(), changed.ToString(), ScreenShows("> Options").ToString() };
         }
 
+        /// <summary>
+        /// The BIOS, as Quit in the game's options opens it, boots the entry point chosen with
+        /// Enter. It opens over the background test (once its first background shows), which runs
+        /// no transition that it would wait for.
+        /// </summary>
+        public bool[] QuitToTheBios()
+        {
+            StartWindow(new[] { "BACKGROUNDTEST", "nosound" });
+            Assert.True(SpinWait.SpinUntil(() => ActionFactory.CurrentBackground?.StartsWith("BG_") == true, 30000));
+            ActionFactory.AddCodeInTransitionQueue(() => SB.RunMicroprogram("MP_Bios"));
+            bool listed = ScreenShows("Select a system entry point:") && Screen().Contains("Eternal Degrade");
+            Program.EvalKey(ConsoleKey.Enter);
+            return new[] { listed, SpinWait.SpinUntil(() => !Screen().Contains("Select a system entry point:") && Screen().Contains("> New Game"), 30000) };
+        }
+
         public string[] BackgroundTest()
         {
             StartWindow(new[] { "BACKGROUNDTEST", "nosound" });
@@ -237,6 +252,14 @@ namespace StepBack.Tests
             runner.StartWindow(new[] { "YUEIDE", "nosound" });
             Assert.True(runner.ScreenShows("StepBack Engine Yue IDE Mode"));
             Assert.False(File.Exists(Path.Combine(session, "old.json")));
+        }
+
+        [Fact]
+        public void TheBiosListsTheEntryPointsAndBootsTheChosenOne()
+        {
+            var shown = InDomain("bios").QuitToTheBios();
+            Assert.True(shown[0]);
+            Assert.True(shown[1]);
         }
 
         [Fact]

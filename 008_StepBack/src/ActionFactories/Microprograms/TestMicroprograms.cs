@@ -270,7 +270,7 @@ namespace StepBack.ActionFactories.Microprograms
         }
     }
 
-    internal class MP_ViralBootloader : ViralMicroprogram
+    internal class MP_Bios : ViralMicroprogram
     {
         private bool _isExecuting = false;
 
