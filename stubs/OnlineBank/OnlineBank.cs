@@ -22,74 +22,38 @@ using Newtonsoft.Json.Linq;
 
 namespace OnlineBank
 {
-    public class OnlineBank
+    public class OnlineBank : Stubs.LoopbackServer
     {
         const int EXOTIC = 2;
         const int Enter = 13, Backspace = 8;
 
-        private readonly string root;
-        private readonly TcpListener listener;
         private readonly object gate = new object();
         private readonly Dictionary<Guid, (Guid session, int type, int amount)> transactions = new Dictionary<Guid, (Guid, int, int)>();
         private readonly HashSet<Guid> sessions = new HashSet<Guid>();
 
-        public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+        public OnlineBank(string root, int port) : base(root, port) { }
 
-        public OnlineBank(string root, int port)
+        protected override void Answer(string requestLine, Stream stream)
         {
-            this.root = Path.GetFullPath(root);
-            listener = new TcpListener(IPAddress.Loopback, port);
-        }
-
-        public void Start()
-        {
-            listener.Start();
-            new Thread(Accept) { IsBackground = true }.Start();
-        }
-
-        public void Stop() => listener.Stop();
-
-        private void Accept()
-        {
-            while (true)
+            var target = new Uri(new Uri("http://localhost/"), requestLine.Split(' ')[1]);
+            var query = target.Query.TrimStart('?').Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(it => it.Split(new[] { '=' }, 2))
+                .ToDictionary(it => Uri.UnescapeDataString(it[0]), it => it.Length > 1 ? Uri.UnescapeDataString(it[1]) : "");
+            string body;
+            int status = 200;
+            lock (gate)
             {
-                TcpClient client;
-                try { client = listener.AcceptTcpClient(); }
-                catch (Exception) { return; }
-                new Thread(() => Serve(client)) { IsBackground = true }.Start();
+                try { body = Reply(target.AbsolutePath.Trim('/'), query); }
+                catch (Exception ex) { status = 400; body = ex.Message; }
+                if (body == null) { status = 404; body = "unknown controller"; }
             }
+            var bytes = Encoding.UTF8.GetBytes(body);
+            var head = Encoding.ASCII.GetBytes($"HTTP/1.1 {status} {(status == 200 ? "OK" : "Error")}\r\nContent-Type: application/json\r\nContent-Length: {bytes.Length}\r\nConnection: close\r\n\r\n");
+            stream.Write(head, 0, head.Length);
+            stream.Write(bytes, 0, bytes.Length);
         }
 
-        private void Serve(TcpClient client)
-        {
-            using (client)
-            using (var stream = client.GetStream())
-            {
-                var reader = new StreamReader(stream, Encoding.ASCII);
-                string requestLine = reader.ReadLine();
-                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                if (requestLine == null) return;
-
-                var target = new Uri(new Uri("http://localhost/"), requestLine.Split(' ')[1]);
-                var query = target.Query.TrimStart('?').Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)
-                    .Select(it => it.Split(new[] { '=' }, 2))
-                    .ToDictionary(it => Uri.UnescapeDataString(it[0]), it => it.Length > 1 ? Uri.UnescapeDataString(it[1]) : "");
-                string body;
-                int status = 200;
-                lock (gate)
-                {
-                    try { body = Answer(target.AbsolutePath.Trim('/'), query); }
-                    catch (Exception ex) { status = 400; body = ex.Message; }
-                    if (body == null) { status = 404; body = "unknown controller"; }
-                }
-                var bytes = Encoding.UTF8.GetBytes(body);
-                var head = Encoding.ASCII.GetBytes($"HTTP/1.1 {status} {(status == 200 ? "OK" : "Error")}\r\nContent-Type: application/json\r\nContent-Length: {bytes.Length}\r\nConnection: close\r\n\r\n");
-                stream.Write(head, 0, head.Length);
-                stream.Write(bytes, 0, bytes.Length);
-            }
-        }
-
-        private string Answer(string controller, Dictionary<string, string> q)
+        private string Reply(string controller, Dictionary<string, string> q)
         {
             if (controller == "Session") return Session(q["private_id"], q["serial_id"]);
             if (!sessions.Contains(Guid.Parse(q["session_id"]))) return controller == "InteractTransaction" ? "$UNAUTHORIZED" : "[]";

@@ -14,70 +14,33 @@ using System.Threading;
 
 namespace UpdateServer
 {
-    public class UpdateServer
+    public class UpdateServer : Stubs.LoopbackServer
     {
-        private readonly string root;
-        private readonly TcpListener listener;
+        public UpdateServer(string root, int port) : base(root, port) { }
 
-        public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
-
-        public UpdateServer(string root, int port)
+        protected override void Answer(string requestLine, Stream stream)
         {
-            this.root = Path.GetFullPath(root);
-            listener = new TcpListener(IPAddress.Loopback, port);
-        }
+            string target = requestLine.Split(' ')[1];
+            string path = Uri.TryCreate(target, UriKind.Absolute, out Uri uri) ? uri.AbsolutePath : target;
+            string file = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(path).TrimStart('/')));
 
-        public void Start()
-        {
-            listener.Start();
-            new Thread(Accept) { IsBackground = true }.Start();
-        }
-
-        public void Stop() => listener.Stop();
-
-        private void Accept()
-        {
-            while (true)
+            byte[] body;
+            string status;
+            if (file.StartsWith(root) && File.Exists(file))
             {
-                TcpClient client;
-                try { client = listener.AcceptTcpClient(); }
-                catch (Exception) { return; }
-                new Thread(() => Serve(client)) { IsBackground = true }.Start();
+                body = File.ReadAllBytes(file);
+                status = "200 OK";
             }
-        }
-
-        private void Serve(TcpClient client)
-        {
-            using (client)
-            using (var stream = client.GetStream())
+            else
             {
-                var reader = new StreamReader(stream, Encoding.ASCII);
-                string requestLine = reader.ReadLine();
-                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                if (requestLine == null) return;
-
-                string target = requestLine.Split(' ')[1];
-                string path = Uri.TryCreate(target, UriKind.Absolute, out Uri uri) ? uri.AbsolutePath : target;
-                string file = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(path).TrimStart('/')));
-
-                byte[] body;
-                string status;
-                if (file.StartsWith(root) && File.Exists(file))
-                {
-                    body = File.ReadAllBytes(file);
-                    status = "200 OK";
-                }
-                else
-                {
-                    body = Encoding.ASCII.GetBytes("Not found");
-                    status = "404 Not Found";
-                }
-                Console.WriteLine(requestLine + " -> " + status);
-
-                byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
-                stream.Write(head, 0, head.Length);
-                stream.Write(body, 0, body.Length);
+                body = Encoding.ASCII.GetBytes("Not found");
+                status = "404 Not Found";
             }
+            Console.WriteLine(requestLine + " -> " + status);
+
+            byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+            stream.Write(head, 0, head.Length);
+            stream.Write(body, 0, body.Length);
         }
 
         // STUB_UpdateServer.exe <folder> [port]

@@ -118,14 +118,73 @@ namespace StepBack.ActionFactories.Microprograms
         public abstract System.Drawing.Point? location { get; }
     }
 
-    public abstract class SystemWarningMicroprogram : Microprogram
+    public abstract class SystemWarningMicroprogram : SystemWindowMicroprogram
     {
 
     }
 
-    public abstract class SystemCriticalMicroprogram : Microprogram
+    public abstract class SystemCriticalMicroprogram : SystemWindowMicroprogram
     {
 
+    }
+
+    /// <summary>
+    /// The system windows: show the payload text, one line per row, until Action or Back is
+    /// pressed (result 1 or 2).
+    /// </summary>
+    public abstract class SystemWindowMicroprogram : Microprogram
+    {
+        bool _isExecuting = false;
+        public override bool isExecuting => _isExecuting;
+
+        OperationContext ocx = null;
+        ScenePackage scene = null;
+
+        Rendering.Raster localRaster = null;
+        Rendering.CharLayer WorkLayer;
+        string[] lines = new string[0];
+
+        public override void Init(OperationContext _ocx, ScenePackage pck)
+        {
+            this.ocx = _ocx;
+            scene = pck;
+            _isExecuting = true;
+
+            localRaster = new Rendering.Raster(this.boxSizeX, this.boxSizeY);
+            WorkLayer = localRaster.AddNewLayer<Rendering.CharLayer>();
+            WorkLayer.ResetLayer();
+
+            if (ocx.ctx_Payload != null) lines = ocx.ctx_Payload.ToString().Replace("\r\n", "\n").Split('\n');
+        }
+
+        public override char[][] ProcessFrame(OperationContext ocx, ScenePackage pck)
+        {
+            if (this.isExecuting)
+            {
+                WorkLayer.FillLayer(' ');
+                // Lines past the box are not shown.
+                for (int y = 0; y < lines.Length && y < boxSizeY; y++)
+                {
+                    WorkLayer.WriteText(lines[y], 0, y);
+                }
+                SendKey(scene);
+            }
+            return WorkLayer.GetRaster();
+        }
+
+        public override void SendKey(ScenePackage scene)
+        {
+            if (scene.fn_input is System.ConsoleKey ckey)
+            {
+                if (ckey == System.ConsoleKey.Enter || ckey == System.ConsoleKey.Backspace)
+                {
+                    _isExecuting = false;
+                    ocx.ctx_ExecutionContext.result = ckey == System.ConsoleKey.Enter ? 1 : 2;
+                    Rendering.Sound.SfxLogic.FireSfx(ckey == System.ConsoleKey.Enter ? "Menu_Select" : "Menu_Back");
+                }
+            }
+            scene.fn_input = null;
+        }
     }
 
     public abstract class RootMicroprogram : Microprogram
