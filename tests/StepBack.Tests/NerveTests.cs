@@ -30,29 +30,17 @@ namespace StepBack.Tests
                     while (nodes.Length < 2 && clock.ElapsedMilliseconds < 20000)
                     {
                         Thread.Sleep(100);
-                        nodes = ChildrenOf(nerve.Id);
+                        nodes = ToolTests.ChildrenOf(nerve.Id);
                     }
                     Assert.True(nodes.Length == 2, nerve.HasExited ? nerve.StandardError.ReadToEnd() : "nodes: " + nodes.Length);
                     Assert.All(nodes, id => Assert.Contains("SERVER_Node.exe", File.ReadAllText($"/proc/{id}/cmdline")));
                 }
                 finally
                 {
-                    foreach (var id in ChildrenOf(nerve.Id)) Process.GetProcessById(id).Kill();
+                    foreach (var id in ToolTests.ChildrenOf(nerve.Id)) Process.GetProcessById(id).Kill();
                     if (!nerve.HasExited) nerve.Kill();
                 }
             }
         }
-
-        /// <summary>The processes whose parent is the given one (field 4 of /proc/id/stat).</summary>
-        private static int[] ChildrenOf(int parent) => Directory.GetDirectories("/proc")
-            .Select(Path.GetFileName)
-            .Where(name => name.All(char.IsDigit))
-            .Where(name =>
-            {
-                try { return File.ReadAllText($"/proc/{name}/stat").Split(')').Last().Split(' ')[2] == parent.ToString(); }
-                catch (IOException) { return false; }
-            })
-            .Select(int.Parse)
-            .ToArray();
     }
 }

@@ -121,7 +121,7 @@ namespace StepBack.Tests
             (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 
         /// <summary>The processes whose parent is the given one (field 4 of /proc/id/stat).</summary>
-        static int[] ChildrenOf(int parent) => Directory.GetDirectories("/proc")
+        internal static int[] ChildrenOf(int parent) => Directory.GetDirectories("/proc")
             .Select(Path.GetFileName)
             .Where(name => name.All(char.IsDigit))
             .Where(name =>

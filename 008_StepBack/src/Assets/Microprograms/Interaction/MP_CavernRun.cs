@@ -55,12 +55,5 @@ namespace StepBack.Assets.Microprograms.Interaction
             Rendering.Sound.SfxLogic.FireSfx("TunnelRun_Die");
             ocx.ctx_ExecutionContext.result = (int)RunnerState.Crashed;
         }
-
-        public override CavernCheckpoint Checkpoint(System.Action<OperationContext> act)
-        {
-            var cp = base.Checkpoint(act);
-            cp.microprogram = nameof(MP_CavernRun);
-            return cp;
-        }
     }
 }

@@ -1,5 +1,3 @@
-using StepBack.WorldEmulator;
-
 namespace StepBack.Assets.Microprograms.Interaction
 {
     /// <summary>
@@ -8,11 +6,5 @@ namespace StepBack.Assets.Microprograms.Interaction
     /// </summary>
     public class MP_LongRun : MP_MegaRun
     {
-        public override CavernCheckpoint Checkpoint(System.Action<OperationContext> act)
-        {
-            var cp = base.Checkpoint(act);
-            cp.microprogram = nameof(MP_LongRun);
-            return cp;
-        }
     }
 }

@@ -543,7 +543,7 @@ namespace StepBack.Assets.Microprograms.Interaction
             cp.entryPoint = worldPrefix;
             cp.worldPos = new Point(worldMapX, worldMapY);
             cp.startPos = new Point(x, y);
-            cp.microprogram = "MP_MegaRun";
+            cp.microprogram = GetType().Name;
             return cp;
         }
     }

@@ -37,12 +37,5 @@ namespace StepBack.Assets.Microprograms.Interaction
             ParticleSystem.Render(WorkLayer, (int)camX, (int)camY, boxSizeX, boxSizeY);
             return WorkLayer.GetRaster();
         }
-
-        public override CavernCheckpoint Checkpoint(System.Action<OperationContext> act)
-        {
-            var cp = base.Checkpoint(act);
-            cp.microprogram = nameof(MP_OmegaRun);
-            return cp;
-        }
     }
 }

@@ -435,7 +435,7 @@ namespace StepBack.Assets.Microprograms.Interaction
                 entryPoint = worldPrefix,
                 worldPos = new Point(mapX, mapY),
                 startPos = CharacterPos,
-                microprogram = nameof(MP_TunnelRun),
+                microprogram = GetType().Name,
 
                 overrideCanExit = canExit,
                 overrideCorruptionSpreads = corruptionSpreads,
