@@ -121,9 +121,7 @@ public class WinFormsLoader : Form
                             ProcessStartInfo psi = new ProcessStartInfo
                             {
                                 FileName = "TOOL_UpdatePull.exe",
-                                WorkingDirectory = Globals.currentDir,
-                                // net48 would go through the shell, which finds no .exe in the working directory under Mono.
-                                UseShellExecute = false
+                                WorkingDirectory = Globals.currentDir
                             };
                             Process.Start(psi);
                             // Exits inside the constructor, so the loader and renderer never
