@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
@@ -49,6 +50,51 @@ namespace StepBack.Tests
             {
                 server.Stop();
                 Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
+        /// The programs in bin/ start their siblings by name from the working folder (TOOL_UpdatePull
+        /// with UseShellExecute = false, which under Mono needs the sibling's run bit). Up to date
+        /// with the game's version.txt, the updater returns to the game on Enter by starting
+        /// StepBack.exe, which then stops at the licence check.
+        /// </summary>
+        [Fact]
+        public void AnUpToDateUpdaterInTheBuildFolderStartsTheGameOnEnter()
+        {
+            string bin = Path.GetDirectoryName(new Uri(typeof(UpdatePullTests).Assembly.CodeBase).LocalPath);
+            string served = Path.Combine(Path.GetTempPath(), "UpdatePullTests.served." + Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(Path.Combine(served, "UPDATE"));
+            File.WriteAllText(Path.Combine(served, "UPDATE", "version.php"), "EDv" + StepBack.Game.GameEngine.Version + ".zip");
+
+            var server = new UpdateServer.UpdateServer(served, 0);
+            server.Start();
+            try
+            {
+                var start = new ProcessStartInfo("mono", "TOOL_UpdatePull.exe")
+                {
+                    WorkingDirectory = bin,
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                    RedirectStandardInput = true,
+                };
+                start.EnvironmentVariables["http_proxy"] = "http://localhost:" + server.Port;
+                using (var tool = Process.Start(start))
+                {
+                    string line;
+                    while ((line = tool.StandardOutput.ReadLine()) != null && line != "-- PRESS ENTER TO RETURN TO GAME --") { }
+                    Assert.NotNull(line);
+                    tool.StandardInput.WriteLine();
+                    if (!tool.WaitForExit(30000)) tool.Kill();
+                    // The game it started keeps the output open, so the rest is not read.
+                    Assert.Equal(0, tool.ExitCode);
+                }
+            }
+            finally
+            {
+                server.Stop();
+                Directory.Delete(served, true);
             }
         }
 
