@@ -41,16 +41,24 @@ namespace Stubs
             }
         }
 
+        /// <summary>
+        /// Answers one connection; its failure (a client that hung up, a malformed request) ends
+        /// only that connection.
+        /// </summary>
         private void Serve(TcpClient client)
         {
-            using (client)
-            using (var stream = client.GetStream())
+            try
             {
-                var reader = new StreamReader(stream, Encoding.ASCII);
-                string requestLine = reader.ReadLine();
-                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                if (requestLine != null) Answer(requestLine, stream);
+                using (client)
+                using (var stream = client.GetStream())
+                {
+                    var reader = new StreamReader(stream, Encoding.ASCII);
+                    string requestLine = reader.ReadLine();
+                    while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                    if (requestLine != null) Answer(requestLine, stream);
+                }
             }
+            catch (Exception) { }
         }
 
         /// <summary>

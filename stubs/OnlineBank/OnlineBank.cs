@@ -121,16 +121,15 @@ namespace OnlineBank
         }
 
         /// <summary>
-        /// STUB_OnlineBank.exe [folder] [port]: serves until Enter is pressed (default folder
-        /// "bank", port 500).
+        /// STUB_OnlineBank.exe [folder] [port]: serves until it is ended (Ctrl+C or kill; default
+        /// folder "bank", port 500).
         /// </summary>
         public static void Main(string[] args)
         {
             var bank = new OnlineBank(args.Length > 0 ? args[0] : "bank", args.Length > 1 ? int.Parse(args[1]) : 500);
             bank.Start();
             Console.WriteLine($"Online bank stand-in on http://localhost:{bank.Port}/ serving {bank.root}");
-            Console.ReadLine();
-            bank.Stop();
+            Thread.Sleep(Timeout.Infinite);
         }
     }
 }
