@@ -1,6 +1,7 @@
 // A stand-in for RTCV.NetCore, which the package registry does not serve. It holds only what the
 // game and the designers call: IMessageReceiver, NetCoreMessage, NetCoreAdvancedMessage,
-// NetCoreEventArgs, Logger, and a NetCoreConnector that carries messages over loopback TCP.
+// NetCoreEventArgs, Logger (lines to DATA/rtcv.log), and a NetCoreConnector that carries messages
+// over loopback TCP.
 // One side listens (the running game's Server), the other connects (the designers); each message
 // read is handed to the side's IMessageReceiver on the connection's thread. A message is its Type
 // and an objectValue of null, a string or a string[] (what the designers send).
@@ -49,9 +50,24 @@ namespace RTCV.NetCore
         }
     }
 
+    /// <summary>
+    /// Appends each line to DATA/rtcv.log in the working folder (the game's data folder), not to
+    /// the console, which classic mode draws on.
+    /// </summary>
     public static class Logger
     {
-        public static void log(string msg) => Console.WriteLine(msg);
+        private static readonly object gate = new object();
+
+        public static void log(string msg)
+        {
+            lock (gate)
+            {
+                Directory.CreateDirectory("DATA");
+                using (var file = new FileStream(Path.Combine("DATA", "rtcv.log"), FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                using (var w = new StreamWriter(file))
+                    w.WriteLine($"{DateTime.Now:O} {msg}");
+            }
+        }
     }
 
     /// <summary>
