@@ -83,6 +83,15 @@ namespace StepBack.Tests
         }
 
         [Fact]
+        public void AnEmptyVoiceLinePlays()
+        {
+            // TEST_Voice's Speak with an empty box: no samples, still a WAV that the output reads.
+            SfxLogic.EnableSFX();
+            VoiceLogic.EnableVoice();
+            VoiceLogic.FireVoice("");
+        }
+
+        [Fact]
         public void AMessageBoxTemplateAnswersKeys()
         {
             AlwaysOnTop.PushControl(ColorControlsTemplates.GeneralVolume);

@@ -23,7 +23,7 @@ public class VoiceLogic
         MemoryStream target = new MemoryStream();
         BinaryWriter outfile = new BinaryWriter(target);
         outfile.Write("RIFF".ToCharArray());
-        outfile.Write(28 + bufferlength);
+        outfile.Write(36 + bufferlength);
         outfile.Write("WAVEfmt ".ToCharArray());
         outfile.Write(16);
         outfile.Write((short)1);
