@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using StepBack.ActionFactories;
 using StepBack.Helpers;
+using StepBack.WorldEmulator;
 using Xunit;
 
 namespace StepBack.Tests
@@ -95,11 +96,48 @@ namespace StepBack.Tests
         /// CLASSIC as CONSOLE starts it, fed with keys from standard input, each key once the screen
         /// shows what it waits for, until the input ends.
         /// </summary>
-        public void Classic(params (string waitFor, char key)[] keys)
+        public void Classic(params (string waitFor, char key)[] keys) => Classic(new KeysAsScreenShows(keys));
+
+        void Classic(TextReader keys)
         {
             Console.SetOut(terminal);
-            Console.SetIn(new KeysAsScreenShows(keys));
+            Console.SetIn(keys);
             Program.MainClassic(new[] { "classic", "sound", "enhanced", "color", "noclone", "audiolow ", "animated" });
+        }
+
+        /// <summary>
+        /// New Game in CLASSIC, Enter through the start's lines until the party may move, then Left,
+        /// Right and Up (Simon's door stands above the spawn). The party's place and the steps at
+        /// the start and after each key, then what stands above the party.
+        /// </summary>
+        public string[] NewGameWalk()
+        {
+            var seen = new List<string>();
+            Classic(new KeysFrom(Walk(seen)));
+            return seen.ToArray();
+        }
+
+        IEnumerable<char> Walk(List<string> seen)
+        {
+            string Now() => $"{SB.Rationale.GameCtx.CurrentPartyLocation} {SB.Rationale.State.Steps}";
+            SpinWait.SpinUntil(() => Screen().Contains("> New Game"), 30000);
+            yield return '\n';
+            for (int i = 0; i < 60 && SB.Rationale?.State.Facts.CanMoveParty != true; i++)
+            {
+                Thread.Sleep(500);
+                yield return '\n';
+            }
+            seen.Add(Now());
+            foreach (var key in "adw")
+            {
+                long steps = SB.Rationale.State.Steps;
+                yield return key;
+                // The world takes the next key once it is done with this one.
+                SpinWait.SpinUntil(() => SB.Rationale.State.Steps > steps && ActionFactory.CurrentForegroundPackage.fn_input == null, 10000);
+                seen.Add(Now());
+            }
+            var rat = SB.Rationale;
+            seen.Add(rat.State.GetEntity(rat.GameCtx.CurrentPartyLocation.TryMoveUp().Value).GetName());
         }
 
         readonly StringWriter terminal = new StringWriter();
@@ -108,6 +146,15 @@ namespace StepBack.Tests
         public string Terminal()
         {
             lock (Console.Out) return terminal.ToString();
+        }
+
+        class KeysFrom : TextReader
+        {
+            readonly IEnumerator<char> keys;
+
+            public KeysFrom(IEnumerable<char> keys) { this.keys = keys.GetEnumerator(); }
+
+            public override int Read() => keys.MoveNext() ? keys.Current : -1;
         }
 
         class KeysAsScreenShows : TextReader
@@ -240,6 +287,15 @@ namespace StepBack.Tests
             runner.Classic(("> New Game", 's'));
             Assert.True(runner.ScreenShows("> Options"));
             Assert.True(SpinWait.SpinUntil(() => runner.Terminal().Contains("> Options"), 5000));
+        }
+
+        [Fact]
+        public void NewGameStartsOnTheSurfaceAndThePartyWalksUntilADoorStopsIt()
+        {
+            var seen = InDomain("newgame").NewGameWalk();
+            // The start trigger ran through (it linked the outposts, then let the party move) and
+            // each key took a step; Up left the party where it was, under the locked door.
+            Assert.Equal(new[] { "1,1,1,1,26,6 1", "1,1,1,1,25,6 2", "1,1,1,1,26,6 3", "1,1,1,1,26,6 4", "LockedDoor" }, seen);
         }
 
         [Fact]

@@ -61,7 +61,8 @@ namespace StepBack.ActionFactories
 
         /// <summary>
         /// Title menu: Continue loads the saved state, New Game starts a new simulation in the
-        /// world; any other choice shows the menu again.
+        /// world, Options opens the options box that Escape opens. Any choice but Continue and New
+        /// Game shows the menu again.
         /// </summary>
         public Action<ScenePackage> SCENE_MainMenu => (pck) =>
         {
@@ -82,6 +83,9 @@ namespace StepBack.ActionFactories
                         var rat = SB.Rationale;
                         rat.State.Context = GameContext.WORLD;
                         ActionFactory.ScheduleContextTransition(rat);
+                        break;
+                    case "Options":
+                        Rendering.AlwaysOnTop.SendKey(ConsoleKey.Escape);
                         break;
                 }
                 ActionFactory.WaitForTransitionQueue();
