@@ -5,7 +5,8 @@ namespace StepBack.Glyphs
     /// MapProvider builds it for SURFACE and PROD. Each is 48 by 14 of blank ground; the '¶'
     /// corners keep CompactArt from trimming it. The marks stand where WorldLocations names the
     /// places the triggers use: a door 'D' at each outpost, den and the Forgemaster, a locked door
-    /// 'L' at each city house, and three enemies 'E' near the party's start.
+    /// 'L' at each city house that the den trigger locks, and three enemies 'E' near the party's
+    /// start.
     /// </summary>
     public partial class GlyphTemplates
     {
@@ -100,7 +101,7 @@ namespace StepBack.Glyphs
 ";
 
         /// <summary>
-        /// Location_OutpostTopTalkative.
+        /// Doors: Location_OutpostTopTalkative (24, 10).
         /// </summary>
         public string SURFACE_5_0 =>
 @"
@@ -373,7 +374,7 @@ namespace StepBack.Glyphs
 ";
 
         /// <summary>
-        /// Location_OutpostTopLeftTalkative.
+        /// Doors: Location_OutpostTopLeftTalkative (24, 7).
         /// </summary>
         public string SURFACE_2_2 =>
 @"
@@ -502,7 +503,7 @@ namespace StepBack.Glyphs
 ";
 
         /// <summary>
-        /// Location_OutpostLeftTalkative.
+        /// Doors: Location_OutpostLeftTalkative (6, 5).
         /// </summary>
         public string SURFACE_0_3 =>
 @"
@@ -577,7 +578,7 @@ namespace StepBack.Glyphs
 ";
 
         /// <summary>
-        /// Location_OutpostBackhouse.
+        /// Doors: Location_OutpostBackhouse (26, 9).
         /// </summary>
         public string SURFACE_4_3 =>
 @"
@@ -652,7 +653,7 @@ namespace StepBack.Glyphs
 ";
 
         /// <summary>
-        /// Location_OutpostRightWishful.
+        /// Doors: Location_OutpostRightWishful (34, 8).
         /// </summary>
         public string SURFACE_8_3 =>
 @"
@@ -745,9 +746,10 @@ namespace StepBack.Glyphs
 ";
 
         /// <summary>
-        /// Location_Beastman, Location_Commander, Location_Forgemaster, Location_FriendTree,
-        /// Location_Grand, Location_Jeweller, Location_NewDen, Location_Simon, Location_TownHall,
-        /// and enemies.
+        /// Doors: Location_Forgemaster (14, 10), Location_NewDen (22, 10). Locked doors:
+        /// Location_FriendTree (11, 5), Location_Simon (26, 5), Location_Commander (36, 5),
+        /// Location_Grand (43, 5), Location_Jeweller (4, 10), Location_Beastman (30, 10),
+        /// Location_TownHall (36, 11). Enemies: (21, 4), (31, 6), (34, 8).
         /// </summary>
         public string SURFACE_4_4 =>
 @"
@@ -786,7 +788,7 @@ namespace StepBack.Glyphs
 ";
 
         /// <summary>
-        /// Location_OutpostMidRight.
+        /// Doors: Location_OutpostMidRight (29, 8).
         /// </summary>
         public string SURFACE_6_4 =>
 @"
@@ -879,7 +881,7 @@ namespace StepBack.Glyphs
 ";
 
         /// <summary>
-        /// Location_OutpostLibrary.
+        /// Doors: Location_OutpostLibrary (28, 9).
         /// </summary>
         public string SURFACE_2_5 =>
 @"
@@ -1242,7 +1244,7 @@ namespace StepBack.Glyphs
 ";
 
         /// <summary>
-        /// Location_OutsidersDen.
+        /// Doors: Location_OutsidersDen (24, 7).
         /// </summary>
         public string SURFACE_4_7 =>
 @"
@@ -1281,7 +1283,7 @@ namespace StepBack.Glyphs
 ";
 
         /// <summary>
-        /// Location_OutpostRightNeutral.
+        /// Doors: Location_OutpostRightNeutral (22, 3).
         /// </summary>
         public string SURFACE_6_7 =>
 @"
