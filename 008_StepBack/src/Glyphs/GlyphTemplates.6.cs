@@ -234,6 +234,19 @@ public partial class GlyphTemplates {
 """; }
 
     /// <summary>
+    /// The victory banner of the valor screen and of TR_BattleVictory. The art is missing, so this
+    /// is a blank placeholder: one transparent cell, the least both take (TR_BattleVictory reads
+    /// its width from the first row).
+    /// </summary>
+    public string BATTLE_VICTORY {
+        get =>
+"""
+
+¶
+
+"""; }
+
+    /// <summary>
     /// The three UNKNOWN boxes grow by two columns and one row per size: 5x3, 7x4 and 9x5 overall,
     /// holding 3x1, 5x2 and 7x3 question marks.
     /// </summary>

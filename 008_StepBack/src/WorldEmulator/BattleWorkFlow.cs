@@ -219,7 +219,7 @@ namespace StepBack.WorldEmulator
                 int from = GetSlotIndex(rat.GameCtx, ocx.Input), to = GetSlotIndex(rat.GameCtx, ocx.Output);
                 if (from >= 0 && to >= 0)
                 {
-                    ActionFactory.RequestTransition(new ScenePackage { Name = "TR_AnnounceAction", Raster = GameEngine.Foreground_SubRaster, ctx_payload = (from, to), ctx_rationale = rat });
+                    ActionFactory.RequestTransition(new ScenePackage { Name = "TR_AnnounceAction", Raster = GameEngine.Transition_SubRaster, ctx_payload = (from, to), ctx_rationale = rat });
                     ActionFactory.WaitForTransitionQueue();
                 }
             }
@@ -306,7 +306,7 @@ namespace StepBack.WorldEmulator
                 if (enemy == null) continue;
                 var inWorld = rat.State.GetNewEntityReference(enemy);
                 if (inWorld == null) continue;
-                if (inWorld.GetValue() <= 0)
+                if (enemy.GetValue() <= 0)
                     rat.State.PushEntity(inWorld.WorldHold ?? new WorldEntity(TerrainTemplates.Air), inWorld.Location);
                 else
                     inWorld.CharacterIdentity?.Missions.Remove("MISSION_Fight");
@@ -328,8 +328,8 @@ namespace StepBack.WorldEmulator
 
         /// <summary>
         /// Puts the entity in a free enemy slot with the given head start and turns the state to
-        /// battle; false when the party is full. A locked request locks the battle; a quiet one
-        /// shows no notice.
+        /// battle, scheduling the context transition to the battle scene; false when the party is
+        /// full. A locked request locks the battle; a quiet one shows no notice.
         /// </summary>
         public static bool RequestBattleSlot(WorldEntity entity, int wait, bool lockBattle, bool quiet, Rationale rat)
         {
@@ -343,6 +343,7 @@ namespace StepBack.WorldEmulator
                 Kills = ReceivedDamage = GivenDamage = ValorLevelUps = 0;
                 gs.EnemyHits = 0;
                 rat.State.Context = GameContext.BATTLE;
+                ActionFactory.ScheduleContextTransition(rat);
             }
             gs.EnemyParty[slot] = entity;
             gs.EnemyWaiting[slot] = wait;

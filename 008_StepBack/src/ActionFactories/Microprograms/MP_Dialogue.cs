@@ -756,7 +756,7 @@ ocx.ctx_Payload.ToString();
                             int wloc3 = textAnimationFrame;
                             if (wloc3 >= ctp_animatedRasters.Count)
                                 wloc3 = ctp_animatedRasters.Count - 1;
-                            var animFrame = ctp_animatedRasters[wloc3].Item1;
+                            var animFrame = wloc3 < 0 ? ctp_emptyRaster : ctp_animatedRasters[wloc3].Item1;
                             if (animFrame != null)
                                 WorkLayer.WriteText(animFrame, lineEval, lineEval_Y);
 

@@ -43,7 +43,7 @@ namespace StepBack.Rendering.ConsoleControls
 
         public void SendKey(ConsoleKey? key)
         {
-            if (key == null || Items.Count == 0) return;
+            if (key == null) return;
             switch (key.Value)
             {
                 case ConsoleKey.Enter:
