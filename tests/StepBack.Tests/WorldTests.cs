@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using StepBack.ActionFactories;
 using StepBack.Game;
 using StepBack.Game.Characters;
 using StepBack.Helpers;
@@ -48,35 +51,93 @@ namespace StepBack.Tests
             Assert.Equal(before.GameState.CurrentPartyLocation, after.GameState.CurrentPartyLocation);
         }
 
+        static void WaitUntil(Func<bool> done, string what, int seconds = 30)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!done())
+            {
+                Assert.False(Program.error, $"an error screen came up while waiting until {what}");
+                Assert.True(DateTime.UtcNow < end, $"timed out waiting until {what}");
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>
+        /// An enemy put beside the party by hand is walked into with the left arrow in the world
+        /// scene: the battle scene opens, and Attack (Enter on the menu, Enter on the enemy) is
+        /// played turn after turn, the menu coming back each time, until the enemy is down and the
+        /// game is back in the world without it.
+        /// </summary>
         [Fact]
-        public void BattleTurnThatDownsTheLastEnemyEndsTheBattle()
+        public void AnEnemyWalkedIntoIsFoughtWithAttackToTheWin()
         {
             NewSimulation();
+            ActionFactory.ClearTransactionQueue(true);
+            Program.error = false;
             var rat = SB.Rationale;
             rat.State.Context = GameContext.WORLD;
+            rat.State.Facts.CanMoveParty = true;
             var control = rat.GameCtx.GetControlEntity();
+            // The story's start trigger, run by the first context transition, is not this test's.
+            ActionFactory.RemoveTriggers(control);
             var enemy = new WorldEntity(CharacterTemplates.Blerb);
             enemy.CharacterIdentity.Serial = Globals.Ctx.UniqueSerial;
+            // Two hits of Simon's punch: an exchange, the menu back, and the winning turn.
+            enemy.SetValue(2);
             var spot = control.Location.TryMoveLeft().Value;
             rat.State.PushEntity(enemy, spot, rat.State.GetEntity(spot));
 
-            Assert.True(BattleWorkFlow.RequestBattleSlot(enemy, 0, false, true, rat));
-            Assert.Equal(GameContext.BATTLE, rat.State.Context);
+            // What the animation clock does for transitions: start the queued one, count frames.
+            var stop = new CancellationTokenSource();
+            var clock = Task.Run(() =>
+            {
+                while (!stop.IsCancellationRequested)
+                {
+                    if (ActionFactory.CurrentTransition == null && ActionFactory.RequestedTransitionQueue.TryDequeue(out var pck))
+                        ActionFactory.SetAnimatedTransition(pck);
+                    GameEngine.Frame++;
+                    Thread.Sleep(5);
+                }
+            });
+            try
+            {
+                ActionFactory.SetAnimatedForeground(new ScenePackage { Raster = GameEngine.Foreground_SubRaster, Name = "SCENE_World", ctx_rationale = rat });
+                WaitUntil(() => ActionFactory.CurrentForegroundPackage.fn_running && ActionFactory.NotInTransition, "the world scene runs");
+                Program.EvalKey(ConsoleKey.LeftArrow);
+                WaitUntil(() => ActionFactory.CurrentForeground == "SCENE_Battle", "the battle scene opens");
+                Assert.Equal(GameContext.BATTLE, SB.Rationale.State.Context);
 
-            // The waits run until the friendly may act (10 before the enemy's 17), and its menu is built.
-            BattleWorkFlow.MaxWaiters(rat);
-            Assert.Equal(control.Serial, BattleWorkFlow.GetFriendlysTurn(rat.State).Serial);
-            Assert.Contains(rat.BattleCtx.BattleMenu.SubItems, it => it.Name == "Attack");
+                int turns = 0;
+                while (SB.Rationale.State.Context == GameContext.BATTLE)
+                {
+                    Assert.True(++turns <= 10, "the battle did not end");
+                    WaitUntil(() => ActionFactory.NotInTransition && BattleSceneController.ActionPanel != null, "the battle menu is up");
+                    var menu = BattleSceneController.ActionPanel;
+                    foreach (var key in new[] { ConsoleKey.Enter, ConsoleKey.Enter })
+                    {
+                        Program.EvalKey(key);
+                        WaitUntil(() => ActionFactory.CurrentForegroundPackage.fn_input == null, "the key is taken");
+                    }
+                    // The menu comes back for the next turn (a new one), or the battle is over.
+                    WaitUntil(() => SB.Rationale.State.Context != GameContext.BATTLE
+                        || ActionFactory.NotInTransition && BattleSceneController.ActionPanel != null && BattleSceneController.ActionPanel != menu, "the turn is played");
+                }
+                WaitUntil(() => ActionFactory.CurrentForeground == "SCENE_World" && ActionFactory.NotInTransition, "the world scene is back");
 
-            var ocx = new OperationContext(rat, control, enemy) { ctx_ExecutionContext = new OperationExecutionContext { damage = enemy.GetValue() + 3 } };
-            BattleWorkFlow.ExecuteBattleAction(ocx, false, true, false);
-            Assert.Equal(0, enemy.GetValue());
-            Assert.Equal(1, BattleWorkFlow.Kills);
-
-            BattleWorkFlow.BattleCheck(rat, false);
-            Assert.Equal(GameContext.WORLD, rat.State.Context);
-            Assert.All(rat.GameCtx.EnemyParty, it => Assert.Null(it));
-            Assert.NotEqual(enemy.Serial, rat.State.GetEntity(spot).Serial);
+                Assert.Equal(2, turns);
+                Assert.Equal(1, BattleWorkFlow.Kills);
+                Assert.All(SB.Rationale.GameCtx.EnemyParty, it => Assert.Null(it));
+                Assert.NotEqual(enemy.Serial, SB.Rationale.State.GetEntity(spot).Serial);
+                Assert.False(Program.error);
+            }
+            finally
+            {
+                ActionFactory.CurrentForeground = null;
+                ActionFactory.CurrentBackground = null;
+                stop.Cancel();
+                clock.Wait(2000);
+                ActionFactory.ClearTransactionQueue(true);
+            }
         }
 
         [Fact]
