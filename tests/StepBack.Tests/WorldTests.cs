@@ -105,6 +105,7 @@ namespace StepBack.Tests
                 WaitUntil(() => ActionFactory.CurrentForegroundPackage.fn_running && ActionFactory.NotInTransition, "the world scene runs");
                 Program.EvalKey(ConsoleKey.LeftArrow);
                 WaitUntil(() => ActionFactory.CurrentForeground == "SCENE_Battle", "the battle scene opens");
+                var battle = ActionFactory.CurrentForegroundPackage;
                 Assert.Equal(GameContext.BATTLE, SB.Rationale.State.Context);
 
                 int turns = 0;
@@ -123,6 +124,11 @@ namespace StepBack.Tests
                         || ActionFactory.NotInTransition && BattleSceneController.ActionPanel != null && BattleSceneController.ActionPanel != menu, "the turn is played");
                 }
                 WaitUntil(() => ActionFactory.CurrentForeground == "SCENE_World" && ActionFactory.NotInTransition, "the world scene is back");
+                var world = ActionFactory.CurrentForegroundPackage;
+                // The battle scene ends without sending the game to the world a second time.
+                WaitUntil(() => !battle.fn_running, "the battle scene has ended");
+                Assert.True(ActionFactory.NotInTransition);
+                Assert.Same(world, ActionFactory.CurrentForegroundPackage);
 
                 Assert.Equal(2, turns);
                 Assert.Equal(1, BattleWorkFlow.Kills);
@@ -132,7 +138,9 @@ namespace StepBack.Tests
             }
             finally
             {
+                // No scene is left to run, nor to be brought back by a later microprogram.
                 ActionFactory.CurrentForeground = null;
+                ActionFactory.CurrentForegroundPackage = null;
                 ActionFactory.CurrentBackground = null;
                 stop.Cancel();
                 clock.Wait(2000);

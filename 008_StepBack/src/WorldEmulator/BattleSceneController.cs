@@ -133,8 +133,10 @@ namespace StepBack.WorldEmulator
             {
                 // The battle check waits for queued transitions. It is skipped while a friendly is
                 // still choosing or a context transition is in progress, so the outcome is never
-                // decided in the middle of a turn.
+                // decided in the middle of a turn. The wait may outlast the battle (the transition
+                // that ends it), so the check reads the state as it is after the wait.
                 ActionFactory.WaitForTransitionQueue();
+                rat.Refresh();
                 if (!keepGoing && rat.State.Context == GameContext.BATTLE && !ActionFactory.InContextTransition())
                     BattleWorkFlow.BattleCheck(rat);
             }
