@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Reflection;
 using StepBack.ActionFactories;
 using StepBack.ActionFactories.Microprograms;
@@ -107,6 +108,11 @@ namespace StepBack.Tests
                 Frame(mp, ocx, pck, ConsoleKey.Backspace);
                 Assert.Equal(2, ocx.ctx_ExecutionContext.result);
                 Assert.False(mp.isExecuting);
+                // Back boots the title menu; this test ends it, so no later test meets its menu.
+                Assert.True(SpinWait.SpinUntil(() => ActionFactory.CurrentForeground == "SCENE_MainMenu", 5000));
+                ActionFactory.CurrentForeground = null;
+                ActionFactory.CurrentForegroundPackage = null;
+                ActionFactory.ClearTransactionQueue(true);
             }
             finally { InSelector(false); }
         }
