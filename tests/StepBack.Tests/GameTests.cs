@@ -82,24 +82,28 @@ namespace StepBack.Tests
             Assert.Null(TemplateFactory.FetchTemplate("NoSuchThing"));
         }
 
+        /// <summary>
+        /// What the animation clock does for transitions: start the queued one, count frames.
+        /// </summary>
+        internal static Task TransitionClock(CancellationToken stop) => Task.Run(() =>
+        {
+            while (!stop.IsCancellationRequested)
+            {
+                if (ActionFactory.CurrentTransition == null && ActionFactory.RequestedTransitionQueue.TryDequeue(out var pck))
+                    ActionFactory.SetAnimatedTransition(pck);
+                GameEngine.Frame++;
+                Thread.Sleep(5);
+            }
+        });
+
         [Fact]
         public async Task AMicroprogramRunsFrameByFrameUntilItEndsWithItsResult()
         {
-            // What the animation clock does for transitions: start the queued one, count frames.
             Globals.raster = new Raster(GameEngine.resolutionX, GameEngine.resolutionY);
             GameEngine.Transition_SubRaster = Globals.raster.AddNewLayer<Raster>();
             ColorGrid.Init();
             var stop = new CancellationTokenSource();
-            var clock = Task.Run(() =>
-            {
-                while (!stop.IsCancellationRequested)
-                {
-                    if (ActionFactory.CurrentTransition == null && ActionFactory.RequestedTransitionQueue.TryDequeue(out var pck))
-                        ActionFactory.SetAnimatedTransition(pck);
-                    GameEngine.Frame++;
-                    Thread.Sleep(5);
-                }
-            });
+            var clock = TransitionClock(stop.Token);
             try
             {
                 MP_GameTestCountdown.Frames = 0;

@@ -87,18 +87,8 @@ namespace StepBack.Tests
             var spot = control.Location.TryMoveLeft().Value;
             rat.State.PushEntity(enemy, spot, rat.State.GetEntity(spot));
 
-            // What the animation clock does for transitions: start the queued one, count frames.
             var stop = new CancellationTokenSource();
-            var clock = Task.Run(() =>
-            {
-                while (!stop.IsCancellationRequested)
-                {
-                    if (ActionFactory.CurrentTransition == null && ActionFactory.RequestedTransitionQueue.TryDequeue(out var pck))
-                        ActionFactory.SetAnimatedTransition(pck);
-                    GameEngine.Frame++;
-                    Thread.Sleep(5);
-                }
-            });
+            var clock = GameTests.TransitionClock(stop.Token);
             try
             {
                 ActionFactory.SetAnimatedForeground(new ScenePackage { Raster = GameEngine.Foreground_SubRaster, Name = "SCENE_World", ctx_rationale = rat });
