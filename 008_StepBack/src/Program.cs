@@ -281,8 +281,8 @@ namespace StepBack
             while (true)
             {
                 Globals.Log($"[StepBack Engine] Background test: {names[index]}");
-                ActionFactory.SetAnimatedBackground(new ScenePackage() { Raster = GameEngine.Background_SubRaster, Name = names[index] });
                 backgroundTestStep = 0;
+                ActionFactory.SetAnimatedBackground(new ScenePackage() { Raster = GameEngine.Background_SubRaster, Name = names[index] });
                 var until = DateTime.UtcNow.AddSeconds(BackgroundTestSeconds);
                 while (DateTime.UtcNow < until && backgroundTestStep == 0) Thread.Sleep(50);
                 index = (index + (backgroundTestStep < 0 ? names.Count - 1 : 1)) % names.Count;

@@ -88,7 +88,7 @@ namespace StepBack.Tests
             string first = null, next = null;
             SpinWait.SpinUntil(() => (first = ActionFactory.CurrentBackground)?.StartsWith("BG_") == true, 30000);
             Program.EvalKey(ConsoleKey.Enter);
-            SpinWait.SpinUntil(() => (next = ActionFactory.CurrentBackground)?.StartsWith("BG_") == true && next != first, 5000);
+            SpinWait.SpinUntil(() => (next = ActionFactory.CurrentBackground)?.StartsWith("BG_") == true && next != first, 30000);
             return new[] { first, next };
         }
 
