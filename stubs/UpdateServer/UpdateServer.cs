@@ -1,6 +1,6 @@
 // A stand-in for the update server that StepBack and TOOL_UpdatePull ask (update-server.example,
 // updates.example), which can't be had. It serves files from a folder on loopback:
-//   <folder>/UPDATE/version.php, <folder>/UPDATE/EDv5to6.zip, ... (and the same under STAGING/).
+//   <folder>/UPDATE/version.php, <folder>/UPDATE/EDv128to129.zip, ... (and the same under STAGING/).
 // The programs reach it through a proxy setting that Mono's WebClient reads, e.g.
 //   http_proxy=http://localhost:<port>
 // so requests come either as "GET http://update-server.example/UPDATE/version.php" (proxy form)
