@@ -571,7 +571,7 @@ namespace StepBack.ActionFactories
                     {
                         Thread.CurrentThread.Name = pck.Name;
                         action.Invoke(pck);
-                    });
+                    }, TaskCreationOptions.LongRunning);
                     try
                     {
 
@@ -632,7 +632,7 @@ namespace StepBack.ActionFactories
                 {
                     Thread.CurrentThread.Name = pck.Name;
                     action.Invoke(pck);
-                });
+                }, TaskCreationOptions.LongRunning);
                 ForegroundTask.Start();
             }
         }
@@ -661,7 +661,7 @@ namespace StepBack.ActionFactories
                 {
                     Thread.CurrentThread.Name = pck.Name;
                     action.Invoke(pck);
-                });
+                }, TaskCreationOptions.LongRunning);
                 TransitionTask.Start();
             }
         }

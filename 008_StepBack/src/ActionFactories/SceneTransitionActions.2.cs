@@ -94,7 +94,7 @@ namespace StepBack.ActionFactories
                             // Set last, so the drawing loop cannot finish before the screenshot
                             // and sound cues are in place.
                             loadDone = true;
-                        });
+                        }, TaskCreationOptions.LongRunning);
                         loadingTask.Start();
 
                         // Holds the row indices 0 to h-1. The names say "col", but these index

@@ -240,7 +240,7 @@ namespace StepBack.ActionFactories
                     // SaveState throws, it never becomes true, and the loop waits on
                     // CurrentTransition alone.
                     saveDone = true;
-                });
+                }, TaskCreationOptions.LongRunning);
                 saveStateTask.Start();
 
 
@@ -475,7 +475,7 @@ namespace StepBack.ActionFactories
                     ActionFactory.ScheduleContextTransition(SB.Rationale, instant: false);
 
                     ActionFactory.TransitionScreenshot = Globals.raster.GetRaster();
-                });
+                }, TaskCreationOptions.LongRunning);
                 saveStateTask.Start();
 
                 // prepare a queue for the control channel, containing the ready normal image
@@ -661,7 +661,7 @@ namespace StepBack.ActionFactories
                     // This is set last, so the loop cannot exit before the loaded caption, the
                     // colours and the sound are in place.
                     loadDone = true;
-                });
+                }, TaskCreationOptions.LongRunning);
                 loadStateTask.Start();
 
                 // prepare a queue for the control channel, containing the ready normal image

@@ -153,7 +153,7 @@ namespace StepBack.Game
 				Thread.CurrentThread.Name = "ANIMATION";
 				Globals.Log("[StepBack Engine] Animation Thread is Running");
 				AnimationClock();
-			});
+			}, TaskCreationOptions.LongRunning);
 
 			// In headless mode the task is built but never started, so Frame never advances and
 			// WaitFrames would not return.

@@ -81,13 +81,13 @@ namespace StepBack.ActionFactories.Microprograms
 
 					string darkTileset = Path.Combine(Globals.tilesetsDir, "TilesetConsole_Degrade.png");
 
-					// The tileset corruption runs on a pool thread so the frame returns without
+					// The tileset corruption runs on a thread of its own so the frame returns without
 					// waiting; the work may still be running on later frames.
-					Task.Run(() =>
+					Task.Factory.StartNew(() =>
 					{
 						Thread.CurrentThread.Name = "CORRUPTTILESET";
 						TextRender.me.CorruptTileset(darkTileset, 0.2);
-					});
+					}, TaskCreationOptions.LongRunning);
 
 					int p = ocx.ctx_Rationale.GameCtx.EnemyIntensity;
 

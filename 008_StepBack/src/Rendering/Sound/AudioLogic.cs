@@ -71,7 +71,7 @@ namespace StepBack.Rendering.Sound
                     // and an idle queue is polled about 125 times a second.
                     Thread.Sleep(8);
                 }
-            });
+            }, TaskCreationOptions.LongRunning);
             pipelineThread.Start();
         }
         static Queue<WaitableAction> pipeline = new Queue<WaitableAction>();
