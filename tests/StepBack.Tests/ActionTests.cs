@@ -92,6 +92,29 @@ namespace StepBack.Tests
         }
 
         [Fact]
+        public void BumpingASignpostRunsTheTriggerItHoldsAndShowsItsText()
+        {
+            PrepareRasters();
+            ActionFactory.ClearTransactionQueue(true);
+            GameEngine.InitializeNewSimulation(42);
+            var rat = SB.Rationale;
+            var control = rat.GameCtx.GetControlEntity();
+            ActionFactory.RemoveTriggers(control);
+            var sign = new WorldEntity(Game.Characters.CharacterTemplates.Signpost);
+            var spot = control.Location.TryMoveLeft().Value;
+            rat.State.PushEntity(sign, spot, rat.State.GetEntity(spot));
+            ActionFactory.SetBrainValue(sign, "TEXT", "Read me");
+
+            // The party's step to the left, as the world scene hands it on.
+            typeof(WorldManipulation).GetMethod("EvalMoveParty", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { rat, ConsoleKey.LeftArrow });
+
+            var shown = Assert.Single(ActionFactory.RequestedTransitionQueue, it => it.Name == "TR_MessageProfile");
+            Assert.Equal("Read me", (((string, WorldEntity))shown.ctx_payload).Item1);
+            ActionFactory.ClearTransactionQueue(true);
+        }
+
+        [Fact]
         public void AQueuedMicroprogramRunsInTheTransitionOfItsKindToItsEnd()
         {
             PrepareRasters();
@@ -116,6 +139,22 @@ namespace StepBack.Tests
                 Thread.Sleep(2);
             }
             Assert.Equal("TR_ExecuteMicroprogramFullscreen", ranAs);
+        }
+        [Fact]
+        public void TheIntroAnimationThatTheBuildShipsPlaysToItsEnd()
+        {
+            PrepareRasters();
+            ActionFactory.ClearTransactionQueue(true);
+            ActionFactory.UseScreenshotNextFullContextTransaction = false;
+            // The den sequence and the intro scene play this file from the build's DATA folder.
+            string intro = System.IO.Path.Combine(Globals.animDir, "INTRO.txt");
+            Assert.True(System.IO.File.Exists(intro));
+            ActionFactory.RequestedTransitionQueue.Enqueue(new ScenePackage() { Raster = GameEngine.Transition_SubRaster, Name = "TR_PlayAnimation", ctx_payload = intro });
+
+            RunTransitionQueue(TimeSpan.FromSeconds(20));
+
+            Assert.True(ActionFactory.UseScreenshotNextFullContextTransaction);
+            Assert.Null(ActionFactory.CurrentTransition);
         }
     }
 }

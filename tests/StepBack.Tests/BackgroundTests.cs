@@ -1,5 +1,7 @@
+using System;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using StepBack.ActionFactories;
 using StepBack.Rendering;
 using Xunit;
@@ -32,6 +34,23 @@ namespace StepBack.Tests
             ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = "BG_NoSuchBackground" });
             Assert.True(second.Wait(2000));
             Assert.Null(ActionFactory.CurrentBackground);
+        }
+
+        [Fact]
+        public void TransitionsSetInARowFromTheNamedClockThreadEachRun()
+        {
+            // The animation clock, on a pool thread that it has named, sets each transition once the
+            // last one has ended. Each transition task names its thread too: one that the wait ran
+            // in place, on the clock's thread, failed, and the wait rethrew it.
+            int ran = 0;
+            Task.Run(() =>
+            {
+                Thread.CurrentThread.Name = "ANIMATION_Test";
+                for (int i = 0; i < 100; i++)
+                    ActionFactory.SetAnimatedTransition(new ScenePackage { Name = "TR_ExecuteAction", ctx_payload = (Action)(() => Interlocked.Increment(ref ran)) });
+                ActionFactory.TransitionTask.Wait();
+            }).Wait();
+            Assert.Equal(100, ran);
         }
     }
 }

@@ -331,6 +331,24 @@ public partial class TriggerEntityActions {
 
 	#region INTERACT Triggers
 
+	/// <summary>
+	/// A bumped entity's Interact: its held triggers run, each with the party's control and the
+	/// bumped entity. A trigger name with no code shows the game's own message.
+	/// </summary>
+	public Action<OperationContext> INTERACT_EntityCollision =>
+		(ocx => {
+			foreach (var trigger in ActionFactory.GetTriggers(ocx.Output))
+			{
+				var action = ActionFactory.FetchTriggerEntityAction(trigger.Name);
+				if (action == null)
+					Floaters.DisplayLines("LITERALLY", RNDSTR.GET("System_TriggerNotFound").Replace("{trigger}", trigger.Name));
+				else
+					action(new OperationContext(ocx.ctx_Rationale, ocx.Input, ocx.Output));
+			}
+		});
+
+	public Action<OperationContext> INTERACT_ControlCollision => INTERACT_EntityCollision;
+
 	public Action<OperationContext> TRIGGER_MANY_InteractPortraitText =>
 		(ocx => {
 			var ch = ocx.Output.CharacterIdentity;
