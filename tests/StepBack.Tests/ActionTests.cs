@@ -67,17 +67,25 @@ namespace StepBack.Tests
             Assert.Null(ActionFactory.CurrentTransition);
         }
 
-        [Fact]
-        public void ATriggerFiresItsActionOnce()
+        /// <summary>
+        /// A new game whose party holds none of the story's triggers.
+        /// </summary>
+        static (Rationale rat, WorldEntity control) NewGameWithoutItsStartTrigger()
         {
             PrepareRasters();
             ActionFactory.ClearTransactionQueue(true);
             GameEngine.InitializeNewSimulation(42);
-            var rat = SB.Rationale;
-            var control = rat.GameCtx.GetControlEntity();
+            var control = SB.Rationale.GameCtx.GetControlEntity();
+            ActionFactory.RemoveTriggers(control);
+            return (SB.Rationale, control);
+        }
+
+        [Fact]
+        public void ATriggerFiresItsActionOnce()
+        {
+            var (rat, control) = NewGameWithoutItsStartTrigger();
             // The new game's own start trigger is swapped for the debug start, whose action queues
             // the code that frees the party.
-            ActionFactory.RemoveTriggers(control);
             ActionFactory.AddTrigger(control, "TRIGGER_ROOT_Mainline1_StartDebug");
             Assert.Single(ActionFactory.GetTriggers(control), it => it.Name == "TRIGGER_ROOT_Mainline1_StartDebug");
 
@@ -94,12 +102,7 @@ namespace StepBack.Tests
         [Fact]
         public void BumpingASignpostRunsTheTriggerItHoldsAndShowsItsText()
         {
-            PrepareRasters();
-            ActionFactory.ClearTransactionQueue(true);
-            GameEngine.InitializeNewSimulation(42);
-            var rat = SB.Rationale;
-            var control = rat.GameCtx.GetControlEntity();
-            ActionFactory.RemoveTriggers(control);
+            var (rat, control) = NewGameWithoutItsStartTrigger();
             var sign = new WorldEntity(Game.Characters.CharacterTemplates.Signpost);
             var spot = control.Location.TryMoveLeft().Value;
             rat.State.PushEntity(sign, spot, rat.State.GetEntity(spot));
