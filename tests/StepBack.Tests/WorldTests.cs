@@ -138,6 +138,57 @@ namespace StepBack.Tests
             }
         }
 
+        /// <summary>
+        /// The scrambled enemies (BadData) that New Game places near the start take another form
+        /// on their turn; one of them walks up to the party, which only paces between two tiles
+        /// and never steps into anything, and asks for the battle itself (its own head start and
+        /// MISSION_Fight, not the bump of a party walking into it).
+        /// </summary>
+        [Fact]
+        public void AnEnemyPlacedNearTheStartChangesComesToThePartyAndStartsTheBattle()
+        {
+            NewSimulation();
+            ActionFactory.ClearTransactionQueue(true);
+            var rat = SB.Rationale;
+            rat.State.Context = GameContext.WORLD;
+            rat.State.Facts.CanMoveParty = true;
+            var control = rat.GameCtx.GetControlEntity();
+            ActionFactory.RemoveTriggers(control);
+            var placed = rat.State.GetArea(control.Location).entities.SelectMany(row => row)
+                .Where(it => it.GetName() == "BadData").ToDictionary(it => it.Serial, it => it.Location);
+            Assert.NotEmpty(placed);
+            var evalMoveParty = typeof(WorldManipulation).GetMethod("EvalMoveParty", BindingFlags.NonPublic | BindingFlags.Static);
+            try
+            {
+                var pace = ConsoleKey.LeftArrow;
+                for (int steps = 0; SB.Rationale.State.Context != GameContext.BATTLE; steps++)
+                {
+                    Assert.True(steps < 100, "no enemy came to start a battle");
+                    rat = SB.Rationale;
+                    var free = WorldManipulation.GetPossibleMoves(rat, rat.GameCtx.GetControlEntity().Location).Select(it => it.Item2).ToList();
+                    var key = free.Contains(pace) ? pace : free.First();
+                    evalMoveParty.Invoke(null, new object[] { rat, key });
+                    pace = pace == ConsoleKey.LeftArrow ? ConsoleKey.RightArrow : ConsoleKey.LeftArrow;
+                }
+
+                rat = SB.Rationale;
+                int slot = Array.FindIndex(rat.GameCtx.EnemyParty, it => it != null);
+                var enemy = rat.State.GetNewEntityReference(rat.GameCtx.EnemyParty[slot]);
+                Assert.Contains(enemy.Serial, placed.Keys);
+                Assert.NotEqual("BadData", enemy.GetName());
+                Assert.NotEqual(placed[enemy.Serial], enemy.Location);
+                Assert.True(WorldManipulation.isNeighborEntity(enemy, rat.GameCtx.GetControlEntity()));
+                Assert.Equal("MISSION_Fight", enemy.CharacterIdentity.Missions.First());
+                Assert.Equal(6, rat.GameCtx.EnemyWaiting[slot]);
+                Assert.False(Program.error);
+            }
+            finally
+            {
+                // The battle's context transition is queued, never run.
+                ActionFactory.ClearTransactionQueue(true);
+            }
+        }
+
         [Fact]
         public void SavedSimulationLoadsBackTheSameState()
         {
