@@ -82,7 +82,13 @@ namespace StepBack.Tests
                 Assert.True(rat.State.Facts.Spoils > 0);
                 Assert.Equal(0, rat.State.Facts.Spoils % 5);
             }
-            finally { InSelector(false); }
+            finally
+            {
+                // The game's background and music end with it.
+                ActionFactory.SetAnimatedBackground(null);
+                Rendering.Sound.MusicLogic.StopMusic();
+                InSelector(false);
+            }
         }
 
         [Fact]
@@ -108,13 +114,21 @@ namespace StepBack.Tests
                 Frame(mp, ocx, pck, ConsoleKey.Backspace);
                 Assert.Equal(2, ocx.ctx_ExecutionContext.result);
                 Assert.False(mp.isExecuting);
-                // Back boots the title menu; this test ends it, so no later test meets its menu.
-                Assert.True(SpinWait.SpinUntil(() => ActionFactory.CurrentForeground == "SCENE_MainMenu", 5000));
-                ActionFactory.CurrentForeground = null;
-                ActionFactory.CurrentForegroundPackage = null;
-                ActionFactory.ClearTransactionQueue(true);
+                // Back boots the title menu, which asks for its menu and waits for it.
+                Assert.True(SpinWait.SpinUntil(() => ActionFactory.RequestedTransitionQueue.Any(it => it.Name == "TR_GameSelectMenu"), 5000));
+                Assert.Equal("SCENE_MainMenu", ActionFactory.CurrentForeground);
             }
-            finally { InSelector(false); }
+            finally
+            {
+                // The menu scene is ended and its queued menu dropped, which frees its wait, so no
+                // later test meets either; the selector's music stops.
+                var scene = ActionFactory.ForegroundTask;
+                ActionFactory.SetAnimatedForeground(null);
+                ActionFactory.ClearTransactionQueue(true);
+                Assert.True(scene == null || scene.Wait(5000), "the title menu did not end");
+                Rendering.Sound.MusicLogic.StopMusic();
+                InSelector(false);
+            }
         }
 
         [Fact]

@@ -10,6 +10,10 @@ using StepBack.Helpers;
 using StepBack.WorldEmulator;
 using Xunit;
 
+// One test at a time: the engine's state is static, its scenes and transitions run on threads of
+// their own, and Mono's loader fails when several tests load assemblies and domains at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace StepBack.Tests
 {
     [CollectionDefinition("Modes", DisableParallelization = true)]
@@ -179,7 +183,7 @@ namespace StepBack.Tests
     /// the modes it lets through.
     /// </summary>
     [Collection("Modes")]
-    public class WindowTests
+    public class WindowTests : IDisposable
     {
         // The build folder (the test runner loads this assembly from a shadow copy).
         static readonly string bin = Path.GetDirectoryName(new Uri(typeof(WindowTests).Assembly.CodeBase).LocalPath);
@@ -253,20 +257,31 @@ namespace StepBack.Tests
             }
         }
 
-        static ModeRunner InDomain(string name)
+        AppDomain domain;
+
+        ModeRunner InDomain(string name)
         {
             string dir = NewFolder(name);
             string current = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(dir);
             try
             {
-                var domain = AppDomain.CreateDomain(name, null, new AppDomainSetup { ApplicationBase = bin });
+                domain = AppDomain.CreateDomain(name, null, new AppDomainSetup { ApplicationBase = bin });
                 return (ModeRunner)domain.CreateInstanceAndUnwrap(typeof(ModeRunner).Assembly.FullName, typeof(ModeRunner).FullName);
             }
             finally
             {
                 Directory.SetCurrentDirectory(current);
             }
+        }
+
+        /// <summary>
+        /// The mode's engine threads (its clock, window, scenes, transitions, backgrounds and node
+        /// loop) end with its domain, so none runs on beside a later test.
+        /// </summary>
+        public void Dispose()
+        {
+            if (domain != null) AppDomain.Unload(domain);
         }
 
         [Fact]
