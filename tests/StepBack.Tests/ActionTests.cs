@@ -143,6 +143,7 @@ namespace StepBack.Tests
             }
             Assert.Equal("TR_ExecuteMicroprogramFullscreen", ranAs);
         }
+
         [Fact]
         public void TheIntroAnimationThatTheBuildShipsPlaysToItsEnd()
         {
