@@ -966,7 +966,7 @@ partial class SceneBackgroundActions
                         var item = queue.Dequeue();
                     }
 
-                    for (int i = 0; i < chars.Length; i++)
+                    for (int i = chars.Length - 1; i >= 0; i--)
                     {
                         var arr = chars[i];
                         for (int a = 0; a < arr.Length; a++)
