@@ -131,17 +131,28 @@ namespace StepBack.Tests
                 Thread.Sleep(500);
                 yield return '\n';
             }
+            // The world takes a key once no transition runs or waits and it is done with the last.
+            bool WorldTakesKeys() => ActionFactory.NotInTransition && ActionFactory.CurrentForegroundPackage.fn_input == null;
+            SpinWait.SpinUntil(WorldTakesKeys, 10000);
             seen.Add(Now());
             foreach (var key in "adw")
             {
                 long steps = SB.Rationale.State.Steps;
                 yield return key;
-                // The world takes the next key once it is done with this one.
-                SpinWait.SpinUntil(() => SB.Rationale.State.Steps > steps && ActionFactory.CurrentForegroundPackage.fn_input == null, 10000);
+                SpinWait.SpinUntil(() => SB.Rationale.State.Steps > steps && WorldTakesKeys(), 10000);
                 seen.Add(Now());
             }
             var rat = SB.Rationale;
             seen.Add(rat.State.GetEntity(rat.GameCtx.CurrentPartyLocation.TryMoveUp().Value).GetName());
+        }
+
+        /// <summary>
+        /// One Enter on Continue in CLASSIC: the world scene of the save follows the load.
+        /// </summary>
+        public bool ContinueReachesTheWorld()
+        {
+            Classic(("> Continue", '\n'));
+            return SpinWait.SpinUntil(() => ActionFactory.CurrentForeground == "SCENE_World", 30000);
         }
 
         readonly StringWriter terminal = new StringWriter();
@@ -311,6 +322,23 @@ namespace StepBack.Tests
             // The start trigger ran through (it linked the outposts, then let the party move) and
             // each key took a step; Up left the party where it was, under the locked door.
             Assert.Equal(new[] { "1,1,1,1,26,6 1", "1,1,1,1,25,6 2", "1,1,1,1,26,6 3", "1,1,1,1,26,6 4", "LockedDoor" }, seen);
+        }
+
+        [Fact]
+        public void ContinueOnTheTitleMenuLoadsTheSaveIntoTheWorldWithOneEnter()
+        {
+            // A new game stepped in the world and saved by the engine here (headless) is the save
+            // that the mode's title menu offers. Its load outlasts the load screen's animation, so
+            // the screen ends as soon as the load is done and before the world is handed over.
+            WorldTests.NewSimulation().Context = GameContext.WORLD;
+            for (int i = 0; i < 3; i++) TimeFlow.PerformStep();
+            TransactionManager.SaveState("continue");
+            var runner = InDomain("continue");
+            string session = Path.Combine(Path.GetTempPath(), "WindowTests.continue." + Process.GetCurrentProcess().Id, "DATA", "SESSION");
+            Directory.CreateDirectory(session);
+            foreach (var ext in new[] { ".bin", ".meta" })
+                File.Copy(Path.Combine(Globals.sessionDir, "continue" + ext), Path.Combine(session, "ram" + ext));
+            Assert.True(runner.ContinueReachesTheWorld());
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace StepBack.Tests
         /// A new simulation from a fixed seed, on the headless engine (no window, no animation
         /// thread), with commits done in place so the stored chain can be read at once.
         /// </summary>
-        static WorldState NewSimulation()
+        internal static WorldState NewSimulation()
         {
             lock (bootLock)
             {

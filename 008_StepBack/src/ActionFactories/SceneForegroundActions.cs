@@ -77,6 +77,10 @@ namespace StepBack.ActionFactories
                 {
                     case "Continue":
                         ActionFactory.RequestTransition(new ScenePackage() { Raster = GameEngine.Transition_SubRaster, Name = "TR_LoadState" });
+                        // The load's screen ends before the load hands over to the world, so the
+                        // menu waits for the world to take over, or for the error screen of a load
+                        // that failed.
+                        while (IsCurrent(pck) && ActionFactory.CurrentTransition != "TR_ErrorMessage") Thread.Sleep(26);
                         break;
                     case "New Game":
                         GameEngine.InitializeNewSimulation();
