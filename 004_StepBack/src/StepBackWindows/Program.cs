@@ -90,6 +90,8 @@ internal static class Program
 
     static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
     {
+        Globals.Log($"Unhandled exception: {e.Exception}");
+        MessageBox.Show(e.Exception.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
     }
 }
 /// <summary>
