@@ -49,10 +49,14 @@ public static class Node
                 args = copy.ToArray();
             }
             else
+            {
                 line = Console.ReadLine();
+                if (line == null)
+                    Thread.Sleep(Timeout.Infinite);
+            }
 
-            // ReadLine returns null at end of input. The loop then just prompts again and never
-            // exits on its own.
+            // ReadLine returns null at end of input. The loop then waits without prompting again and
+            // never exits on its own.
             if (line != null)
             {
                 // Commands are case-insensitive. Only the first space-separated word picks the
