@@ -76,7 +76,7 @@ internal partial class SceneTransitionActions
             var spoils = rat.State.Facts.Spoils > 0;
             // A bonus round is granted only when there are spoils and the player took zero enemy
             // hits; e.g. Spoils = 3 with EnemyHits = 0 grants it, while EnemyHits = 1 does not.
-            var instantBonus = spoils && rat.GameCtx.EnemyHits == 0;
+            var instantBonus = gameCtx == GameContext.WORLD && spoils && rat.GameCtx.EnemyHits == 0;
 
             // Spoils are shown only on return to the world; every other context, and the world
             // without spoils, just refreshes the music.
