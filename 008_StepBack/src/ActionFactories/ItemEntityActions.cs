@@ -1002,10 +1002,9 @@ namespace StepBack.ActionFactories
                     WorldEntity place = enemies[i];
                     if (place != null)
                     {
-                        // This assumes every non-null enemy has a CharacterIdentity. Otherwise
-                        // this throws.
-                        var msgz = place.CharacterIdentity.Missions;
-                        msgz.Remove("MISSION_Fight");
+                        // An enemy without a CharacterIdentity has no missions to remove.
+                        var msgz = place.CharacterIdentity?.Missions;
+                        msgz?.Remove("MISSION_Fight");
                     }
                     enemies[i] = null;
                 }
