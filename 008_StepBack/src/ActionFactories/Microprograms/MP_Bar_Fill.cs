@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories.Microprograms
 {
     /// <summary>
     /// Timed bar mini-game: each accepted key adds 6 to the fill while the fill drains by 3 on some
-    /// frames; the result is left at 0 and never set to 1 here.
+    /// frames; the result is set to 1 when the fill has reached the goal as the timer runs out.
     /// </summary>
     internal class MP_Bar_Fill : Microprogram
     {
@@ -105,6 +105,8 @@ namespace StepBack.ActionFactories.Microprograms
                 // game ends.
                 if (timer > boxSizeX) {
                     //@BOP "WorldEmulator/ActionMicroprograms/BasicMicrorprograms/RandomBarFill.lua"
+                    if (userFill >= goal)
+                        ocx.ctx_ExecutionContext.result = (long?)1;
                     _isExecuting = false;
                     ProcessResult();
                     return WorkLayer.GetRaster();
