@@ -386,6 +386,7 @@ namespace StepBack.ActionFactories.Microprograms
                 var p = empty[rng.Next(empty.Count)];
                 // About 90% of spawns are a 2 and the rest a 4. On a full board nothing spawns.
                 board[p.Y, p.X] = (rng.NextDouble() < 0.9) ? 2 : 4;
+                discoveredNumbers.Add(board[p.Y, p.X]);
             }
         }
 
