@@ -103,8 +103,8 @@ namespace StepBack.ActionFactories.Microprograms
             balls.Clear();
             particles.Clear();
 
-            // The number of rows grows with the level: 4 at level 1. Rows are spaced two lines
-            // apart from y = 4.
+            // The number of rows grows with the level: 4 at level 1, up to the rows that fit above
+            // the ball's start row. Rows are spaced two lines apart from y = 4.
             int numRows = 3 + level;
             int numCols = 8; 
             int startY = 4;
@@ -115,6 +115,7 @@ namespace StepBack.ActionFactories.Microprograms
             // (80 - 9) / 8 = 8 cells per brick, so the bricks fill up to x = 72.
             int brickW = areaWidth / numCols;
             int brickH = 1;
+            numRows = Math.Min(numRows, (boxSizeY - 4 - startY) / (brickH + 1) + 1);
 
             for (int r = 0; r < numRows; r++)
             {
