@@ -113,6 +113,10 @@ public class MP_BonusAdvancedBreakout_Mouse : Microprogram
         int brickWidth = usableWidth / cols;
         int brickHeight = 1;
 
+        // Rows stop above the ball's resting row so every brick stays reachable.
+        int maxRows = (boxSizeY - 3 - startY - brickHeight) / (brickHeight + vGap) + 1;
+        if (rows > maxRows) rows = maxRows;
+
         for (int r = 0; r < rows; r++)
         {
             for (int c = 0; c < cols; c++)
