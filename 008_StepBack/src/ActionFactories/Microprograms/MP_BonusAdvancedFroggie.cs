@@ -196,8 +196,8 @@ namespace StepBack.ActionFactories.Microprograms
             {
                 foreach (var obj in Objects)
                 {
-                    // Use float bounding box with rounding
-                    float startX = (float)Math.Round(obj.X);
+                    // Use float bounding box, truncated the same way as drawing
+                    float startX = (int)obj.X;
                     float endX = startX + obj.Length;
 
                     // This is a half-open overlap test between the player's cells [playerX,
