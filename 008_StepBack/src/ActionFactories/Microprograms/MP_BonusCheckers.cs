@@ -293,8 +293,8 @@ namespace StepBack.ActionFactories.Microprograms
 			string hint = HasCaptureMoves(true) ? "! CAPTURE REQUIRED !" : "";
 			if (!string.IsNullOrWhiteSpace(hint))
 			{
-				WorkLayer.WriteText(hint, x - 2, y + 22, false);
-				scene.ColorizeRegion(x - 2, y + 22, hint.Length, 1, ConsoleColor.DarkYellow, ConsoleColor.Black);
+				WorkLayer.WriteText(hint, x - 2, y + 16, false);
+				scene.ColorizeRegion(x - 2, y + 16, hint.Length, 1, ConsoleColor.DarkYellow, ConsoleColor.Black);
 			}
 
 			// Status bar at bottom
@@ -579,7 +579,8 @@ namespace StepBack.ActionFactories.Microprograms
 		}
 
 		/// <summary>
-		/// Checks the player's side first, so if both sides are stuck at once, the player loses.
+		/// Checks the player's side first. Player mobility counts only after the CPU's move, when
+		/// the player is next to move; if both sides are stuck then, the player loses.
 		/// </summary>
 		private bool CheckForGameOver()
 		{
@@ -589,7 +590,7 @@ namespace StepBack.ActionFactories.Microprograms
 			bool playerCanMove = GetAllMoves(true, false).Any();
 			bool aiCanMove = GetAllMoves(false, false).Any();
 
-			if (playerPieceCount == 0 || !playerCanMove)
+			if (playerPieceCount == 0 || (!playerCanMove && !isPlayerTurn))
 			{
 				SetGameOver(playerWon: false, reason: playerPieceCount == 0 ? "No pieces left." : "No legal moves left.");
 				return true;
