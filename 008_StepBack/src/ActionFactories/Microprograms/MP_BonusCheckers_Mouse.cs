@@ -348,8 +348,8 @@ namespace StepBack.ActionFactories.Microprograms
             string captureWarning = HasCaptureMoves(true) ? "! CAPTURE REQUIRED !" : "";
             if (!string.IsNullOrWhiteSpace(captureWarning))
             {
-                WorkLayer.WriteText(captureWarning, sidebarX - 2, sidebarY + 21, false);
-                scene.ColorizeRegion(sidebarX - 2, sidebarY + 21, captureWarning.Length, 1,
+                WorkLayer.WriteText(captureWarning, sidebarX - 2, sidebarY + 20, false);
+                scene.ColorizeRegion(sidebarX - 2, sidebarY + 20, captureWarning.Length, 1,
                     ConsoleColor.DarkYellow, ConsoleColor.Black);
             }
 
@@ -750,8 +750,9 @@ namespace StepBack.ActionFactories.Microprograms
             bool aiQualified = GetAllMoves(false, false).Any();
 
             // The player's loss is checked first, so if both sides are out of pieces or moves at
-            // once, the player loses.
-            if (playerPieceCount == 0 || !playerQualified)
+            // once, the player loses. Running out of moves counts for the player only when the
+            // player moves next.
+            if (playerPieceCount == 0 || (!playerQualified && !isPlayerTurn))
             {
                 SetGameOver(false, playerPieceCount == 0 ? "No pieces left." : "No legal moves left.");
                 return true;
