@@ -260,6 +260,7 @@ namespace StepBack.ActionFactories.Microprograms
 
                 foreach (var other in players)
                 {
+                    if (other.IsDead) continue;
                     for (int k = 0; k < other.Trail.Count; k++)
                     {
                         if (other == p && k == other.Trail.Count - 1) continue; // Self head
@@ -543,10 +544,10 @@ namespace StepBack.ActionFactories.Microprograms
                 {
                     switch (scene.fn_input)
                     {
-                        case ConsoleKey.LeftArrow:  if (player.DX != 1)  { player.DX = -1; player.DY = 0; } break;
-                        case ConsoleKey.RightArrow: if (player.DX != -1) { player.DX = 1;  player.DY = 0; } break;
-                        case ConsoleKey.UpArrow:    if (player.DY != 1)  { player.DX = 0;  player.DY = -1; } break;
-                        case ConsoleKey.DownArrow:  if (player.DY != -1) { player.DX = 0;  player.DY = 1; } break;
+                        case ConsoleKey.LeftArrow:  if (player.DX != 1 && !IsReverse(player, -1, 0))  { player.DX = -1; player.DY = 0; } break;
+                        case ConsoleKey.RightArrow: if (player.DX != -1 && !IsReverse(player, 1, 0)) { player.DX = 1;  player.DY = 0; } break;
+                        case ConsoleKey.UpArrow:    if (player.DY != 1 && !IsReverse(player, 0, -1))  { player.DX = 0;  player.DY = -1; } break;
+                        case ConsoleKey.DownArrow:  if (player.DY != -1 && !IsReverse(player, 0, 1)) { player.DX = 0;  player.DY = 1; } break;
                     }
                 }
             }
@@ -573,6 +574,16 @@ namespace StepBack.ActionFactories.Microprograms
                 ColorLogic.UpdateColor(ocx?.ctx_Rationale);
                 MusicLogic.UpdateMusic(ocx?.ctx_Rationale);
             }
+        }
+
+        private bool IsReverse(ElectronPlayer p, int dx, int dy)
+        {
+            if (p.Trail.Count < 2) return false;
+            int nx = p.X + dx;
+            int ny = p.Y + dy;
+            WrapPosition(ref nx, ref ny);
+            var prev = p.Trail[p.Trail.Count - 2];
+            return prev.X == nx && prev.Y == ny;
         }
 
         private void QueueCompletion(bool forceImmediate = false)
