@@ -1369,7 +1369,7 @@ namespace StepBack.ActionFactories.Microprograms
 			}
 
 			// Phase 1: Base Score
-			scoringContext = new ScoreContext { Chips = stats.Chips, Mult = stats.Mult, PlayedHand = scoringCards, HandType = type };
+			scoringContext = new ScoreContext { Chips = stats.Chips, Mult = stats.Mult, PlayedHand = selected, HandType = type };
 			scoringHand = scoringCards;
 			
 			state = GameState.Scoring;
