@@ -144,13 +144,15 @@ namespace StepBack.ActionFactories.Microprograms
         }
 
         /// <summary>
-        /// Mine count grows by one per level: level 1 has 8 and level 5 has 12. It is capped at 63
-        /// so at least one cell stays free.
+        /// Mine count grows by one per level: level 1 has 8 and level 5 has 12. It is capped at the
+        /// number of cells outside the safe block around the first dig.
         /// </summary>
         private void PlaceMines(int safeRow, int safeCol)
         {
             int mines = baseMines + (currentLevel - 1);
-            int maxMines = (BoardSize * BoardSize) - 1;
+            int safeCells = (Math.Min(safeRow + 1, BoardSize - 1) - Math.Max(safeRow - 1, 0) + 1)
+                * (Math.Min(safeCol + 1, BoardSize - 1) - Math.Max(safeCol - 1, 0) + 1);
+            int maxMines = (BoardSize * BoardSize) - safeCells;
             if (mines > maxMines) mines = maxMines;
 
             int placed = 0;
