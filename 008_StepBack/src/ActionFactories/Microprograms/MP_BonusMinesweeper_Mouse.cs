@@ -150,10 +150,12 @@ namespace StepBack.ActionFactories.Microprograms
         private void PlaceMines(int safeRow, int safeCol)
         {
             // Mine count grows by one per level: level 1 has 8, level 5 has 12. The cap keeps the
-            // count below the 64 cells of the board.
+            // count within the cells outside the safe area around the first click.
             int totalMines = baseMines + (currentLevel - 1);
             int placed = 0;
-            int maxSquares = (BoardSize * BoardSize) - 1; // cannot exceed 63
+            int maxSquares = (BoardSize * BoardSize)
+                - ((Math.Min(safeRow + 1, BoardSize - 1) - Math.Max(safeRow - 1, 0) + 1)
+                   * (Math.Min(safeCol + 1, BoardSize - 1) - Math.Max(safeCol - 1, 0) + 1)); // cells outside the safe area
             if (totalMines > maxSquares)
                 totalMines = maxSquares;
 
@@ -366,7 +368,7 @@ namespace StepBack.ActionFactories.Microprograms
             WorkLayer.WriteText($"Level: {currentLevel}", sidebarX, startY + 2);
             WorkLayer.WriteText($"Spoils: {currentSpoils}", sidebarX, startY + 3);
 
-            // This recomputes the same formula as PlaceMines but without its 63 cap. Shown mines
+            // This recomputes the same formula as PlaceMines but without its cap. Shown mines
             // equal the total minus flags, which goes negative if more flags are placed than there
             // are mines.
             int totalMines = baseMines + (currentLevel - 1);
