@@ -195,7 +195,7 @@ namespace StepBack.ActionFactories.Microprograms
             if (selectedRow == 5)
             {
                  string numStr = "Number: " + (specificNumber.HasValue ? specificNumber.ToString(): "-");
-                 WorkLayer.WriteText(numStr, midX - 6, startY + 12);
+                 WorkLayer.WriteText(numStr, midX - 6, startY + 11);
                  WorkLayer.WriteText("(Use LEFT/RIGHT to pick 0-36)", midX - 15, startY + 13);
             }
             
