@@ -40,6 +40,7 @@ namespace StepBack.ActionFactories.Microprograms
         /// GenerateUntil fills from column 0.
         /// </summary>
         int generatedUntilX = -1;
+        int worldShiftTotal = 0;
         int groundY = 0;
         int slopeRemaining = 0;
         int slopeDirection = 0;
@@ -302,6 +303,7 @@ namespace StepBack.ActionFactories.Microprograms
             // Moved back by the same shift so generation resumes right after the copied terrain,
             // in the freshly blanked columns.
             generatedUntilX = Math.Max(0, generatedUntilX - shift);
+            worldShiftTotal += shift;
         }
 
         private void GenerateUntil(int targetX)
@@ -322,7 +324,7 @@ namespace StepBack.ActionFactories.Microprograms
             int maxY = boxSizeY - 2;
             bool safeStart = x < SafeStartLength;
             // Example: at x = 190, difficulty is (190 - 80) / 220 = 0.5.
-            double difficulty = Math.Max(0, Math.Min(1, (x - SafeStartLength) / (double)DifficultyRampLength));
+            double difficulty = Math.Max(0, Math.Min(1, (x + worldShiftTotal - SafeStartLength) / (double)DifficultyRampLength));
 
             if (safeStart)
             {
