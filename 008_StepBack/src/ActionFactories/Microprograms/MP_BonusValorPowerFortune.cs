@@ -182,9 +182,9 @@ namespace StepBack.ActionFactories.Microprograms
                     if (postframes == 0)
                     {
                         var control = ocx.ctx_Rationale.GameCtx.GetControlEntity();
-                        // A card can carry an item, an action, or both. Each one is applied if
-                        // present.
-                        if (GottenCard.item != null) control.GetItems().Add(GottenCard.item);
+                        // A card can carry an item, an action, or both. The item is added here
+                        // only when the card has no action of its own.
+                        if (GottenCard.item != null && GottenCard.act == null) control.GetItems().Add(GottenCard.item);
                         GottenCard.act?.Invoke();
                     }
                     WorkLayer.WriteText("Fortune applied:".PadCenter(boxSizeX), 0, 4);
