@@ -86,7 +86,7 @@ namespace StepBack.ActionFactories.Microprograms
             nonElementalManicBobbleItem.Element = (Element)Globals.IntemporalRandom.Next(7);
 
             // Assemble Primordial Saving Hanko
-            var primordialSavingHankoItem = putinHalfGain.Carry ?? ItemTemplates.Brick;
+            var primordialSavingHankoItem = putinSaveHanko.Carry ?? ItemTemplates.Brick;
             primordialSavingHankoItem.Element = (Element)Globals.IntemporalRandom.Next(7);
 
             var jumpChance0 = Globals.IntemporalRandom.Next(100);
