@@ -85,7 +85,7 @@ class MP_Console : RootMicroprogram
 
             // Display output lines
             int startY = 3;
-            int visibleLines = displayLines;
+            int visibleLines = Math.Min(displayLines, boxSizeY - 2 - startY);
             int totalLines = outputLines.Count;
 
             // Calculate visible range based on scroll
