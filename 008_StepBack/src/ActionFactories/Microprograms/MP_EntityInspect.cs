@@ -41,11 +41,13 @@ namespace StepBack.ActionFactories.Microprograms
 
         /// <summary>
         /// Rebuilds all four glyphs for wbe. When elem is not -1 the element override is written
-        /// onto the template object itself, and on its carried item too.
+        /// onto the template object and its carried item only while the glyphs are built.
         /// </summary>
         WorldBaseEntity entity = null; public void SetGlyph(WorldBaseEntity wbe)
         {
             entity = wbe;
+            var savedElement = entity.Element;
+            Action restore = () => { };
             if (elem != -1)
             {
                 entity.Element = (Models.Element)elem;
@@ -54,7 +56,11 @@ namespace StepBack.ActionFactories.Microprograms
                 {
                     // A character with nothing carried is given ItemTemplates.Nothing, so the
                     // element can still be set on its carried item.
+                    var savedCarry = ce.Carry;
                     if (ce.Carry == null) ce.Carry = ItemTemplates.Nothing;
+                    var carried = ce.Carry;
+                    var savedCarryElement = carried.Element;
+                    restore = () => { carried.Element = savedCarryElement; ce.Carry = savedCarry; };
                     ce.Carry.Element = (Models.Element)elem;
                 }
             }
@@ -63,6 +69,8 @@ namespace StepBack.ActionFactories.Microprograms
             mid = EntityAvatar.GetGlyph(new StepBack.WorldEmulator.WorldEntity(wbe), DisplayLevel.MID, null);
             big = EntityAvatar.GetGlyph(new StepBack.WorldEmulator.WorldEntity(wbe), DisplayLevel.BIG, null);
             profile = EntityAvatar.GetGlyph(new StepBack.WorldEmulator.WorldEntity(wbe), DisplayLevel.PROFILE, null);
+            entity.Element = savedElement;
+            restore();
         }
         Glyph sml = null;
         Glyph mid = null;
@@ -159,7 +167,7 @@ namespace StepBack.ActionFactories.Microprograms
         void bll(WorldBaseEntity wbe, Glyph g, int x, int y)
         {
             WorkLayer.DrawGlyph(g, x, y);
-            (ConsoleColor fc, ConsoleColor bc) = ColorLogic.GetBattleSceneCharacterColors(wbe.GetElement());
+            (ConsoleColor fc, ConsoleColor bc) = ColorLogic.GetBattleSceneCharacterColors(elem != -1 ? (Models.Element)elem : wbe.GetElement());
             // Colours are placed at the scene's virtual offset plus the local position, because
             // ColorGrid is addressed in screen coordinates, not box coordinates.
             ColorGrid.ColorizeRegion(scene.VirtualX + x, scene.VirtualY + y, g.size.Width, g.size.Height, fc, bc);
