@@ -244,9 +244,13 @@ internal class MP_FirmwareBootloader : Microprogram
   {
     MenuItem currentMenu = ActionBuild.Last();
 
-    var actions = currentMenu.SubItems
+    var actions = currentMenu.SubItems?
                              .Select(it => (it.Description, (object)it.Name))
-                             .ToList();
+                             .ToList()
+                  ?? SB.Control.GetItems()
+                               .Where(it => !it.IsSpecialItem())
+                               .Select(it => (MenuTemplates.DescribeItem_Menu50(it), (object)it))
+                               .ToList();
 
     if (currentMenu.Name == "ROOT")
     {
