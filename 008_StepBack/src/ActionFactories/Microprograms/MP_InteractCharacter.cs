@@ -642,7 +642,7 @@ namespace StepBack.ActionFactories.Microprograms
                                 if (currentMenu.SubItems is null)
                                 {
                                     // Filter out weird items
-                                    var _selects = SB.Control.GetItems().Where(it => !it.IsSpecialItem()).Select(it => (MenuTemplates.DescribeItem_Menu50(it), (object)it)).ToList();
+                                    var _selects = SB.Control.GetItems().Where(it => !it.IsSpecialItem() && !(currentMenu.Name == "SALVAGE" && it is ItemTool)).Select(it => (MenuTemplates.DescribeItem_Menu50(it), (object)it)).ToList();
                                     // Position 0 of the list is "[Go Back]", so positions are
                                     // shifted down by one to index the item list. -1 means the
                                     // Back row is highlighted, and the menu's own text is shown.
@@ -706,7 +706,7 @@ namespace StepBack.ActionFactories.Microprograms
                                             List<(string, object)> selects;
                                             if (currentMenu.Name == "SALVAGE")
                                             {
-                                                selects = SB.Control.GetItems().Where(it => !it.IsSpecialItem()).Select(it => ("", (object)it)).ToList();
+                                                selects = SB.Control.GetItems().Where(it => !it.IsSpecialItem() && it is not ItemTool).Select(it => ("", (object)it)).ToList();
 
                                             }
                                             else
