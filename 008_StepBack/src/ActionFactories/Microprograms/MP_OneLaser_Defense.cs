@@ -78,11 +78,12 @@ namespace StepBack.ActionFactories.Microprograms
 
 		public override char[][] ProcessFrame(OperationContext ocx, ScenePackage pck)
 		{
-			// Once result is set, every later call only resolves again and returns the last frame.
+			// Once result is set, every later call returns the last frame, resolving only if the strike has not.
 			if (ocx.ctx_ExecutionContext.result != null)
 			{
 				_isExecuting = false;
-				ProcessResult();
+				if (phase != 3)
+					ProcessResult();
 				return WorkLayer.GetRaster();
 			}
 			if (isExecuting && firstFrame)
