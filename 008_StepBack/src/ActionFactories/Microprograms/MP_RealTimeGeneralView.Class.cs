@@ -91,8 +91,8 @@ public class MP_RealTimeGeneralView : FullscreenMicroprogram
     }
     public override char[][] ProcessFrame(OperationContext ocx, ScenePackage pck)
     {
-        // A result set elsewhere, such as by a Backspace cancel, ends the screen here. The
-        // key-repeat flag is restored before returning.
+        // A result set elsewhere ends the screen here. The key-repeat flag is restored before
+        // returning.
         if (isExecuting && executionContext.result != null)//EXIT
         {
             _isExecuting = false;
@@ -398,6 +398,8 @@ public class MP_RealTimeGeneralView : FullscreenMicroprogram
                     _isExecuting = false;
                     executionContext.result = OperationExecutionContext.OX_CancelResult;
                     ProcessResult();
+
+                    if (!Program.neverRepeatKeys) Globals.Flags.EvaluateRepeatingKeys = prevRepeatKeyFlag;
 
                     // Cancelling clears the queued time chain and refreshes the state before music
                     // is updated.
