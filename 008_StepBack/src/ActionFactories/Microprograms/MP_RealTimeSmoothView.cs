@@ -79,9 +79,9 @@ namespace StepBack.ActionFactories.Microprograms {
 		private int INFO_WINDOW_X=> 1;
 		private int INFO_WINDOW_Y=> 1;
 		/// <summary>
-		/// The panel spans from its top row to the bottom of the box, with a minimum of 6 rows.
+		/// The panel spans from its top row to the bottom of the box, with a minimum of 5 rows.
 		/// </summary>
-		private int INFO_WINDOW_HEIGHT=> Math.Max(5, boxSizeY- INFO_WINDOW_Y)+1;
+		private int INFO_WINDOW_HEIGHT=> Math.Max(5, boxSizeY- INFO_WINDOW_Y);
 
 		public override void Init(OperationContext ocx, ScenePackage pck) {
 			executionContext= ocx.ctx_ExecutionContext;
@@ -689,6 +689,8 @@ namespace StepBack.ActionFactories.Microprograms {
 					_isExecuting= false;
 					executionContext.result= 0x01;
 					ProcessResult();
+					if (!Program.neverRepeatKeys)
+						StepBack.Globals.Flags.EvaluateRepeatingKeys= prevRepeatKeyFlag;
 					TimeFlow.ClearTimeChain();
 					scene.ctx_rationale!.Refresh();
 					Sound.MusicLogic.UpdateMusic(scene.ctx_rationale!, false);
@@ -696,8 +698,9 @@ namespace StepBack.ActionFactories.Microprograms {
 				case ConsoleKey.UpArrow:
 					if(!mouseAreaTrigger)
 						Sound.SfxLogic.FireSfx("World_Move");
-					// The selection is re-read from its location before pathing. Each arrow key
-					// assumes a selection exists.
+					// The selection is re-read from its location before pathing. Arrow keys do
+					// nothing to the world without a selection.
+					if (selected== null) break;
 					selected= scene.ctx_rationale!.State.GetEntity(selected!.Location);
 					LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
 					// Re-anchor selection after structural changes
@@ -711,6 +714,7 @@ namespace StepBack.ActionFactories.Microprograms {
 				case ConsoleKey.DownArrow:
 					if(!mouseAreaTrigger)
 						Sound.SfxLogic.FireSfx("World_Move");
+					if (selected== null) break;
 					selected= scene.ctx_rationale!.State.GetEntity(selected!.Location);
 					LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
 					// Re-anchor selection after structural changes
@@ -724,6 +728,7 @@ namespace StepBack.ActionFactories.Microprograms {
 				case ConsoleKey.LeftArrow:
 					if(!mouseAreaTrigger)
 						Sound.SfxLogic.FireSfx("World_Move");
+					if (selected== null) break;
 					selected= scene.ctx_rationale!.State.GetEntity(selected!.Location);
 					LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
 					// Re-anchor selection after structural changes
@@ -737,6 +742,7 @@ namespace StepBack.ActionFactories.Microprograms {
 				case ConsoleKey.RightArrow:
 					if(!mouseAreaTrigger)
 						Sound.SfxLogic.FireSfx("World_Move");
+					if (selected== null) break;
 					selected= scene.ctx_rationale!.State.GetEntity(selected!.Location);
 					LocalWorldContext.TryEntityPath(scene.ctx_rationale!, selected, null, scene.fn_input);
 					// Re-anchor selection after structural changes
