@@ -88,11 +88,11 @@ namespace StepBack.ActionFactories.Microprograms
         private int INFO_WINDOW_Y => 1;                  // Start right below the screen tilt space
 
         /// <summary>
-        /// Height follows boxSizeY with a floor of 5. Example: with boxSizeY 30 it is max(5, 29) +
-        /// 1 = 30, so the bottom border sits on row 30.
+        /// Height follows boxSizeY with a floor of 5. Example: with boxSizeY 30 it is max(5, 29)
+        /// = 29, so the bottom border sits on row 29.
         /// </summary>
         private int INFO_WINDOW_HEIGHT                   // All the vertical remaining space
-            => Math.Max(5, (boxSizeY - INFO_WINDOW_Y)) + 1;
+            => Math.Max(5, (boxSizeY - INFO_WINDOW_Y));
 
 
         public override void Init(OperationContext ocx, ScenePackage pck)
@@ -795,11 +795,13 @@ namespace StepBack.ActionFactories.Microprograms
                         MouseHelper.MouseY = -1;
                     }
 
-                    // Backspace ends the view. Result 1 is what ProcessFrame checks next frame to
-                    // restore key repeat.
+                    // Backspace ends the view with result 1 and restores the previous key repeat
+                    // state here.
                     _isExecuting = false;
                     executionContext.result = 1;
                     ProcessResult();
+                    if (!Program.neverRepeatKeys)
+                        Globals.Flags.EvaluateRepeatingKeys = prevRepeatKeyFlag;
                     TimeFlow.ClearTimeChain();
                     
                     scene.ctx_rationale.Refresh();
