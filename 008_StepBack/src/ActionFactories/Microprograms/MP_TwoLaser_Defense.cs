@@ -90,7 +90,7 @@ namespace StepBack.ActionFactories.Microprograms
             if (ocx.ctx_ExecutionContext.result != null)
             {
                 _isExecuting = false;
-                ProcessResult();
+                if (phase != 3) ProcessResult();
                 return WorkLayer.GetRaster();
             }
             if (isExecuting && firstFrame)
