@@ -94,7 +94,7 @@ namespace StepBack.ActionFactories
 						ocx.ctx_Rationale.State.PushEntity(friendly_hold, friendly.Location);
 						// The follower remembers what lies under its new spot so it can be
 						// restored when it leaves.
-						var spotEn = ocx.ctx_Rationale.State.GetEntity(spot).WorldHold ?? new WorldEntity(TerrainTemplates.Air);
+						var spotEn = ocx.ctx_Rationale.State.GetEntity(spot) ?? new WorldEntity(TerrainTemplates.Air);
 						friendly.WorldHold = spotEn;
 						ocx.ctx_Rationale.State.PushEntity(friendly, spot);
 					}
@@ -126,7 +126,7 @@ namespace StepBack.ActionFactories
 			}
 			else
 			{
-				passiveObject.CharacterIdentity.Missions.Remove("PASSIVE_BEFOREATTACK_Blinded");
+				passiveObject.GetItems().RemoveAll(it => it.Name == "PASSIVE_BEFOREATTACK_Blinded");
 			}
 
 		};
