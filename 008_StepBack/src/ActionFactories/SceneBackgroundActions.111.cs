@@ -27,9 +27,9 @@ namespace StepBack.ActionFactories
                     // back in.
                     if (wave.y > waveData.canvas.height / 2 || wave.y < 0)
                     {
-                        // Resets to a point on a half sine arc across the band; with waveCount 3,
-                        // w 0, i 2 gives sin(PI*2/4) = 1, so y lands at height/2.
-                        wave.y = JS.sin(JS.PI * (w + i) / (waveData.waveCount + 1)) * (waveData.canvas.height / 2);
+                        // Resets to a point on a sine curve kept strictly inside the band; with waveCount 3,
+                        // w 0, i 2 gives sin(PI*2/4) = 1, so y lands at 3/8 of height.
+                        wave.y = waveData.canvas.height / 4d + JS.sin(JS.PI * (w + i) / (waveData.waveCount + 1)) * (waveData.canvas.height / 8d);
                     }
 
                     waveData.ctx.lineTo(i, wave.y);
