@@ -137,7 +137,7 @@ namespace StepBack.ActionFactories
 
             for (int i = 0; i < a.canvas.Item1; i++)
             {
-                double waveY = sin(i / 10 + a.waveOffset) * (a.canvas.Item2 / 2);
+                double waveY = sin(i / 10d + a.waveOffset) * (a.canvas.Item2 / 2) + a.canvas.Item2 / 2;
                 a.ctx.fillStyle = "white";
                 a.ctx.fillRect(i, waveY, 1, 1);
             }
