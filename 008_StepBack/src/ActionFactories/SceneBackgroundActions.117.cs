@@ -29,8 +29,8 @@ namespace StepBack.ActionFactories
 					var v = JS.floor(JS.sin((l.x + i)*0.01 + scene.wavyLines[j].y*10)*25 + scene.wavyLines[j].y);
 					if(v >= 0 && v <= scene.canvas.h/1)
 					{
-						// Plots at column i, row j, one pixel per line and row.
-						scene.ctx.fillRect(i,j,1,1);
+						// Plots at column j, row v, one pixel per column.
+						scene.ctx.fillRect(j,v,1,1);
 					}
 				}
                 // Storing l back keeps the moved x for the next frame.
