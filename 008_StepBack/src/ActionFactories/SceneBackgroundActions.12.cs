@@ -407,12 +407,12 @@ namespace StepBack.ActionFactories
 
 						// Each column is drawn from the bottom row upward until the row passes the
 						// wave's y, filling a vertical bar; neighbours get a dim (30,30,30) shade.
-						for (int h = canvas.Item2; h >= 0; h--)
+						for (int h = canvas.Item2 - 1; h >= 0; h--)
 						{
 							ctx.drawPixel(waves[i][w].x, h, ConsoleColor.White);
 							if (waves[i][w].x > 0) ctx.drawPixel(waves[i][w].x - 1, h, (30, 30, 30));
 							if (waves[i][w].x < canvas.Item1 - 1) ctx.drawPixel(waves[i][w].x + 1, h, (30, 30, 30));
-							if (waves[i][w].y < h) break;
+							if (canvas.Item2 - 1 - h >= waves[i][w].y) break;
 							waves[i][w].y += 0;
 						}
 
@@ -548,8 +548,8 @@ namespace StepBack.ActionFactories
 				var fr = frames[animationIndex];
 
 				// counter grows by 0.25 per call and three calls run per engine frame, so count
-				// advances by 0.75 per frame; fr[count] goes out of range once count reaches 6902.
-				var count = (int)Math.Floor(counter);
+				// advances by 0.75 per frame until it stops at the last index, 6901.
+				var count = Math.Min((int)Math.Floor(counter), fr.Length - 1);
 				for (int i = 0; i < count; i++)
 				{
 					ctx.drawPixel(fr[i].x, fr[i].y, ConsoleColor.White);
