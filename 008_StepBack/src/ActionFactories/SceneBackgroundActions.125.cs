@@ -138,14 +138,30 @@ namespace StepBack.ActionFactories
 
         private static void wavesStep(ref (StepBack.Helpers.Canvas ctx, (double, double) canvas, double angle, double amplitude, StepBack.Helpers.JsArray<object> waves) a)
         {
-            // Adds canvas-width new points on every call. Nothing here removes old ones, so the
-            // list keeps growing.
+            // Makes canvas-width points on every call. Existing slots are reused, so the list
+            // stays at canvas width.
             for (int br = 0; br < a.canvas.Item1; br++)
             {
                 dynamic new_wave = StepBack.Helpers.JS.Object();
                 new_wave.x = StepBack.Helpers.JS.random() * a.canvas.Item1;
                 new_wave.y = a.canvas.Item2 / 2 + StepBack.Helpers.JS.sin(br) * a.amplitude;
-                a.waves.push(new_wave);
+                if (br < a.waves.length)
+                {
+                    a.waves[br] = new_wave;
+                }
+                else
+                {
+                    a.waves.push(new_wave);
+                }
+            }
+
+            a.ctx.fillStyle = "black";
+            a.ctx.fillRect(0d, 0d, a.canvas.Item1, a.canvas.Item2);
+            a.ctx.fillStyle = "white";
+            for (int bs = 0; bs < a.waves.length; bs++)
+            {
+                dynamic wave = a.waves[bs];
+                a.ctx.fillRect(wave.x, wave.y, 1d, 1d);
             }
         }
     }
