@@ -825,7 +825,7 @@ namespace StepBack.ActionFactories
                 }
 
                 // Calculate bubble position
-                var __MSTL_Paint_X = (double)((double)((canvas.Item1 / 2) + JS.cos(angle)) * 20);
+                var __MSTL_Paint_X = (double)((canvas.Item1 / 2) + (double)JS.cos(angle) * 20);
                 // The disc sits 20 rows below the canvas centre, at row 49.
                 var __MSTL_Paint_Y = (double)((int)(canvas.Item2 / 2) + 20);
                 {
@@ -845,7 +845,7 @@ namespace StepBack.ActionFactories
 
                 // Bubble reflection
                 ctx.over(
-                    (int)((double)((canvas.Item1 / 2) + JS.cos(angle)) * 20),
+                    (int)((canvas.Item1 / 2) + (double)JS.cos(angle) * 20),
                     (int)((int)(canvas.Item2 / 2) + 19),
                     (int)(bubbleSize),
                     (int)(bubbleSize),
@@ -854,12 +854,11 @@ namespace StepBack.ActionFactories
                     mask,
                     1);
 
-                // `flag` gates the sweep: the angle grows only while it is true.
-                if (flag)
-                    angle += waveSpeed;
+                // The angle grows on every call; `flag` marks the first sweep.
+                angle += waveSpeed;
 
-                // Once π is passed, the angle is set to 2π and `flag` is cleared, which stops the
-                // increments above.
+                // Once π is passed, the angle is set to 2π and `flag` is cleared until the reset
+                // below.
                 if (flag && angle >= JS.PI)
                 {
                     angle = (double)JS.PI * 2;
