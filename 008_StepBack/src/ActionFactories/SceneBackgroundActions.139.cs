@@ -15,9 +15,9 @@ namespace StepBack.ActionFactories
             {
                 dynamic line = a.lines[i];
                 // Each line walks down one pixel per frame; on reaching the bottom row it wraps to
-                // the top and steps one column right, so its x keeps growing without a bound here.
+                // the top and steps one column right, wrapping back to the left edge at the right edge.
                 if (line.y < a.canvas.Item2 - 1) line.y++;
-                else { line.x++; line.y = 0; }
+                else { line.x = (line.x + 1) % a.canvas.Item1; line.y = 0; }
 
                 a.ctx.fillStyle = "White";
                 a.ctx.fillRect(line.x, line.y, 1, 1);
