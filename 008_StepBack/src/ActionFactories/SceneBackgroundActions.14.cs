@@ -353,15 +353,14 @@ namespace StepBack.ActionFactories
             {
                 for (int i = 0; i < 200; i++)
                 {
-                    // Particles are anonymous objects here, not JS.Object. The update below writes
+                    // Particles are JS.Object instances here. The update below writes
                     // to p.x and p.y, so the position fields must be writable at run time.
-                    particles.push(new
-                    {
-                        x = JsMath.random() * canvas.Item1,
-                        y = JsMath.random() * canvas.Item2,
-                        vx = (JsMath.random() - 0.5) * 2,
-                        vy = (JsMath.random() - 0.5) * 2  // Adicionando componente vertical à velocidade
-                    });
+                    var particle = JS.Object();
+                    particle.x = JsMath.random() * canvas.Item1;
+                    particle.y = JsMath.random() * canvas.Item2;
+                    particle.vx = (JsMath.random() - 0.5) * 2;
+                    particle.vy = (JsMath.random() - 0.5) * 2;  // Adicionando componente vertical à velocidade
+                    particles.push(particle);
                 }
             };
 
