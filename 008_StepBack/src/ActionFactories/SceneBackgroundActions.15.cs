@@ -252,7 +252,7 @@ namespace StepBack.ActionFactories
                     var squareSize = 2; // adjust the size of the dots as needed
                     var gridSize = 10; // adjust the size of the grid as needed
 
-                    ctx.fillStyle = "black";
+                    ctx.fillStyle = "white";
                     for (var y = 0; y <= gridSize; y++)
                     {
                         for (var x = 0; x <= gridSize; x++)
@@ -912,14 +912,15 @@ namespace StepBack.ActionFactories
                             // get a whole number. ceil(3 / 2) is 1, not 2.
                             var i = (int)(row % 2 == 0 ? row + JS.Math.floor(col / 2) : row + JS.Math.ceil(col / 2));
                             var j = (int)(col % 2 == 0 ? col - JS.Math.floor(row / 2) : col - JS.Math.ceil(row / 2));
+                            var cell = ditherMatrix[((int)i % 4 + 4) % 4][((int)j % 4 + 4) % 4];
                             // Only matrix entries 0 and 1 are drawn, both in white. Every other
                             // cell leaves the canvas unchanged.
-                            if (ditherMatrix[i][j] == 0)
+                            if (cell == 0)
                             {
                                 ctx.fillStyle = "white";
                                 ctx.fillRect(x + j - size / 2, y + i - size / 2, 1, 1);
                             }
-                            else if (ditherMatrix[i][j] == 1)
+                            else if (cell == 1)
                             {
                                 ctx.fillStyle = "white";
                                 ctx.fillRect(x + j - size / 2, y + i - size / 2, 1, 1);
