@@ -50,12 +50,12 @@ namespace StepBack.ActionFactories
 		        }
 		        a.points[i] = curr;
 
-		        /// Add a random point while the last point is away from the centre of the screen
+		        /// Add a random point while fewer than pointCount exist and the last point is away from the centre of the screen
 		        next = a.points[Convert.ToInt32(a.points.length - 1)];
-		        // This runs once per segment, so a frame can push up to pointCount - 1 points. On
-		        // an 800x600 canvas, pushing stops only while the last point is within 5 of (400,
+		        // This runs once per segment, but pushing stops once pointCount points exist. On
+		        // an 800x600 canvas, pushing also stops while the last point is within 5 of (400,
 		        // 300).
-		        if (JS.Math.abs(next.x - a.canvas.Item1 / 2) > 5 || JS.Math.abs(next.y - a.canvas.Item2 / 2) > 5)
+		        if (a.points.length < a.pointCount && (JS.Math.abs(next.x - a.canvas.Item1 / 2) > 5 || JS.Math.abs(next.y - a.canvas.Item2 / 2) > 5))
 		        {
 		            dynamic newPoint = JS.Object();
 		            newPoint.x = JS.random() * a.canvas.Item1;
