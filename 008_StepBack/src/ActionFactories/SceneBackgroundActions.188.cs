@@ -5,6 +5,7 @@ using static StepBack.Helpers.JS;
 using StepBack.Rendering;
 using NAudio.Wave;
 using System.Collections.Concurrent;
+using System.Dynamic;
 using XInput.Wrapper;
 using YamlDotNet.Core.Tokens;
 using System.Runtime.ExceptionServices;
@@ -294,9 +295,9 @@ partial class SceneBackgroundActions
             return;
         }
         // The method that continuously changes the background (Mostly stars).
+        var stars = new JsArray<dynamic>();
         async Task intervalFun()
         {
-            var stars = new JsArray<dynamic>();
             // Settings.
             var canvas = Utils.CONSOL_GET_SIZE[game_view];
             var WorkLayer = G.WorkLayer;
@@ -312,14 +313,12 @@ partial class SceneBackgroundActions
                 for (; stars.Length < 50; stars.push(star))
                 {
                     // Create one star.
-                    star = new
-                    {
-                        // X,Y points.
-                        x = Random.Shared.Next(35 + (int)(0 * window_size_global_eval)),
-                        y = Random.Shared.Next(0, Console.BufferHeight - 10 < 0 ? 0 : Console.BufferHeight - 10),
-                        // Longitude.
-                        length = Random.Shared.Next(0, (int)((8 + (4 * screeen_diag_ratio))) + 1),
-                    };
+                    star = new ExpandoObject();
+                    // X,Y points.
+                    star.x = Random.Shared.Next(35 + (int)(0 * window_size_global_eval));
+                    star.y = Random.Shared.Next(0, Console.BufferHeight - 10 < 0 ? 0 : Console.BufferHeight - 10);
+                    // Longitude.
+                    star.length = Random.Shared.Next(0, (int)((8 + (4 * screeen_diag_ratio))) + 1);
                 }
 
                 int startY = 1, startLength = 0;
@@ -327,7 +326,7 @@ partial class SceneBackgroundActions
                 // For the star (Draw shooting stars).
                 // Also remove the stars when they are not visible.
                 lines_i = 0;
-                foreach (dynamic line in stars as IEnumerable<dynamic>)
+                foreach (dynamic line in (stars as IEnumerable<dynamic>).ToArray())
                 {
                     // Move the star forward.
                     line.y += speed;
@@ -358,7 +357,7 @@ partial class SceneBackgroundActions
 
                                 // The column is clamped to 0..width-5 so a star near the right
                                 // edge never places the cursor past the buffer.
-                                ctx.setCursorPosition(Utils.clamp(0, (canvas.Item1 - 0) - 5, (int)(WorkLayer.ActiveLayer[line.x + i].x - 5)), WorkLayer.ActiveLayer[(int)line.y - filling + 1].y);
+                                ctx.setCursorPosition(Utils.clamp(0, (canvas.Item1 - 0) - 5, (int)(WorkLayer.ActiveLayer[Utils.clamp(0, WorkLayer.ActiveLayer.Length - 1, (int)(line.x + i))].x - 5)), WorkLayer.ActiveLayer[Utils.clamp(0, WorkLayer.ActiveLayer.Length - 1, (int)line.y - filling + 1)].y);
                                 ctx.write(str);
                                 var temp_font_color = ctx.White;
                                 try
@@ -374,7 +373,7 @@ partial class SceneBackgroundActions
                                 // the shade is bright (60 or more) and the cell holds visible
                                 // text. That keeps story text readable beneath the star.
                                 if ((ctx.getHslByChar(ctx.RGBBackground(hue, hue, hue)) >= 60) && !string.IsNullOrWhiteSpace(((string)WorkLayer.ActiveLayer[Utils.clamp(0, WorkLayer.ActiveLayer.Length - 1, (int)line.y - filling + 1)][Utils.clamp(0, ((canvas.Item1 - 0) - 5), (int)(line.x - 0.6 - (str.Length / 2.0)))]["char"])))
-                                    console.log($"{ctx.CursorVisible}{ctx.setCursorPosition(Utils.clamp(0, (canvas.Item1 - 0) - 5, (int)(WorkLayer.ActiveLayer[line.x - 0].x - 5)), WorkLayer.ActiveLayer[(int)line.y - filling + 1].y)}{ctx.RGBBackground(hue, hue, hue)}H\b{(ctx.setHslGraphicsForeground(temp_font_color))}{(string)WorkLayer.ActiveLayer[Utils.clamp(0, WorkLayer.ActiveLayer.Length - 1, (int)line.y - filling + 1)][Utils.clamp(0, ((canvas.Item1 - 0) - 5), (int)(line.x - 0.6 - (str.Length / 2.0)))]["char"]}{'\b'}");
+                                    console.log($"{ctx.CursorVisible}{ctx.setCursorPosition(Utils.clamp(0, (canvas.Item1 - 0) - 5, (int)(WorkLayer.ActiveLayer[Utils.clamp(0, WorkLayer.ActiveLayer.Length - 1, (int)(line.x - 0))].x - 5)), WorkLayer.ActiveLayer[Utils.clamp(0, WorkLayer.ActiveLayer.Length - 1, (int)line.y - filling + 1)].y)}{ctx.RGBBackground(hue, hue, hue)}H\b{(ctx.setHslGraphicsForeground(temp_font_color))}{(string)WorkLayer.ActiveLayer[Utils.clamp(0, WorkLayer.ActiveLayer.Length - 1, (int)line.y - filling + 1)][Utils.clamp(0, ((canvas.Item1 - 0) - 5), (int)(line.x - 0.6 - (str.Length / 2.0)))]["char"]}{'\b'}");
                             }
                         }
                     }))();
@@ -382,8 +381,10 @@ partial class SceneBackgroundActions
                     // above tops the count back up to 50 on the next pass.
                     if (line.y > canvas.Item2)
                         ((dynamic)stars).splice(lines_i, 1);
-                    ++lines_i;
+                    else
+                        ++lines_i;
                 }
+                break;
             }
         };
         // 1.0 / 25 is the interval, which gives 25 calls per second.
