@@ -53,6 +53,8 @@ internal partial class SceneBackgroundActions
                     }
                 }
                 a.WorkLayer.WriteChar(replace, x, y);
+            }
+        }
 
                 bool S = true;
                 // The top layer is cleared so the lines are redrawn from scratch.
@@ -108,7 +110,5 @@ internal partial class SceneBackgroundActions
                         }
                     }
                 }
-            }
-        }
     }
 }
