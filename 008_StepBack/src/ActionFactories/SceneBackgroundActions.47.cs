@@ -12,6 +12,7 @@ namespace StepBack.ActionFactories
             scene.ctx.fillStyle = "black";
             scene.ctx.fillRect(0, 0, scene.canvas.Item1,
                 scene.canvas.Item2);
+            scene.ctx.fillStyle = "white";
             for (int i = 0; i < scene.points.length; i++)
             {
                 dynamic point = scene.points[i];
