@@ -61,6 +61,7 @@ namespace StepBack.ActionFactories
             }
             a.ctx.closePath();
             a.ctx.stroke();
+            a.ctx.translate(-a.canvas.Item1 / 2, -a.canvas.Item2 / 2);
         }
 
         static void FillCircle(double x, double y, double radius, ref iz a)
