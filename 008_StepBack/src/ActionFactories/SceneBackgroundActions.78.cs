@@ -41,11 +41,11 @@ namespace StepBack.ActionFactories
                 x.y += JS.sin(i / 5) * 0.05;
                 if (x.x > a.canvas.Item1 || x.x < 0)
                 {
-                    a.wave[i].x = -a.wave[i].x;
+                    a.wave[i].x = x.x > a.canvas.Item1 ? 2 * a.canvas.Item1 - a.wave[i].x : -a.wave[i].x;
                 }
                 if (x.y > a.canvas.Item2 || x.y < 0)
                 {
-                    a.wave[i].y = -a.wave[i].y;
+                    a.wave[i].y = x.y > a.canvas.Item2 ? 2 * a.canvas.Item2 - a.wave[i].y : -a.wave[i].y;
                 }
                 if (JS.random() < 0.05)
                 {
