@@ -81,8 +81,8 @@ namespace StepBack.ActionFactories
 	var canvas       = (119,58);
 	var ctx          = new Canvas(canvas.Item1, canvas.Item2, "black");
 	double x1 = 0, y1 = 0;
-	double x2 = 0, y2 = 0;
-	double dx = 1, dy = 1;
+	double x2 = canvas.Item1 - 1, y2 = 0;
+	double dx = 1, dy = 1, dx2 = 1, dy2 = 1;
 	double speed = 0.1;
 	double frame = 0;
 	var f           = 0;
@@ -109,8 +109,8 @@ namespace StepBack.ActionFactories
 		// Animate suns (yeah there are two)
 		x1 += dx; if(x1 >= canvas.Item1 - 1 || x1 <= 0) dx = -dx;
 		y1 += dy; if(y1 >= canvas.Item2 - 1 || y1 <= 0) dy = -dy;
-		x2 -= dx; if(x2 >= canvas.Item1 - 1 || x2 <= 0) dx = -dx;
-		y2 += dy; if(y2 >= canvas.Item2 - 1 || y2 <= 0) dy = -dy;
+		x2 -= dx2; if(x2 >= canvas.Item1 - 1 || x2 <= 0) dx2 = -dx2;
+		y2 += dy2; if(y2 >= canvas.Item2 - 1 || y2 <= 0) dy2 = -dy2;
 
 		// Create clip area
 		ctx.beginPath();
