@@ -172,7 +172,7 @@ namespace StepBack.ActionFactories
             {
                 // Streak position follows a sine of the row, shifted by frame * speedX * 5 and
                 // wrapped by the canvas width.
-                var x = (JS.floor(JS.sin(y / 50) * props.canvas.Item1 / 2 + props.frame * props.speedX * 5) % props.canvas.Item1);
+                var x = ((JS.floor(JS.sin(y / 50.0) * props.canvas.Item1 / 2 + props.frame * props.speedX * 5) % props.canvas.Item1) + props.canvas.Item1) % props.canvas.Item1;
                 props.ctx.beginPath();
                 props.ctx.moveTo(x, y);
                 props.ctx.lineTo(x + 1, y);
