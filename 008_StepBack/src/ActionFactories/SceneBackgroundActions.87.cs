@@ -19,8 +19,9 @@ namespace StepBack.ActionFactories
                 dynamic y = point[1];
                 dynamic z = (point[0] * JS.sin(mca.angleY)) + (point[2] * JS.cos(mca.angleY));
 
-                x = (x * JS.cos(mca.angleX)) - (z * JS.sin(mca.angleX));
+                dynamic xr = (x * JS.cos(mca.angleX)) - (z * JS.sin(mca.angleX));
                 z = (x * JS.sin(mca.angleX)) + (z * JS.cos(mca.angleX));
+                x = xr;
                 int fl = 100;
                 // Perspective divide with the viewer at z = 4. For example, z = 0 gives scale 25
                 // and z = 2 gives 50. At z = 4 or beyond, the scale blows up or flips sign.
