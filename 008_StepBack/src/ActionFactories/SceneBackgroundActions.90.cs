@@ -75,9 +75,9 @@ namespace StepBack.ActionFactories
                     // A point that falls past the bottom restarts at a random height above the
                     // top, so points do not all come back into view at once.
                     p.y = -(Helpers.JS.random() * state.canvas.Item2);
-                    state.lines.splice(i, 1);
                 }
             }
+            state.lines.splice(0, state.lines.Count);
             int column = 0;
             // Only pairs of neighbouring points are joined, so the loop draws at most
             // points.length - 1 segments whatever the canvas width is.
