@@ -137,9 +137,8 @@ namespace StepBack.ActionFactories
                         {
                             ColorGrid.ColorizeRegion(placementCoordsX, placementCoordsY, mpSizeX, mpSizeY, backColor: ConsoleColor.Black, foreColor: ConsoleColor.Red);
                             // With SkipIntro the content area is coloured from VirtualX/VirtualY
-                            // to the screen size, not to the program size. Cells that fall outside
-                            // the screen go to ColorizeRegion unchanged.
-                            ColorGrid.ColorizeRegion(pck.VirtualX, pck.VirtualY, screenSizeX, screenSizeY, backColor: ConsoleColor.Black, foreColor: ConsoleColor.White);
+                            // to the program size.
+                            ColorGrid.ColorizeRegion(pck.VirtualX, pck.VirtualY, mp.boxSizeX, mp.boxSizeY, backColor: ConsoleColor.Black, foreColor: ConsoleColor.White);
                             additionalBurstLines = 0;
                         }
 
@@ -347,7 +346,7 @@ namespace StepBack.ActionFactories
                                 if (expansionFrameNo == -1)
                                     expansionFrameNo = expand + 1;
 
-                                if (expand == expansionFrameNo / 2 && !pck.SkipOutroNoise)
+                                if (expand == expansionFrameNo && !pck.SkipOutroNoise)
                                     SfxLogic.FireSfx("Viral_Close");
 
                                 // diff is the index of the group to remove on this frame. With 10
