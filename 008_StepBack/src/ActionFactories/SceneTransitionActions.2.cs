@@ -132,6 +132,7 @@ namespace StepBack.ActionFactories
                         var lastSeenFrame = GameEngine.Frame;
                         while (ActionFactory.CurrentTransition == "TR_LoadSurface")
                         {
+                            if (loadingTask.IsFaulted) throw loadingTask.Exception.GetBaseException();
                             dc++;
                             if (GameEngine.Frame == lastSeenFrame && dc > allowedDraws)
                             {
