@@ -402,9 +402,10 @@ namespace StepBack.ActionFactories
                     var payload = ((string[] list, string header, int def_selected_i))pck.ctx_payload;
                     string header = payload.header;
                     string[] list = payload.list;
-                    // The last character of the header is always removed here, whether or not it
-                    // is '|'. The list is single-select regardless.
-                    header = header.Substring(0, header.Length - 1);
+                    // The last character of a non-empty header is always removed here, whether or
+                    // not it is '|'. The list is single-select regardless.
+                    if (!string.IsNullOrEmpty(header))
+                        header = header.Substring(0, header.Length - 1);
                     var layer = pck.Raster.AddNewLayer<CharLayer>();
                     layer.SetTransparent();
                     int screenWidth = pck.Raster.Width;
@@ -424,7 +425,8 @@ namespace StepBack.ActionFactories
                     var raster = panel.GetRaster();
                     // Each string is both the label and the returned value, so confirming returns
                     // the chosen string itself.
-                    var selectList = new ConsoleSelectList(50, list.Select(item => (item, (object)item)).ToList(), multiselect: false, maxHeight: payload.def_selected_i);
+                    var selectList = new ConsoleSelectList(50, list.Select(item => (item, (object)item)).ToList(), multiselect: false, maxHeight: panelHeight - 5);
+                    selectList.selectPos = payload.def_selected_i;
                     bool loop_running = false;
                     int texT0 = raster.Length / 2 + 1;
                     int texT1 = texT0 + 5;
