@@ -18,12 +18,10 @@ namespace StepBack.ActionFactories
                   {
                       var keys = "##########";
                       // Shifts the ten-slot key history by one and writes the newest key at index
-                      // 0. Each step uses string.Replace, which swaps every copy of a character
-                      // and not just one slot, so once the history holds repeated letters the
-                      // shift does not act as a clean rotation. The lock is taken on the current
-                      // string instance, and reassigning keys inside it means later calls lock a
-                      // different object.
-                      void transCheckKeys(char input) { lock (keys) { for (int s = 0, e = 9; e > 0; e--, s++) { keys = keys.Replace(keys[e], keys[e - 1]); } keys = keys.Replace(keys[0], input); } }
+                      // 0. Each step moves a single slot, so the shift acts as a clean rotation.
+                      // The lock is taken on the current string instance, and reassigning keys
+                      // inside it means later calls lock a different object.
+                      void transCheckKeys(char input) { lock (keys) { var slots = keys.ToCharArray(); for (int s = 0, e = 9; e > 0; e--, s++) { slots[e] = slots[e - 1]; } slots[0] = input; keys = new string(slots); } }
                       void evalCommand(string keys)
                       {
                           // Four down-presses anywhere in the recent history, followed by a
