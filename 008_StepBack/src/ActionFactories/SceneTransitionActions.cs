@@ -237,8 +237,8 @@ namespace StepBack.ActionFactories
                     }
 
                     // The flag is set only after the save and any recovery have finished. If
-                    // SaveState throws, it never becomes true, and the loop waits on
-                    // CurrentTransition alone.
+                    // SaveState throws, it never becomes true, and the loop passes the task's
+                    // error on instead.
                     saveDone = true;
                 }, TaskCreationOptions.LongRunning);
                 saveStateTask.Start();
@@ -317,6 +317,9 @@ namespace StepBack.ActionFactories
                     if (framesPassed > 1) framesPassed = 1;
 
                     // if save is done and the color queue is emptied - quit by break...
+                    if (saveStateTask.IsFaulted)
+                        throw saveStateTask.Exception.GetBaseException();
+
                     if (alines.Count == 0 & saveDone == true)
                     {
                         // Both conditions are needed. The queue can empty before the save ends,
@@ -520,6 +523,9 @@ namespace StepBack.ActionFactories
                     if (framesPassed > 1) framesPassed = 1;
 
                     // if save is done and the color queue is emptied - quit
+                    if (saveStateTask.IsFaulted)
+                        throw saveStateTask.Exception.GetBaseException();
+
                     if (alines.Count == 0 & loadDone == true)
                     {
                         break;
@@ -706,6 +712,9 @@ namespace StepBack.ActionFactories
                     if (framesPassed > 1) framesPassed = 1;
 
                     // if save is done and the color queue is emptied - quit
+                    if (loadStateTask.IsFaulted)
+                        throw loadStateTask.Exception.GetBaseException();
+
                     if ((alines.Count == 0 & loadDone == true))
                     {
                         break;
