@@ -98,7 +98,7 @@ public partial class TriggerEntityActions
     };
     public Action<OperationContext> TRIGGER_MANY_Cavern9 => (ocx) =>
     {
-        CavernWorkFlow.EnterCavern(ocx, RNDSTR.GET("Caverns_ONCE_Cavern9_Name"), UniqueTriggers.IsLocked(ocx.ctx_Rationale, "TRIGGER_INTERCONNECT_CAVERNSTEALTH_10_10_Exit"), 6,
+        CavernWorkFlow.EnterCavern(ocx, RNDSTR.GET("Caverns_ONCE_Cavern9_Name"), UniqueTriggers.IsLocked(ocx.ctx_Rationale, "TRIGGER_INTERCONNECT_CAVERNSTEALTH_7_8_Exit"), 6,
     CaverExitFlow: () => CavernWorkFlow.RunFlow(ocx, "CAVERNISOLATED", new(23, 11), "MP_CavernRun", new(0, 2)),
     StandardExitFlow: () => BatchEditing.ReplaceMapMarker(ocx, "Location_CavernTopRightCorner", "C_Cavern", '≡'));
     };
