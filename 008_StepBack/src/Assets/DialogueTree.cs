@@ -1973,6 +1973,8 @@ TEXT:I think it's worth the try.
 WAIT
 ========================
 LABEL:MAIN_BOULDER
+SEAT1:Glenn
+SEAT2:Stan
 SPEAKER:SEAT1 -- Glenn
 BLOOP:Glenn
 TEXT:However, There is a boulder blocking the entrance.
@@ -2731,8 +2733,8 @@ MUSIC:CityLimits
         }
         /// <summary>
         /// Remote call after the first cavern. After the StanWasIgnored branch, the MAIN_HI path
-        /// runs straight down through Stan's questions to MAIN_LEAVE. No line in this script
-        /// carries LABEL:MAIN_MENU.
+        /// runs straight down through Stan's questions to MAIN_LEAVE. LABEL:MAIN_MENU marks
+        /// Stan's first question, where the StanWasIgnored branch rejoins.
         /// </summary>
         public static string Stan_Mainline3_Remote_AfterFirstCavern {
 // Returns the interned constant literal.
@@ -2784,6 +2786,7 @@ BLOOP:Simon
 TEXT:Hey
 WAIT:25
 ========================
+LABEL:MAIN_MENU
 SPEAKER:SEAT2 -- Stan
 BLOOP:Stan
 TEXT:What did you find over there?
