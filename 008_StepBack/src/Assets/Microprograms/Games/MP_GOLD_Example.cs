@@ -451,8 +451,8 @@ namespace StepBack.Assets.Microprograms.Games
                 {
                     WorkLayer.WriteText("@", 20, 12);
                     WorkLayer.WriteText("@", 46, 12);
-                    WorkLayer.WriteText("@", 20, 18);
-                    WorkLayer.WriteText("@", 46, 18);
+                    WorkLayer.WriteText("@", 20, 17);
+                    WorkLayer.WriteText("@", 46, 17);
                 }
             }
         }
