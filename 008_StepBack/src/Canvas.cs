@@ -70,7 +70,7 @@ namespace StepBack.Helpers
             // Sizes are cut down to whole numbers; a 10.7 width gives 10 columns.
             pixelBuffer = new byte[(int)height][];
             charRows = new string[(int)height][];
-            for (int i = 0; i < height; i++)
+            for (int i = 0; i < (int)height; i++)
             {
                 pixelBuffer[i] = new byte[(int)width];
                 charRows[i] = new string[(int)width];
@@ -252,8 +252,8 @@ namespace StepBack.Helpers
             //Do intrinsic bounds checking here because sometimes these checks are annoying
             if (_x < 0) return;
             if (_y < 0) return;
-            if (_x >= width) return;
-            if (_y >= height) return;
+            if (_x >= (int)width) return;
+            if (_y >= (int)height) return;
             if (clipArcs != null && !clipArcs.Exists(a => (_x - a.X) * (_x - a.X) + (_y - a.Y) * (_y - a.Y) <= a.Radius * a.Radius)) return;
             pixelBuffer[(int)_y][(int)_x] = _color;
         }
@@ -435,7 +435,7 @@ namespace StepBack.Helpers
         /// </summary>
         public string getPixelStr(double x, double y)
         {
-            byte b = x < 0 || y < 0 || x >= width || y >= height ? (byte)0 : pixelBuffer[(int)y][(int)x];
+            byte b = x < 0 || y < 0 || x >= (int)width || y >= (int)height ? (byte)0 : pixelBuffer[(int)y][(int)x];
             return "#" + b.ToString("x2") + b.ToString("x2") + b.ToString("x2");
         }
 
@@ -448,7 +448,7 @@ namespace StepBack.Helpers
         /// <summary>
         /// Limits all later drawing to the inside of the circles (arcs) of the current path.
         /// </summary>
-        public void clip() => clipArcs = new List<JsArc>(currentPath.arcs);
+        public void clip() => clipArcs = new List<JsArc>(currentPath?.arcs ?? new List<JsArc>());
 
         /// <summary>
         /// One flake: a random pixel of the canvas lit white.
@@ -466,6 +466,7 @@ namespace StepBack.Helpers
         /// </summary>
         public void stroke()
         {
+            if (currentPath == null) beginPath();
             foreach (JsLine line in currentPath.lines)
             {
                 RAW_lineTo((int)line.X1, (int)line.Y1, (int)line.X2, (int)line.Y2);
@@ -487,6 +488,7 @@ namespace StepBack.Helpers
 
         public void closePath()
         {
+            if (currentPath == null) beginPath();
             List<JsLine> lines = currentPath.GetLines();
             if (lines.Count > 0)
             {
@@ -520,6 +522,7 @@ namespace StepBack.Helpers
             // The angle step is the arc span divided by max radius times pi. For example, a full
             // circle with radius 10 steps by 2π/(10π), which is 0.2 rad.
             double numSegments = arcLength / (Math.Max(radiusX, radiusY) * Math.PI);
+            if (numSegments == 0) return;
 
             // Steps from startAngle up to endAngle. anticlockwise only mirrors the points through
             // the center, it does not change direction.
@@ -544,6 +547,7 @@ namespace StepBack.Helpers
             // The step is the span over the circumference. For example, a full circle with radius
             // 5 gives 2π/(10π), which is 0.2 rad, so about 31 points.
             double numSegments = arcLength / (2 * Math.PI * radius);
+            if (numSegments == 0) return;
 
             for (double angle = startAngle; angle <= endAngle; angle += numSegments)
             {
@@ -566,6 +570,7 @@ namespace StepBack.Helpers
             double arcLength = endAngle - startAngle;
             double numSegments = arcLength / (2 * Math.PI * radius);
 
+            if (numSegments == 0) return;
             // Fills by drawing circles of each whole radius from 0 out to radius, using the same
             // angle step.
             for (double r = 0; r <= radius; r++)
@@ -600,6 +605,7 @@ namespace StepBack.Helpers
             double arcLength = endAngle - startAngle;
             double numSegments = arcLength / (Math.Max(radiusX, radiusY) * Math.PI);
 
+            if (numSegments == 0) return;
             // Fills by sweeping every pair of whole radii on the two axes, which costs radiusX
             // times radiusY times the number of angles.
             for (double r = 0; r <= radiusX; r++)
@@ -687,7 +693,7 @@ namespace StepBack.Helpers
         {
             byte[][] pixelBuffer = this.pixelBuffer;
 
-            for (int y = 0; y < height; y++)
+            for (int y = 0; y < pixelBuffer.Length; y++)
             {
                 //Each char covers two pixel rows, so odd rows are handled together with the even row above them
                 if (y % 2 != 0) continue;
@@ -697,7 +703,7 @@ namespace StepBack.Helpers
                 //Y2 is P[y + 1]
                 byte[] row2 = y + 1 < pixelBuffer.Length ? pixelBuffer[y + 1] : new byte[row1.Length];
 
-                for (int x = 0; x < width; x++)
+                for (int x = 0; x < row1.Length; x++)
                 {
                     //Work out which char to use for individual pair
                     byte byte1 = row1[x];
@@ -782,7 +788,7 @@ namespace StepBack.Helpers
         /// </summary>
         public void schar(double x, double y, string c)
         {
-            if (x < 0 || y < 0 || x >= width || y >= height) return;
+            if (x < 0 || y < 0 || x >= (int)width || y >= (int)height) return;
             charRows[(int)y][(int)x] = c;
         }
 
