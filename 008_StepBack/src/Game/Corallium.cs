@@ -261,19 +261,19 @@ namespace StepBack.Game
             // their wish from Corallium to Palladium and gather.
             if (IsEnjoying() && !hitBottom)
             {
-                bool success = CanEvolve(actor);
+                bool success = GetNextCharacterEvolve(actor) != null && CanEvolve(actor) && SpendPieces(actor, GetEvolveCost(actor));
                 if (!success)
                 {
                     if (nearbyCentral)
                     {
                         // An actor that cannot pay its own evolve cost may evolve using four times
                         // that cost, taken from an adjacent Central's store.
-                        int macro = GetEvolveCost(actor) * 4;
+                        long macro = (long)GetEvolveCost(actor) * 4;
                         if (myVital >= macro)
                         {
                             if (nearbyCentral)
                             {
-                                if (SpendPieces(central.CharacterIdentity, macro))
+                                if (GetNextCharacterEvolve(actor) != null && SpendPieces(central.CharacterIdentity, (int)macro))
                                 {
                                     success = true;
                                 }
@@ -579,7 +579,7 @@ namespace StepBack.Game
         }
         /// <summary>
         /// Piece cost of evolving from each form. Forms not listed return int.MaxValue, so they can
-        /// never afford it; with the 4x multiplier at the Central, that product overflows int.
+        /// never afford it, not even at four times the cost from the Central.
         /// </summary>
         internal static int GetEvolveCost(CharacterEntity actor)
         {
