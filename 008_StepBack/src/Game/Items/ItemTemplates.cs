@@ -807,13 +807,13 @@ namespace StepBack.Game.Items
         }}
 
         /// <summary>
-        /// Name, Description, Value and Power match CLS1 exactly, so code that tells these items
-        /// apart by Name cannot separate them; only the Missions list differs.
+        /// Description, Value and Power match CLS1 exactly; only Name and the Missions list
+        /// differ.
         /// </summary>
         public static ItemWeapon CLS2 { get {
             return new ItemWeapon()
             {
-                Name = "CLS1",
+                Name = "CLS2",
                 Description = "Deletion command",
                 Value = 10.Shake(SB.T_Random, 4),
                 Power = 10.ShakePos(SB.T_Random, 4),
@@ -832,13 +832,13 @@ namespace StepBack.Game.Items
         }}
 
         /// <summary>
-        /// Name, Description, Value and Power match CLS1 exactly, so lookups by Name see the same
-        /// item; only the single MISSION_Rapine2 entry differs.
+        /// Description, Value and Power match CLS1 exactly; only Name and the single
+        /// MISSION_Rapine2 entry differ.
         /// </summary>
         public static ItemWeapon CLS3 { get {
             return new ItemWeapon()
             {
-                Name = "CLS1",
+                Name = "CLS3",
                 Description = "Deletion command",
                 Value = 10.Shake(SB.T_Random, 4),
                 Power = 10.ShakePos(SB.T_Random, 4),
