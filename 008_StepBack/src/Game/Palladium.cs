@@ -14,7 +14,7 @@ public static class Palladium
 {
     /// <summary>
     /// Order matters: healing comes before carry repair, and both come before delivering and
-    /// wandering. Each stage may end the tick by starting a walk towards the Central.
+    /// wandering. Each stage may end the tick by acting or by starting a walk towards the Central.
     /// </summary>
     internal static bool TickHivemind(OperationContext ocx, CharacterEntity actor)
     {
@@ -61,6 +61,7 @@ public static class Palladium
                         if (ActorFragmentsSubtract(actor, 25))
                         {
                             actor.Value += 5;
+                            return true;
                         }
                     }
                     else if(centralFrag >= 25)
@@ -68,6 +69,7 @@ public static class Palladium
                         if(ActorFragmentsSubtract(centralEntity.CharacterIdentity, 25))
                         {
                             actor.Value += 5;
+                            return true;
                         }
                     }
                 }
@@ -104,6 +106,7 @@ public static class Palladium
                         if (ActorFragmentsSubtract(actor, 10))
                         {
                             actor.Carry.Value += 10;
+                            return true;
                         }
                     }
                     else if(centralFrag >= 10)
@@ -111,6 +114,7 @@ public static class Palladium
                         if(ActorFragmentsSubtract(centralEntity.CharacterIdentity, 10))
                         {
                             actor.Carry.Value += 10;
+                            return true;
                         }
                     }
                 }
@@ -320,6 +324,7 @@ public static class Palladium
                         actor.Wishes.Add("WISH_HonorCorallium");
                     }
                 }
+                return true;
             }
             else
             {
