@@ -300,9 +300,9 @@ namespace StepBack.Helpers
         public static string AutoTransparent(string input)
         {
             var raster = Get2DCharArray(input);
-            // The width comes from the first row only. Shorter rows are guarded by the length
+            // The width comes from the longest row. Shorter rows are guarded by the length
             // checks below.
-            var dims = new System.Drawing.Size(raster[0].Length, raster.Length);
+            var dims = Get2dCharArraySize(raster);
             //get the raster
             if (dims.Width == 0 || dims.Height == 0) return "";
             // Each blank is set to '¶' at the moment it is queued. A cell that is no longer ' '
@@ -311,7 +311,7 @@ namespace StepBack.Helpers
             for (var x = 0; x < dims.Width; x++) //mark top row as banned tiles
             {
                 var y = 0; //top row
-                if (raster[y][x] == ' ')
+                if (x < raster[y].Length && raster[y][x] == ' ')
                 {
                     bannedTiles.Enqueue((x, y)); //add to the queue
                     raster[y][x] = '¶';
