@@ -213,8 +213,8 @@ namespace StepBack.Helpers
         /// or minus the deadzone, so the stick must pass 0.69 before the range widens.
         /// </summary>
         public static double minimumX = -deadzone;
-        public static double minimumY = deadzone;
-        public static double maximumX = -deadzone;
+        public static double minimumY = -deadzone;
+        public static double maximumX = deadzone;
         public static double maximumY = deadzone;
         public static bool analogLastUp = false;
         public static bool analogLastDown = false;
