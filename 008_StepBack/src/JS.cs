@@ -160,8 +160,8 @@ namespace StepBack.Helpers
         /// </summary>
         public static List<T> splice<T>(List<T> input, int start, int deleteCount, params T[] items)
         {
-            // An empty list returns at once, so nothing is inserted into it.
-            if(input.Count == 0) return new List<T>();
+            // An empty list takes the new items at its start and returns no removed items.
+            if(input.Count == 0) { input.InsertRange(0, items); return new List<T>(); }
             List<T> outputItems = input.GetRange(start, deleteCount);
             input.RemoveRange(start, deleteCount);
             input.InsertRange(start, items);
