@@ -51,8 +51,16 @@ namespace StepBack.Nerve
             if (Connected)
             {                
                 string time = entityBag.BinSerializeText();
-                writer.WriteLine(time);
-                writer.Flush();
+                try
+                {
+                    writer.WriteLine(time);
+                    writer.Flush();
+                }
+                catch (IOException ex)
+                {
+                    Connected = false;
+                    Globals.Logger.Message(ex.ToString());
+                }
             }
 
             return vision;
