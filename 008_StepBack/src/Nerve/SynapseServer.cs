@@ -45,6 +45,7 @@ namespace StepBack.Nerve
         private StreamReader reader = null;
         public bool Enabled = true;
         private volatile EntityBag entityBag = new EntityBag();
+        private readonly object inputLock = new object();
         public bool Connected = false;
 
         public SynapseServer(Guid connectionGuid) //Server
@@ -75,10 +76,14 @@ namespace StepBack.Nerve
                 }
             }
 
-            var res = entityBag.Input;
+            ConsoleKey res;
+            lock (inputLock)
+            {
+                res = entityBag.Input;
 
-            if (entityBag.Input != ConsoleKey.Execute)
-                entityBag.Input = ConsoleKey.Execute;
+                if (entityBag.Input != ConsoleKey.Execute)
+                    entityBag.Input = ConsoleKey.Execute;
+            }
             return res;
         }
        
@@ -97,12 +102,15 @@ namespace StepBack.Nerve
                     
                     while (Enabled)
                     {
-                        var lastInput = entityBag.Input;
                         var data = reader.ReadLine();
-                        if (!string.IsNullOrWhiteSpace(data))
-                            this.entityBag = data.BinDeserializeText<EntityBag>();
-                        if (entityBag.Input == ConsoleKey.Execute && lastInput != ConsoleKey.Execute)
-                            entityBag.Input = lastInput;
+                        lock (inputLock)
+                        {
+                            var lastInput = entityBag.Input;
+                            if (!string.IsNullOrWhiteSpace(data))
+                                this.entityBag = data.BinDeserializeText<EntityBag>();
+                            if (entityBag.Input == ConsoleKey.Execute && lastInput != ConsoleKey.Execute)
+                                entityBag.Input = lastInput;
+                        }
                         Thread.Sleep(7);
                     }
                 }
