@@ -218,6 +218,7 @@ namespace StepBack.ActionFactories
                         ctx.fillRect(0, 0, canvas.Item1, canvas.Item2);
 
                         ctx.lineWidth = 1;
+                        frameCount++;
 
                         dynamic half = new JsObject
                         {
@@ -232,9 +233,9 @@ namespace StepBack.ActionFactories
 
                             // scale
                             var t = (frameCount + i * 14) % 56;
-                            // Both t and 56 are ints, so the division truncates to 0, which makes
-                            // scale 0 and a 1.
-                            var scale = t / 56;
+                            // t / 56.0 is a fraction in 0..1, so scale grows and a fades as
+                            // frameCount advances.
+                            var scale = t / 56.0;
                             var a = 1 - scale;
 
                             // The alpha a is concatenated into the CSS rgba string, so with a = 1
@@ -612,10 +613,9 @@ namespace StepBack.ActionFactories
 
                         ctx.fillStyle = "white";
 
-                        // canvas.Item2 / 100 is integer division: 58 / 100 is 0, so vscale is 0
-                        // and the y coordinate below is divided by zero. hscale is 2 * 119 / 100,
-                        // which is 2.
-                        var vscale = canvas.Item2 / 100;
+                        // canvas.Item2 / 100d is 0.58, so the y coordinate below is scaled up.
+                        // hscale is 2 * 119 / 100 in integer division, which is 2.
+                        var vscale = canvas.Item2 / 100d;
                         var hscale = 2 * canvas.Item1 / 100;
 
                         for (int ix = 0; ix < 100; ix += 4)
@@ -711,7 +711,7 @@ namespace StepBack.ActionFactories
 
                             dynamic last = new JsObject
                             {
-                                ["x"] = (i / 12 * Math.PI * 2) + offset,
+                                ["x"] = (i / 12.0 * Math.PI * 2) + offset,
                                 ["y"] = canvas.Item2 / 2
                             };
 
@@ -947,11 +947,11 @@ namespace StepBack.ActionFactories
                     var particles = JS.Array();
                     for (int i = 0; i < 100; i++)
                     {
-                        // Star positions start in canvas units here, but the drawing code below
-                        // multiplies them by the canvas size again.
+                        // Star positions start in 0..1 here, and the drawing code below
+                        // multiplies them by the canvas size.
                         particles.push(star(
-                            JS.random() * canvas.Item1,
-                            JS.random() * canvas.Item2));
+                            JS.random(),
+                            JS.random()));
                     }
 
 
@@ -1017,9 +1017,8 @@ namespace StepBack.ActionFactories
                             // back by one sine value.
                             var windmillX = (o.x + waveX) - waveX * 2;
 
-                            // Position times canvas size assumes x and y in 0..1. After the first
-                            // nextpos step x is kept in that range, but y is never rescaled, so
-                            // most stars are drawn off the canvas.
+                            // Position times canvas size assumes x and y in 0..1. nextpos keeps x
+                            // in that range, and y keeps its starting value in that range.
                             var beforeW = posX * canvas.Item1;
                             var beforeH = posY * canvas.Item2;
 
