@@ -66,6 +66,7 @@ namespace StepBack.Rendering.ConsoleControls
 
             var name = entity.GetNaturalName() ?? "";
 
+            writePanel.SetTransparent();
             writePanel.WriteText(name, new Point(1, 0), false);
 
             var glyph = EntityAvatar.GetGlyph(entity, DisplayLevel.PROFILE, null);
