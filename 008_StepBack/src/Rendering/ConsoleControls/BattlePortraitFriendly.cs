@@ -127,6 +127,8 @@ namespace StepBack.Rendering.ConsoleControls
             char[] wait = OneLiners.GetTurnCounter(10, turnCount, true);
             if (!blind)
                 writePanel.WriteLine(wait, p);
+            else
+                writePanel.WriteLine(new string('¶', wait.Length).ToCharArray(), p);
 
 
             writePanel.WriteText(entity.GetName(false) ?? "", new Point(_x + 3, _y + 1), false);
