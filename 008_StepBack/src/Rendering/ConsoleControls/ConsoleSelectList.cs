@@ -282,15 +282,15 @@ namespace StepBack.Rendering.ConsoleControls
                     while (selectPos > 0 && string.IsNullOrWhiteSpace(options[selectPos].Item1))
                         selectPos--;
                     if (selectPos == -1)
-                        selectPos = optionsCount - 1;
+                        selectPos = options.Count - 1;
                     SfxLogic.FireSfx("Menu_Move");
                     break;
                 case ConsoleKey.DownArrow:
                     selectPos++;
                     // Skips blank options going down. Running past the end wraps to 0.
-                    while (selectPos < optionsCount && string.IsNullOrWhiteSpace(options[selectPos].Item1))
+                    while (selectPos < options.Count && string.IsNullOrWhiteSpace(options[selectPos].Item1))
                         selectPos++;
-                    if (selectPos > optionsCount - 1)
+                    if (selectPos > options.Count - 1)
                         selectPos = 0;
                     SfxLogic.FireSfx("Menu_Move");
                     break;
@@ -312,13 +312,13 @@ namespace StepBack.Rendering.ConsoleControls
                     if (!supportHorizontal) return;
                     selectPos--;
                     if (selectPos == -1)
-                        selectPos = optionsCount - 1;
+                        selectPos = options.Count - 1;
                     SfxLogic.FireSfx("Menu_Move");
                     break;
                 case ConsoleKey.RightArrow:
                     if (!supportHorizontal) return;
                     selectPos++;
-                    if (selectPos > optionsCount - 1)
+                    if (selectPos > options.Count - 1)
                         selectPos = 0;
                     SfxLogic.FireSfx("Menu_Move");
                     break;
