@@ -189,10 +189,11 @@ public static class CutsceneManager
         List<AnimationFrame> result = new List<AnimationFrame>();
         if (!File.Exists(filePath))
         {
-            // A missing file falls back to CUBE.TXT; if that is missing too, this recurses without
-            // end.
+            // A missing file falls back to CUBE.TXT; if that is missing too, no frames are
+            // returned.
             Floaters.DisplaySystemError($"ERROR FETCHING NODE {Path.GetFileNameWithoutExtension(filePath)}");
             var cubeNode = Path.Combine(Globals.animDir, "CUBE.TXT");
+            if (!File.Exists(cubeNode)) return result;
             return GetFrames(cubeNode);
         }
 
