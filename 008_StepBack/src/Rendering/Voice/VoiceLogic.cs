@@ -38,8 +38,8 @@ public class VoiceLogic
         return target;
     }
     /// <summary>
-    /// A value scaled past 255, or a negative multiplier, makes Convert.ToByte throw
-    /// OverflowException. Results are rounded up.
+    /// Samples are scaled around the 128 midpoint. A value scaled outside 0 to 255 makes
+    /// Convert.ToByte throw OverflowException. Results are rounded up.
     /// </summary>
     public static byte[] ChangeVolume8BitPCM(byte[] input, double multiplier)
     {
@@ -47,8 +47,8 @@ public class VoiceLogic
         for (int i = 0; i < input.Length; i++)
         {
             byte source = input[i];
-            double val = Convert.ToDouble(source);
-            double fin = val * multiplier;
+            double val = Convert.ToDouble(source) - 128;
+            double fin = val * multiplier + 128;
             result[i] = Convert.ToByte(Math.Ceiling(fin));
         }
         return result;
