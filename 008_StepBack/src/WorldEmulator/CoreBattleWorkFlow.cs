@@ -105,8 +105,8 @@ namespace StepBack.WorldEmulator
                             case "Microprogram":
                                 {
                                     var Camera_Str = (string)workingNode["Camera"];
-                                    var Micro_Str = (string)workingNode["Follow"];
-                                    var Follow_Str = (string)workingNode["MP"];
+                                    var Micro_Str = (string)workingNode["MP"];
+                                    var Follow_Str = (string)workingNode["Follow"];
                                     SetupAnimationScene(Camera_Str, Anim, context);
                                     CoreBattleYaml.Instance.CurrentNode = Micro_Str;
                                 }
