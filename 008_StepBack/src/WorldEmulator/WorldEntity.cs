@@ -75,9 +75,9 @@ namespace StepBack.WorldEmulator
             if (e.Flags != null && e.Name == Identity)
             {
                 var objFlags = WorldEntityDefaultCache.GetDefaultFlags(Identity, null);
-                // Flags are cleared only when the name equals the type name and every default flag
-                // is present; extra flags are then lost too.
-                if (objFlags.Intersect(e.Flags).Count() == objFlags.Length) e.Flags = null;
+                // Flags are cleared only when the name equals the type name and the flags are
+                // exactly the default flags.
+                if (objFlags.Intersect(e.Flags).Count() == objFlags.Length && !e.Flags.Except(objFlags).Any()) e.Flags = null;
             }
         }
         public void AssumeItemIdentity(WorldBaseEntity wbe)
@@ -94,7 +94,7 @@ namespace StepBack.WorldEmulator
             if (e.Flags != null && e.Name == Identity)
             {
                 var objFlags = WorldEntityDefaultCache.GetDefaultFlags(Identity, null);
-                if (objFlags.Intersect(e.Flags).Count() == objFlags.Length) e.Flags = null;
+                if (objFlags.Intersect(e.Flags).Count() == objFlags.Length && !e.Flags.Except(objFlags).Any()) e.Flags = null;
             }
         }
         public void AssumeTerrainIdentity(WorldBaseEntity wbe)
@@ -111,7 +111,7 @@ namespace StepBack.WorldEmulator
             if (e.Flags != null && e.Name == Identity)
             {
                 var objFlags = WorldEntityDefaultCache.GetDefaultFlags(Identity, null);
-                if (objFlags.Intersect(e.Flags).Count() == objFlags.Length) e.Flags = null;
+                if (objFlags.Intersect(e.Flags).Count() == objFlags.Length && !e.Flags.Except(objFlags).Any()) e.Flags = null;
             }
         }
 
