@@ -122,14 +122,14 @@ namespace StepBack.WorldEmulator
             if (target == null) return null;
             var loc = target.Location;
             var sameEntityQuickCheck = GetEntity(loc);
-            if (sameEntityQuickCheck.Serial == target.Serial) return sameEntityQuickCheck;            
+            if (sameEntityQuickCheck?.Serial == target.Serial) return sameEntityQuickCheck;            
             var area = target.Location;
             var areaA = GetArea(area);
             for (int y = 0; y < 14; y++)
             {
                 for (int x = 0; x < 48; x++)
                 {
-                    var entityB = areaA.entities[y][x];
+                    var entityB = areaA?.entities[y][x];
                     if(entityB != null)
                     if(target.Serial == entityB.Serial)
                     {
