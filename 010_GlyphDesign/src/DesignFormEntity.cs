@@ -731,6 +731,7 @@ namespace StepBack.Glyphs
 			{
 				sw.Write(ToString(item));
 				sw.WriteLine("");
+				SaveBackToModel();
 				CurrentSize = item.Item1;
 				GenerateMatrix(ReloadFromModel());
 				sw.Write(RequestRaster());
