@@ -147,12 +147,17 @@ namespace StepBack.Tests
         }
 
         /// <summary>
-        /// One Enter on Continue in CLASSIC: the world scene of the save follows the load.
+        /// One Enter on Continue in CLASSIC: the world scene of the save follows the load, or the
+        /// error screen when the save does not load.
         /// </summary>
-        public bool ContinueReachesTheWorld()
+        public bool ContinueReachesTheWorld() => Continue(() => ActionFactory.CurrentForeground == "SCENE_World");
+
+        public bool ContinueShowsTheErrorScreen() => Continue(() => ActionFactory.CurrentTransition == "TR_ErrorMessage");
+
+        bool Continue(Func<bool> reached)
         {
             Classic(("> Continue", '\n'));
-            return SpinWait.SpinUntil(() => ActionFactory.CurrentForeground == "SCENE_World", 30000);
+            return SpinWait.SpinUntil(reached, 30000);
         }
 
         readonly StringWriter terminal = new StringWriter();
@@ -339,6 +344,18 @@ namespace StepBack.Tests
             foreach (var ext in new[] { ".bin", ".meta" })
                 File.Copy(Path.Combine(Globals.sessionDir, "continue" + ext), Path.Combine(session, "ram" + ext));
             Assert.True(runner.ContinueReachesTheWorld());
+        }
+
+        [Fact]
+        public void ContinueOnASaveThatDoesNotLoadShowsTheErrorScreen()
+        {
+            string session = Path.Combine(Path.GetTempPath(), "WindowTests.badsave." + Process.GetCurrentProcess().Id, "DATA", "SESSION");
+            var runner = InDomain("badsave");
+            Directory.CreateDirectory(session);
+            // A ram.bin that is no zip archive: the load throws on its background task.
+            File.WriteAllText(Path.Combine(session, "ram.bin"), "not a save");
+            File.WriteAllText(Path.Combine(session, "ram.meta"), "1");
+            Assert.True(runner.ContinueShowsTheErrorScreen(), "the load of a broken save never left the loading screen");
         }
 
         [Fact]
