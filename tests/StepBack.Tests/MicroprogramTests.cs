@@ -199,6 +199,51 @@ namespace StepBack.Tests
         }
 
         [Fact]
+        public void AnIgnoredStanStillAsksWhatWasFoundAfterTheFirstCavern()
+        {
+            Game.GameEngine.InitializeNewSimulation(1);
+            var rat = SB.Rationale;
+            // As the first call's trigger marks a call that was let ring.
+            FactsManager.Set($"{FactsManager.DIALOGUE}_STANWASIGNORED", rat);
+            var (mp, ocx, pck) = Start("MP_Dialogue", Assets.DialogueTree.Stan_Mainline3_Remote_AfterFirstCavern, rat);
+            try
+            {
+                string screen = "";
+                bool scolded = false;
+                for (int i = 0; i < 3000 && !screen.Contains("What did you find over there?"); i++)
+                {
+                    screen = Frame(mp, ocx, pck, screen.Contains(">") ? ConsoleKey.Enter : (ConsoleKey?)null);
+                    scolded |= screen.Contains("Hey don't ignore my calls");
+                }
+                Assert.True(scolded);
+                Assert.Contains("What did you find over there?", screen);
+                Assert.True(mp.isExecuting);
+            }
+            finally { Rendering.Sound.MusicLogic.StopMusic(); }
+        }
+
+        [Fact]
+        public void ADodgedLaserHalvesTheDamageOnce()
+        {
+            var (mp, ocx, pck) = Start("MP_OneLaser_Defense");
+            ocx.ctx_ExecutionContext.damage = 40;
+
+            // The warning blinks a dotted line down into the square of the lane it will strike; two
+            // steps away from that side leave the lane wherever the player stood.
+            string[] rows = new string[0];
+            for (int i = 0; i < 30 && !(rows.Length > 10 && rows[10].Contains(".")); i++) rows = Frame(mp, ocx, pck).Split('\n');
+            int lane = rows[10].IndexOf('.') / 12;
+            var away = lane == 0 ? ConsoleKey.RightArrow : ConsoleKey.LeftArrow;
+            Frame(mp, ocx, pck, away);
+            Frame(mp, ocx, pck, away);
+            for (int i = 0; i < 40 && mp.isExecuting; i++) Frame(mp, ocx, pck);
+
+            Assert.False(mp.isExecuting);
+            Assert.Equal(0, ocx.ctx_ExecutionContext.result);
+            Assert.Equal(20, ocx.ctx_ExecutionContext.damage);
+        }
+
+        [Fact]
         public void TheOnlineLayerReadsTheTokenCountFromTheBank()
         {
             var folder = Path.Combine(Path.GetTempPath(), "bank_" + Guid.NewGuid().ToString("N"));
