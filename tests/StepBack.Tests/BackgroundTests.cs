@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using StepBack.ActionFactories;
+using StepBack.Game;
 using StepBack.Rendering;
 using Xunit;
 
@@ -33,6 +34,37 @@ namespace StepBack.Tests
             // A name that no background has stops the running one and starts nothing.
             ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = "BG_NoSuchBackground" });
             Assert.True(second.Wait(2000));
+            Assert.Null(ActionFactory.CurrentBackground);
+        }
+
+        [Theory]
+        [InlineData("BG_JsPort_FIELD_ParticleFireWaves")]
+        [InlineData("BG_JsPort_FIELD_ScanBeam")]
+        public void JsPortBackgroundKeepsDrawingFrameAfterFrame(string name)
+        {
+            var raster = new Raster(119, 29);
+            raster.SetTransparent();
+            ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = name });
+            var task = ActionFactory.BackgroundTask;
+            try
+            {
+                // These backgrounds draw once per engine frame; count frames as the engine does.
+                for (int i = 0; i < 50 && !task.IsCompleted; i++)
+                {
+                    GameEngine.Frame++;
+                    Thread.Sleep(20);
+                }
+                Assert.False(task.IsFaulted, $"{name} crashed: {task.Exception?.InnerException}");
+                Assert.Equal(name, ActionFactory.CurrentBackground);
+                Assert.Contains(raster.GetRaster(), row => row.Any(c => c != '¶'));
+            }
+            finally
+            {
+                // A crashed task would be rethrown by the next SetAnimatedBackground, which waits on it.
+                if (task.IsFaulted) ActionFactory.BackgroundTask = null;
+                ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = "BG_NoSuchBackground" });
+            }
+            Assert.True(task.Wait(2000));
             Assert.Null(ActionFactory.CurrentBackground);
         }
 
