@@ -2,10 +2,9 @@ using Ceras;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using _UI_ = System.Windows.Forms;
 
 namespace GlyphDesign {
-	public partial class DesignFormMap : _UI_.Form, RTCV.NetCore.IMessageReceiver {
+	public partial class DesignFormMap : Form, RTCV.NetCore.IMessageReceiver {
 		public StepBack.ClientImplementation client;
 
 		/// <summary>
@@ -23,9 +22,9 @@ namespace GlyphDesign {
 
 		private char SelectedChar = ' ';
 
-		private _UI_.Panel SelectedBrush = null;
+		private Panel SelectedBrush = null;
 
-		private _UI_.Panel[][] PanelMatrix = null;
+		private Panel[][] PanelMatrix = null;
 
 		private Image Tileset = null;
 
@@ -38,227 +37,227 @@ namespace GlyphDesign {
 
 		private System.ComponentModel.IContainer components = null;
 
-		private _UI_.Label label3;
+		private Label label3;
 
-		private _UI_.Label lbSelectedBrush;
+		private Label lbSelectedBrush;
 
-		private _UI_.Panel pnTopPanel;
+		private Panel pnTopPanel;
 
-		private _UI_.Button btnExpand10Y;
+		private Button btnExpand10Y;
 
-		private _UI_.Button btnExpand10X;
+		private Button btnExpand10X;
 
-		private _UI_.TextBox tbMmaPath;
+		private TextBox tbMmaPath;
 
-		private _UI_.Label label8;
+		private Label label8;
 
-		private _UI_.Button btnExpandMap;
+		private Button btnExpandMap;
 
-		private _UI_.CheckBox cbdrawPanels;
+		private CheckBox cbdrawPanels;
 
-		private _UI_.Button btnDeleteMapLocation;
+		private Button btnDeleteMapLocation;
 
-		private _UI_.Button btnNewMapLocation;
+		private Button btnNewMapLocation;
 
-		private _UI_.Button btnImportSelectedNetwork;
+		private Button btnImportSelectedNetwork;
 
-		private _UI_.Button btnRenderCs;
+		private Button btnRenderCs;
 
-		private _UI_.TextBox tbAuthor;
+		private TextBox tbAuthor;
 
-		private _UI_.ComboBox cbBakedNetworks;
+		private ComboBox cbBakedNetworks;
 
-		private _UI_.Label label6;
+		private Label label6;
 
-		private _UI_.Label label5;
+		private Label label5;
 
-		private _UI_.TextBox tbNetworkName;
+		private TextBox tbNetworkName;
 
-		private _UI_.Label label1;
+		private Label label1;
 
-		private _UI_.Button btnNewMap;
+		private Button btnNewMap;
 
-		private _UI_.Button btnSaveNetwork;
+		private Button btnSaveNetwork;
 
-		private _UI_.Button btnSaveNetworkAs;
+		private Button btnSaveNetworkAs;
 
-		private _UI_.Button btnLoadMapNetwork;
+		private Button btnLoadMapNetwork;
 
-		private _UI_.TextBox tbXCoord;
+		private TextBox tbXCoord;
 
-		private _UI_.TextBox tbYCoord;
+		private TextBox tbYCoord;
 
-		private _UI_.Button btnGoToCoordinates;
+		private Button btnGoToCoordinates;
 
-		private _UI_.Label label7;
+		private Label label7;
 
-		private _UI_.Label label2;
+		private Label label2;
 
-		private _UI_.Button btnGotoBottom;
+		private Button btnGotoBottom;
 
-		private _UI_.Button btnGotoTop;
+		private Button btnGotoTop;
 
-		private _UI_.Button btnGotoRight;
+		private Button btnGotoRight;
 
-		private _UI_.Button btnGotoLeft;
+		private Button btnGotoLeft;
 
-		private _UI_.Panel pnLighterRectangle;
+		private Panel pnLighterRectangle;
 
-		private _UI_.Panel pnSelected;
+		private Panel pnSelected;
 
-		private _UI_.Panel pnTransparentRectangle;
+		private Panel pnTransparentRectangle;
 
-		private _UI_.Panel pnBlackDot;
+		private Panel pnBlackDot;
 
-		private _UI_.Panel pnWhiteDot;
+		private Panel pnWhiteDot;
 
-		private _UI_.Panel pnWhiteRectangle;
+		private Panel pnWhiteRectangle;
 
-		private _UI_.Panel pnLightRectangle;
+		private Panel pnLightRectangle;
 
-		private _UI_.Panel pnDarkRectangle;
+		private Panel pnDarkRectangle;
 
-		private _UI_.Panel pnBlackRectangle;
+		private Panel pnBlackRectangle;
 
-		private _UI_.Panel pnMatrixDraw;
+		private Panel pnMatrixDraw;
 
-		private _UI_.ComboBox cbRasterColorPalette;
+		private ComboBox cbRasterColorPalette;
 
-		private _UI_.Panel panel1;
+		private Panel panel1;
 
-		private _UI_.TextBox tbSurroundings;
+		private TextBox tbSurroundings;
 
-		private _UI_.CheckBox cbAutoTransparent;
+		private CheckBox cbAutoTransparent;
 
-		private _UI_.CheckBox cbShowTransparentChar;
+		private CheckBox cbShowTransparentChar;
 
-		private _UI_.TextBox tbGlyphRaster;
+		private TextBox tbGlyphRaster;
 
-		private _UI_.Label label4;
+		private Label label4;
 
-		private _UI_.Panel pnBrushes;
+		private Panel pnBrushes;
 
-		private _UI_.Panel pnBounce;
+		private Panel pnBounce;
 
-		private _UI_.Label lbLastLocation;
+		private Label lbLastLocation;
 
-		private _UI_.Panel pnExploder;
+		private Panel pnExploder;
 
-		private _UI_.Panel pnFollower;
+		private Panel pnFollower;
 
-		private _UI_.Panel pnHorizontalMover;
+		private Panel pnHorizontalMover;
 
-		private _UI_.Panel pnVerticalMover;
+		private Panel pnVerticalMover;
 
-		private _UI_.Panel pnSword;
+		private Panel pnSword;
 
-		private _UI_.Panel pnBomb;
+		private Panel pnBomb;
 
-		private _UI_.Panel pnDash;
+		private Panel pnDash;
 
-		private _UI_.Panel pnCoin;
+		private Panel pnCoin;
 
-		private _UI_.Panel pnPlatformBackslash;
+		private Panel pnPlatformBackslash;
 
-		private _UI_.Panel pnPlatformSlash;
+		private Panel pnPlatformSlash;
 
-		private _UI_.Panel pnPlatformDash;
+		private Panel pnPlatformDash;
 
-		private _UI_.Panel pnContextSpike;
+		private Panel pnContextSpike;
 
-		private _UI_.Panel pnContextLava;
+		private Panel pnContextLava;
 
-		private _UI_.Label lbRelatedCharacter;
+		private Label lbRelatedCharacter;
 
-		private _UI_.Panel pnContextLevel;
+		private Panel pnContextLevel;
 
-		private _UI_.Panel pnContextAlt;
+		private Panel pnContextAlt;
 
-		private _UI_.Panel pnContextMain;
+		private Panel pnContextMain;
 
-		private _UI_.Panel pnContextStairs;
+		private Panel pnContextStairs;
 
-		private _UI_.Panel pnEnemy;
+		private Panel pnEnemy;
 
-		private _UI_.Panel pnStairs;
+		private Panel pnStairs;
 
-		private _UI_.Panel pnSilTree;
+		private Panel pnSilTree;
 
-		private _UI_.Panel pnUnTree;
+		private Panel pnUnTree;
 
-		private _UI_.Panel pnResTree;
+		private Panel pnResTree;
 
-		private _UI_.Panel pnCubeTree;
+		private Panel pnCubeTree;
 
-		private _UI_.Panel pnWishTree;
+		private Panel pnWishTree;
 
-		private _UI_.Panel pnLockedDoor;
+		private Panel pnLockedDoor;
 
-		private _UI_.Panel pnDoor;
+		private Panel pnDoor;
 
-		private _UI_.Panel pnStone;
+		private Panel pnStone;
 
-		private _UI_.Panel pnTree;
+		private Panel pnTree;
 
-		private _UI_.Panel pnLineRectangle;
+		private Panel pnLineRectangle;
 
-		private _UI_.Panel pnPipeRectangle;
+		private Panel pnPipeRectangle;
 
-		private _UI_.Panel panel2;
+		private Panel panel2;
 
-		private _UI_.Label label9;
+		private Label label9;
 
-		private _UI_.Panel panel3;
+		private Panel panel3;
 
-		private _UI_.CheckBox cbSecure;
+		private CheckBox cbSecure;
 
-		private _UI_.RadioButton rbWorld;
+		private RadioButton rbWorld;
 
-		private _UI_.Label label10;
+		private Label label10;
 
-		private _UI_.CheckBox cbBomb;
+		private CheckBox cbBomb;
 
-		private _UI_.Button btnEnableServerEdit;
+		private Button btnEnableServerEdit;
 
-		private _UI_.RadioButton rbMega;
+		private RadioButton rbMega;
 
-		private _UI_.Label label12;
+		private Label label12;
 
-		private _UI_.CheckBox cbSword;
+		private CheckBox cbSword;
 
-		private _UI_.Label label11;
+		private Label label11;
 
-		private _UI_.CheckBox cbDash;
+		private CheckBox cbDash;
 
-		private _UI_.TextBox tbCharPosX;
+		private TextBox tbCharPosX;
 
-		private _UI_.RadioButton rbLong;
+		private RadioButton rbLong;
 
-		private _UI_.TextBox tbCharPosY;
+		private TextBox tbCharPosY;
 
-		private _UI_.RadioButton rbClimb;
+		private RadioButton rbClimb;
 
-		private _UI_.Button btnLoadMap;
+		private Button btnLoadMap;
 
-		private _UI_.RadioButton rbTunnel;
+		private RadioButton rbTunnel;
 
-		private _UI_.Label label14;
+		private Label label14;
 
-		private _UI_.RadioButton rbCavern;
+		private RadioButton rbCavern;
 
-		private _UI_.Label label13;
+		private Label label13;
 
-		private _UI_.TextBox tbWorldPosY;
+		private TextBox tbWorldPosY;
 
-		private _UI_.TextBox tbWorldPosX;
+		private TextBox tbWorldPosX;
 
-		private _UI_.Panel pnWallLeft;
+		private Panel pnWallLeft;
 
-		private _UI_.Panel pnWallRight;
+		private Panel pnWallRight;
 
-		private _UI_.Panel pnWallUp;
+		private Panel pnWallUp;
 
-		private _UI_.Panel pnWallDown;
+		private Panel pnWallDown;
 
 		public DesignFormMap()
 		{
@@ -379,16 +378,16 @@ namespace GlyphDesign {
 			var map = CurrentMap();
 			if (map != null && cbdrawPanels.Checked)
 			{
-				PanelMatrix = new _UI_.Panel[map.Length][];
+				PanelMatrix = new Panel[map.Length][];
 				for (int y = 0; y < map.Length; y++)
 				{
-					PanelMatrix[y] = new _UI_.Panel[map[y].Length];
+					PanelMatrix[y] = new Panel[map[y].Length];
 					for (int x = 0; x < map[y].Length; x++)
 					{
-						var pn = new _UI_.Panel
+						var pn = new Panel
 						{
 							BackColor = Color.Black,
-							BackgroundImageLayout = _UI_.ImageLayout.Zoom,
+							BackgroundImageLayout = ImageLayout.Zoom,
 							BackgroundImage = GetCharacter(map[y][x]),
 							Size = new Size(23, 47),
 							Location = new Point(24 + x * 24, 24 + y * 48),
@@ -406,14 +405,14 @@ namespace GlyphDesign {
 
 		private void Pn_MouseEnter(object sender, EventArgs e)
 		{
-			var p = (Point)((_UI_.Panel)sender).Tag;
+			var p = (Point)((Panel)sender).Tag;
 			if (state) HandlePanelClick(p.X, p.Y);
 		}
 
-		private void pn_MouseDown(object sender, _UI_.MouseEventArgs e)
+		private void pn_MouseDown(object sender, MouseEventArgs e)
 		{
-			var p = (Point)((_UI_.Panel)sender).Tag;
-			HandlePanelClick(p.X, p.Y, e.Button == _UI_.MouseButtons.Right);
+			var p = (Point)((Panel)sender).Tag;
+			HandlePanelClick(p.X, p.Y, e.Button == MouseButtons.Right);
 		}
 
 		/// <summary>
@@ -427,19 +426,19 @@ namespace GlyphDesign {
 			RequestRaster();
 		}
 
-		private void DesignFormMap_KeyDown(object sender, _UI_.KeyEventArgs e)
+		private void DesignFormMap_KeyDown(object sender, KeyEventArgs e)
 		{
-			if (e.KeyCode == _UI_.Keys.ShiftKey) state = true;
+			if (e.KeyCode == Keys.ShiftKey) state = true;
 		}
 
-		private void DesignFormMap_KeyUp(object sender, _UI_.KeyEventArgs e)
+		private void DesignFormMap_KeyUp(object sender, KeyEventArgs e)
 		{
-			if (e.KeyCode == _UI_.Keys.ShiftKey) state = false;
+			if (e.KeyCode == Keys.ShiftKey) state = false;
 		}
 
 		private void BrushSelect(object sender, EventArgs e)
 		{
-			SelectedBrush = (_UI_.Panel)sender;
+			SelectedBrush = (Panel)sender;
 			SelectedChar = BrushChar(SelectedBrush.Name);
 			pnSelected.BackColor = SelectedBrush.BackColor;
 			lbSelectedBrush.Text = "Selected Brush: \n" + SelectedBrush.Name.Substring(2);
@@ -447,7 +446,7 @@ namespace GlyphDesign {
 			pnBrushes.Invalidate();
 		}
 
-		private void pnBrushes_Paint(object sender, _UI_.PaintEventArgs e)
+		private void pnBrushes_Paint(object sender, PaintEventArgs e)
 		{
 			if (SelectedBrush != null) e.Graphics.DrawRectangle(Pens.White, Rectangle.Inflate(SelectedBrush.Bounds, 1, 1));
 		}
@@ -535,7 +534,7 @@ namespace GlyphDesign {
 
 		private void btnNewMap_Click(object sender, EventArgs e)
 		{
-			if (Model != null && _UI_.MessageBox.Show("Are you sure you want to create a new Map Network? This will discard all progress.", "NEW MAP NETWORK", _UI_.MessageBoxButtons.YesNo, _UI_.MessageBoxIcon.Warning) != _UI_.DialogResult.Yes) return;
+			if (Model != null && MessageBox.Show("Are you sure you want to create a new Map Network? This will discard all progress.", "NEW MAP NETWORK", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes) return;
 
 			tbMmaPath.Text = "";
 			btnSaveNetwork.Enabled = false;
@@ -631,7 +630,7 @@ namespace GlyphDesign {
 		{
 			if (filename == null)
 			{
-				_UI_.OpenFileDialog ofd = new _UI_.OpenFileDialog()
+				OpenFileDialog ofd = new OpenFileDialog()
 				{
 					Title = @"Open MMA File",
 					Filter = @"MMA file|*.mma",
@@ -639,7 +638,7 @@ namespace GlyphDesign {
 					RestoreDirectory = true,
 				};
 
-				if (ofd.ShowDialog() != _UI_.DialogResult.OK)
+				if (ofd.ShowDialog() != DialogResult.OK)
 				{
 					return;
 				}
@@ -662,7 +661,7 @@ namespace GlyphDesign {
 		{
 			if (filename == null)
 			{
-				_UI_.SaveFileDialog ofd = new _UI_.SaveFileDialog()
+				SaveFileDialog ofd = new SaveFileDialog()
 				{
 					Title = @"Save MMA File",
 					Filter = @"mma files|*.mma",
@@ -670,7 +669,7 @@ namespace GlyphDesign {
 					RestoreDirectory = true,
 				};
 
-				if (ofd.ShowDialog() != _UI_.DialogResult.OK)
+				if (ofd.ShowDialog() != DialogResult.OK)
 				{
 					return;
 				}
@@ -754,117 +753,117 @@ namespace GlyphDesign {
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DesignFormMap));
-			label3 = new _UI_.Label();
-			lbSelectedBrush = new _UI_.Label();
-			pnTopPanel = new _UI_.Panel();
-			btnExpand10Y = new _UI_.Button();
-			btnExpand10X = new _UI_.Button();
-			tbMmaPath = new _UI_.TextBox();
-			label8 = new _UI_.Label();
-			btnExpandMap = new _UI_.Button();
-			cbdrawPanels = new _UI_.CheckBox();
-			btnDeleteMapLocation = new _UI_.Button();
-			btnNewMapLocation = new _UI_.Button();
-			btnImportSelectedNetwork = new _UI_.Button();
-			btnRenderCs = new _UI_.Button();
-			tbAuthor = new _UI_.TextBox();
-			cbBakedNetworks = new _UI_.ComboBox();
-			label6 = new _UI_.Label();
-			label5 = new _UI_.Label();
-			tbNetworkName = new _UI_.TextBox();
-			label1 = new _UI_.Label();
-			btnNewMap = new _UI_.Button();
-			btnSaveNetwork = new _UI_.Button();
-			btnSaveNetworkAs = new _UI_.Button();
-			btnLoadMapNetwork = new _UI_.Button();
-			tbXCoord = new _UI_.TextBox();
-			tbYCoord = new _UI_.TextBox();
-			btnGoToCoordinates = new _UI_.Button();
-			label7 = new _UI_.Label();
-			label2 = new _UI_.Label();
-			btnGotoBottom = new _UI_.Button();
-			btnGotoTop = new _UI_.Button();
-			btnGotoRight = new _UI_.Button();
-			btnGotoLeft = new _UI_.Button();
-			pnLighterRectangle = new _UI_.Panel();
-			pnSelected = new _UI_.Panel();
-			pnTransparentRectangle = new _UI_.Panel();
-			pnBlackDot = new _UI_.Panel();
-			pnWhiteDot = new _UI_.Panel();
-			pnWhiteRectangle = new _UI_.Panel();
-			pnLightRectangle = new _UI_.Panel();
-			pnDarkRectangle = new _UI_.Panel();
-			pnBlackRectangle = new _UI_.Panel();
-			pnMatrixDraw = new _UI_.Panel();
-			cbRasterColorPalette = new _UI_.ComboBox();
-			panel1 = new _UI_.Panel();
-			tbSurroundings = new _UI_.TextBox();
-			cbAutoTransparent = new _UI_.CheckBox();
-			cbShowTransparentChar = new _UI_.CheckBox();
-			tbGlyphRaster = new _UI_.TextBox();
-			label4 = new _UI_.Label();
-			pnBrushes = new _UI_.Panel();
-			pnBounce = new _UI_.Panel();
-			lbLastLocation = new _UI_.Label();
-			pnExploder = new _UI_.Panel();
-			pnFollower = new _UI_.Panel();
-			pnHorizontalMover = new _UI_.Panel();
-			pnVerticalMover = new _UI_.Panel();
-			pnSword = new _UI_.Panel();
-			pnBomb = new _UI_.Panel();
-			pnDash = new _UI_.Panel();
-			pnCoin = new _UI_.Panel();
-			pnPlatformBackslash = new _UI_.Panel();
-			pnPlatformSlash = new _UI_.Panel();
-			pnPlatformDash = new _UI_.Panel();
-			pnContextSpike = new _UI_.Panel();
-			pnContextLava = new _UI_.Panel();
-			lbRelatedCharacter = new _UI_.Label();
-			pnContextLevel = new _UI_.Panel();
-			pnContextAlt = new _UI_.Panel();
-			pnContextMain = new _UI_.Panel();
-			pnContextStairs = new _UI_.Panel();
-			pnEnemy = new _UI_.Panel();
-			pnStairs = new _UI_.Panel();
-			pnSilTree = new _UI_.Panel();
-			pnUnTree = new _UI_.Panel();
-			pnResTree = new _UI_.Panel();
-			pnCubeTree = new _UI_.Panel();
-			pnWishTree = new _UI_.Panel();
-			pnLockedDoor = new _UI_.Panel();
-			pnDoor = new _UI_.Panel();
-			pnStone = new _UI_.Panel();
-			pnTree = new _UI_.Panel();
-			pnLineRectangle = new _UI_.Panel();
-			pnPipeRectangle = new _UI_.Panel();
-			panel2 = new _UI_.Panel();
-			label9 = new _UI_.Label();
-			panel3 = new _UI_.Panel();
-			cbSecure = new _UI_.CheckBox();
-			rbWorld = new _UI_.RadioButton();
-			label10 = new _UI_.Label();
-			cbBomb = new _UI_.CheckBox();
-			btnEnableServerEdit = new _UI_.Button();
-			rbMega = new _UI_.RadioButton();
-			label12 = new _UI_.Label();
-			cbSword = new _UI_.CheckBox();
-			label11 = new _UI_.Label();
-			cbDash = new _UI_.CheckBox();
-			tbCharPosX = new _UI_.TextBox();
-			rbLong = new _UI_.RadioButton();
-			tbCharPosY = new _UI_.TextBox();
-			rbClimb = new _UI_.RadioButton();
-			btnLoadMap = new _UI_.Button();
-			rbTunnel = new _UI_.RadioButton();
-			label14 = new _UI_.Label();
-			rbCavern = new _UI_.RadioButton();
-			label13 = new _UI_.Label();
-			tbWorldPosY = new _UI_.TextBox();
-			tbWorldPosX = new _UI_.TextBox();
-			pnWallLeft = new _UI_.Panel();
-			pnWallRight = new _UI_.Panel();
-			pnWallUp = new _UI_.Panel();
-			pnWallDown = new _UI_.Panel();
+			label3 = new Label();
+			lbSelectedBrush = new Label();
+			pnTopPanel = new Panel();
+			btnExpand10Y = new Button();
+			btnExpand10X = new Button();
+			tbMmaPath = new TextBox();
+			label8 = new Label();
+			btnExpandMap = new Button();
+			cbdrawPanels = new CheckBox();
+			btnDeleteMapLocation = new Button();
+			btnNewMapLocation = new Button();
+			btnImportSelectedNetwork = new Button();
+			btnRenderCs = new Button();
+			tbAuthor = new TextBox();
+			cbBakedNetworks = new ComboBox();
+			label6 = new Label();
+			label5 = new Label();
+			tbNetworkName = new TextBox();
+			label1 = new Label();
+			btnNewMap = new Button();
+			btnSaveNetwork = new Button();
+			btnSaveNetworkAs = new Button();
+			btnLoadMapNetwork = new Button();
+			tbXCoord = new TextBox();
+			tbYCoord = new TextBox();
+			btnGoToCoordinates = new Button();
+			label7 = new Label();
+			label2 = new Label();
+			btnGotoBottom = new Button();
+			btnGotoTop = new Button();
+			btnGotoRight = new Button();
+			btnGotoLeft = new Button();
+			pnLighterRectangle = new Panel();
+			pnSelected = new Panel();
+			pnTransparentRectangle = new Panel();
+			pnBlackDot = new Panel();
+			pnWhiteDot = new Panel();
+			pnWhiteRectangle = new Panel();
+			pnLightRectangle = new Panel();
+			pnDarkRectangle = new Panel();
+			pnBlackRectangle = new Panel();
+			pnMatrixDraw = new Panel();
+			cbRasterColorPalette = new ComboBox();
+			panel1 = new Panel();
+			tbSurroundings = new TextBox();
+			cbAutoTransparent = new CheckBox();
+			cbShowTransparentChar = new CheckBox();
+			tbGlyphRaster = new TextBox();
+			label4 = new Label();
+			pnBrushes = new Panel();
+			pnBounce = new Panel();
+			lbLastLocation = new Label();
+			pnExploder = new Panel();
+			pnFollower = new Panel();
+			pnHorizontalMover = new Panel();
+			pnVerticalMover = new Panel();
+			pnSword = new Panel();
+			pnBomb = new Panel();
+			pnDash = new Panel();
+			pnCoin = new Panel();
+			pnPlatformBackslash = new Panel();
+			pnPlatformSlash = new Panel();
+			pnPlatformDash = new Panel();
+			pnContextSpike = new Panel();
+			pnContextLava = new Panel();
+			lbRelatedCharacter = new Label();
+			pnContextLevel = new Panel();
+			pnContextAlt = new Panel();
+			pnContextMain = new Panel();
+			pnContextStairs = new Panel();
+			pnEnemy = new Panel();
+			pnStairs = new Panel();
+			pnSilTree = new Panel();
+			pnUnTree = new Panel();
+			pnResTree = new Panel();
+			pnCubeTree = new Panel();
+			pnWishTree = new Panel();
+			pnLockedDoor = new Panel();
+			pnDoor = new Panel();
+			pnStone = new Panel();
+			pnTree = new Panel();
+			pnLineRectangle = new Panel();
+			pnPipeRectangle = new Panel();
+			panel2 = new Panel();
+			label9 = new Label();
+			panel3 = new Panel();
+			cbSecure = new CheckBox();
+			rbWorld = new RadioButton();
+			label10 = new Label();
+			cbBomb = new CheckBox();
+			btnEnableServerEdit = new Button();
+			rbMega = new RadioButton();
+			label12 = new Label();
+			cbSword = new CheckBox();
+			label11 = new Label();
+			cbDash = new CheckBox();
+			tbCharPosX = new TextBox();
+			rbLong = new RadioButton();
+			tbCharPosY = new TextBox();
+			rbClimb = new RadioButton();
+			btnLoadMap = new Button();
+			rbTunnel = new RadioButton();
+			label14 = new Label();
+			rbCavern = new RadioButton();
+			label13 = new Label();
+			tbWorldPosY = new TextBox();
+			tbWorldPosX = new TextBox();
+			pnWallLeft = new Panel();
+			pnWallRight = new Panel();
+			pnWallUp = new Panel();
+			pnWallDown = new Panel();
 			pnTopPanel.SuspendLayout();
 			panel1.SuspendLayout();
 			pnBrushes.SuspendLayout();
@@ -924,7 +923,7 @@ namespace GlyphDesign {
 			btnExpand10Y.BackColor = Color.FromArgb(16, 16, 16);
 			btnExpand10Y.Enabled = false;
 			btnExpand10Y.FlatAppearance.BorderSize = 0;
-			btnExpand10Y.FlatStyle = _UI_.FlatStyle.Flat;
+			btnExpand10Y.FlatStyle = FlatStyle.Flat;
 			btnExpand10Y.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnExpand10Y.Location = new Point(403, 120);
 			btnExpand10Y.Name = "btnExpand10Y";
@@ -939,7 +938,7 @@ namespace GlyphDesign {
 			btnExpand10X.BackColor = Color.FromArgb(16, 16, 16);
 			btnExpand10X.Enabled = false;
 			btnExpand10X.FlatAppearance.BorderSize = 0;
-			btnExpand10X.FlatStyle = _UI_.FlatStyle.Flat;
+			btnExpand10X.FlatStyle = FlatStyle.Flat;
 			btnExpand10X.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnExpand10X.Location = new Point(317, 120);
 			btnExpand10X.Name = "btnExpand10X";
@@ -952,7 +951,7 @@ namespace GlyphDesign {
 			// tbMmaPath
 			// 
 			tbMmaPath.BackColor = Color.Black;
-			tbMmaPath.BorderStyle = _UI_.BorderStyle.None;
+			tbMmaPath.BorderStyle = BorderStyle.None;
 			tbMmaPath.ForeColor = Color.White;
 			tbMmaPath.Location = new Point(127, 130);
 			tbMmaPath.Name = "tbMmaPath";
@@ -973,7 +972,7 @@ namespace GlyphDesign {
 			btnExpandMap.BackColor = Color.FromArgb(16, 16, 16);
 			btnExpandMap.Enabled = false;
 			btnExpandMap.FlatAppearance.BorderSize = 0;
-			btnExpandMap.FlatStyle = _UI_.FlatStyle.Flat;
+			btnExpandMap.FlatStyle = FlatStyle.Flat;
 			btnExpandMap.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnExpandMap.Location = new Point(317, 91);
 			btnExpandMap.Name = "btnExpandMap";
@@ -987,7 +986,7 @@ namespace GlyphDesign {
 			// 
 			cbdrawPanels.AutoSize = true;
 			cbdrawPanels.Checked = true;
-			cbdrawPanels.CheckState = _UI_.CheckState.Checked;
+			cbdrawPanels.CheckState = CheckState.Checked;
 			cbdrawPanels.Location = new Point(365, 166);
 			cbdrawPanels.Name = "cbdrawPanels";
 			cbdrawPanels.Size = new Size(115, 21);
@@ -1000,7 +999,7 @@ namespace GlyphDesign {
 			btnDeleteMapLocation.BackColor = Color.FromArgb(16, 16, 16);
 			btnDeleteMapLocation.Enabled = false;
 			btnDeleteMapLocation.FlatAppearance.BorderSize = 0;
-			btnDeleteMapLocation.FlatStyle = _UI_.FlatStyle.Flat;
+			btnDeleteMapLocation.FlatStyle = FlatStyle.Flat;
 			btnDeleteMapLocation.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnDeleteMapLocation.Location = new Point(317, 62);
 			btnDeleteMapLocation.Name = "btnDeleteMapLocation";
@@ -1015,7 +1014,7 @@ namespace GlyphDesign {
 			btnNewMapLocation.BackColor = Color.FromArgb(16, 16, 16);
 			btnNewMapLocation.Enabled = false;
 			btnNewMapLocation.FlatAppearance.BorderSize = 0;
-			btnNewMapLocation.FlatStyle = _UI_.FlatStyle.Flat;
+			btnNewMapLocation.FlatStyle = FlatStyle.Flat;
 			btnNewMapLocation.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnNewMapLocation.Location = new Point(317, 33);
 			btnNewMapLocation.Name = "btnNewMapLocation";
@@ -1029,7 +1028,7 @@ namespace GlyphDesign {
 			// 
 			btnImportSelectedNetwork.BackColor = Color.FromArgb(16, 16, 16);
 			btnImportSelectedNetwork.FlatAppearance.BorderSize = 0;
-			btnImportSelectedNetwork.FlatStyle = _UI_.FlatStyle.Flat;
+			btnImportSelectedNetwork.FlatStyle = FlatStyle.Flat;
 			btnImportSelectedNetwork.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnImportSelectedNetwork.Location = new Point(181, 162);
 			btnImportSelectedNetwork.Name = "btnImportSelectedNetwork";
@@ -1044,7 +1043,7 @@ namespace GlyphDesign {
 			btnRenderCs.BackColor = Color.FromArgb(16, 16, 16);
 			btnRenderCs.Enabled = false;
 			btnRenderCs.FlatAppearance.BorderSize = 0;
-			btnRenderCs.FlatStyle = _UI_.FlatStyle.Flat;
+			btnRenderCs.FlatStyle = FlatStyle.Flat;
 			btnRenderCs.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnRenderCs.Location = new Point(218, 62);
 			btnRenderCs.Name = "btnRenderCs";
@@ -1057,7 +1056,7 @@ namespace GlyphDesign {
 			// tbAuthor
 			// 
 			tbAuthor.BackColor = Color.Black;
-			tbAuthor.BorderStyle = _UI_.BorderStyle.None;
+			tbAuthor.BorderStyle = BorderStyle.None;
 			tbAuthor.ForeColor = Color.White;
 			tbAuthor.Location = new Point(127, 111);
 			tbAuthor.Name = "tbAuthor";
@@ -1067,8 +1066,8 @@ namespace GlyphDesign {
 			// cbBakedNetworks
 			// 
 			cbBakedNetworks.BackColor = Color.Black;
-			cbBakedNetworks.DropDownStyle = _UI_.ComboBoxStyle.DropDownList;
-			cbBakedNetworks.FlatStyle = _UI_.FlatStyle.Flat;
+			cbBakedNetworks.DropDownStyle = ComboBoxStyle.DropDownList;
+			cbBakedNetworks.FlatStyle = FlatStyle.Flat;
 			cbBakedNetworks.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			cbBakedNetworks.ForeColor = Color.White;
 			cbBakedNetworks.FormattingEnabled = true;
@@ -1098,7 +1097,7 @@ namespace GlyphDesign {
 			// tbNetworkName
 			// 
 			tbNetworkName.BackColor = Color.Black;
-			tbNetworkName.BorderStyle = _UI_.BorderStyle.None;
+			tbNetworkName.BorderStyle = BorderStyle.None;
 			tbNetworkName.ForeColor = Color.White;
 			tbNetworkName.Location = new Point(127, 92);
 			tbNetworkName.Name = "tbNetworkName";
@@ -1119,7 +1118,7 @@ namespace GlyphDesign {
 			// 
 			btnNewMap.BackColor = Color.FromArgb(16, 16, 16);
 			btnNewMap.FlatAppearance.BorderSize = 0;
-			btnNewMap.FlatStyle = _UI_.FlatStyle.Flat;
+			btnNewMap.FlatStyle = FlatStyle.Flat;
 			btnNewMap.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnNewMap.Location = new Point(9, 33);
 			btnNewMap.Name = "btnNewMap";
@@ -1134,7 +1133,7 @@ namespace GlyphDesign {
 			btnSaveNetwork.BackColor = Color.FromArgb(16, 16, 16);
 			btnSaveNetwork.Enabled = false;
 			btnSaveNetwork.FlatAppearance.BorderSize = 0;
-			btnSaveNetwork.FlatStyle = _UI_.FlatStyle.Flat;
+			btnSaveNetwork.FlatStyle = FlatStyle.Flat;
 			btnSaveNetwork.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnSaveNetwork.Location = new Point(147, 62);
 			btnSaveNetwork.Name = "btnSaveNetwork";
@@ -1149,7 +1148,7 @@ namespace GlyphDesign {
 			btnSaveNetworkAs.BackColor = Color.FromArgb(16, 16, 16);
 			btnSaveNetworkAs.Enabled = false;
 			btnSaveNetworkAs.FlatAppearance.BorderSize = 0;
-			btnSaveNetworkAs.FlatStyle = _UI_.FlatStyle.Flat;
+			btnSaveNetworkAs.FlatStyle = FlatStyle.Flat;
 			btnSaveNetworkAs.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnSaveNetworkAs.Location = new Point(7, 62);
 			btnSaveNetworkAs.Name = "btnSaveNetworkAs";
@@ -1163,7 +1162,7 @@ namespace GlyphDesign {
 			// 
 			btnLoadMapNetwork.BackColor = Color.FromArgb(16, 16, 16);
 			btnLoadMapNetwork.FlatAppearance.BorderSize = 0;
-			btnLoadMapNetwork.FlatStyle = _UI_.FlatStyle.Flat;
+			btnLoadMapNetwork.FlatStyle = FlatStyle.Flat;
 			btnLoadMapNetwork.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnLoadMapNetwork.Location = new Point(147, 33);
 			btnLoadMapNetwork.Name = "btnLoadMapNetwork";
@@ -1176,7 +1175,7 @@ namespace GlyphDesign {
 			// tbXCoord
 			// 
 			tbXCoord.BackColor = Color.Black;
-			tbXCoord.BorderStyle = _UI_.BorderStyle.None;
+			tbXCoord.BorderStyle = BorderStyle.None;
 			tbXCoord.Enabled = false;
 			tbXCoord.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
 			tbXCoord.ForeColor = Color.White;
@@ -1189,7 +1188,7 @@ namespace GlyphDesign {
 			// tbYCoord
 			// 
 			tbYCoord.BackColor = Color.Black;
-			tbYCoord.BorderStyle = _UI_.BorderStyle.None;
+			tbYCoord.BorderStyle = BorderStyle.None;
 			tbYCoord.Enabled = false;
 			tbYCoord.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
 			tbYCoord.ForeColor = Color.White;
@@ -1204,7 +1203,7 @@ namespace GlyphDesign {
 			btnGoToCoordinates.BackColor = Color.FromArgb(16, 16, 16);
 			btnGoToCoordinates.Enabled = false;
 			btnGoToCoordinates.FlatAppearance.BorderSize = 0;
-			btnGoToCoordinates.FlatStyle = _UI_.FlatStyle.Flat;
+			btnGoToCoordinates.FlatStyle = FlatStyle.Flat;
 			btnGoToCoordinates.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnGoToCoordinates.Location = new Point(15, 113);
 			btnGoToCoordinates.Name = "btnGoToCoordinates";
@@ -1237,7 +1236,7 @@ namespace GlyphDesign {
 			btnGotoBottom.BackColor = Color.FromArgb(16, 16, 16);
 			btnGotoBottom.Enabled = false;
 			btnGotoBottom.FlatAppearance.BorderSize = 0;
-			btnGotoBottom.FlatStyle = _UI_.FlatStyle.Flat;
+			btnGotoBottom.FlatStyle = FlatStyle.Flat;
 			btnGotoBottom.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnGotoBottom.Location = new Point(46, 79);
 			btnGotoBottom.Name = "btnGotoBottom";
@@ -1252,7 +1251,7 @@ namespace GlyphDesign {
 			btnGotoTop.BackColor = Color.FromArgb(16, 16, 16);
 			btnGotoTop.Enabled = false;
 			btnGotoTop.FlatAppearance.BorderSize = 0;
-			btnGotoTop.FlatStyle = _UI_.FlatStyle.Flat;
+			btnGotoTop.FlatStyle = FlatStyle.Flat;
 			btnGotoTop.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnGotoTop.Location = new Point(46, 33);
 			btnGotoTop.Name = "btnGotoTop";
@@ -1267,7 +1266,7 @@ namespace GlyphDesign {
 			btnGotoRight.BackColor = Color.FromArgb(16, 16, 16);
 			btnGotoRight.Enabled = false;
 			btnGotoRight.FlatAppearance.BorderSize = 0;
-			btnGotoRight.FlatStyle = _UI_.FlatStyle.Flat;
+			btnGotoRight.FlatStyle = FlatStyle.Flat;
 			btnGotoRight.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnGotoRight.Location = new Point(77, 56);
 			btnGotoRight.Name = "btnGotoRight";
@@ -1282,7 +1281,7 @@ namespace GlyphDesign {
 			btnGotoLeft.BackColor = Color.FromArgb(16, 16, 16);
 			btnGotoLeft.Enabled = false;
 			btnGotoLeft.FlatAppearance.BorderSize = 0;
-			btnGotoLeft.FlatStyle = _UI_.FlatStyle.Flat;
+			btnGotoLeft.FlatStyle = FlatStyle.Flat;
 			btnGotoLeft.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnGotoLeft.Location = new Point(15, 56);
 			btnGotoLeft.Name = "btnGotoLeft";
@@ -1383,8 +1382,8 @@ namespace GlyphDesign {
 			// cbRasterColorPalette
 			// 
 			cbRasterColorPalette.BackColor = Color.Black;
-			cbRasterColorPalette.DropDownStyle = _UI_.ComboBoxStyle.DropDownList;
-			cbRasterColorPalette.FlatStyle = _UI_.FlatStyle.Flat;
+			cbRasterColorPalette.DropDownStyle = ComboBoxStyle.DropDownList;
+			cbRasterColorPalette.FlatStyle = FlatStyle.Flat;
 			cbRasterColorPalette.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			cbRasterColorPalette.ForeColor = Color.White;
 			cbRasterColorPalette.FormattingEnabled = true;
@@ -1413,7 +1412,7 @@ namespace GlyphDesign {
 			// tbSurroundings
 			// 
 			tbSurroundings.BackColor = Color.Black;
-			tbSurroundings.BorderStyle = _UI_.BorderStyle.None;
+			tbSurroundings.BorderStyle = BorderStyle.None;
 			tbSurroundings.Font = new Font("Cascadia Mono", 5.5F, FontStyle.Regular, GraphicsUnit.Point);
 			tbSurroundings.ForeColor = Color.White;
 			tbSurroundings.Location = new Point(11, 32);
@@ -1437,7 +1436,7 @@ namespace GlyphDesign {
 			// 
 			cbShowTransparentChar.AutoSize = true;
 			cbShowTransparentChar.Checked = true;
-			cbShowTransparentChar.CheckState = _UI_.CheckState.Checked;
+			cbShowTransparentChar.CheckState = CheckState.Checked;
 			cbShowTransparentChar.Location = new Point(239, 479);
 			cbShowTransparentChar.Name = "cbShowTransparentChar";
 			cbShowTransparentChar.Size = new Size(75, 21);
@@ -1449,7 +1448,7 @@ namespace GlyphDesign {
 			// tbGlyphRaster
 			// 
 			tbGlyphRaster.BackColor = Color.Black;
-			tbGlyphRaster.BorderStyle = _UI_.BorderStyle.None;
+			tbGlyphRaster.BorderStyle = BorderStyle.None;
 			tbGlyphRaster.Font = new Font("Cascadia Mono", 15.75F, FontStyle.Regular, GraphicsUnit.Point);
 			tbGlyphRaster.ForeColor = Color.White;
 			tbGlyphRaster.Location = new Point(11, 504);
@@ -1914,7 +1913,7 @@ namespace GlyphDesign {
 			// 
 			cbBomb.AutoSize = true;
 			cbBomb.Checked = true;
-			cbBomb.CheckState = _UI_.CheckState.Checked;
+			cbBomb.CheckState = CheckState.Checked;
 			cbBomb.Location = new Point(162, 89);
 			cbBomb.Name = "cbBomb";
 			cbBomb.Size = new Size(59, 21);
@@ -1926,7 +1925,7 @@ namespace GlyphDesign {
 			// 
 			btnEnableServerEdit.BackColor = Color.FromArgb(16, 16, 16);
 			btnEnableServerEdit.FlatAppearance.BorderSize = 0;
-			btnEnableServerEdit.FlatStyle = _UI_.FlatStyle.Flat;
+			btnEnableServerEdit.FlatStyle = FlatStyle.Flat;
 			btnEnableServerEdit.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnEnableServerEdit.Location = new Point(7, 35);
 			btnEnableServerEdit.Name = "btnEnableServerEdit";
@@ -1959,7 +1958,7 @@ namespace GlyphDesign {
 			// 
 			cbSword.AutoSize = true;
 			cbSword.Checked = true;
-			cbSword.CheckState = _UI_.CheckState.Checked;
+			cbSword.CheckState = CheckState.Checked;
 			cbSword.Location = new Point(162, 71);
 			cbSword.Name = "cbSword";
 			cbSword.Size = new Size(67, 21);
@@ -1980,7 +1979,7 @@ namespace GlyphDesign {
 			// 
 			cbDash.AutoSize = true;
 			cbDash.Checked = true;
-			cbDash.CheckState = _UI_.CheckState.Checked;
+			cbDash.CheckState = CheckState.Checked;
 			cbDash.Location = new Point(162, 108);
 			cbDash.Name = "cbDash";
 			cbDash.Size = new Size(59, 21);
@@ -1991,7 +1990,7 @@ namespace GlyphDesign {
 			// tbCharPosX
 			// 
 			tbCharPosX.BackColor = Color.Black;
-			tbCharPosX.BorderStyle = _UI_.BorderStyle.None;
+			tbCharPosX.BorderStyle = BorderStyle.None;
 			tbCharPosX.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
 			tbCharPosX.ForeColor = Color.White;
 			tbCharPosX.Location = new Point(31, 141);
@@ -2013,7 +2012,7 @@ namespace GlyphDesign {
 			// tbCharPosY
 			// 
 			tbCharPosY.BackColor = Color.Black;
-			tbCharPosY.BorderStyle = _UI_.BorderStyle.None;
+			tbCharPosY.BorderStyle = BorderStyle.None;
 			tbCharPosY.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
 			tbCharPosY.ForeColor = Color.White;
 			tbCharPosY.Location = new Point(31, 162);
@@ -2037,7 +2036,7 @@ namespace GlyphDesign {
 			btnLoadMap.BackColor = Color.FromArgb(16, 16, 16);
 			btnLoadMap.Enabled = false;
 			btnLoadMap.FlatAppearance.BorderSize = 0;
-			btnLoadMap.FlatStyle = _UI_.FlatStyle.Flat;
+			btnLoadMap.FlatStyle = FlatStyle.Flat;
 			btnLoadMap.Font = new Font("Consolas", 9F, FontStyle.Regular, GraphicsUnit.Point);
 			btnLoadMap.Location = new Point(128, 35);
 			btnLoadMap.Name = "btnLoadMap";
@@ -2090,7 +2089,7 @@ namespace GlyphDesign {
 			// tbWorldPosY
 			// 
 			tbWorldPosY.BackColor = Color.Black;
-			tbWorldPosY.BorderStyle = _UI_.BorderStyle.None;
+			tbWorldPosY.BorderStyle = BorderStyle.None;
 			tbWorldPosY.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
 			tbWorldPosY.ForeColor = Color.White;
 			tbWorldPosY.Location = new Point(172, 166);
@@ -2102,7 +2101,7 @@ namespace GlyphDesign {
 			// tbWorldPosX
 			// 
 			tbWorldPosX.BackColor = Color.Black;
-			tbWorldPosX.BorderStyle = _UI_.BorderStyle.None;
+			tbWorldPosX.BorderStyle = BorderStyle.None;
 			tbWorldPosX.Font = new Font("Consolas", 12F, FontStyle.Regular, GraphicsUnit.Point);
 			tbWorldPosX.ForeColor = Color.White;
 			tbWorldPosX.Location = new Point(172, 140);
@@ -2150,7 +2149,7 @@ namespace GlyphDesign {
 			// DesignFormMap
 			// 
 			AutoScaleDimensions = new SizeF(7F, 15F);
-			AutoScaleMode = _UI_.AutoScaleMode.Font;
+			AutoScaleMode = AutoScaleMode.Font;
 			BackColor = Color.FromArgb(32, 32, 32);
 			ClientSize = new Size(1880, 951);
 			Controls.Add(panel3);
@@ -2161,7 +2160,7 @@ namespace GlyphDesign {
 			Controls.Add(pnTopPanel);
 			Font = new Font("Consolas", 10F, FontStyle.Regular, GraphicsUnit.Point);
 			ForeColor = Color.White;
-			FormBorderStyle = _UI_.FormBorderStyle.FixedSingle;
+			FormBorderStyle = FormBorderStyle.FixedSingle;
 			Icon = (Icon)resources.GetObject("$this.Icon");
 			KeyPreview = true;
 			Name = "DesignFormMap";
