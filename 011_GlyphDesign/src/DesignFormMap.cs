@@ -581,12 +581,12 @@ namespace GlyphDesign {
 			GoTo(CurrentX, CurrentY);
 		}
 
-		private void button1_Click(object sender, EventArgs e)
+		private void btnExpand10X_Click(object sender, EventArgs e)
 		{
 			ExpandMap(10, 0);
 		}
 
-		private void button2_Click(object sender, EventArgs e)
+		private void btnExpand10Y_Click(object sender, EventArgs e)
 		{
 			ExpandMap(0, 10);
 		}
@@ -931,7 +931,7 @@ namespace GlyphDesign {
 			btnExpand10Y.TabIndex = 52;
 			btnExpand10Y.Text = "+10 Y";
 			btnExpand10Y.UseVisualStyleBackColor = false;
-			btnExpand10Y.Click += button2_Click;
+			btnExpand10Y.Click += btnExpand10Y_Click;
 			// 
 			// btnExpand10X
 			// 
@@ -946,7 +946,7 @@ namespace GlyphDesign {
 			btnExpand10X.TabIndex = 51;
 			btnExpand10X.Text = "+10 X";
 			btnExpand10X.UseVisualStyleBackColor = false;
-			btnExpand10X.Click += button1_Click;
+			btnExpand10X.Click += btnExpand10X_Click;
 			// 
 			// tbMmaPath
 			// 
