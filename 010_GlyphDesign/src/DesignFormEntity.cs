@@ -626,19 +626,19 @@ namespace GlyphDesign
 		{
 			if (filename == null)
 			{
-				SaveFileDialog ofd = new SaveFileDialog()
+				SaveFileDialog sfd = new SaveFileDialog()
 				{
 					Title = @"Save GDM File",
 					Filter = @"gdm files|*.gdm",
 					RestoreDirectory = true,
 				};
 
-				if (ofd.ShowDialog() != DialogResult.OK)
+				if (sfd.ShowDialog() != DialogResult.OK)
 				{
 					return;
 				}
 
-				filename = ofd.FileName;
+				filename = sfd.FileName;
 			}
 			tbGphPath.Text = filename;
 			Model.author = tbAuthor.Text;

@@ -661,7 +661,7 @@ namespace GlyphDesign {
 		{
 			if (filename == null)
 			{
-				SaveFileDialog ofd = new SaveFileDialog()
+				SaveFileDialog sfd = new SaveFileDialog()
 				{
 					Title = @"Save MMA File",
 					Filter = @"mma files|*.mma",
@@ -669,12 +669,12 @@ namespace GlyphDesign {
 					RestoreDirectory = true,
 				};
 
-				if (ofd.ShowDialog() != DialogResult.OK)
+				if (sfd.ShowDialog() != DialogResult.OK)
 				{
 					return;
 				}
 
-				filename = ofd.FileName;
+				filename = sfd.FileName;
 			}
 			tbMmaPath.Text = filename;
 			Model.name = NetworkName;
