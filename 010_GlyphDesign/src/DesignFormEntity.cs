@@ -519,11 +519,11 @@ namespace GlyphDesign
 		private void btnLoadGlyphTemplates_Click(object sender, EventArgs e)
 		{
 			GlyphMachine.InitCache(false);
-			var x = GlyphMachine.GetUniqueEntityGlyphs();
+			var glyphNames = GlyphMachine.GetUniqueEntityGlyphs();
 			cbGlyphTemplates.Items.Clear();
-			foreach (var y in x)
+			foreach (var glyphName in glyphNames)
 			{
-				cbGlyphTemplates.Items.Add(y);
+				cbGlyphTemplates.Items.Add(glyphName);
 			}
 		}
 
