@@ -547,12 +547,12 @@ namespace GlyphDesign
 		{
 			if (cbGlyphTemplates.SelectedIndex == -1) return;
 
-			var x = cbGlyphTemplates.SelectedItem.ToString();
+			var templateName = cbGlyphTemplates.SelectedItem.ToString();
 
-			string name_SML = x + "_SML";
-			string name_MID = x + "_MID";
-			string name_BIG = x + "_BIG";
-			string name_PROFILE = x + "_PROFILE";
+			string name_SML = templateName + "_SML";
+			string name_MID = templateName + "_MID";
+			string name_BIG = templateName + "_BIG";
+			string name_PROFILE = templateName + "_PROFILE";
 
 			var fallbackName = "NULL";
 
@@ -577,7 +577,7 @@ namespace GlyphDesign
 			SelectButtonBack();
 
 			tbAuthor.Text = "IMPORT";
-			tbGlyphName.Text = x;
+			tbGlyphName.Text = templateName;
 		}
 
 		private void btnLoadGlyph_Click(object sender, EventArgs e)
