@@ -197,12 +197,10 @@ namespace GlyphDesign
 			{
 				for (int x = 0; x < width; x++)
 				{
-					int write_x = x;
-					int write_y = y;
 					var partId = CharPartMatrix[y][x];
 
 					char c = AsciiMapper.ByteAsciiChar(partId);
-					skeleton[write_y][write_x] = c;
+					skeleton[y][x] = c;
 				}
 			}
 
@@ -743,8 +741,7 @@ namespace StepBack.Glyphs
 			sw.Write(footer);
 			sw.WriteLine("");
 
-			string xx = sw.ToString();
-			File.WriteAllText("output.cs", xx);
+			File.WriteAllText("output.cs", sw.ToString());
 		}
 
 		private void lbDragDrop_DragDrop(object sender, DragEventArgs e)
