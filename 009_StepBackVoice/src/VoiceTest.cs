@@ -260,14 +260,14 @@ namespace StepBackVoice
                 doNotSelectVoice = false;
                 return;
             }
-            var index = selectVoice.SelectedItem;
+            var selected = selectVoice.SelectedItem;
             // The generated source is shown only while Custom is selected.
-            if((index as dynamic).Text != "Custom")
+            if((selected as dynamic).Text != "Custom")
             {
                 tbVoiceSource.Text = "";
             }
 
-            LoadSliders((index as dynamic).Value);
+            LoadSliders((selected as dynamic).Value);
         }
 
         private void btnGenerateRandomScream_Click(object sender, EventArgs e)
