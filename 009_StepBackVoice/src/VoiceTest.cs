@@ -104,10 +104,10 @@ namespace StepBackVoice
         private void sliders_Changed(object sender, EventArgs e)
         {
             if (ignoreSlidersChange) return;
-            string i = (selectVoice.SelectedItem as dynamic)?.Text;
+            string selectedName = (selectVoice.SelectedItem as dynamic)?.Text;
             SpeechVoice voice = selectVoice.SelectedItem as SpeechVoice;
 
-            if (i != "Custom")
+            if (selectedName != "Custom")
             {
                 // Must be set before SelectedItem changes, since SelectedIndexChanged runs
                 // LoadSliders synchronously.
