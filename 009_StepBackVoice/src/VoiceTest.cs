@@ -141,17 +141,14 @@ namespace StepBackVoice
             VoiceTemplates voices = new VoiceTemplates();
             // Every public property becomes a preset; a property that is not a SpeechVoice is
             // added with a null Value.
-            var everything = typeof(VoiceTemplates).GetProperties();
-            foreach(var template in everything)
+            foreach(var template in typeof(VoiceTemplates).GetProperties())
             {   
-                object obj = template.GetValue(voices);
-                SpeechVoice voice = obj as SpeechVoice;
+                SpeechVoice voice = template.GetValue(voices) as SpeechVoice;
                 knownVoiceTemplates[template.Name] = voice;
                 selectVoice.Items.Add(new { Text = template.Name, Value = voice });    
             }
             // If no property is named Narrator, nothing is selected at startup.
-            var v = selectVoice.Items.Cast<dynamic>().FirstOrDefault(it => it.Text == "Narrator");
-            selectVoice.SelectedItem = v;
+            selectVoice.SelectedItem = selectVoice.Items.Cast<dynamic>().FirstOrDefault(it => it.Text == "Narrator");
         }
 
         public void LoadSliders(SpeechVoice voice)
