@@ -158,8 +158,7 @@ public partial class BloopTest : Form
         lbJumpFrequency.Text = $"Jump Frequency: {jFreq}";
         lbTierFrequency.Text = $"Tier Frequency: {tFreq}";
         lbFragmentDuration.Text = $"Fragment Duration: {fragDur}";
-        string code = $"{bFreq}:{jFreq}:{jCoeff}:{fragDur}:{durMul}:{tFreq}:{tMul}:{loops}:{frags}:{atn}:{atnD}";
-        tbScript.Text = code;
+        tbScript.Text = $"{bFreq}:{jFreq}:{jCoeff}:{fragDur}:{durMul}:{tFreq}:{tMul}:{loops}:{frags}:{atn}:{atnD}";
     }
 
     private void btnNew_Click(object sender, EventArgs e)
