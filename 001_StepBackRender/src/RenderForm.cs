@@ -24,8 +24,8 @@ namespace StepBackRender
     /// The console area is one tile larger than the resolution on each axis: 9 × (119 + 1) = 1080
     /// and 17 × (29 + 1) = 510. This matches the designer's ClientSize of 1080×510.
     /// </summary>
-    public static int ConsoleWidth = 9 * (defaultResWidth + 1);
-    public static int ConsoleHeight = 17 * (defaultResHeight + 1);
+    public static int ConsoleWidth = TileWidth * (defaultResWidth + 1);
+    public static int ConsoleHeight = TileHeight * (defaultResHeight + 1);
     public static int driftSeekX = 0;
     public static int driftSeekY = 0;
 
@@ -79,7 +79,7 @@ namespace StepBackRender
         defaultResWidth = (int)overrideWidth;
         // This uses the same extra-tile rule as the static initializer. For example, an override
         // of 79 gives 9 × 80 = 720.
-        ConsoleWidth = 9 * (defaultResWidth + 1);
+        ConsoleWidth = TileWidth * (defaultResWidth + 1);
       }
 
       if (overrideHeight != null)
