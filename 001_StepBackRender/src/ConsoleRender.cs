@@ -82,8 +82,8 @@ namespace StepBackRender
         private void DrawTile(byte b, Point p, ConsoleColor BackColor, ConsoleColor ForeColor)
         {
             // With a 9×17 tile size, tile (3,2) starts at pixel (27,34).
-            Point old_p = new Point(p.X * tileSize.Width, p.Y * tileSize.Height);
-            Rectangle r = new Rectangle(old_p, tileSize);
+            Point origin = new Point(p.X * tileSize.Width, p.Y * tileSize.Height);
+            Rectangle r = new Rectangle(origin, tileSize);
             DirectBitmap bmp = textRender.GetColorTileset(BackColor, ForeColor);
             Point pos = textRender.GetTileLocation(b);
             // Without a tileset for this colour pair the cell stays as it was.
