@@ -44,7 +44,7 @@ namespace UpdatePull
             workConfig.appDataWork = Path.Combine(appDataFolder);
             workConfig.Download_Dir = Path.Combine(appDataFolder, "Download_Dir");
             workConfig.Temp_Dir = Path.Combine(appDataFolder, "Temp_Dir");
-            string hashReg = File.ReadAllText(Path.Combine(path, "version.txt"));
+            string versionText = File.ReadAllText(Path.Combine(path, "version.txt"));
 
             Console.WriteLine("Fetching available update files");
             List<string> build_ids = new WebClient().DownloadString(webUpdateAddress + "/" + updatetype + "/version.php").Split("|", StringSplitOptions.None).ToList();
@@ -60,7 +60,7 @@ namespace UpdatePull
             }
             else
             {
-                int currentVersion = Convert.ToInt32(hashReg);
+                int currentVersion = Convert.ToInt32(versionText);
                 int latestVersion;
                 if (latestBuild.Contains("to"))
                 {
