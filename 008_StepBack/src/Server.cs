@@ -133,8 +133,8 @@ namespace StepBack
 							// queued work from the old map does not run against the new one.
 							ActionFactory.ClearTransactionQueue(true);
                             RunFlow(operationContext: Env,
-                                caverntestsubject: TestSubject, MapCanvasSizeInEnvironment: new Point(Convert.ToInt32(AFTER), Convert.ToInt32(CANVAS)),
-                                beforetestsubject: BEFORE, portalPointTo: new Point(Convert.ToInt32(TELE1), Convert.ToInt32(TYP)), secureSubject: WITH == "SECURE");
+                                mapName: TestSubject, startPos: new Point(Convert.ToInt32(AFTER), Convert.ToInt32(CANVAS)),
+                                microprogram: BEFORE, worldCoords: new Point(Convert.ToInt32(TELE1), Convert.ToInt32(TYP)), secureSubject: WITH == "SECURE");
 						}
 						break;
 				}

@@ -61,16 +61,16 @@ namespace StepBack.WorldEmulator
         /// starts again from the checkpoint, an abort or a failure leaves the party where it
         /// entered.
         /// </summary>
-        public static void RunFlow(OperationContext operationContext, string caverntestsubject, Point MapCanvasSizeInEnvironment, string beforetestsubject, Point portalPointTo,
+        public static void RunFlow(OperationContext operationContext, string mapName, Point startPos, string microprogram, Point worldCoords,
             string music = null, bool NewGame = true, bool SizeExtensionFlag = false, bool IsParadox = false, bool AllowTimeFlow = false, bool retroReary = false, bool secureSubject = false)
         {
             var ctx = new SubWorldContext
             {
-                MapName = caverntestsubject,
-                Microprogram = beforetestsubject,
-                StartPos = MapCanvasSizeInEnvironment,
-                WorldCoords = portalPointTo,
-                CurrentWorldCoords = portalPointTo,
+                MapName = mapName,
+                Microprogram = microprogram,
+                StartPos = startPos,
+                WorldCoords = worldCoords,
+                CurrentWorldCoords = worldCoords,
                 OverrideMusic = music,
                 NewGame = NewGame,
                 SizeExtension = SizeExtensionFlag,
@@ -82,7 +82,7 @@ namespace StepBack.WorldEmulator
             };
 
             var cp = lastCheckpoint;
-            if (!NewGame && cp != null && cp.entryPoint == caverntestsubject)
+            if (!NewGame && cp != null && cp.entryPoint == mapName)
             {
                 ctx.Microprogram = cp.microprogram ?? ctx.Microprogram;
                 ctx.StartPos = cp.startPos;
@@ -96,11 +96,11 @@ namespace StepBack.WorldEmulator
             {
                 lastCheckpoint = new CavernCheckpoint
                 {
-                    actionPayload = o => RunFlow(o, caverntestsubject, MapCanvasSizeInEnvironment, beforetestsubject, portalPointTo, music, false, SizeExtensionFlag, IsParadox, AllowTimeFlow, retroReary, secureSubject),
-                    entryPoint = caverntestsubject,
-                    worldPos = portalPointTo,
-                    startPos = MapCanvasSizeInEnvironment,
-                    microprogram = beforetestsubject,
+                    actionPayload = o => RunFlow(o, mapName, startPos, microprogram, worldCoords, music, false, SizeExtensionFlag, IsParadox, AllowTimeFlow, retroReary, secureSubject),
+                    entryPoint = mapName,
+                    worldPos = worldCoords,
+                    startPos = startPos,
+                    microprogram = microprogram,
                     overrideCanExit = ctx.CanExit,
                     overrideCorruptionSpreads = ctx.CorruptionSpreads,
                     overrideMusic = music,
