@@ -118,23 +118,23 @@ namespace StepBack
 						}
 					case ("StepBack_PushMapUpdate"):
                         {
-							// Expects seven strings: subject, before-subject, canvas width, canvas
-							// height, portal X, portal Y, and a security mode.
-							var lovely = advMsg.objectValue as string[];
-							var TestSubject = lovely[0];
-							var BEFORE = lovely[1];
-							var AFTER = lovely[2];
-							var CANVAS = lovely[3];
-							var TELE1 = lovely[4];
-							var TYP = lovely[5];
-							var WITH = lovely[6];
+							// Expects seven strings: map name, microprogram, start X, start Y, world X,
+							// world Y, and a security mode.
+							var args = advMsg.objectValue as string[];
+							var mapName = args[0];
+							var microprogram = args[1];
+							var startX = args[2];
+							var startY = args[3];
+							var worldX = args[4];
+							var worldY = args[5];
+							var security = args[6];
 							var Env = new OperationContext(SB.Rationale, SB.Control);
 							// Pending transactions are cleared before the new flow starts, so
 							// queued work from the old map does not run against the new one.
 							ActionFactory.ClearTransactionQueue(true);
                             RunFlow(operationContext: Env,
-                                mapName: TestSubject, startPos: new Point(Convert.ToInt32(AFTER), Convert.ToInt32(CANVAS)),
-                                microprogram: BEFORE, worldCoords: new Point(Convert.ToInt32(TELE1), Convert.ToInt32(TYP)), secureSubject: WITH == "SECURE");
+                                mapName: mapName, startPos: new Point(Convert.ToInt32(startX), Convert.ToInt32(startY)),
+                                microprogram: microprogram, worldCoords: new Point(Convert.ToInt32(worldX), Convert.ToInt32(worldY)), secureSubject: security == "SECURE");
 						}
 						break;
 				}
