@@ -157,29 +157,29 @@ namespace StepBack.WorldEmulator
                 { // Resume a proper HIT-AND-MISS ANIMATION when it may have been intercepted by the Player or some Actor.
 
                     // HIT CHECK:
-                    var minCharWait = 0;
+                    var maxCharWait = 0;
                     for (int i = 0; i < 3; i++)
                     {
                         var charExist = currentState.GameState.FriendlyParty[i];
                         var charWait = currentState.GameState.FriendlyWaiting[i];
                         if (charExist == null) continue;
-                        if (charWait > minCharWait) minCharWait = charWait;
+                        if (charWait > maxCharWait) maxCharWait = charWait;
                     }
-                    var minEnemyWait = 0;
+                    var maxEnemyWait = 0;
                     for (int i = 0; i < 3; i++)
                     {
                         var enemyExist = currentState.GameState.EnemyParty[i];
                         var enemyWait = currentState.GameState.EnemyWaiting[i];
                         if (enemyExist == null) continue;
-                        if (enemyWait > minEnemyWait) minEnemyWait = enemyWait;
+                        if (enemyWait > maxEnemyWait) maxEnemyWait = enemyWait;
                     }
 
 
-                    // Despite their names both values are the highest wait in each party. Example:
+                    // Both values are the highest wait in each party. Example:
                     // a top enemy wait of 12 leaves 17-12=5, a top character wait of 4 leaves
                     // 10-4=6, so the enemy is nearer to acting and the loop steps back again.
-                    var enemyRemainingWait = 17 - minEnemyWait;
-                    var charRemainingWait = 10 - minCharWait;
+                    var enemyRemainingWait = 17 - maxEnemyWait;
+                    var charRemainingWait = 10 - maxCharWait;
                     if (enemyRemainingWait < charRemainingWait)
                     { // The Enemy Player be ACTIVE
                         continue;
