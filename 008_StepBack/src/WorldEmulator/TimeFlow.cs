@@ -178,8 +178,8 @@ namespace StepBack.WorldEmulator
                     // Both values are the highest wait in each party. Example:
                     // a top enemy wait of 12 leaves 17-12=5, a top character wait of 4 leaves
                     // 10-4=6, so the enemy is nearer to acting and the loop steps back again.
-                    var enemyRemainingWait = 17 - maxEnemyWait;
-                    var charRemainingWait = 10 - maxCharWait;
+                    var enemyRemainingWait = BattleWorkFlow.EnemyTurnWait - maxEnemyWait;
+                    var charRemainingWait = BattleWorkFlow.FriendlyTurnWait - maxCharWait;
                     if (enemyRemainingWait < charRemainingWait)
                     { // The Enemy Player be ACTIVE
                         continue;

@@ -245,7 +245,7 @@ namespace StepBack.WorldEmulator
                     // to 10. The party array must have at least three entries.
                     for(int i = 0; i < 3; i++)
                     {
-                        if (ocx.ctx_Rationale.GameCtx.FriendlyParty[i] != null) ocx.ctx_Rationale.GameCtx.FriendlyWaiting[i] = 10;
+                        if (ocx.ctx_Rationale.GameCtx.FriendlyParty[i] != null) ocx.ctx_Rationale.GameCtx.FriendlyWaiting[i] = BattleWorkFlow.FriendlyTurnWait;
                     }
                 }
             };
@@ -1128,7 +1128,7 @@ namespace StepBack.WorldEmulator
                     // no entity are left alone.
                     for (int i = 0; i < 3; i++)
                     {
-                        if (ocx.ctx_Rationale.GameCtx.FriendlyParty[i] != null) ocx.ctx_Rationale.GameCtx.FriendlyWaiting[i] = 10;
+                        if (ocx.ctx_Rationale.GameCtx.FriendlyParty[i] != null) ocx.ctx_Rationale.GameCtx.FriendlyWaiting[i] = BattleWorkFlow.FriendlyTurnWait;
                     }
                     for (int i = 0; i < 3; i++)
                     {
