@@ -249,13 +249,11 @@ namespace StepBack.Rendering
         public void WriteChar(char c, Point p) => WriteChar(c, p.X, p.Y);
         public void WriteChar(char c, int x, int y)
         {
-            // The outer length is the number of rows; the two names are swapped, but the check
-            // still compares x with the row length and y with the row count.
-            var width = _data.Length;
+            var height = _data.Length;
 
-            var height = _data[0].Length;
+            var width = _data[0].Length;
 
-            if (x < 0 || y < 0 || x >= height || y >= width ) return;
+            if (x < 0 || y < 0 || x >= width || y >= height ) return;
 
             Threadsafe();
 
