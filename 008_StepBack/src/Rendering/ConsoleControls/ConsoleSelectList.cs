@@ -203,22 +203,22 @@ namespace StepBack.Rendering.ConsoleControls
 
             var result = Layer.GetRaster();
 
-            int lastX = result.Length - 1, lastY = result[0].Length - 1;
+            int lastY = result.Length - 1, lastX = result[0].Length - 1;
 
-            // The scroll arrows go in the last column, on rows 1 and lastX - 1, overwriting the
+            // The scroll arrows go in the last column, on rows 1 and lastY - 1, overwriting the
             // border there. Spaces are written when there is nothing more to scroll.
             if (addSep)
             {
-                result[1][lastY] = expandUpChar;
-                result[lastX - 1][lastY] = expandDownChar;
+                result[1][lastX] = expandUpChar;
+                result[lastY - 1][lastX] = expandDownChar;
             }
 
             if (Globals.Flags.ShowUIBoundingBoxes)
             {
                 result[0][0] = '♦';
-                result[lastX][0] = '♦';
-                result[0][lastY] = '♦';
-                result[lastX][lastY] = '♦';
+                result[lastY][0] = '♦';
+                result[0][lastX] = '♦';
+                result[lastY][lastX] = '♦';
             }
 
             // Repaints the battle highlight for the current target on each draw until a choice is
