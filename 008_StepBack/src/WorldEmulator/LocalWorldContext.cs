@@ -30,11 +30,11 @@ namespace StepBack.WorldEmulator
         public static List<WorldEntity> GetSurroundings(LocalArea area)
         {
             var ret = new List<WorldEntity>();
-            for (var x = 0; x < 14; x++)
+            for (var y = 0; y < 14; y++)
             {
-                for (var y = 0; y < 48; y++)
+                for (var x = 0; x < 48; x++)
                 {
-                    var entity = area.entities[x][y];
+                    var entity = area.entities[y][x];
                     var baseEntity = entity.GetEntity();
                     // When Flags is set, only the POI flag decides. A character without that flag
                     // is left out. Only when Flags is null does being a CharacterEntity count
