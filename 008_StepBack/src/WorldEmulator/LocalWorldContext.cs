@@ -30,9 +30,9 @@ namespace StepBack.WorldEmulator
         public static List<WorldEntity> GetSurroundings(LocalArea area)
         {
             var ret = new List<WorldEntity>();
-            for (var y = 0; y < 14; y++)
+            for (var y = 0; y < LocalArea.localHeight; y++)
             {
-                for (var x = 0; x < 48; x++)
+                for (var x = 0; x < LocalArea.localWidth; x++)
                 {
                     var entity = area.entities[y][x];
                     var baseEntity = entity.GetEntity();

@@ -69,12 +69,12 @@ namespace StepBack.WorldEmulator
                             // 47 there, checkX 48 becomes 0.
                             if (checkX < 0)
                             {
-                                XMod += 48;
+                                XMod += LocalArea.localWidth;
                                 xDrift -= 1;
                             }
-                            else if (checkX >= 48)
+                            else if (checkX >= LocalArea.localWidth)
                             {
-                                XMod += -48;
+                                XMod += -LocalArea.localWidth;
                                 xDrift += 1;
                             }
 
@@ -82,12 +82,12 @@ namespace StepBack.WorldEmulator
                             // diagonally into the area touching both edges.
                             if (checkY < 0)
                             {
-                                YMod += 14;
+                                YMod += LocalArea.localHeight;
                                 yDrift -= 1;
                             }
-                            else if (checkY >= 14)
+                            else if (checkY >= LocalArea.localHeight)
                             {
-                                YMod += -14;
+                                YMod += -LocalArea.localHeight;
                                 yDrift += 1;
                             }
 
@@ -224,14 +224,14 @@ namespace StepBack.WorldEmulator
             {
                 // A step that cannot be taken returns null and the location is kept, so at a world
                 // edge the result stops short instead of failing.
-                if (areaDriftX > 0) for (int j = 0; j < 48; j++) ret = WorldLocationHelper.TryMoveRight(ret) ?? ret;
-                else for (int j = 0; j < 48; j++) ret = WorldLocationHelper.TryMoveLeft(ret) ?? ret;
+                if (areaDriftX > 0) for (int j = 0; j < LocalArea.localWidth; j++) ret = WorldLocationHelper.TryMoveRight(ret) ?? ret;
+                else for (int j = 0; j < LocalArea.localWidth; j++) ret = WorldLocationHelper.TryMoveLeft(ret) ?? ret;
             }
 
             for (int i = 0; i < distY; i++)
             {
-                if (areaDriftY > 0) for (int j = 0; j < 14; j++) ret = WorldLocationHelper.TryMoveDown(ret) ?? ret;
-                else for (int j = 0; j < 14; j++) ret = WorldLocationHelper.TryMoveUp(ret) ?? ret;
+                if (areaDriftY > 0) for (int j = 0; j < LocalArea.localHeight; j++) ret = WorldLocationHelper.TryMoveDown(ret) ?? ret;
+                else for (int j = 0; j < LocalArea.localHeight; j++) ret = WorldLocationHelper.TryMoveUp(ret) ?? ret;
             }
 
             return ret;

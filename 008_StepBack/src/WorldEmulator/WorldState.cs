@@ -74,9 +74,9 @@ namespace StepBack.WorldEmulator
                     {
                         for (int sectorX = 0; sectorX < 3; sectorX++)
                         {
-                            for (int localY = 0; localY < 14; localY++)
+                            for (int localY = 0; localY < LocalArea.localHeight; localY++)
                             {
-                                for (int localX = 0; localX < 48; localX++)
+                                for (int localX = 0; localX < LocalArea.localWidth; localX++)
                                 {
                                     var ent = GetEntity(worldX, worldY, sectorX, sectorY, localX, localY);
                                     if (ent is not null) list.Add(ent);
@@ -98,9 +98,9 @@ namespace StepBack.WorldEmulator
                     {
                         for (int sectorX = 0; sectorX < 3; sectorX++)
                         {
-                            for (int localY = 0; localY < 14; localY++)
+                            for (int localY = 0; localY < LocalArea.localHeight; localY++)
                             {
-                                for (int localX = 0; localX < 48; localX++)
+                                for (int localX = 0; localX < LocalArea.localWidth; localX++)
                                 {
                                     var entity = GetEntity(worldX, worldY, sectorX, sectorY, localX, localY);
                                     if (entity is not null)
@@ -125,9 +125,9 @@ namespace StepBack.WorldEmulator
             if (sameEntityQuickCheck?.Serial == target.Serial) return sameEntityQuickCheck;            
             var area = target.Location;
             var areaA = GetArea(area);
-            for (int y = 0; y < 14; y++)
+            for (int y = 0; y < LocalArea.localHeight; y++)
             {
-                for (int x = 0; x < 48; x++)
+                for (int x = 0; x < LocalArea.localWidth; x++)
                 {
                     var entityB = areaA?.entities[y][x];
                     if(entityB != null)
@@ -145,9 +145,9 @@ namespace StepBack.WorldEmulator
                     {
                         for (int sectorX = 0; sectorX < 3; sectorX++)
                         {
-                            for (int localY = 0; localY < 14; localY++)
+                            for (int localY = 0; localY < LocalArea.localHeight; localY++)
                             {
-                                for (int localX = 0; localX < 48; localX++)
+                                for (int localX = 0; localX < LocalArea.localWidth; localX++)
                                 {
                                     var entity = GetEntity(worldX, worldY, sectorX, sectorY, localX, localY);
                                     if (entity is not null)
@@ -203,9 +203,9 @@ namespace StepBack.WorldEmulator
                         {
                             var area = GetArea(wX, wY, sX, sY);
                             if (area == null) continue;
-                            for (int lY = 0; lY < 14; lY++)
+                            for (int lY = 0; lY < LocalArea.localHeight; lY++)
                             {
-                                for (int lX = 0; lX < 48; lX++)
+                                for (int lX = 0; lX < LocalArea.localWidth; lX++)
                                 {
                                     var ent = area.entities[lY][lX];
                                     if (ent is not null && ent.Serial == entity.Serial)
