@@ -159,15 +159,14 @@ public static class Palladium
             => 
             ActorFragments(actor);
 
-    static void ShenanigansFront_MyFragmentsSet(long count, ref OperationContext ocx, ref CharacterEntity actor, ref ConcurrentDictionary<string, object> MyBrain)
+    static void ShenanigansFront_MyFragmentsAdd(long count, ref OperationContext ocx, ref CharacterEntity actor, ref ConcurrentDictionary<string, object> MyBrain)
             => 
-            ActorFragmentsSet(actor, count);
+            ActorFragmentsAdd(actor, count);
 
     /// <summary>
-    /// This adds count to the stored fragments rather than replacing them. Despite its name, it is
-    /// also used for deposits.
+    /// This adds count to the stored fragments rather than replacing them.
     /// </summary>
-    internal static void ActorFragmentsSet(CharacterEntity ce, long count)
+    internal static void ActorFragmentsAdd(CharacterEntity ce, long count)
     {
         var current = ActorFragments(ce);
         var newCount = current + count;
@@ -182,7 +181,7 @@ public static class Palladium
         if(a.TryGetValue("♦", out var valloc))
         {
             // Convert.ToInt32 throws if the stored count exceeds int range, even though
-            // ActorFragmentsSet writes a long.
+            // ActorFragmentsAdd writes a long.
             return Convert.ToInt32(valloc);
         }
         return 0;
@@ -295,8 +294,8 @@ public static class Palladium
 
                 // Both the actor and the Central are credited with the full summed value of the
                 // delivered items.
-                ShenanigansFront_MyFragmentsSet(branchValueSum, ref ocx, ref actor, ref MyBrain);
-                ActorFragmentsSet(centralEntity.CharacterIdentity, branchValueSum);
+                ShenanigansFront_MyFragmentsAdd(branchValueSum, ref ocx, ref actor, ref MyBrain);
+                ActorFragmentsAdd(centralEntity.CharacterIdentity, branchValueSum);
 
                 var theirCarry = centralEntity.GetCarry();
                 var myCarry = ocx.Input.GetCarry();
@@ -311,7 +310,7 @@ public static class Palladium
                     var myFrag = ShenanigansFront_MyFragments(ref ocx, ref actor, ref MyBrain);
                     if(!(myFrag < 20))
                     {
-                        if(ActorFragmentsSubtract(actor, 20)) ActorFragmentsSet(centralEntity.CharacterIdentity, 20);
+                        if(ActorFragmentsSubtract(actor, 20)) ActorFragmentsAdd(centralEntity.CharacterIdentity, 20);
                     }
 
                     var gogo = Globals.Ctx.TemporalRandom.Next(100);
