@@ -62,7 +62,7 @@ namespace StepBack.WorldEmulator
         /// </summary>
         public void AssumeCharacterIdentity(WorldBaseEntity wbe)
         {
-            var e = (CharacterEntity)(object)wbe;
+            var e = (CharacterEntity)wbe;
             CharacterIdentity = e;
             Identity = e.GetType().ToString();
             // Keeps only the short type name. Example: "StepBack.Game.Hero" becomes "Hero".
@@ -82,7 +82,7 @@ namespace StepBack.WorldEmulator
         }
         public void AssumeItemIdentity(WorldBaseEntity wbe)
         {
-            var e = (ItemEntity)(object)wbe;
+            var e = (ItemEntity)wbe;
             ItemIdentity = e;
             Identity = e.GetType().ToString();
             Identity = Identity.Substring(Identity.LastIndexOf('.') + 1);
@@ -99,7 +99,7 @@ namespace StepBack.WorldEmulator
         }
         public void AssumeTerrainIdentity(WorldBaseEntity wbe)
         {
-            var e = (TerrainEntity)(object)wbe;
+            var e = (TerrainEntity)wbe;
             TerrainIdentity = e;
             Identity = e.GetType().ToString();
             Identity = Identity.Substring(Identity.LastIndexOf('.') + 1);
