@@ -98,7 +98,7 @@ public class Fight {
 
 	public override string ToString() {
 		var current = new StringBuilder();
-		for (int i = 0; i < ringSize; i++) current.Append((char)(' '));
+		for (int i = 0; i < ringSize; i++) current.Append(' ');
 		
 		for (int i = 0; i < playerHealth; i++) current[i] = '>';
 		for (int i = 0; i < coreHealth; i++) current[ringSize - i - 1] = '<';
