@@ -274,8 +274,7 @@ namespace StepBack
             {
                 lock (LockObject)
                 {
-                    var G = base.Next();
-                    return G;
+                    return base.Next();
                 }
             }
 
@@ -287,8 +286,7 @@ namespace StepBack
             {
                 lock (LockObject)
                 {
-                    var G = base.Next(minValue, maxValue);
-                    return G;
+                    return base.Next(minValue, maxValue);
                 }
             }
 
@@ -296,8 +294,7 @@ namespace StepBack
             {
                 lock (LockObject)
                 {
-                    var G = base.Next(maxValue);
-                    return G;
+                    return base.Next(maxValue);
                 }
             }
 
@@ -305,24 +302,21 @@ namespace StepBack
             {
                 lock (LockObject)
                 {
-                    var G = ((Random)this).NextInt64();
-                    return G;
+                    return ((Random)this).NextInt64();
                 }
             }
             public new long NextInt64(long minValue, long maxValue)
             {
                 lock (LockObject)
                 {
-                    var G = ((Random)this).NextInt64(minValue, maxValue);
-                    return G;
+                    return ((Random)this).NextInt64(minValue, maxValue);
                 }
             }
             public new long NextInt64(long maxValue)
             {
                 lock (LockObject)
                 {
-                    var G = ((Random)this).NextInt64(maxValue);
-                    return G;
+                    return ((Random)this).NextInt64(maxValue);
                 }
             }
 

@@ -48,8 +48,7 @@ namespace StepBack.Game
 
             foreach (var prop in r)
             {
-                object reve = prop.GetValue(locations_registry);
-                Locations[prop.Name] = (WLoc)reve;
+                Locations[prop.Name] = (WLoc)prop.GetValue(locations_registry);
             }
 
             Initialized = true;

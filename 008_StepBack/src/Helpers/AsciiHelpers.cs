@@ -414,9 +414,7 @@ namespace StepBack.Helpers
 
             // The rows are joined again with Environment.NewLine, so the output keeps the input's
             // shape, with '¶' in place of the outer blanks.
-            var rly = GetSquare(raster);
-
-            return rly;
+            return GetSquare(raster);
 
         }
         /// <summary>

@@ -82,9 +82,7 @@ namespace StepBack.WorldEmulator {
         {
             Rationale rat = SB.Rationale;
             WorldEntity actor = SB.Control;
-            var ock = new OperationContext(rat, actor, actor);
-
-            return ock;
+            return new OperationContext(rat, actor, actor);
         }
     }
 

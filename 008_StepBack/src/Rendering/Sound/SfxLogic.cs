@@ -17,8 +17,7 @@ namespace StepBack.Rendering.Sound
         public static List<string> GetExistingSFX()
         {
             // These names come from the template properties, so they match the keys Init stores.
-            var admn = typeof(SfxTemplates).GetProperties();
-            return admn.Select(p => p.Name).ToList();
+            return typeof(SfxTemplates).GetProperties().Select(p => p.Name).ToList();
         }
 
         public static void FireSfx(string name, MemoryStream stream = null) {
@@ -57,8 +56,7 @@ namespace StepBack.Rendering.Sound
             SfxEnabled = !Params.IsParamSet("SFXOFF");
             Globals.Log("[StepBack Engine] SFX " + (SfxEnabled ? "Enabled" : "Disabled"));
             var templates = new SfxTemplates();
-            var admn = typeof(SfxTemplates).GetProperties();
-            foreach (var p in admn) {
+            foreach (var p in typeof(SfxTemplates).GetProperties()) {
                 object val = p.GetValue(templates);
                 SfxEntity output = val as SfxEntity;
                 // Entries are keyed by property name, so that is the name callers pass, while the
