@@ -125,15 +125,15 @@ namespace StepBack.Assets.NanoEntities
 				{
 					for (int x = 0; x < render[0].Length; x++)
 					{
-						char det4 = barrier_placed[y][x];
+						char cell = barrier_placed[y][x];
 
 						// '.' tiles count as walkable for the path search only; the real raster is
 						// left unchanged.
-						if (det4 == '.')
+						if (cell == '.')
 						{
 							barrier_placed[y][x] = ' ';
 						}
-						else if ("┌┬┐─│├┼┤└┴┘╔╦╗═║╠╬╣╚╩╝#▓▒[]S!".Contains(det4))
+						else if ("┌┬┐─│├┼┤└┴┘╔╦╗═║╠╬╣╚╩╝#▓▒[]S!".Contains(cell))
 						{
 							barrier_placed[y][x] = '▒';
 						}
