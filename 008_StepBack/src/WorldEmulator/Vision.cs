@@ -36,7 +36,7 @@ namespace StepBack.WorldEmulator
             int actualY = inputLocation.lY;
             // Neighbouring areas are found by shifting this entity's location, not inputLocation,
             // so patching assumes it sits in the same area as inputLocation.
-            var player = area.entities[7][24];
+            var areaMiddle = area.entities[7][24];
 
             visionCenterX = width / 2;
             visionCenterY = height / 2;
@@ -91,7 +91,7 @@ namespace StepBack.WorldEmulator
                                 yDrift += 1;
                             }
 
-                            var targetLoc = Vision.ShiftByAreas(player.Location, xDrift, yDrift);
+                            var targetLoc = Vision.ShiftByAreas(areaMiddle.Location, xDrift, yDrift);
                             loadedArea = rat.State.GetArea(targetLoc);
 
                             // Assumes the window reaches at most one area past an edge; a window
