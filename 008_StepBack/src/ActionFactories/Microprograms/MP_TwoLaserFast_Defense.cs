@@ -125,7 +125,7 @@ namespace StepBack.ActionFactories.Microprograms
                     if (blink)
                     {
                         foreach (int port in xAttackerPos)
-                            ble(port, c:'.');
+                            DrawLaser(port, c:'.');
                     }
 
                     
@@ -180,7 +180,7 @@ namespace StepBack.ActionFactories.Microprograms
                                 break;
                         }
                     foreach (int port in xAttackerPos)
-                        ble(port);
+                        DrawLaser(port);
 
                     ProcessResult();
                     return WorkLayer.GetRaster();
@@ -240,7 +240,7 @@ namespace StepBack.ActionFactories.Microprograms
         /// Draws a beam from the attacker at (30, 2) to the given lane; c replaces the line
         /// character, null uses the default.
         /// </summary>
-        void ble(int pos, char? c = null)
+        void DrawLaser(int pos, char? c = null)
         {
             switch (pos)
             {

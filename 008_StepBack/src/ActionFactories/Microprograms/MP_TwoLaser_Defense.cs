@@ -123,7 +123,7 @@ namespace StepBack.ActionFactories.Microprograms
                     if (blink)
                     {
                         foreach (int port in xAttackerPos)
-                            blf(port, c:'.');
+                            DrawLaser(port, c:'.');
                     }
 
                     
@@ -178,7 +178,7 @@ namespace StepBack.ActionFactories.Microprograms
                                 break;
                         }
                     foreach (int port in xAttackerPos)
-                        blf(port);
+                        DrawLaser(port);
 
                     ProcessResult();
                     return WorkLayer.GetRaster();
@@ -238,7 +238,7 @@ namespace StepBack.ActionFactories.Microprograms
         /// Draws a beam from the attacker at (30, 2) to the given lane; c replaces the line
         /// character, null uses the default.
         /// </summary>
-        void blf(int pos, char? c = null)
+        void DrawLaser(int pos, char? c = null)
         {
             switch (pos)
             {
