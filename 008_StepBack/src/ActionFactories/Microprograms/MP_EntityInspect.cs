@@ -145,10 +145,10 @@ namespace StepBack.ActionFactories.Microprograms
                 // selection never remain.
                 WorkLayer.ResetLayer();
 
-                bll(entity, profile, 40, 6);
-                bll(entity, big, 40, 0);
-                bll(entity, mid, 51, 0);
-                bll(entity, sml, 59, 0);
+                DrawColoredGlyph(entity, profile, 40, 6);
+                DrawColoredGlyph(entity, big, 40, 0);
+                DrawColoredGlyph(entity, mid, 51, 0);
+                DrawColoredGlyph(entity, sml, 59, 0);
 
                 WorkLayer.WriteText(entity.GetNaturalName(), 40, 18);
                 WorkLayer.WriteText(longName, 0, 0);
@@ -164,7 +164,7 @@ namespace StepBack.ActionFactories.Microprograms
             return WorkLayer.GetRaster();
         }
 
-        void bll(WorldBaseEntity wbe, Glyph g, int x, int y)
+        void DrawColoredGlyph(WorldBaseEntity wbe, Glyph g, int x, int y)
         {
             WorkLayer.DrawGlyph(g, x, y);
             (ConsoleColor fc, ConsoleColor bc) = ColorLogic.GetBattleSceneCharacterColors(elem != -1 ? (Models.Element)elem : wbe.GetElement());
