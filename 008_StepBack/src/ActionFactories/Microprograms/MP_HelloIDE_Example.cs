@@ -72,7 +72,7 @@ namespace StepBack.ActionFactories.Microprograms
                 case ConsoleKey.Enter:
 
                     // Local static function, so a new name is drawn each time it is called.
-                    static string blh() => Helpers.StaticExtensions.PickOne(new [] 
+                    static string PickBackgroundName() => Helpers.StaticExtensions.PickOne(new [] 
                     { 
                         "BG_Battle_Neutral",
                         "BG_Battle_Reasonable",
@@ -98,7 +98,7 @@ namespace StepBack.ActionFactories.Microprograms
                     // drawn in the chosen foreground.
                     Rendering.ColorLogic.SetWholeScreenColors(ConsoleColor.Black, FC);
 
-                    ActionFactory.SetAnimatedBackground(new ScenePackage() { Raster = GameEngine.Background_SubRaster, Name = blh() });
+                    ActionFactory.SetAnimatedBackground(new ScenePackage() { Raster = GameEngine.Background_SubRaster, Name = PickBackgroundName() });
                     break;
                 case ConsoleKey.Backspace:
                     ActionFactory.SetAnimatedBackground(new ScenePackage() { Raster = GameEngine.Background_SubRaster, Name = "BG_Empty" });
