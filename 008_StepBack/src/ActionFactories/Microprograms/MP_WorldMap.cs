@@ -99,7 +99,7 @@ namespace StepBack.ActionFactories.Microprograms {
 		/// and lX (0..47) or lY (0..13) adds a sub-cell offset within that scale. Example: wX=1,
 		/// sX=2, lX=24 gives flat 5, offset floor(0.5*6)=3, so rx=35+30+3=68.
 		/// </summary>
-		Point bmh(WorldEmulator.WLoc loc) {
+		Point ToMapPoint(WorldEmulator.WLoc loc) {
 			int flat_x = (loc.wX * 3) + loc.sX;
 			int flat_y = (loc.wY * 3) + loc.sY;
 			double pct_x = ((double)loc.lX / (double)48.0);
@@ -313,26 +313,26 @@ namespace StepBack.ActionFactories.Microprograms {
 						// drawn at ppt.records.
 						if (ppt.ichar == '☺') {
 							foreach (var fpt in this.characters) {
-								WorkLayer.WriteChar(ppt.ichar, this.bmh(fpt));
+								WorkLayer.WriteChar(ppt.ichar, this.ToMapPoint(fpt));
 							}
 						}
 						else if (ppt.ichar == '☻') {
 							foreach (var fpt in this.demons) {
-								WorkLayer.WriteChar(ppt.ichar, this.bmh(fpt));
+								WorkLayer.WriteChar(ppt.ichar, this.ToMapPoint(fpt));
 							}
 						}
 						else if (ppt.ichar == '$') {
 							foreach (var fpt in this.chesters) {
-								WorkLayer.WriteChar(ppt.ichar, this.bmh(fpt));
+								WorkLayer.WriteChar(ppt.ichar, this.ToMapPoint(fpt));
 							}
 						}
 						else {
-							WorkLayer.WriteChar(ppt.ichar, this.bmh(ppt.records));
+							WorkLayer.WriteChar(ppt.ichar, this.ToMapPoint(ppt.records));
 						}
 					}
 
 					if (this.MapPointsDrawn) {
-						WorkLayer.WriteChar('@', this.bmh(ctrldloc));
+						WorkLayer.WriteChar('@', this.ToMapPoint(ctrldloc));
 					}
 
 					WorkLayer.WriteLine($"World Map", 0, 0);
