@@ -313,7 +313,7 @@ namespace StepBack.ActionFactories
 		/// Keeps a fixed-length rolling window: the oldest key is dropped and the new one appended,
 		/// so keys must be non-empty.
 		/// </summary>
-		static void PushKey(char c, ref zy a)
+		static void PushKey(char c, ref KeyScope a)
 		{
 			List<char> list = ((IEnumerable<char>)a.keys).ToList<char>();
 			list.RemoveAt(0);
@@ -321,7 +321,7 @@ namespace StepBack.ActionFactories
 			a.keys = new string(list.ToArray());
 		}
 		
-		static void HandleKeySequence(string s, ref zy a, ref zz b)
+		static void HandleKeySequence(string s, ref KeyScope a, ref zz b)
 		{
 			string cheat = s;
             if (cheat == "UUDDLRLRBA")
@@ -691,7 +691,7 @@ namespace StepBack.ActionFactories
 			public (ConsoleColor[][], ConsoleColor[][]) colorSnapshot;
 		}
 
-		private struct zy
+		private struct KeyScope
 		{
 			public string keys;
 			public ScenePackage pck;
