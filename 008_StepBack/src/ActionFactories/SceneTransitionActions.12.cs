@@ -321,7 +321,7 @@ namespace StepBack.ActionFactories
 			a.keys = new string(list.ToArray());
 		}
 		
-		static void HandleKeySequence(string s, ref KeyScope a, ref zz b)
+		static void HandleKeySequence(string s, ref KeyScope a, ref ReturnScope b)
 		{
 			string cheat = s;
             if (cheat == "UUDDLRLRBA")
@@ -697,7 +697,7 @@ namespace StepBack.ActionFactories
 			public ScenePackage pck;
 		}
 
-		private struct zz
+		private struct ReturnScope
 		{
 			public bool returnSet;
 		}
