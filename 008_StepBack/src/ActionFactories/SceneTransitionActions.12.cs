@@ -338,7 +338,7 @@ namespace StepBack.ActionFactories
 		/// Matches when build starts with target; a longer build still matches, and a shorter one
 		/// never does.
 		/// </summary>
-		static bool SequenceMatches(ref aaa a)
+		static bool SequenceMatches(ref SequencePair a)
 		{
 			for (int i = 0; i < a.target.Count; i++)
 			{
@@ -702,7 +702,7 @@ namespace StepBack.ActionFactories
 			public bool returnSet;
 		}
 
-		private struct aaa
+		private struct SequencePair
 		{
 			public List<char> target;
 			public List<char> build;
