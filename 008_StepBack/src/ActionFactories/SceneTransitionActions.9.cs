@@ -554,8 +554,8 @@ namespace StepBack.ActionFactories
                                           }
                                           else
                                           {
-                                              var _qwp = new Glyph("NULLED");
-                                              layer.DrawGlyph(_qwp, x + 4 + (_qc * 9), y + 2);
+                                              var _wrongGlyph = new Glyph("NULLED");
+                                              layer.DrawGlyph(_wrongGlyph, x + 4 + (_qc * 9), y + 2);
                                           }
                                       }
 
