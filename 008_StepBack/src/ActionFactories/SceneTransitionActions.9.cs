@@ -549,8 +549,8 @@ namespace StepBack.ActionFactories
 
                                           if (build[_qc] == target[_qc])
                                           {
-                                              var _grct = new Glyph("SLASHBAR");
-                                              layer.DrawGlyph(_grct, x + 4 + (_qc * 9), y + 2);
+                                              var _rightGlyph = new Glyph("SLASHBAR");
+                                              layer.DrawGlyph(_rightGlyph, x + 4 + (_qc * 9), y + 2);
                                           }
                                           else
                                           {
