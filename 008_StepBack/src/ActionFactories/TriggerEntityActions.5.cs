@@ -233,11 +233,11 @@ namespace StepBack.ActionFactories
 
         public Action<OperationContext> TRIGGER_ONCE_Mainline1_Backhouse => new(ocx =>
         {
-            var dch = Game.Items.ItemTemplates.BranchStick;
+            var branchStick = Game.Items.ItemTemplates.BranchStick;
             ocx.ctx_Rationale.State.Facts.KnownPOI.Remove(ocx.ctx_Rationale.State.Facts.KnownPOI.FirstOrDefault(it => it.Name == Assets.RNDSTR.GET("C_Backhouse")));
             ocx.ctx_Rationale.State.Facts.KnownPOI.Add(new(Assets.RNDSTR.GET("C_OutsidersDen"), '☼', Game.Locator.Get("Location_OutsidersDen")));
             var inventory = ocx.Input.GetItems();
-            inventory.Add(dch);
+            inventory.Add(branchStick);
             Game.BatchEditing.SetDoorTrigger(ocx, "Location_OutpostBackhouse", "TRIGGER_MANY_Mainline1_Backhouse");
             if (!Globals.Flags.Skip) Rendering.Sound.MusicLogic.HoldOnMusic(true);
             if (!Globals.Flags.Skip) Rendering.Floaters.DisplayLines("Mainline1_Backhouse_Line1", "Mainline1_Backhouse_Line2", "Mainline1_Backhouse_Line3");
@@ -252,7 +252,7 @@ namespace StepBack.ActionFactories
             if (!Globals.Flags.Skip) Rendering.Floaters.DisplayBanner($"The communicator broke", "Item_Break");
             if (!Globals.Flags.Skip) ActionFactory.WaitForTransitionQueue(); 
             if (!Globals.Flags.Skip) ocx.ctx_ExecutionContext.result = null;
-            if (!Globals.Flags.Skip) SB.RunMicroprogram("MP_WeaponGet", null, null, null, ocx, specialargument: dch);
+            if (!Globals.Flags.Skip) SB.RunMicroprogram("MP_WeaponGet", null, null, null, ocx, specialargument: branchStick);
             if (!Globals.Flags.Skip) ActionFactory.WaitForTransitionQueue();
             if (!Globals.Flags.Skip) ocx.ctx_ExecutionContext.result = null;
             if (!Globals.Flags.Skip) SB.RunMicroprogram("MP_WorldMap", null, null, null, ocx, isMainline: true);
