@@ -629,8 +629,8 @@ namespace StepBack.ActionFactories
                             // The border box is five rows tall and eight columns wider than the
                             // text, so the bracketed string at (cx+3, cy+2) sits in the middle
                             // row.
-                            char[][] bkrt = AsciiHelpers.GetFilled2dCharArrayWithBorder(currstat.Length + 8, 5, ' ', '┼');
-                            fg.WriteText(bkrt, cx, cy);
+                            char[][] borderBox = AsciiHelpers.GetFilled2dCharArrayWithBorder(currstat.Length + 8, 5, ' ', '┼');
+                            fg.WriteText(borderBox, cx, cy);
                         }
                         // The flashing lasts anim_duration / 3 frames (20 of 60). After that only
                         // the current fight string is drawn until the loop ends after frame 60.
