@@ -124,8 +124,8 @@ public partial class TriggerEntityActions {
                 const string x = "TRIGGER_ONCE_Mainline3_IncompleteWorkflowWarning";
                 // The warning trigger is delayed by a randomised step count derived from 42 and
                 // 4.0 rather than fired on arrival.
-                var diso = 42.Shake(null, 4.0);
-                ActionFactory.ScheduleSafeDelayedTrigger(x, diso, r2);
+                var delaySteps = 42.Shake(null, 4.0);
+                ActionFactory.ScheduleSafeDelayedTrigger(x, delaySteps, r2);
 
                 BatchEditing.SetDoorTrigger(r2, "Location_Forgemaster", nameof(TRIGGER_ONCE_Mainline3_Forgemaster));
                 BatchEditing.SetDoorTrigger(r2, "Location_OutpostBackhouse", "TRIGGER_ONCE_Mainline3_EnterBackhouse");
