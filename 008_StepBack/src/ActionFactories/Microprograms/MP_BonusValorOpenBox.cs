@@ -384,8 +384,7 @@ namespace StepBack.ActionFactories.Microprograms
                             {
                                 for (int x = 0; x < boxSizeX; x++)
                                 {
-                                    int ifnp = Globals.IntemporalRandom.Next(100);
-                                    if (ifnp > 89) square[y][x] = ' ';
+                                    if (Globals.IntemporalRandom.Next(100) > 89) square[y][x] = ' ';
                                 }
                             }
                             cooldown = cooldownDefault;
