@@ -82,14 +82,14 @@ namespace StepBack.ActionFactories
                   readyLines[i] = new Queue<char>(screenshot[i]);
 
               // start to drain our queues
-              int rendasfsa = 0;
+              int framesPassed = 0;
 
               // also keep track of game ticks
               var lastTick = GameEngine.Frame;
 
               // Runs for exactly 8 engine ticks. At 4 lines per tick, only 32 lines get
               // recoloured, so on a screen taller than 32 rows some lines keep their old colours.
-              while (rendasfsa < 8)
+              while (framesPassed < 8)
               {
                   // wait for a tick, sleep shortly if we are earlier
                   if (GameEngine.Frame == lastTick)
@@ -104,7 +104,7 @@ namespace StepBack.ActionFactories
 
                   // The counter only goes up on a new tick. Iterations spent sleeping through the
                   // continue above are not counted toward the 8.
-                  rendasfsa++;
+                  framesPassed++;
 
                   // this allows for a buffer with slower processors
                   var xndr = alines.TakeAndRemove(4).ToArray();
