@@ -58,7 +58,7 @@ namespace StepBack.ActionFactories.Microprograms
             // The defender is moved to a different lane, so the attacker never starts on target.
             if(xAttackerPos == xDefenderPos)
             {
-                int newZoid = xAttackerPos switch
+                int newLane = xAttackerPos switch
                 {
                     0 => 2,
                     1 => rnd.Next(2) == 0 ? 2 : 0,
@@ -66,7 +66,7 @@ namespace StepBack.ActionFactories.Microprograms
                     _ => 0,
                 };
 
-                xDefenderPos = newZoid;
+                xDefenderPos = newLane;
             }
         }
 
