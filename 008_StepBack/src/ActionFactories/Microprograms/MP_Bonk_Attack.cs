@@ -92,7 +92,7 @@ namespace StepBack.ActionFactories.Microprograms
                 var HLBlockFilter = new Glyph("SQUAREFILLED", null, null);
 
                 {
-                var backrep = (ocx.ctx_ExecutionContext.result == (Int64)2 || ocx.ctx_ExecutionContext.result == (Int64)3) ? HLBlockFilter : HLBlockGlyph;
+                var backrep = (ocx.ctx_ExecutionContext.result == 2 || ocx.ctx_ExecutionContext.result == 3) ? HLBlockFilter : HLBlockGlyph;
                 // The block cycles from just above the box to its bottom edge; one full pass takes
                 // box height plus glyph height in half-speed frames.
                 int TotalFrameDistance = boxSizeY + HLBlockGlyph.size.Height;
@@ -130,13 +130,13 @@ namespace StepBack.ActionFactories.Microprograms
 
                 int x_pos;
 
-                if(ocx.ctx_ExecutionContext.result == (Int64)0)
+                if(ocx.ctx_ExecutionContext.result == 0)
                 {
                 
                 x_pos = 0;
                 
                 }
-                else if(ocx.ctx_ExecutionContext.result == (Int64)1)
+                else if(ocx.ctx_ExecutionContext.result == 1)
                 {
                 
                 projectileTimer += projectileSpeed;
@@ -156,12 +156,12 @@ namespace StepBack.ActionFactories.Microprograms
                          if (HLBlockObject_ypos == HLBlockExecute_ypos  )
                         {
                         SfxLogic.FireSfx("Bonk");
-                        ocx.ctx_ExecutionContext.result = (Int64)3;    
+                        ocx.ctx_ExecutionContext.result = 3;    
                         }
                         else 
                         {
                         SfxLogic.FireSfx("Bonk");
-                        ocx.ctx_ExecutionContext.result = (Int64)2;
+                        ocx.ctx_ExecutionContext.result = 2;
                         }
 
                         projectileTimer = boxSizeX/2;
@@ -175,7 +175,7 @@ namespace StepBack.ActionFactories.Microprograms
                         }
                         else {
 
-                        ocx.ctx_ExecutionContext.result = (Int64)4;
+                        ocx.ctx_ExecutionContext.result = 4;
 
                         freezeTime = projectileTimer;
 
@@ -187,7 +187,7 @@ namespace StepBack.ActionFactories.Microprograms
 
 
                 }
-                else if(ocx.ctx_ExecutionContext.result == (Int64)2 || ocx.ctx_ExecutionContext.result == (Int64)3)
+                else if(ocx.ctx_ExecutionContext.result == 2 || ocx.ctx_ExecutionContext.result == 3)
                 {
                 
                 
@@ -208,7 +208,7 @@ namespace StepBack.ActionFactories.Microprograms
 
                 }
 
-                if(effectiveframecount%6 > 3 && ocx.ctx_ExecutionContext.result == (Int64)0)
+                if(effectiveframecount%6 > 3 && ocx.ctx_ExecutionContext.result == 0)
                 WorkLayer.WriteText(" → → →", 1, 7);
                 
                 var TargetGlyphLocation = new Point();
@@ -219,7 +219,7 @@ namespace StepBack.ActionFactories.Microprograms
 
                 // On a miss the block stays put, and otherwise it is pushed right by the knockback
                 // velocity.
-                if( ocx.ctx_ExecutionContext.result != (Int64)4 )
+                if( ocx.ctx_ExecutionContext.result != 4 )
                 FighterPoint = new Point(boxSizeX / 2 + Convert.ToInt32(velocityTransfer), HLBlockObject_ypos);
                 else
                 FighterPoint = new Point(boxSizeX / 2, HLBlockObject_ypos);
@@ -263,9 +263,9 @@ namespace StepBack.ActionFactories.Microprograms
                     case ConsoleKey.RightArrow:
                         // A throw starts only from the idle state, so repeated presses never
                         // restart the projectile.
-                        if (ocx.ctx_ExecutionContext.result == (Int64)0) 
+                        if (ocx.ctx_ExecutionContext.result == 0) 
                         {
-                            ocx.ctx_ExecutionContext.result = (Int64)1;
+                            ocx.ctx_ExecutionContext.result = 1;
                             SfxLogic.FireSfx("PunchBlock");
                         }
                         break;
@@ -277,9 +277,9 @@ namespace StepBack.ActionFactories.Microprograms
                         break;
 
                     case ConsoleKey.Enter:
-                        if (ocx.ctx_ExecutionContext.result == (Int64)0)
+                        if (ocx.ctx_ExecutionContext.result == 0)
                         {
-                           ocx.ctx_ExecutionContext.result = (Int64)1;
+                           ocx.ctx_ExecutionContext.result = 1;
                            SfxLogic.FireSfx("PunchBlock"); 
                         }
                         break;

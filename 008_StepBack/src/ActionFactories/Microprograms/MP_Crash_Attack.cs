@@ -109,7 +109,7 @@ namespace StepBack.ActionFactories.Microprograms
                     }
                     WorkLayer.DrawGlyph(CircleOutlineIndicator, CircleIndicatorDispLocation);
                 }
-                else if (ocx.ctx_ExecutionContext.result == (Int64)2)
+                else if (ocx.ctx_ExecutionContext.result == 2)
                 {
 
                     WorkLayer.DrawGlyph(CircleFilledIndicator, CircleIndicatorDispLocation);
@@ -156,14 +156,14 @@ namespace StepBack.ActionFactories.Microprograms
                     case ConsoleKey.Enter:
                          // Only the first press while idle is judged; the timer then jumps close
                          // to the end so the outcome stays on screen for a few frames.
-                         if (ocx.ctx_ExecutionContext.result == (Int64)0)
+                         if (ocx.ctx_ExecutionContext.result == 0)
                          {
                          if (timer > boxSizeX * 0.69 && timer < boxSizeX * 0.79)
-                         {ocx.ctx_ExecutionContext.result = (Int64)2;
+                         {ocx.ctx_ExecutionContext.result = 2;
                          SfxLogic.FireSfx("Crash");
                          }
                          else 
-                         ocx.ctx_ExecutionContext.result = (Int64)1;
+                         ocx.ctx_ExecutionContext.result = 1;
 
                          timer = boxSizeX - speed * 3;
                          

@@ -113,19 +113,19 @@ namespace StepBack.ActionFactories.Microprograms
                 var GlyphLocation_part2 = new Point(14, 5);
                 var GlyphLocation_part3 = new Point(23, 4);
 
-                if (ocx.ctx_ExecutionContext.result == (Int64)0) 
+                if (ocx.ctx_ExecutionContext.result == 0) 
                 {
                     WorkLayer.DrawGlyph( CircleOutlineIndicator, GlyphLocation_part1);
                     WorkLayer.DrawGlyph( CircleOutlineIndicator, GlyphLocation_part2);
                     WorkLayer.DrawGlyph( CircleOutlineIndicator, GlyphLocation_part3);
                 }
-                else if (ocx.ctx_ExecutionContext.result == (Int64)1)
+                else if (ocx.ctx_ExecutionContext.result == 1)
                 {
                     WorkLayer.DrawGlyph( CircleFilledIndicator, GlyphLocation_part1);
                     WorkLayer.DrawGlyph( CircleOutlineIndicator, GlyphLocation_part2);
                     WorkLayer.DrawGlyph( CircleOutlineIndicator, GlyphLocation_part3);
                 }
-                else if (ocx.ctx_ExecutionContext.result == (Int64)2)
+                else if (ocx.ctx_ExecutionContext.result == 2)
                 {
                 
                     WorkLayer.DrawGlyph( CircleFilledIndicator, GlyphLocation_part1);
@@ -186,17 +186,17 @@ namespace StepBack.ActionFactories.Microprograms
                         {
                         ocx.ctx_ExecutionContext.result += 1;
 
-                            if (ocx.ctx_ExecutionContext.result == (Int64)1)
+                            if (ocx.ctx_ExecutionContext.result == 1)
                             {
                                 SfxLogic.FireSfx("Punch1");
                             }
-                            if (ocx.ctx_ExecutionContext.result == (Int64)2)
+                            if (ocx.ctx_ExecutionContext.result == 2)
                             {
                                 SfxLogic.FireSfx("Punch2");
                             }
 
 
-                        if (ocx.ctx_ExecutionContext.result == (Int64)3)
+                        if (ocx.ctx_ExecutionContext.result == 3)
                         {
                             SfxLogic.FireSfx("Punch3");
                             // After the third punch, three ticks remain so the full combo shows
