@@ -102,8 +102,8 @@ namespace StepBack.ActionFactories.Microprograms {
 		Point ToMapPoint(WorldEmulator.WLoc loc) {
 			int flat_x = (loc.wX * 3) + loc.sX;
 			int flat_y = (loc.wY * 3) + loc.sY;
-			double pct_x = ((double)loc.lX / (double)48.0);
-			double pct_y = ((double)loc.lY / (double)14.0);
+			double pct_x = ((double)loc.lX / 48.0);
+			double pct_y = ((double)loc.lY / 14.0);
 
 			int lngsc_x = System.Convert.ToInt32(Math.Floor(pct_x * this.Map_xScale));
 			int lngsc_y = System.Convert.ToInt32(Math.Floor(pct_y * this.Map_yScale));
