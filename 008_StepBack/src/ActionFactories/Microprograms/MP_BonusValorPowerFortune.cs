@@ -90,7 +90,7 @@ namespace StepBack.ActionFactories.Microprograms
             {
                 var firmwareEnemy = BattleWorkFlow.GetHistoricalFirmwareEnemy(ocx.ctx_Rationale);
                 var item = (firmwareEnemy as CharacterEntity)?.Carry ?? ItemTemplates.Branch;
-                box0.Add(bmp(item));
+                box0.Add(MakeItemCard(item));
             }
 
             // Shuffled again so the item cards are mixed in with the fortune cards.
@@ -106,7 +106,7 @@ namespace StepBack.ActionFactories.Microprograms
             {
                 var kernelEnemy = BattleWorkFlow.GetHistoricalFirmwareEnemy(ocx.ctx_Rationale);
                 var item = (kernelEnemy as CharacterEntity)?.Carry ?? ItemTemplates.Branch;
-                box1.Add(bmp(item));
+                box1.Add(MakeItemCard(item));
             }
 
             box1 = box1.OrderBy(it => Globals.IntemporalRandom.Next()).ToList();
@@ -122,12 +122,12 @@ namespace StepBack.ActionFactories.Microprograms
             {
                 var paradoxEnemy = BattleWorkFlow.GetHistoricalFirmwareEnemy(ocx.ctx_Rationale);
                 var item = (paradoxEnemy as CharacterEntity)?.Carry ?? ItemTemplates.Branch;
-                box2.Add(bmp(item));
+                box2.Add(MakeItemCard(item));
             }
 
             var strongestEnemy = BattleWorkFlow.GetHistoricalStrongestEnemy(ocx.ctx_Rationale);
             var strongestItem = strongestEnemy?.Carry ?? ItemTemplates.Branch;
-            box2.Add(bmp(strongestItem));
+            box2.Add(MakeItemCard(strongestItem));
 
             box2 = box2.OrderBy(it => Globals.IntemporalRandom.Next()).ToList();
         }
@@ -275,8 +275,8 @@ namespace StepBack.ActionFactories.Microprograms
             return;
         }
 
-        // special bmp
-        static internal FortuneCard bmp(ItemEntity ie)
+        // special card for an item
+        static internal FortuneCard MakeItemCard(ItemEntity ie)
         {
             FortuneCard fortuneCard = new FortuneCard()
             {
