@@ -201,7 +201,7 @@ public class MP_RealTimeGeneralView : FullscreenMicroprogram
 
                         if (ent.WorldHold != null)
                         {
-                            Glyph childG = (Glyph)EntityAvatar.GetGlyph(ent.WorldHold, dl, _useOverride: null);
+                            Glyph childG = EntityAvatar.GetGlyph(ent.WorldHold, dl, _useOverride: null);
                             local_viewport.DrawGlyph(childG, point);
                         }
 
