@@ -338,7 +338,7 @@ internal partial class SceneTransitionActions
                 int lastFrame = panelSurface.Length / 2 + 1;
                 // For the 3-row banner, lastFrame is 3 / 2 + 1 = 2, and 2 * 0.69 = 1.38 rounds to
                 // 1. A static banner therefore opens in a single frame.
-                if (staticBanner) lastFrame = (int)Convert.ToInt32(lastFrame * 0.69); // Don't change to Lerp. Lerp's reversal isn't a flat value.
+                if (staticBanner) lastFrame = Convert.ToInt32(lastFrame * 0.69); // Don't change to Lerp. Lerp's reversal isn't a flat value.
                 if (frameIndex_C < lastFrame)
                 {
                     if (frameIndex_C == 0 && soundEffect is not null) SfxLogic.FireSfx(soundEffect);
