@@ -564,12 +564,12 @@ namespace StepBack.ActionFactories
             var party1 = ocx.Input;
             WorldEntity party2;
 
-            // Despite its name, this flag is true when the actor is in EnemyParty. The victim is
+            // This flag is true when the actor is in EnemyParty. The victim is
             // then picked from FriendlyParty, and otherwise from EnemyParty, so the thief always
             // robs the opposing side.
-            bool isFriendlyParty = ocx.ctx_Rationale.GameCtx.EnemyParty.Contains(party1);
+            bool isEnemyThief = ocx.ctx_Rationale.GameCtx.EnemyParty.Contains(party1);
             List<WorldEntity> pickerz = new List<WorldEntity>();
-            if (isFriendlyParty)
+            if (isEnemyThief)
             {
                 pickerz.AddRange(ocx.ctx_Rationale.GameCtx.FriendlyParty.Where(it => it != null));
             }
