@@ -619,8 +619,8 @@ namespace StepBack.ActionFactories
                     party2.GetItems().Remove(target);
                     // A thief from the friendly party sends the loot to the control entity's
                     // inventory. An enemy thief keeps it in its own character items.
-                    bool isCoreEnemy = ocx.ctx_Rationale.GameCtx.FriendlyParty.Contains(party1);
-                    if (isCoreEnemy)
+                    bool isFriendlyThief = ocx.ctx_Rationale.GameCtx.FriendlyParty.Contains(party1);
+                    if (isFriendlyThief)
                     {
                         WorldEntity orb = ocx.ctx_Rationale.GameCtx.GetControlEntity();
                         List<ItemEntity> orbItems = orb.GetItems();
