@@ -285,9 +285,9 @@ internal partial class SceneTransitionActions {
 					// Now we're going to split the raster into chunks.
 					List<IEnumerable<Point>> chunks = randomizedPoints.Split(10).ToList();
 
-					foreach (var log in chunks) {
+					foreach (var chunk in chunks) {
 						var toRemove = new List<(Point point, char displayChar, ConsoleColor foreground, ConsoleColor background)>();
-						foreach (var max in log) {
+						foreach (var max in chunk) {
 							// No need to storing colors if this point is already transparent,
 							// because it's already colorless.
 							Point p = max;
@@ -603,9 +603,9 @@ internal partial class SceneTransitionActions {
 					// Now we're going to split the raster into chunks.
 					List<IEnumerable<Point>> chunks = randomizedPoints.Split(10).ToList();
 
-					foreach (var log in chunks) {
+					foreach (var chunk in chunks) {
 						var toRemove = new List<(Point point, char displayChar, ConsoleColor foreground, ConsoleColor background)>();
-						foreach (var max in log) {
+						foreach (var max in chunk) {
 							// No need to storing colors if this point is already transparent,
 							// because it's already colorless.
 							Point p = max;
