@@ -287,13 +287,13 @@ internal partial class SceneTransitionActions {
 
 					foreach (var chunk in chunks) {
 						var toRemove = new List<(Point point, char displayChar, ConsoleColor foreground, ConsoleColor background)>();
-						foreach (var max in chunk) {
+						foreach (var point in chunk) {
 							// No need to storing colors if this point is already transparent,
 							// because it's already colorless.
-							Point p = max;
-							char li = localRaster[max.Y][max.X];
-							ConsoleColor liv = colorBackup.foregroundBackup[max.Y][max.X];
-							ConsoleColor liv2 = colorBackup.backgroundBackup[max.Y][max.X];
+							Point p = point;
+							char li = localRaster[point.Y][point.X];
+							ConsoleColor liv = colorBackup.foregroundBackup[point.Y][point.X];
+							ConsoleColor liv2 = colorBackup.backgroundBackup[point.Y][point.X];
 							toRemove.Add((p, li, liv, liv2));
 						}
 						savedPanelState.Add(toRemove);
@@ -605,13 +605,13 @@ internal partial class SceneTransitionActions {
 
 					foreach (var chunk in chunks) {
 						var toRemove = new List<(Point point, char displayChar, ConsoleColor foreground, ConsoleColor background)>();
-						foreach (var max in chunk) {
+						foreach (var point in chunk) {
 							// No need to storing colors if this point is already transparent,
 							// because it's already colorless.
-							Point p = max;
-							char li = localRaster[max.Y][max.X];
-							ConsoleColor liv = colorBackup.foregroundBackup[max.Y][max.X];
-							ConsoleColor liv2 = colorBackup.backgroundBackup[max.Y][max.X];
+							Point p = point;
+							char li = localRaster[point.Y][point.X];
+							ConsoleColor liv = colorBackup.foregroundBackup[point.Y][point.X];
+							ConsoleColor liv2 = colorBackup.backgroundBackup[point.Y][point.X];
 							toRemove.Add((p, li, liv, liv2));
 						}
 						savedPanelState.Add(toRemove);
