@@ -336,10 +336,10 @@ namespace StepBack.ActionFactories.Microprograms
 
                     // Every line starts at the box centre. The begin point only moves where the
                     // line ends, so branches fan out from the middle.
-                    List<Point> pointX = MakeStepFrames(frames, startPoint: new Point(midPointX, midPointY), endPoint: new Point(resultPointX, resultPointY));
+                    List<Point> linePoints = MakeStepFrames(frames, startPoint: new Point(midPointX, midPointY), endPoint: new Point(resultPointX, resultPointY));
 
                     List<Point> particlePoints = new List<Point>();
-                    foreach (var point in pointX)
+                    foreach (var point in linePoints)
                     {
                         particlePoints.Add(point);
                         // Chance of branching at a point is budget out of 666. It drops as the
