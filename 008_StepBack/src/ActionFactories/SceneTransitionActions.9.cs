@@ -234,8 +234,8 @@ namespace StepBack.ActionFactories
                                           var theLine = panelRaster[0];
                                           layer.WriteLine(theLine, x, y + e + 1);
                                       }
-                                      var yep = panelRaster[0].Length;
-                                      var nah = AsciiHelpers.GetFilledLine('¶', yep);
+                                      var lineWidth = panelRaster[0].Length;
+                                      var nah = AsciiHelpers.GetFilledLine('¶', lineWidth);
                                       layer.WriteLine(nah, x, y + e);
                                       var ind = y + e;
                                       for (int _W = 0; _W < pckWidth; _W++)
@@ -409,8 +409,8 @@ namespace StepBack.ActionFactories
                                           var theLine = panelRaster[0];
                                           layer.WriteLine(theLine, x, y + e + 1);
                                       }
-                                      var yep = panelRaster[0].Length;
-                                      var nah = AsciiHelpers.GetFilledLine('¶', yep);
+                                      var lineWidth = panelRaster[0].Length;
+                                      var nah = AsciiHelpers.GetFilledLine('¶', lineWidth);
                                       layer.WriteLine(nah, x, y + e);
                                       var ind = y + e;
                                       for (int _W = 0; _W < pckWidth; _W++)
@@ -625,8 +625,8 @@ namespace StepBack.ActionFactories
                                           var theLine = panelRaster[0];
                                           layer.WriteLine(theLine, x, y + e + 1);
                                       }
-                                      var yep = panelRaster[0].Length;
-                                      var nah = AsciiHelpers.GetFilledLine('¶', yep);
+                                      var lineWidth = panelRaster[0].Length;
+                                      var nah = AsciiHelpers.GetFilledLine('¶', lineWidth);
                                       layer.WriteLine(nah, x, y + e);
                                       var ind = y + e;
                                       for (int _W = 0; _W < pckWidth; _W++)
