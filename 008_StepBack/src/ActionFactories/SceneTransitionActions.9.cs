@@ -235,8 +235,8 @@ namespace StepBack.ActionFactories
                                           layer.WriteLine(theLine, x, y + e + 1);
                                       }
                                       var lineWidth = panelRaster[0].Length;
-                                      var nah = AsciiHelpers.GetFilledLine('¶', lineWidth);
-                                      layer.WriteLine(nah, x, y + e);
+                                      var blankLine = AsciiHelpers.GetFilledLine('¶', lineWidth);
+                                      layer.WriteLine(blankLine, x, y + e);
                                       var ind = y + e;
                                       for (int _W = 0; _W < pckWidth; _W++)
                                       {
@@ -410,8 +410,8 @@ namespace StepBack.ActionFactories
                                           layer.WriteLine(theLine, x, y + e + 1);
                                       }
                                       var lineWidth = panelRaster[0].Length;
-                                      var nah = AsciiHelpers.GetFilledLine('¶', lineWidth);
-                                      layer.WriteLine(nah, x, y + e);
+                                      var blankLine = AsciiHelpers.GetFilledLine('¶', lineWidth);
+                                      layer.WriteLine(blankLine, x, y + e);
                                       var ind = y + e;
                                       for (int _W = 0; _W < pckWidth; _W++)
                                       {
@@ -626,8 +626,8 @@ namespace StepBack.ActionFactories
                                           layer.WriteLine(theLine, x, y + e + 1);
                                       }
                                       var lineWidth = panelRaster[0].Length;
-                                      var nah = AsciiHelpers.GetFilledLine('¶', lineWidth);
-                                      layer.WriteLine(nah, x, y + e);
+                                      var blankLine = AsciiHelpers.GetFilledLine('¶', lineWidth);
+                                      layer.WriteLine(blankLine, x, y + e);
                                       var ind = y + e;
                                       for (int _W = 0; _W < pckWidth; _W++)
                                       {
