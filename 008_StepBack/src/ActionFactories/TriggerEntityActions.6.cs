@@ -104,10 +104,10 @@ public partial class TriggerEntityActions {
                 BatchEditing.SpawnCavernEntrances(wsh);
 
                 // mark outsider's den as earlier state (cannot backtrack)
-                var hmm = wsh.GetSector(Locator.Get("Location_OutsidersDen"))!;
+                var denSector = wsh.GetSector(Locator.Get("Location_OutsidersDen"))!;
                 // The den is flagged as paradox so it cannot be backtracked into;
                 // TRIGGER_ONCE_Mainline3_EnterDen clears the flag when the den is entered.
-                hmm.IsParadox = true;
+                denSector.IsParadox = true;
 
                 var r2 = new Rationale(wsh);
                 var c2 = r2.GameCtx.GetControlEntity();
@@ -311,8 +311,8 @@ public partial class TriggerEntityActions {
 
         // clear paradox sectors
         ActionFactory.AddCodeInTransitionQueue(() => {
-            var hmm = ocx.ctx_Rationale.State.GetSector(Locator.Get("Location_OutsidersDen"))!;
-            hmm.IsParadox = false;
+            var denSector = ocx.ctx_Rationale.State.GetSector(Locator.Get("Location_OutsidersDen"))!;
+            denSector.IsParadox = false;
 
             TimeFlow.ClearTimeChain();
         });
