@@ -840,7 +840,7 @@ namespace StepBack.ActionFactories
                 {
                     if(denyEscape)
                     {
-                        string[] luls = new string[]
+                        string[] excuses = new string[]
                         {
                             party1.GetName() + " didn't feel like escaping",
                             party1.GetName() + " didn't feel like escaping",
@@ -853,7 +853,7 @@ namespace StepBack.ActionFactories
                             "Glued to the ground",
                             "Your legs won't move"
                         };
-                        var randomExcuse = luls.PickOne(Globals.IntemporalRandom);
+                        var randomExcuse = excuses.PickOne(Globals.IntemporalRandom);
                         Floaters.DisplayNotify(randomExcuse);
                     }
                     else
