@@ -107,9 +107,9 @@ namespace StepBack.ActionFactories
                   framesPassed++;
 
                   // this allows for a buffer with slower processors
-                  var xndr = alines.TakeAndRemove(4).ToArray();
+                  var takenLines = alines.TakeAndRemove(4).ToArray();
 
-                  foreach (var aline in xndr)
+                  foreach (var aline in takenLines)
                   {
                       // action/line on the control channel
                       if (aline.Item2 == LineActionTaken.Monochrome)
@@ -328,9 +328,9 @@ namespace StepBack.ActionFactories
                     }
 
                     // this allows for a buffer with slower processors
-                    var xndr = alines.TakeAndRemove(4).ToArray();
+                    var takenLines = alines.TakeAndRemove(4).ToArray();
 
-                    foreach (var aline in xndr)
+                    foreach (var aline in takenLines)
                     {
                         // action/line on the control channel
                         if (aline.Item2 == LineActionTaken.Monochrome)
@@ -537,7 +537,7 @@ namespace StepBack.ActionFactories
                     bool last1WasStatic = alines.Count > 0;
 
                     // this allows for a buffer with slower processors
-                    var xndr = alines.TakeAndRemove(3).ToArray();
+                    var takenLines = alines.TakeAndRemove(3).ToArray();
 
                     // this will be last value
                     if (last1WasStatic && alines.Count == 0)
@@ -548,7 +548,7 @@ namespace StepBack.ActionFactories
                         restoreFg = true;
                     }
 
-                    foreach (var aline in xndr)
+                    foreach (var aline in takenLines)
                     {
                         // Static entries do nothing on this screen. They only stretch the queue,
                         // so the animation lasts about 2*h/3 ticks.
@@ -721,9 +721,9 @@ namespace StepBack.ActionFactories
                     }
 
                     // this allows for a buffer with slower processors
-                    var xndr = alines.TakeAndRemove(2).ToArray();
+                    var takenLines = alines.TakeAndRemove(2).ToArray();
 
-                    foreach (var aline in xndr)
+                    foreach (var aline in takenLines)
                     {
                         if (aline.Item2 == LineActionTaken.Monochrome)
                         {
