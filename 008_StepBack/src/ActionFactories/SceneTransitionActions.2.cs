@@ -150,8 +150,8 @@ namespace StepBack.ActionFactories
                             if (positions_left_queue.Count == 0 & loadDone) break;
                             // Two actions are consumed per frame. With h = 25 there are 50
                             // entries, so the queue empties after 25 drawn frames.
-                            var arer = positions_left_queue.TakeAndRemove(2).ToArray();
-                            foreach (var item in arer)
+                            var takenLines = positions_left_queue.TakeAndRemove(2).ToArray();
+                            foreach (var item in takenLines)
                             {
                                 if (item.act == LineActionTaken.Monochrome)
                                 {
