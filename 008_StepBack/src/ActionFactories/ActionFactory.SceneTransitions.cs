@@ -162,7 +162,7 @@ internal partial class SceneTransitionActions
           var foregroundScene = default(string);
 
           var controlEntity = rat.GameCtx.GetControlEntity();
-          var commander = controlEntity.GetItems();
+          var controlItems = controlEntity.GetItems();
           var currentLoc = controlEntity.Location;
           // Paradox status is read from the sector under the controlled entity before the switch,
           // because the world branch and the deferred color reset both depend on it.
