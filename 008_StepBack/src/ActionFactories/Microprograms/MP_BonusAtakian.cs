@@ -1224,8 +1224,8 @@ namespace StepBack.ActionFactories.Microprograms
             if (animTimer == 0)
             {
                 detonationQueue.Clear();
-                for (int y = 0; y < 9; y++)
-                    for (int x = 0; x < 9; x++)
+                for (int y = 0; y < BoardHeight; y++)
+                    for (int x = 0; x < BoardWidth; x++)
                         if (board[y, x].IsMarked)
                             detonationQueue.Add(new Point(x, y));
 
@@ -1301,9 +1301,9 @@ namespace StepBack.ActionFactories.Microprograms
             // are gone, which keeps the new board from dropping in under the debris.
             if (animTimer == 6)
             {
-                for (int y = 0; y < 9; y++)
+                for (int y = 0; y < BoardHeight; y++)
                 {
-                    for (int x = 0; x < 9; x++)
+                    for (int x = 0; x < BoardWidth; x++)
                     {
                         var box = board[y, x];
                         if (box.Type != 0)
@@ -1331,9 +1331,9 @@ namespace StepBack.ActionFactories.Microprograms
             bool move = false;
             float speed = 3.0f;
 
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < BoardHeight; y++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardWidth; x++)
                 {
                     var b = board[y, x];
                     if (b.VisualY < b.Y)
@@ -1359,9 +1359,9 @@ namespace StepBack.ActionFactories.Microprograms
             bool moved = false;
             float speed = 1.5f;
 
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < BoardHeight; y++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardWidth; x++)
                 {
                     var b = board[y, x];
                     if (b.VisualY < b.Y)
