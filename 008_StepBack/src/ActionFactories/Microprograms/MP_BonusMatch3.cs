@@ -175,9 +175,9 @@ namespace StepBack.ActionFactories.Microprograms
             bool allSettled = true;
             float dropSpeed = 3f; // Fast drop
 
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < BoardHeight; y++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardWidth; x++)
                 {
                     MatchBox b = board[y, x];
                     if (b.VisualY < b.Y)
@@ -704,7 +704,7 @@ namespace StepBack.ActionFactories.Microprograms
 
                 if (tryMove)
                 {
-                    if (targetX >= 0 && targetX < 9 && targetY >= 0 && targetY < 9)
+                    if (targetX >= 0 && targetX < BoardWidth && targetY >= 0 && targetY < BoardHeight)
                     {
                         lastSwapX1 = cursor.X; lastSwapY1 = cursor.Y;
                         lastSwapX2 = targetX; lastSwapY2 = targetY;
