@@ -46,7 +46,7 @@ namespace StepBack.ActionFactories.Microprograms
         /// Indexed as [row, col], while every Point in this class uses X = column and Y = row. Keep
         /// the order swapped when reading a Point into the board.
         /// </summary>
-        private Piece[,] board = new Piece[8, 8];
+        private Piece[,] board = new Piece[BoardSize, BoardSize];
         /// <summary>
         /// (0, 7) is the bottom-left square. 7 + 0 is odd, so it is a dark square holding a player
         /// man at the start.
