@@ -23,7 +23,7 @@ namespace StepBack.ActionFactories.Microprograms
         /// </summary>
         private int preStart = 20;
 
-        private int[,] board = new int[4, 4];
+        private int[,] board = new int[BoardSize, BoardSize];
         private int spoils = 0;
         private bool gameOver = false;
         private bool gameWon = false;
