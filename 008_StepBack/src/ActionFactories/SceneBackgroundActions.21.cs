@@ -39,12 +39,12 @@ internal partial class SceneBackgroundActions {
             lastFrame = GameEngine.Frame;
             counter += 1;
 
-            bgm();
+            DrawLaserStrike();
 
             ctx.flush(fg);
         }
 
-        void bgm() {
+        void DrawLaserStrike() {
             for (int i = 0; i < numLines; i++) {
                 // Math.Cos and Math.Sin take radians, so a value up to 360 spans about 57 full
                 // turns and the step direction is effectively random.
@@ -210,13 +210,13 @@ internal partial class SceneBackgroundActions {
             counter += 1;
 
             // Two steps per game frame, so the motion runs at double speed.
-            bgo();
-            bgo();
+            DrawParticleBlastIntoButterflies();
+            DrawParticleBlastIntoButterflies();
 
             ctx.flush(fg);
         }
 
-        void bgo() {
+        void DrawParticleBlastIntoButterflies() {
             for (int i = 0; i < lines.length; i++) {
                 dynamic line = lines[i];
 
@@ -292,12 +292,12 @@ internal partial class SceneBackgroundActions {
             lastFrame = GameEngine.Frame;
             counter += 1;
 
-            bgp();
+            DrawQuickParticleRain();
 
             ctx.flush(fg);
         }
 
-        void bgp() {
+        void DrawQuickParticleRain() {
             for (int i = 0; i < points.length; i++) {
                 dynamic point = points[i];
 
@@ -354,12 +354,12 @@ internal partial class SceneBackgroundActions {
             lastFrame = GameEngine.Frame;
             counter += 1;
 
-            bgq();
+            DrawScaredLineWires();
 
             ctx.flush(fg);
         }
 
-        void bgq() {
+        void DrawScaredLineWires() {
             for (int i = 0; i < points.length; i++) {
                 dynamic point = points[i];
                 point.x += xMove * point.dx;
