@@ -203,15 +203,15 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        // fdn takes no arguments, so anything it changes, including the pixels and
+                        // DrawStaticGeometricExplosion takes no arguments, so anything it changes, including the pixels and
                         // lines built above, has to reach it some other way than as a parameter.
-                        fdn();
+                        DrawStaticGeometricExplosion();
                         ctx.flush(layer);
                     }
 
                     // Every line moves its ends by its speed, marks the cells it crosses in
                     // pixels, and the marked cells fade out.
-                    void fdn()
+                    void DrawStaticGeometricExplosion()
                     {
                         ctx.fillAll();
                         foreach (dynamic line in lines)
@@ -263,7 +263,7 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f2++;
-                        bgv(canvas, ctx);
+                        Draw2WayGlitchLines(canvas, ctx);
                         ctx.flush(layer);
                     }
                 };
@@ -284,7 +284,7 @@ namespace StepBack.ActionFactories
                     var ctx = new Canvas(w, h);
 
                     // The state is an anonymous object held as dynamic. Members of an anonymous
-                    // type are read-only, so bgw can read these values but cannot assign to them.
+                    // type are read-only, so Draw45DegreesColumnsOfParticles can read these values but cannot assign to them.
                     // Any per-frame motion has to live elsewhere, or inside the points array,
                     // which can still be changed.
                     dynamic state = new
@@ -310,7 +310,7 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        bgw(canvas, ctx, state);
+                        Draw45DegreesColumnsOfParticles(canvas, ctx, state);
                         ctx.flush(layer);
                     }
                 };
@@ -358,9 +358,9 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        // Only the dither table is passed. The local angle is not passed, so bgy
+                        // Only the dither table is passed. The local angle is not passed, so DrawAbstractSmoke
                         // cannot advance it.
-                        bgy(canvas, ctx, ditherPatterns);
+                        DrawAbstractSmoke(canvas, ctx, ditherPatterns);
                         ctx.flush(layer);
                     }
                 };
@@ -382,7 +382,7 @@ namespace StepBack.ActionFactories
 
                     var frameCount = 0;
                     // pixelSize stays at 1, which means one canvas cell per grid cell. Neither
-                    // this value nor frameCount is passed to bgz.
+                    // this value nor frameCount is passed to DrawDiagonalScrollingGrid.
                     var pixelSize = 1;
 
                     int f = 0;
@@ -398,14 +398,14 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        bgz(canvas, ctx);
+                        DrawDiagonalScrollingGrid(canvas, ctx);
                         ctx.flush(layer);
                     }
                 };
             }
         }
         /// <summary>
-        /// This is the same loop as DiagonalScrollingGrid except that it draws with bha.
+        /// This is the same loop as DiagonalScrollingGrid except that it draws with DrawDiagonalScrollingGridTighter.
         /// </summary>
         public Action<ScenePackage> BG_JsPort_SCROLL_DiagonalScrollingGridTighter
         {
@@ -437,7 +437,7 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        bha(canvas, ctx);
+                        DrawDiagonalScrollingGridTighter(canvas, ctx);
                         ctx.flush(layer);
                     }
                 };
@@ -471,10 +471,10 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
                         
                         f++;
-                        // bhb runs twice per shown frame, so this floor moves at twice the
+                        // DrawDiscoFloorMoving runs twice per shown frame, so this floor moves at twice the
                         // per-step rate.
-                        bhb(canvas, ctx);
-                        bhb(canvas, ctx);
+                        DrawDiscoFloorMoving(canvas, ctx);
+                        DrawDiscoFloorMoving(canvas, ctx);
                         ctx.flush(layer);
                     }
                 };
@@ -687,7 +687,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// Rows of glitch dashes; even rows slide right and odd rows slide left.
         /// </summary>
-        static void bgv((int, int) canvas, Canvas ctx)
+        static void Draw2WayGlitchLines((int, int) canvas, Canvas ctx)
         {
             ctx.fillAll();
             for (int y = 0; y < canvas.Item2; y += 2)
@@ -701,7 +701,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// Particles in columns at 45 degrees, scrolling along the diagonal.
         /// </summary>
-        static void bgw((int, int) canvas, Canvas ctx, dynamic state)
+        static void Draw45DegreesColumnsOfParticles((int, int) canvas, Canvas ctx, dynamic state)
         {
             ctx.fillAll();
             var offset = bgClock * 10 * state.speedX;
@@ -713,7 +713,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// Drifting smoke: a value from crossing sines picks a dither pattern for every cell.
         /// </summary>
-        static void bgy((int, int) canvas, Canvas ctx, byte[][] ditherPatterns)
+        static void DrawAbstractSmoke((int, int) canvas, Canvas ctx, byte[][] ditherPatterns)
         {
             var t = bgClock;
             for (int x = 0; x < canvas.Item1; x++)
@@ -738,17 +738,17 @@ namespace StepBack.ActionFactories
                     if ((x - offset + 1000 * gap) % gap == 0 || (y - offset + 1000 * gap) % gap == 0) ctx.drawPixel(x, y, (byte)255);
         }
 
-        static void bgz((int, int) canvas, Canvas ctx) => bgGrid(canvas, ctx, 10);
+        static void DrawDiagonalScrollingGrid((int, int) canvas, Canvas ctx) => bgGrid(canvas, ctx, 10);
 
         /// <summary>
-        /// The same grid as bgz, with the lines closer together.
+        /// The same grid as DrawDiagonalScrollingGrid, with the lines closer together.
         /// </summary>
-        static void bha((int, int) canvas, Canvas ctx) => bgGrid(canvas, ctx, 5);
+        static void DrawDiagonalScrollingGridTighter((int, int) canvas, Canvas ctx) => bgGrid(canvas, ctx, 5);
 
         /// <summary>
         /// A checkered floor in perspective that moves towards the viewer.
         /// </summary>
-        static void bhb((int, int) canvas, Canvas ctx)
+        static void DrawDiscoFloorMoving((int, int) canvas, Canvas ctx)
         {
             ctx.fillAll();
             var t = bgClock * 4;
