@@ -1097,7 +1097,7 @@ namespace StepBack.ActionFactories
                 }.PickOne();
 
                 char trail = "·∙~`,".PickOne();
-                var neutral = new rl { cw = cw, ch = ch, combo = combo, WorkLayer = WorkLayer, trail = trail, pixels = pixels };
+                var neutral = new BattleFirmwareNeutralState { cw = cw, ch = ch, combo = combo, WorkLayer = WorkLayer, trail = trail, pixels = pixels };
                 // 69 updates run before the first frame, so the effect starts already populated.
                 for (int i = 0; i < 69; i++)
                 {

@@ -177,7 +177,7 @@ namespace StepBack.ActionFactories
         /// There is no upward step; left and right wrap across the width and down wraps to the top
         /// row, so bullets only fall or slide sideways.
         /// </summary>
-        static void BulletStep(MutableCharWatch watch, char charCheck, int lifetime, char[][] mapRef, ref ra state)
+        static void BulletStep(MutableCharWatch watch, char charCheck, int lifetime, char[][] mapRef, ref EventUnstableState state)
         {
             List<MutableCharWatch> world = new List<MutableCharWatch>();
             Point p1 = new Point(watch.p.X - 1, watch.p.Y);
@@ -203,7 +203,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static bool CanStepTo(Point p, char[][] mapRef, ref ra state)
+        static bool CanStepTo(Point p, char[][] mapRef, ref EventUnstableState state)
         {
             return state.pck.Raster.IsInbound(p) && mapRef[p.Y][p.X] == '¶';
         }
@@ -213,7 +213,7 @@ namespace StepBack.ActionFactories
         /// divided by 2.69), amplitude about 6.9 to 20.7 (10 to 30 times 0.69) and frequency about
         /// 0.021 to 0.063 (0.05 to 0.15 times 0.42).
         /// </summary>
-        static dynamic MakeRandomSineAudioPoint([Optional][DefaultParameterValue(false)] bool randX, ref rl state)
+        static dynamic MakeRandomSineAudioPoint([Optional][DefaultParameterValue(false)] bool randX, ref BattleFirmwareNeutralState state)
         {
             double ampRand = (random() * 2) + 1;
             double freqRand = (random() * 20) + 10;
@@ -301,7 +301,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ra
+        internal class EventUnstableState
         {
             public dynamic pck;
             public List<MutableCharWatch> pointWatch;
@@ -311,7 +311,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class rl
+        internal class BattleFirmwareNeutralState
         {
             public int cw;
             public int ch;

@@ -281,7 +281,7 @@ namespace StepBack.ActionFactories
                 var framesToDrawNew = 4;
                 var drawWhen = 0;
 
-                var unstable = new ra { pck = pck, pointWatch = pointWatch, WorkLayer = WorkLayer };
+                var unstable = new EventUnstableState { pck = pck, pointWatch = pointWatch, WorkLayer = WorkLayer };
                 var start = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_Event_Unstable")
                 {
