@@ -1101,7 +1101,7 @@ namespace StepBack.ActionFactories
                 // 69 updates run before the first frame, so the effect starts already populated.
                 for (int i = 0; i < 69; i++)
                 {
-                    apn(ref neutral, true);
+                    DrawBattleFirmwareNeutral(ref neutral, true);
                 }
 
                 int triggerThreshold = 2;
@@ -1132,7 +1132,7 @@ namespace StepBack.ActionFactories
                     if (triggerCounter > triggerThreshold)
                         triggerCounter = 1;
 
-                    apn(ref neutral);
+                    DrawBattleFirmwareNeutral(ref neutral);
 
 
                 }

@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories {
         /// Per-frame step: erodes existing trail cells, spawns at most one glyph (anywhere across the
         /// width when randX is set), then moves every glyph one step along its sine path.
         /// </summary>
-        private static void apn(ref SceneBackgroundActions.BattleFirmwareNeutralState state, bool randX = false) {
+        private static void DrawBattleFirmwareNeutral(ref SceneBackgroundActions.BattleFirmwareNeutralState state, bool randX = false) {
             char[][] raster = state.WorkLayer.GetRaster();
             int row = 0;
             int col;
