@@ -67,7 +67,7 @@ internal partial class SceneBackgroundActions
         FadeWorkLayer(ref state);
     }
 
-    private static void DrawHalfBlockLine(double x1, double y1, double x2, double y2, ref si state)
+    private static void DrawHalfBlockLine(double x1, double y1, double x2, double y2, ref BattleFirmwareReasonableState state)
     {
         // Rounding makes the endpoints whole numbers, so the exact equality check below can end
         // the loop.
@@ -136,7 +136,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class si
+    internal class BattleFirmwareReasonableState
     {
         public StepBack.Rendering.CharLayer TopLayer;
         public StepBack.Rendering.CharLayer WorkLayer;

@@ -49,7 +49,7 @@ namespace StepBack.ActionFactories
                 string linechars = "█▓▒░";
 
                 int framesToDrawNew = 4;
-                var reasonable = new si { TopLayer = TopLayer, WorkLayer = WorkLayer, lines = lines, cw = cw, ch = ch };
+                var reasonable = new BattleFirmwareReasonableState { TopLayer = TopLayer, WorkLayer = WorkLayer, lines = lines, cw = cw, ch = ch };
                 int drawWhen = 0;
 
                 var start = GameEngine.Frame;

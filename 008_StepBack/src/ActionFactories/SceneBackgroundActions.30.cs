@@ -2,7 +2,7 @@
 namespace StepBack.ActionFactories;
 internal partial class SceneBackgroundActions
 {
-    static void CascadeImagePass(ref si a)
+    static void CascadeImagePass(ref BattleFirmwareReasonableState a)
     {
         var data = a.TopLayer.GetRaster();
         var dataE = a.WorkLayer.GetRaster();
