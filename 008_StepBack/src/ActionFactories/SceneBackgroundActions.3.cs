@@ -149,7 +149,7 @@ namespace StepBack.ActionFactories
                 dynamic linechars = "█▓▒░";
 
                 List<dynamic> pixels = new();
-                var talkative = new tg { WorkLayer = WorkLayer, pixels = pixels };
+                var talkative = new BattleFirmwareTalkativeState { WorkLayer = WorkLayer, pixels = pixels };
 
                 // Seeds 69 bits with a fractional x inside the 119-column width and a whole-number
                 // row from 0 to 57; all start moving left.

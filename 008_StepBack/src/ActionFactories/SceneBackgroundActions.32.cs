@@ -11,7 +11,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// Fades and drops the background block pixels, then moves the drifting pixels across the scene.
         /// </summary>
-        private static void AnimateDriftingBackground(ref tg scene)
+        private static void AnimateDriftingBackground(ref BattleFirmwareTalkativeState scene)
         {
             char[][] workLayerRaster = scene.WorkLayer.GetRaster();
             char c;
@@ -141,7 +141,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class tg
+        internal class BattleFirmwareTalkativeState
         {
             public CharLayer WorkLayer;
             public System.Collections.Generic.List<dynamic> pixels;
