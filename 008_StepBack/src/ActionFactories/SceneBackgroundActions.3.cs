@@ -210,7 +210,7 @@ namespace StepBack.ActionFactories
                 double angle = 0.0;
 
                 List<dynamic> points = new();
-                var unlucky = new ts { WorkLayer = WorkLayer, points = points, angle = angle };
+                var unlucky = new BattleFirmwareUnluckyState { WorkLayer = WorkLayer, points = points, angle = angle };
 
                 // Seeds 250 points in a cube from -2 to 2 on each axis, centred on the origin.
                 for (int i = 0; i < 250; i++)

@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories
 {
     partial class SceneBackgroundActions
     {
-        private static void DrawHalfBlock(int x, int y, ref SceneBackgroundActions.ts context)
+        private static void DrawHalfBlock(int x, int y, ref SceneBackgroundActions.BattleFirmwareUnluckyState context)
         {
             bool upperHalf = y % 2 == 0;
             char glyph = ' ';
@@ -36,7 +36,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ts
+        internal class BattleFirmwareUnluckyState
         {
             public StepBack.Rendering.CharLayer WorkLayer;
             public System.Collections.Generic.List<dynamic> points;

@@ -14,7 +14,7 @@ namespace StepBack.ActionFactories
         /// Fades every cell one step, then stamps the rotated points, then advances the angle.
         /// Fading runs first so the fresh collisions are not faded in the same frame.
         /// </summary>
-        private static void updateStaticRandom(ref ts a)
+        private static void updateStaticRandom(ref BattleFirmwareUnluckyState a)
         {
             char[][] raster = a.WorkLayer.GetRaster();
 
