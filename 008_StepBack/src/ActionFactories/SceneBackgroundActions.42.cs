@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories
 		/// Moves particle i one step and links it only with later particles, so each pair is
 		/// handled once.
 		/// </summary>
-		private static void particleProc(dynamic p, int i, ref uf a)
+		private static void particleProc(dynamic p, int i, ref GravityParticlesState a)
 		{
 			p.x += p.speedX;
 			p.y += p.speedY;
@@ -29,7 +29,7 @@ namespace StepBack.ActionFactories
 		/// <summary>
 		/// State that the helpers of this piece share by ref.
 		/// </summary>
-		internal class uf
+		internal class GravityParticlesState
 		{
 			public (int, int) canvas;
 			public StepBack.Helpers.JsArray<dynamic> particles;

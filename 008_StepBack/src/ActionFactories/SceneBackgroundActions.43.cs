@@ -10,7 +10,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        static void DrawParticles(ref uf a)
+        static void DrawParticles(ref GravityParticlesState a)
         {
             {
                 a.ctx.fillStyle = "black";

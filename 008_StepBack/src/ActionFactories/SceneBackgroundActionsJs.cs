@@ -28,7 +28,7 @@ namespace StepBack.ActionFactories
 
 				var frameCount = 0;
 				var running = true;
-				var scene = new uf { ctx = ctx, canvas = canvas, particles = particles };
+				var scene = new GravityParticlesState { ctx = ctx, canvas = canvas, particles = particles };
 				var oldFrame = GameEngine.Frame;
 				// The loop ends only when another backdrop is selected; the string must match this
 				// property's name exactly or the effect stops after its first pass.
