@@ -16,7 +16,7 @@ namespace StepBack.ActionFactories
         /// Clears the canvas to black, then advances, bounces, pairs and draws each particle in one
         /// pass; scale multiplies each particle's size and defaults to 1.
         /// </summary>
-        private static void DrawParticles(JsArray<object> particles, StepBack.Helpers.Canvas ctx, string color, [Optional, DefaultParameterValue(1d)] double scale, ref ug scene)
+        private static void DrawParticles(JsArray<object> particles, StepBack.Helpers.Canvas ctx, string color, [Optional, DefaultParameterValue(1d)] double scale, ref BouncyParticlesState scene)
         {
             ctx.fillStyle = "black";
             ctx.fillRect(0, 0, scene.canvas.Item1, scene.canvas.Item2);
@@ -52,7 +52,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ug
+        internal class BouncyParticlesState
         {
             public (int, int) canvas;
             public dynamic particles;

@@ -73,7 +73,7 @@ namespace StepBack.ActionFactories
 
 				var frameCount = 0;
 				var running = true;
-				var scene = new ug { canvas = canvas, ctx = ctx, ctx2 = ctx2, particles = particles, particles2 = particles2 };
+				var scene = new BouncyParticlesState { canvas = canvas, ctx = ctx, ctx2 = ctx2, particles = particles, particles2 = particles2 };
 				var oldFrame = GameEngine.Frame;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_BouncyParticles")
 				{
