@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        static void DrawPointNetwork(ref uh scene)
+        static void DrawPointNetwork(ref LinkedParticlesState scene)
         {
             // Clearing first keeps earlier frames from leaving trails.
             scene.ctx.fillStyle = "black";
@@ -46,7 +46,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class uh
+        internal class LinkedParticlesState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;

@@ -121,7 +121,7 @@ namespace StepBack.ActionFactories
 
 				var frameCount = 0;
 				var running = true;
-				var scene = new uh { ctx = ctx, canvas = canvas, points = points };
+				var scene = new LinkedParticlesState { ctx = ctx, canvas = canvas, points = points };
 				var oldFrame = GameEngine.Frame;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_LinkedParticles")
 				{
