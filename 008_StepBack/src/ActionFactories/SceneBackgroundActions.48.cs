@@ -24,7 +24,7 @@ namespace StepBack.ActionFactories
         /// Paints a full black frame, then white one-pixel dots in rows three pixels apart, each
         /// shifted vertically by a sine that moves with time.
         /// </summary>
-        private static void DrawWaveBackground(ref ul a)
+        private static void DrawWaveBackground(ref MeltingWebState a)
         {
             dynamic ctx = a.ctx;
             ctx.fillStyle = "black";
@@ -58,7 +58,7 @@ namespace StepBack.ActionFactories
             return ds;
         }
 
-        private static void DrawZigzagBackground(ref un a)
+        private static void DrawZigzagBackground(ref PulseWaveState a)
         {
             dynamic ctx = a.ctx;
             ctx.fillStyle = "black";
@@ -104,7 +104,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ul
+        internal class MeltingWebState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -113,7 +113,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class un
+        internal class PulseWaveState
         {
             public Canvas ctx;
             public (int, int) canvas;

@@ -243,7 +243,7 @@ namespace StepBack.ActionFactories
 				var frameCount = 0;
 
 				var running = true;
-				var scene = new ul { ctx = ctx, canvas = canvas };
+				var scene = new MeltingWebState { ctx = ctx, canvas = canvas };
 				var oldFrame = GameEngine.Frame;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_MeltingWeb")
 				{
@@ -360,7 +360,7 @@ namespace StepBack.ActionFactories
 				var frameCount = 0;
 				var t = 0.0;
 				var t2 = 0.0;
-				var scene = new un { ctx = ctx, canvas = canvas, t = t, t2 = t2 };
+				var scene = new PulseWaveState { ctx = ctx, canvas = canvas, t = t, t2 = t2 };
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_PulseWave")
 				{
