@@ -11,7 +11,7 @@ namespace StepBack.ActionFactories
         /// Draws one frame: clears the canvas, moves every point, wraps points that fall past the
         /// bottom, and joins pairs closer than 15 units.
         /// </summary>
-        private static void arg(ref uo a)
+        private static void arg(ref SinWigglingState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -53,7 +53,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class uo
+        internal class SinWigglingState
         {
             public Canvas ctx;
             public (int, int) canvas;

@@ -414,7 +414,7 @@ namespace StepBack.ActionFactories
 				}
 
 				var frameCount = 0;
-				var scene = new uo { ctx = ctx, canvas = canvas, points = points };
+				var scene = new SinWigglingState { ctx = ctx, canvas = canvas, points = points };
 				var oldFrame = GameEngine.Frame;
 				var running = true;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_SinWiggling")
