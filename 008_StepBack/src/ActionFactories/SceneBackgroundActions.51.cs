@@ -64,17 +64,17 @@ namespace StepBack.ActionFactories
             a.ctx.translate(-a.canvas.Item1 / 2, -a.canvas.Item2 / 2);
         }
 
-        static void FillCircle(double x, double y, double radius, ref iz a)
+        static void FillCircle(double x, double y, double radius, ref AtomicForceState a)
         {
             a.ctx.RAW_arc_fill(x, y, radius, 0.0, 2 * JS.PI, false);
         }
 
-        static void StrokeEllipse(double x, double y, double radiusX, double radiusY, double rotation, ref iz a)
+        static void StrokeEllipse(double x, double y, double radiusX, double radiusY, double rotation, ref AtomicForceState a)
         {
             a.ctx.RAW_ellipse_stroke(x, y, radiusX, radiusY, rotation, 0.0, 2 * JS.PI, false);
         }
 
-        static void DrawAtom(ref iz a)
+        static void DrawAtom(ref AtomicForceState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0.0, 0.0, a.canvas.Item1, a.canvas.Item2);
@@ -150,13 +150,13 @@ namespace StepBack.ActionFactories
             a.angle = a.angle + 0.01;
         }
 
-        static void PlotPixel(int x, int y, ref jb a)
+        static void PlotPixel(int x, int y, ref BlackHoleFlareState a)
         {
             a.ctx.fillStyle = "white";
             a.ctx.fillRect(x, y, 1.0, 1.0);
         }
 
-        static void ClearToBlack(ref jb a)
+        static void ClearToBlack(ref BlackHoleFlareState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0.0, 0.0, a.canvas.Item1, a.canvas.Item2);
@@ -178,7 +178,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class iz
+        internal class AtomicForceState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -199,7 +199,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class jb
+        internal class BlackHoleFlareState
         {
             public Canvas ctx;
             public (int, int) canvas;

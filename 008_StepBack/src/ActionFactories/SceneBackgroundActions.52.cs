@@ -26,7 +26,7 @@ namespace StepBack.ActionFactories
             return Globals.IntemporalRandom.Next(min, max);
         }
 
-        private static void DrawWaveBackground(ref jb scene)
+        private static void DrawWaveBackground(ref BlackHoleFlareState scene)
         {
             ClearToBlack(ref scene);
 

@@ -27,7 +27,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
         {
             // All per-run animation state lives in this instance. Selecting the background again
             // starts from fresh state.
-            var local = new jb();
+            var local = new BlackHoleFlareState();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 

@@ -8,7 +8,7 @@ namespace StepBack.ActionFactories
         /// Each point is plotted, then moved along its circle, and the next point's projection is
         /// also plotted.
         /// </summary>
-        private static void DrawProjectedPoints(ref jb state)
+        private static void DrawProjectedPoints(ref BlackHoleFlareState state)
         {
             ClearToBlack(ref state);
             for (int i = 0; i < state.points.length; i++)

@@ -104,7 +104,7 @@ namespace StepBack.ActionFactories
                     var angle = 0d;
                     var num = 0;
                     var running = true;
-                    var atom = new iz { ctx = ctx, canvas = canvas };
+                    var atom = new AtomicForceState { ctx = ctx, canvas = canvas };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_AtomicForce") {
                         if (GameEngine.Frame == lastFrame) {
