@@ -293,7 +293,7 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
-                var spaghetti = new ji { ctx = ctx, canvas = canvas, wavyLines = wavyLines };
+                var spaghetti = new SpachettiWavesState { ctx = ctx, canvas = canvas, wavyLines = wavyLines };
                 long last = GameEngine.Frame;
 
 

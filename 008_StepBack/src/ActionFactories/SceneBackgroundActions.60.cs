@@ -8,7 +8,7 @@ namespace StepBack.ActionFactories
 		/// Paints one frame and then advances the lines, so each frame shows positions from before
 		/// this call's move.
 		/// </summary>
-		static void WavyBackgroundChange(ref ji a)
+		static void WavyBackgroundChange(ref SpachettiWavesState a)
 		{
 			a.ctx.fillStyle = "black";
 			a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -48,7 +48,7 @@ namespace StepBack.ActionFactories
 		/// <summary>
 		/// State that the helpers of this piece share by ref.
 		/// </summary>
-		internal class ji
+		internal class SpachettiWavesState
 		{
 			public Canvas ctx;
 			public (int, int) canvas;
