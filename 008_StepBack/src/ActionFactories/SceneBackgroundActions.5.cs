@@ -329,7 +329,7 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
-                var spirals = new jj { ctx = ctx, xOff = xOff, yOff = yOff, angle = angle };
+                var spirals = new ThickDualSpiralsState { ctx = ctx, xOff = xOff, yOff = yOff, angle = angle };
                 long last = GameEngine.Frame;
 
 
@@ -342,7 +342,7 @@ internal partial class SceneBackgroundActions
 
                     // Unlike the other scenes, this one does not pass the canvas size, so the draw
                     // method relies only on ctx and its offsets.
-                    asr(ref spirals);
+                    DrawThickDualSpirals(ref spirals);
                     ctx.flush(layer, false);
                 }
             });

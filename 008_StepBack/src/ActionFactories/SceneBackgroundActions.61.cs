@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories
 {
 	internal partial class SceneBackgroundActions
 	{
-		private static void DrawSpiral(double x, double y, ref SceneBackgroundActions.jj a)
+		private static void DrawSpiral(double x, double y, ref SceneBackgroundActions.ThickDualSpiralsState a)
 		{
 			a.ctx.beginPath();
 			for (int i = -119; i <= 119; i++)
@@ -26,7 +26,7 @@ namespace StepBack.ActionFactories
 			a.ctx.stroke();
 		}
 
-		private static void DrawWave(double x, double y, ref SceneBackgroundActions.jj a)
+		private static void DrawWave(double x, double y, ref SceneBackgroundActions.ThickDualSpiralsState a)
 		{
 			a.ctx.beginPath();
 			for (int i = -119; i <= 119; i++)
@@ -62,7 +62,7 @@ namespace StepBack.ActionFactories
 			a.ctx.stroke();
 		}
 
-		private static void asr(ref SceneBackgroundActions.jj a)
+		private static void DrawThickDualSpirals(ref SceneBackgroundActions.ThickDualSpiralsState a)
 		{
 			a.ctx.fillStyle = "black";
 			a.ctx.fillRect(0.0, 0.0, 119.0, 58.0);
@@ -87,7 +87,7 @@ namespace StepBack.ActionFactories
 		/// <summary>
 		/// State that the helpers of this piece share by ref.
 		/// </summary>
-		internal class jj
+		internal class ThickDualSpiralsState
 		{
 			public Canvas ctx;
 			public dynamic xOff;
