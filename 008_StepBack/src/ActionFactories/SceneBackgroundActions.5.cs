@@ -415,7 +415,7 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
-                var flower = new jl { ctx = ctx, canvas = canvas, angle = angle };
+                var flower = new AtomicFlowerState { ctx = ctx, canvas = canvas, angle = angle };
                 long last = GameEngine.Frame;
 
 

@@ -4,18 +4,18 @@ using static StepBack.Helpers.JS;
 namespace StepBack.ActionFactories;
 partial class SceneBackgroundActions
 {
-    static void DrawPixel(int x, int y, ref jl a)
+    static void DrawPixel(int x, int y, ref AtomicFlowerState a)
     {
         a.ctx.fillStyle = "white";
         a.ctx.fillRect(x, y, 1, 1);
     }
-    static void ClearCanvas(ref jl a)
+    static void ClearCanvas(ref AtomicFlowerState a)
     {
         // clear
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
     }
-    static void DrawFrame(ref jl a)
+    static void DrawFrame(ref AtomicFlowerState a)
     {
         // draw
         ClearCanvas(ref a);
@@ -49,7 +49,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class jl
+    internal class AtomicFlowerState
     {
         public Canvas ctx;
         public (int, int) canvas;
