@@ -477,7 +477,7 @@ internal partial class SceneBackgroundActions
 
                 int frame = 0;
                 bool runStuff = true;
-                var balls = new jm { ctx = ctx, canvas = canvas, pixels = pixels, angle = angle };
+                var balls = new BallsGravitingInAngleState { ctx = ctx, canvas = canvas, pixels = pixels, angle = angle };
                 long last = GameEngine.Frame;
 
 
@@ -489,8 +489,8 @@ internal partial class SceneBackgroundActions
                     frame++;
                     // This scene also advances twice per game frame, with angle carried between
                     // calls by ref.
-                    asw(ref balls);
-                    asw(ref balls);
+                    DrawBallsGravitingInAngle(ref balls);
+                    DrawBallsGravitingInAngle(ref balls);
                     ctx.flush(layer, false);
                 }
             });

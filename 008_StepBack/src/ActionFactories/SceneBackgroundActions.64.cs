@@ -35,7 +35,7 @@ namespace StepBack.ActionFactories
         /// positions left by the previous call. The angle is shared by all dots and grows by 0.01
         /// per call.
         /// </summary>
-        private static void asw(ref jm state)
+        private static void DrawBallsGravitingInAngle(ref BallsGravitingInAngleState state)
         {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.x, state.canvas.y);
@@ -97,7 +97,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class jm
+        internal class BallsGravitingInAngleState
         {
             public Canvas ctx;
             public (int x, int y) canvas;
