@@ -95,7 +95,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
         // one redraw per engine tick until CurrentBackground changes.
         get => (pck) =>
         {
-            var local = new jo();
+            var local = new CircleCUState();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 

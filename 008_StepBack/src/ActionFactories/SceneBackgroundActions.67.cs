@@ -12,7 +12,7 @@ namespace StepBack.ActionFactories
         /// Draws one frame and advances state.angle by state.speed, so the swirl only animates if
         /// this is called every frame with the same state.
         /// </summary>
-        static void DrawSwirlBackground(ref jo state)
+        static void DrawSwirlBackground(ref CircleCUState state)
         {
             //fill background black
             state.ctx.fillStyle = "black";
@@ -60,7 +60,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class jo
+        internal class CircleCUState
         {
             public Canvas ctx;
             public (int, int) canvas;
