@@ -193,7 +193,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new jr();
+            var local = new CirculatingBallsState();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -221,7 +221,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                atd(ref local);
+                DrawCirculatingBalls(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -235,7 +235,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new js();
+            var local = new DancingCrossesState();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -256,7 +256,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                atg(ref local);
+                DrawDancingCrosses(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }
@@ -270,7 +270,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new jt();
+            var local = new DepthCircleLoopState();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 
@@ -292,11 +292,11 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
                 frameCounter = GameEngine.Frame;
                 // ready to pick up next frame
                 frame++;
-                // ath is called three times per engine tick, so this animation
+                // DrawDepthCircleLoop is called three times per engine tick, so this animation
                 // moves three steps per shown frame. Only the last step's canvas is flushed.
-                ath(ref local);
-                ath(ref local);
-                ath(ref local);
+                DrawDepthCircleLoop(ref local);
+                DrawDepthCircleLoop(ref local);
+                DrawDepthCircleLoop(ref local);
                 // ready to flush canvas to target
                 local.ctx.flush(raster, false);
             }

@@ -22,7 +22,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// Draws one frame and advances the state, so each call moves the animation by one step.
         /// </summary>
-        private static void atd(ref jr a)
+        private static void DrawCirculatingBalls(ref CirculatingBallsState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -62,7 +62,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        private static void ate(double x1, double y1, double x2, double y2, ref js a)
+        private static void ate(double x1, double y1, double x2, double y2, ref DancingCrossesState a)
         {
             a.ctx.beginPath();
             a.ctx.strokeStyle = "white";
@@ -71,13 +71,13 @@ namespace StepBack.ActionFactories
             a.ctx.stroke();
         }
 
-        private static void atf(double x, double y, ref js a)
+        private static void atf(double x, double y, ref DancingCrossesState a)
         {
             a.ctx.fillStyle = "white";
             a.ctx.fillRect(x, y, 1, 1);
         }
 
-        private static void atg(ref js a)
+        private static void DrawDancingCrosses(ref DancingCrossesState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -96,7 +96,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        private static void ath(ref jt a)
+        private static void DrawDepthCircleLoop(ref DepthCircleLoopState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -145,7 +145,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class jr
+        internal class CirculatingBallsState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -159,7 +159,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class js
+        internal class DancingCrossesState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -168,7 +168,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class jt
+        internal class DepthCircleLoopState
         {
             public Canvas ctx;
             public (int, int) canvas;
