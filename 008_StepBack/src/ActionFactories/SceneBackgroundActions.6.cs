@@ -310,7 +310,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
     {
         get => (pck) =>
         {
-            var local = new ju();
+            var local = new FireSnakeState();
             // definitions
             CharLayer raster;
             // initialization when the background is hot swapped 

@@ -11,7 +11,7 @@ partial class SceneBackgroundActions
     /// Draws one frame and advances state.offset by 0.01, so repeated calls animate the ring, the
     /// veins and the dither pattern.
     /// </summary>
-    static void DrawFrame(ref ju state)
+    static void DrawFrame(ref FireSnakeState state)
     {
         // Clear the main canvas
         state.ctx.fillStyle = "Black";
@@ -110,7 +110,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class ju
+    internal class FireSnakeState
     {
         public Canvas ctx;
         public (int, int) canvas;
