@@ -440,7 +440,7 @@ namespace StepBack.ActionFactories
                     var laserOffset = 0d;
                     var num = 0;
                     var running = true;
-                    var scene = new kg { ctx = ctx, canvas = canvas, waveOffset = waveOffset, waveSpeed = waveSpeed, waveHeight = waveHeight, bubbleCount = bubbleCount, bubbleOffset = bubbleOffset, bubbleSpeed = bubbleSpeed, bubbleSize = bubbleSize, laserOffset = laserOffset, laserSpeed = laserSpeed };
+                    var scene = new SpinningBlocksWavesState { ctx = ctx, canvas = canvas, waveOffset = waveOffset, waveSpeed = waveSpeed, waveHeight = waveHeight, bubbleCount = bubbleCount, bubbleOffset = bubbleOffset, bubbleSpeed = bubbleSpeed, bubbleSize = bubbleSize, laserOffset = laserOffset, laserSpeed = laserSpeed };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpinningBlocksWaves") {
                         if (GameEngine.Frame == lastFrame) {
@@ -449,7 +449,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        aua(ref scene);
+                        DrawSpinningBlocksWaves(ref scene);
                         ctx.flush(bg);
                     }
 
@@ -679,7 +679,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        atz(ref scene);
+                        DrawSpiderYoyo(ref scene);
 
                         // After every 4000 drawn frames, the canvas is painted black and the point
                         // list is replaced with an empty one, so accumulated drawing starts over.

@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories;
 
 partial class SceneBackgroundActions
 {
-	private static void atz(ref ln a)
+	private static void DrawSpiderYoyo(ref ln a)
 	{
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -47,7 +47,7 @@ partial class SceneBackgroundActions
             a.points.shift();
         }
 	}
-    private static void aua(ref kg a)
+    private static void DrawSpinningBlocksWaves(ref SpinningBlocksWavesState a)
     {
         // Clear the canvas
         a.ctx.fillStyle = "Black";
@@ -162,7 +162,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class kg
+    internal class SpinningBlocksWavesState
     {
         public Canvas ctx;
         public (int, int) canvas;
