@@ -132,7 +132,7 @@ namespace StepBack.ActionFactories
                     var radius = 30d;
                     var num = 0;
                     var running = true;
-                    var scene = new kt { ctx = ctx, canvas = canvas, angle = angle, radius = radius };
+                    var scene = new BlackHoleState { ctx = ctx, canvas = canvas, angle = angle, radius = radius };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_BlackHole") {
                         if (GameEngine.Frame == lastFrame) {
@@ -141,7 +141,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        ava(ref scene);
+                        DrawBlackHole(ref scene);
                         ctx.flush(bg);
                     }
                 };

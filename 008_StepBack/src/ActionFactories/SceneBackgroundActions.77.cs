@@ -59,7 +59,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        private static void ava(ref kt a)
+        private static void DrawBlackHole(ref BlackHoleState a)
         {
             // The whole canvas is cleared to black before the points are drawn.
             a.ctx.fillStyle = "black";
@@ -114,7 +114,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class kt
+        internal class BlackHoleState
         {
             public Canvas ctx;
             public (int, int) canvas;
