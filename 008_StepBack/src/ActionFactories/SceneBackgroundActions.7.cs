@@ -670,7 +670,7 @@ namespace StepBack.ActionFactories
 
                     var num = 0;
                     var running = true;
-                    var scene = new ln { ctx = ctx, canvas = canvas, points = points };
+                    var scene = new SpiderYoyoState { ctx = ctx, canvas = canvas, points = points };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_SpiderYoyo") {
                         if (GameEngine.Frame == lastFrame) {

@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories;
 
 partial class SceneBackgroundActions
 {
-	private static void DrawSpiderYoyo(ref ln a)
+	private static void DrawSpiderYoyo(ref SpiderYoyoState a)
 	{
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);

@@ -75,16 +75,16 @@ namespace StepBack.ActionFactories {
             state.y += state.waveSpeedY;
         }
 
-        private static void ClearScreen(ref ln state) {
+        private static void ClearScreen(ref SpiderYoyoState state) {
             state.ctx.fillStyle = "Black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
         }
-        private static void DrawPixel(int x, int y, ref ln state) {
+        private static void DrawPixel(int x, int y, ref SpiderYoyoState state) {
             state.ctx.fillStyle = "White";
             state.ctx.fillRect(x, y, 1, 1);
         }
 
-        private static void DrawRotatingPattern([Optional, DefaultParameterValue(false)] bool draw, ref ln state) {
+        private static void DrawRotatingPattern([Optional, DefaultParameterValue(false)] bool draw, ref SpiderYoyoState state) {
             ClearScreen(ref state);
 
             // 20 degrees per engine frame, so the pattern turns a full circle every 18 frames.
@@ -164,7 +164,7 @@ namespace StepBack.ActionFactories {
 
         // Function to draw a line between two points
 
-        private static void DrawLine(double x1, double y1, double x2, double y2, ref ln state) {
+        private static void DrawLine(double x1, double y1, double x2, double y2, ref SpiderYoyoState state) {
             state.ctx.beginPath();
             state.ctx.moveTo(x1, y1);
             state.ctx.lineTo(x2, y2);
@@ -174,7 +174,7 @@ namespace StepBack.ActionFactories {
         }
 
         // Create a new point and add it to the points array
-        private static void AddRandomPoint(ref ln state) {
+        private static void AddRandomPoint(ref SpiderYoyoState state) {
             // Caps the point count at the canvas width in pixels.
             if (state.points.length < state.canvas.Item1) {
                 double x = JS.floor(JS.random() * state.canvas.Item1);
@@ -225,7 +225,7 @@ namespace StepBack.ActionFactories {
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ln
+        internal class SpiderYoyoState
         {
             public Canvas ctx;
             public JsArray<dynamic> points;
