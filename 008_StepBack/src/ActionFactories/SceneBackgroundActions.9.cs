@@ -207,7 +207,7 @@ namespace StepBack.ActionFactories
 				int frameCount = 0;
 				var running = true;
 
-				var scene = new mm { ctx = ctx, canvas = canvas, x = x, angle = angle, y1 = y1, y2 = y2 };
+				var scene = new ElectricWaveShimmerState { ctx = ctx, canvas = canvas, x = x, angle = angle, y1 = y1, y2 = y2 };
 				var lastframe = GameEngine.Frame;
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_ElectricWaveShimmer")
@@ -216,7 +216,7 @@ namespace StepBack.ActionFactories
 					lastframe = GameEngine.Frame;
 
 					frameCount++;
-					axo(ref scene);
+					DrawElectricWaveShimmer(ref scene);
 
 					ctx.flush(r);
 				}
@@ -236,7 +236,7 @@ namespace StepBack.ActionFactories
 				int frameCount = 0;
 				bool running = true;
 
-				var scene = new mn { ctx = ctx, canvas = canvas, angle = angle };
+				var scene = new ElectronBeamState { ctx = ctx, canvas = canvas, angle = angle };
 				var lastframe = GameEngine.Frame;
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_ElectronBeam")
@@ -246,7 +246,7 @@ namespace StepBack.ActionFactories
 
 					frameCount++;
 
-					axp(ref scene);
+					DrawElectronBeam(ref scene);
 
 					ctx.flush(r);
 				}
@@ -266,7 +266,7 @@ namespace StepBack.ActionFactories
 				int frameCount = 0;
 				bool running = true;
 
-				var scene = new mo { ctx = ctx, canvas = canvas, t = t };
+				var scene = new EtherealSpiralsState { ctx = ctx, canvas = canvas, t = t };
 				var lastframe = GameEngine.Frame;
 
 				while (ActionFactory.CurrentBackground == "BG_JsPort_EtherealSpirals")
@@ -276,8 +276,8 @@ namespace StepBack.ActionFactories
 
 					frameCount++;
 					// Two steps per engine frame double the animation rate.
-					axq(ref scene);
-					axq(ref scene);
+					DrawEtherealSpirals(ref scene);
+					DrawEtherealSpirals(ref scene);
 
 					ctx.flush(r);
 				}

@@ -7,7 +7,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    private static void axo(ref mm a) { // Magnetic field lines that are attracted to a point (and self anchored to the center of the screen)
+    private static void DrawElectricWaveShimmer(ref ElectricWaveShimmerState a) { // Magnetic field lines that are attracted to a point (and self anchored to the center of the screen)
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
         for (var x = 0; x < a.canvas.Item1; x++)
@@ -62,13 +62,13 @@ internal partial class SceneBackgroundActions
     /// Ordered 4x4 dither: the pixel is lit when alpha (0 to 1) scaled to 16 levels is above the
     /// matrix cell for (x, y).
     /// </summary>
-    private static bool axn(int x, int y, double alpha, ref mm a)
+    private static bool axn(int x, int y, double alpha, ref ElectricWaveShimmerState a)
     {
         var bayer = new int[,] { { 0, 8, 2, 10 }, { 12, 4, 14, 6 }, { 3, 11, 1, 9 }, { 15, 7, 13, 5 } };
         return (int)(alpha * 16) > bayer[y % 4, x % 4];
     }
 
-    private static void axp(ref mn a) { // Radahn's whirlpool
+    private static void DrawElectronBeam(ref ElectronBeamState a) { // Radahn's whirlpool
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
         a.ctx.fillStyle = "white";
@@ -110,7 +110,7 @@ internal partial class SceneBackgroundActions
         a.angle = a.angle + 0.01;
     }
 
-    private static void axq(ref mo a) { // rippling wave field
+    private static void DrawEtherealSpirals(ref EtherealSpiralsState a) { // rippling wave field
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
         for (var x = 0; x < a.canvas.Item1; x++)
@@ -161,7 +161,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class mm
+    internal class ElectricWaveShimmerState
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -174,7 +174,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class mn
+    internal class ElectronBeamState
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -184,7 +184,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class mo
+    internal class EtherealSpiralsState
     {
         public Canvas ctx;
         public (int, int) canvas;
