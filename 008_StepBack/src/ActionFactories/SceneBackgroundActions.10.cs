@@ -17,7 +17,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FallingBlocks => (pck) =>
         {
-            ms instance;
+            FallingBlocksState instance;
 
             // Each run adds a new layer to the raster. It is made transparent so the scene beneath
             // still shows where nothing is drawn.
@@ -73,7 +73,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FallingSnowBalls => (pck) =>
         {
-            mt instance;
+            FallingSnowBallsState instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -118,7 +118,7 @@ namespace StepBack.ActionFactories
         {
             // Initialised with default because the update routine receives the struct by ref and
             // fields not set here must already have a value.
-            mu instance = default;
+            FastFillWhiteState instance = default;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -164,7 +164,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FastSpinningAtom => (pck) =>
         {
-            mv instance;
+            FastSpinningAtomState instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();
@@ -190,7 +190,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FerrisWheel => (pck) =>
         {
-            mw instance = default;
+            FerrisWheelState instance = default;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();

@@ -9,7 +9,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        private static void FallingGridScene(ref ms a)
+        private static void FallingGridScene(ref FallingBlocksState a)
         {
             a.ctx.fillStyle = "Black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -29,13 +29,13 @@ namespace StepBack.ActionFactories
             }
         }
 
-        private static double RandomX(ref mt a)
+        private static double RandomX(ref FallingSnowBallsState a)
         {
             // The result ranges from 1 to width minus 2, so a 1.5-radius drop is never centred on
             // the outer columns.
             return Math.Floor(JS.random() * (a.canvas.Item1 - 2)) + 1;
         }
-        private static void RainScene(ref mt a)
+        private static void RainScene(ref FallingSnowBallsState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -55,7 +55,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        private static void RANDOM_10PX_VerticalStripesScene(ref mu a)
+        private static void RANDOM_10PX_VerticalStripesScene(ref FastFillWhiteState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -91,7 +91,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        private static void SnakeScene(ref mv a)
+        private static void SnakeScene(ref FastSpinningAtomState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -132,7 +132,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        private static void Siner(ref mw a)
+        private static void Siner(ref FerrisWheelState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -170,7 +170,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal struct ms
+        internal struct FallingBlocksState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -182,7 +182,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal struct mt
+        internal struct FallingSnowBallsState
         {
             public (int, int) canvas;
             public Canvas ctx;
@@ -194,7 +194,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal struct mu
+        internal struct FastFillWhiteState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -205,7 +205,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal struct mv
+        internal struct FastSpinningAtomState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -218,7 +218,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal struct mw
+        internal struct FerrisWheelState
         {
             public Canvas ctx;
             public (int, int) canvas;
