@@ -218,7 +218,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FewSpazzingStars => (pck) =>
         {
-            mx instance;
+            FewSpazzingStarsState instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();

@@ -5,7 +5,7 @@ namespace StepBack.ActionFactories;
 partial class SceneBackgroundActions
 {
 
-    static void DrawWaves(ref mx scene)
+    static void DrawWaves(ref FewSpazzingStarsState scene)
     {
         scene.ctx.fillStyle = "black";
         scene.ctx.fillRect(0, 0, scene.canvas.Item1, scene.canvas.Item2);
@@ -48,7 +48,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal struct mx
+    internal struct FewSpazzingStarsState
     {
         public Canvas ctx;
         public (int, int) canvas;
