@@ -258,7 +258,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_Firelines => (pck) =>
         {
-            my instance;
+            FirelinesState instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();

@@ -15,7 +15,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    private static object CreateBall(ref my scene)
+    private static object CreateBall(ref FirelinesState scene)
     {
         dynamic ball = JS.Object();
         ball.x = JS.random() * scene.canvas.Item1;
@@ -31,7 +31,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal struct my
+    internal struct FirelinesState
     {
         public (int, int) canvas;
         public Canvas ctx;

@@ -7,7 +7,7 @@ namespace StepBack.ActionFactories
     internal partial class SceneBackgroundActions
     {
         
-        private static void DrawParticleBackground(ref my scene)
+        private static void DrawParticleBackground(ref FirelinesState scene)
         {
             // Clearing first erases the previous frame before anything is drawn.
             scene.ctx.fillStyle = "black";
