@@ -312,7 +312,7 @@ namespace StepBack.ActionFactories
 
         public Action<ScenePackage> BG_JsPort_FIELD_FlashGrid => (pck) =>
         {
-            na instance;
+            FlashGridState instance;
 
             CharLayer DrawLayer = pck.Raster.AddNewLayer<CharLayer>();
             DrawLayer.SetTransparent();

@@ -4,13 +4,13 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    private static void plotPoint(double x, double y, ref na a)
+    private static void plotPoint(double x, double y, ref FlashGridState a)
     {
         a.ctx.fillStyle = "white";
         a.ctx.fillRect(x * 1, y * 1, 1, 1);
     }
 
-    private static void drawFrame(ref na a)
+    private static void drawFrame(ref FlashGridState a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -40,7 +40,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal struct na
+    internal struct FlashGridState
     {
         public Canvas ctx;
         public (int, int) canvas;
