@@ -13,7 +13,7 @@ namespace StepBack.ActionFactories
         /// Draws one frame and advances every shape one step; each shape object is changed in
         /// place, so the next call sees the moved positions.
         /// </summary>
-        private static void ayj(ref nd state)
+        private static void DrawFlickeringDonuts(ref FlickeringDonutsState state)
 		{
 			state.ctx.fillStyle = state.backgroundColor;
 			state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
@@ -45,7 +45,7 @@ namespace StepBack.ActionFactories
 		/// <summary>
 		/// State that the helpers of this piece share by ref.
 		/// </summary>
-		internal class nd
+		internal class FlickeringDonutsState
 		{
 			public Canvas ctx;
 			public dynamic backgroundColor;

@@ -45,7 +45,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
-                    var flickeringDonuts = new nd { canvas = canvas, ctx = ctx, backgroundColor = backgroundColor, lineColor = lineColor, shapes = shapes };
+                    var flickeringDonuts = new FlickeringDonutsState { canvas = canvas, ctx = ctx, backgroundColor = backgroundColor, lineColor = lineColor, shapes = shapes };
                     var f = GameEngine.Frame;
                     // The loop runs until another background is selected; each property's loop
                     // compares against its own name, so renaming the property without changing
@@ -65,7 +65,7 @@ internal partial class SceneBackgroundActions
 
                         // The shape list and colours sit in the state, so the draw method can move
                         // shapes and keep that state across frames.
-                        ayj(ref flickeringDonuts);
+                        DrawFlickeringDonuts(ref flickeringDonuts);
                         // The canvas is flushed into the layer created above only after the full
                         // frame is drawn.
                         ctx.flush(l,false);
