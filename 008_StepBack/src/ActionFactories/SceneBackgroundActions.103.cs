@@ -14,7 +14,7 @@ internal partial class SceneBackgroundActions
         rotatedPoint.z = point.z;
         return rotatedPoint;
     }
-    private static void DrawRotatingPoints(ref ne state)
+    private static void DrawRotatingPoints(ref FlowerUniverseState state)
     {
         state.ctx.fillStyle = "black";
         state.ctx.fillRect((double)0, (double)0, state.canvas.width, state.canvas.height);
@@ -35,17 +35,17 @@ internal partial class SceneBackgroundActions
             }
         }
     }
-    private static void PlotSwirlPixel(int x, int y, ref nf state)
+    private static void PlotSwirlPixel(int x, int y, ref FlyingNetState state)
     {
         state.ctx.fillStyle = "White";
         state.ctx.fillRect((double)x, (double)y, (double)1, (double)1);
     }
-    private static void ClearSwirl(ref nf state)
+    private static void ClearSwirl(ref FlyingNetState state)
     {
         state.ctx.fillStyle = "Black";
         state.ctx.fillRect((double)0, (double)0, state.canvas.width, state.canvas.height);
     }
-    private static void DrawSwirl(ref nf state)
+    private static void DrawSwirl(ref FlyingNetState state)
     {
         ClearSwirl(ref state);
         {
@@ -79,7 +79,7 @@ internal partial class SceneBackgroundActions
         state.frameCount++;
         state.angle = state.angle + .01;
     }
-    private static void PlotWarpPixel(double x, double y, ref ng state)
+    private static void PlotWarpPixel(double x, double y, ref GiantEyeLinesState state)
     {
         // Warped coordinates often fall outside the canvas; this bounds check keeps only pixels
         // that land on it.
@@ -89,7 +89,7 @@ internal partial class SceneBackgroundActions
             state.ctx.fillRect((int)x, (int)y, (double)1, (double)1);
         }
     }
-    private static void DrawWarp(ref ng state)
+    private static void DrawWarp(ref GiantEyeLinesState state)
     {
         state.ctx.fillStyle = "black";
         state.ctx.fillRect((double)0, (double)0, state.canvas.width, state.canvas.height);
@@ -118,13 +118,13 @@ internal partial class SceneBackgroundActions
         }
         state.angle = state.angle + .01;
     }
-    private static void ClearSmallScreen(ref nh state)
+    private static void ClearSmallScreen(ref GlitchQuarterState state)
     {
         state.ctx.fillStyle = "black";
         // The small screen is cleared as a fixed 119 by 58 area, whatever the canvas size.
         state.ctx.fillRect((double)0, (double)0, (double)119, (double)58);
     }
-    private static void PlotSmallScreenPixel(int x, int y, ref nh state)
+    private static void PlotSmallScreenPixel(int x, int y, ref GlitchQuarterState state)
     {
         state.ctx.fillStyle = "white";
         state.ctx.fillRect((double)x, (double)y, (double)1, (double)1);
@@ -136,7 +136,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class ne
+    internal class FlowerUniverseState
     {
         public StepBack.Helpers.Canvas ctx;
         public (int width, int height) canvas;
@@ -148,7 +148,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class nf
+    internal class FlyingNetState
     {
         public StepBack.Helpers.Canvas ctx;
         public (int width, int height) canvas;
@@ -159,7 +159,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class ng
+    internal class GiantEyeLinesState
     {
         public (int width, int height) canvas;
         public StepBack.Helpers.Canvas ctx;
@@ -170,7 +170,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class nh
+    internal class GlitchQuarterState
     {
         public StepBack.Helpers.Canvas ctx;
     }

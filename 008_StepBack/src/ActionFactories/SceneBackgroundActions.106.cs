@@ -2,7 +2,7 @@ using System;
 
 namespace StepBack.ActionFactories {
 	internal partial class SceneBackgroundActions {
-		private static void RunFrameSteps(ref SceneBackgroundActions.nh a) {
+		private static void RunFrameSteps(ref SceneBackgroundActions.GlitchQuarterState a) {
 			ClearSmallScreen(ref a);
 			ayu(ref a);
 			ayv(ref a);
@@ -12,7 +12,7 @@ namespace StepBack.ActionFactories {
 		/// Last frame step: the background's own frame loop runs RunFrameSteps again for the next
 		/// frame, so nothing is left to schedule here.
 		/// </summary>
-		private static void ayv(ref SceneBackgroundActions.nh a) {
+		private static void ayv(ref SceneBackgroundActions.GlitchQuarterState a) {
 		}
 		internal static object CreateParticle(double x, double y) {
 			dynamic a = StepBack.Helpers.JS.Object();

@@ -109,7 +109,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
-                    var flowerUniverse = new ne { canvas = canvas, ctx = ctx, points = points, angleU = angleU, angleV = angleV };
+                    var flowerUniverse = new FlowerUniverseState { canvas = canvas, ctx = ctx, points = points, angleU = angleU, angleV = angleV };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_FlowerUniverse") {
 						if (GameEngine.Frame == f) {
@@ -144,7 +144,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
-                    var flyingNet = new nf { canvas = canvas, ctx = ctx, frameCount = frameCount, angle = angle };
+                    var flyingNet = new FlyingNetState { canvas = canvas, ctx = ctx, frameCount = frameCount, angle = angle };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_FlyingNet") {
                         if (GameEngine.Frame == f) {
@@ -179,7 +179,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
-                    var giantEye = new ng { canvas = canvas, ctx = ctx, angle = angle, radius = radius };
+                    var giantEye = new GiantEyeLinesState { canvas = canvas, ctx = ctx, angle = angle, radius = radius };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GiantEyeLines") {
                         if (GameEngine.Frame == f) {
@@ -212,7 +212,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
-                    var glitchQuarter = new nh { ctx = ctx };
+                    var glitchQuarter = new GlitchQuarterState { ctx = ctx };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GlitchQuarter") {
                         if (GameEngine.Frame == f) {
