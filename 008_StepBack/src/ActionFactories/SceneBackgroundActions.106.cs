@@ -23,7 +23,7 @@ namespace StepBack.ActionFactories {
 			return a;
 		}
 	
-		private static bool IsDitherPixelOn(int x, int y, double intensity, ref SceneBackgroundActions.ni a) {
+		private static bool IsDitherPixelOn(int x, int y, double intensity, ref SceneBackgroundActions.GlitchTrianglesState a) {
 			int a1 = (int)(intensity * 255);
 			// Each pattern entry is scaled by 17. For example, entry 7 gives 119, so an intensity
 			// of 0.5 (127) lights the pixel.
@@ -35,7 +35,7 @@ namespace StepBack.ActionFactories {
 		/// <summary>
 		/// State that the helpers of this piece share by ref.
 		/// </summary>
-		internal class ni
+		internal class GlitchTrianglesState
 		{
 			public dynamic ditherMatrix;
 			public StepBack.Helpers.Canvas ctx;

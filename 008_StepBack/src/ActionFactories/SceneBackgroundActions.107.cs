@@ -11,7 +11,7 @@ namespace StepBack.ActionFactories
         /// element is drawn before it moves, so each frame shows the position from the previous
         /// step.
         /// </summary>
-        static void DrawWavyBackground(ref SceneBackgroundActions.ni state)
+        static void DrawWavyBackground(ref SceneBackgroundActions.GlitchTrianglesState state)
 		{
 			state.ctx.fillStyle = "black";
 			state.ctx.fillRect(0.0, 0.0, (double)state.canvas.Item1, (double)state.canvas.Item2);

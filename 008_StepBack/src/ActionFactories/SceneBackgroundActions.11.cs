@@ -259,7 +259,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
-                    var glitchTriangles = new ni { canvas = canvas, ctx = ctx, wavyElements = wavyElements, ditherMatrix = ditherMatrix };
+                    var glitchTriangles = new GlitchTrianglesState { canvas = canvas, ctx = ctx, wavyElements = wavyElements, ditherMatrix = ditherMatrix };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GlitchTriangles") {
                         if (GameEngine.Frame == f) {
