@@ -12,7 +12,7 @@ namespace StepBack.ActionFactories
         /// forward once. The first loop reads only indices 0 to 49, so points needs at least 50
         /// entries.
         /// </summary>
-        static void aza(ref nj scene)
+        static void DrawGlitteringBalls(ref GlitteringBallsState scene)
         {
             scene.ctx.fillStyle = "black";
             scene.ctx.fillRect(0, 0, scene.canvas.Item1, scene.canvas.Item2);
@@ -78,7 +78,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class nj
+        internal class GlitteringBallsState
         {
             public Canvas ctx;
             public (int, int) canvas;

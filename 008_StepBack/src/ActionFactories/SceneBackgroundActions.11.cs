@@ -306,7 +306,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
-                    var glitteringBalls = new nj { canvas = canvas, ctx = ctx, points = points };
+                    var glitteringBalls = new GlitteringBallsState { canvas = canvas, ctx = ctx, points = points };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GlitteringBalls") {
                         if (GameEngine.Frame == f) {
@@ -316,7 +316,7 @@ internal partial class SceneBackgroundActions
                         f=GameEngine.Frame;
                         c++;
                         
-                        aza(ref glitteringBalls);
+                        DrawGlitteringBalls(ref glitteringBalls);
                         ctx.flush(l,false);
                     }
 		};
