@@ -5,7 +5,7 @@ namespace StepBack.ActionFactories
 {
 internal partial class SceneBackgroundActions
 {
-	private static void DrawDotGrid(ref SceneBackgroundActions.nk state)
+	private static void DrawDotGrid(ref SceneBackgroundActions.GlitterSplitState state)
 	{
 		state.ctx.fillStyle = "black";
 		state.ctx.fillRect(0.0, 0.0, state.canvas.Item1, state.canvas.Item2);
@@ -25,7 +25,7 @@ internal partial class SceneBackgroundActions
 		}
 	}
 
-	private static void DrawLine(double x1, double y1, double x2, double y2, ref SceneBackgroundActions.nl state)
+	private static void DrawLine(double x1, double y1, double x2, double y2, ref SceneBackgroundActions.GrandFlippingLinesState state)
 	{
 		state.ctx.beginPath();
 		state.ctx.strokeStyle = "white";
@@ -35,7 +35,7 @@ internal partial class SceneBackgroundActions
 		state.ctx.stroke();
 	}
 
-	private static void DrawWaveBars(ref SceneBackgroundActions.nl state)
+	private static void DrawWaveBars(ref SceneBackgroundActions.GrandFlippingLinesState state)
 	{
 		state.ctx.fillStyle = "black";
 		state.ctx.fillRect(0.0, 0.0, state.canvas.Item1, state.canvas.Item2);
@@ -48,7 +48,7 @@ internal partial class SceneBackgroundActions
 		}
 	}
 
-	private static void DrawRippleLines(ref SceneBackgroundActions.nm state)
+	private static void DrawRippleLines(ref SceneBackgroundActions.GrandSineFieldState state)
 	{
 		state.ctx.fillStyle = "black";
 		state.ctx.fillRect(0.0, 0.0, state.canvas.Item1, state.canvas.Item2);
@@ -77,7 +77,7 @@ internal partial class SceneBackgroundActions
 	/// <summary>
 	/// State that the helpers of this piece share by ref.
 	/// </summary>
-	internal class nk
+	internal class GlitterSplitState
 	{
 		public Canvas ctx;
 		public (int, int) canvas;
@@ -88,7 +88,7 @@ internal partial class SceneBackgroundActions
 	/// <summary>
 	/// State that the helpers of this piece share by ref.
 	/// </summary>
-	internal class nl
+	internal class GrandFlippingLinesState
 	{
 		public Canvas ctx;
 		public (int, int) canvas;
@@ -99,7 +99,7 @@ internal partial class SceneBackgroundActions
 	/// <summary>
 	/// State that the helpers of this piece share by ref.
 	/// </summary>
-	internal class nm
+	internal class GrandSineFieldState
 	{
 		public Canvas ctx;
 		public (int, int) canvas;

@@ -336,7 +336,7 @@ internal partial class SceneBackgroundActions
 
                     var c = 0;
                     var _ = true;
-                    var glitterSplit = new nk { canvas = canvas, ctx = ctx };
+                    var glitterSplit = new GlitterSplitState { canvas = canvas, ctx = ctx };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GlitterSplit") {
                         if (GameEngine.Frame == f) {
@@ -371,7 +371,7 @@ internal partial class SceneBackgroundActions
                     var c = 0;
                     double  speed = 0.01;
                     var _ = true;
-                    var flippingLines = new nl { canvas = canvas, ctx = ctx, angle = angle, offset = offset };
+                    var flippingLines = new GrandFlippingLinesState { canvas = canvas, ctx = ctx, angle = angle, offset = offset };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GrandFlippingLines") {
                         if (GameEngine.Frame == f) {
@@ -409,7 +409,7 @@ internal partial class SceneBackgroundActions
                     var c = 0;
                     
                     var _ = true;
-                    var sineField = new nm { canvas = canvas, ctx = ctx, angle = angle, speed = speed };
+                    var sineField = new GrandSineFieldState { canvas = canvas, ctx = ctx, angle = angle, speed = speed };
                     var f = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_GrandSineField") {
                         if (GameEngine.Frame == f) {
