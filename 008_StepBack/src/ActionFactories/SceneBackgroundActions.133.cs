@@ -24,13 +24,13 @@ namespace StepBack.ActionFactories
                 }
             }
         }
-        static void DrawLine(double x1, double y1, double x2, double y2, ref qc state) { state.ctx.beginPath(); state.ctx.moveTo(x1, y1); state.ctx.lineTo(x2, y2); state.ctx.strokeStyle = "white"; state.ctx.lineWidth = 2.0d; state.ctx.stroke(); }
+        static void DrawLine(double x1, double y1, double x2, double y2, ref SpazzingCloudsState state) { state.ctx.beginPath(); state.ctx.moveTo(x1, y1); state.ctx.lineTo(x2, y2); state.ctx.strokeStyle = "white"; state.ctx.lineWidth = 2.0d; state.ctx.stroke(); }
         /// <summary>
         /// All 121 segments start at (x, y), and their ends fan out from step -10 to 110. Time is
         /// in seconds and speed offsets the phase.
         /// </summary>
-        static void DrawWavyLine(double x, double y, double speed, ref qc state) { double amplitude = 5.0d; var frequency = 0.1d; double offset; for (double step = -10.0d; step <= 110.0d; step++) { offset = JS.sin(frequency * step + JS.now() / 1000.0d + speed); DrawLine(x, y, x + step, y + offset * amplitude, ref state); } }
-        static void DrawWavyLines(ref qc state) { state.ctx.fillStyle = "black"; state.ctx.fillRect(0.0d, 0.0d, state.canvas.Item1, state.canvas.Item2); for (int i = 0; i < state.wavyLines.length; i++) { dynamic line = state.wavyLines[i]; double x = line.x; double y = line.y; double speed = line.speed; DrawWavyLine(x, y, speed, ref state); } }
+        static void DrawWavyLine(double x, double y, double speed, ref SpazzingCloudsState state) { double amplitude = 5.0d; var frequency = 0.1d; double offset; for (double step = -10.0d; step <= 110.0d; step++) { offset = JS.sin(frequency * step + JS.now() / 1000.0d + speed); DrawLine(x, y, x + step, y + offset * amplitude, ref state); } }
+        static void DrawWavyLines(ref SpazzingCloudsState state) { state.ctx.fillStyle = "black"; state.ctx.fillRect(0.0d, 0.0d, state.canvas.Item1, state.canvas.Item2); for (int i = 0; i < state.wavyLines.length; i++) { dynamic line = state.wavyLines[i]; double x = line.x; double y = line.y; double speed = line.speed; DrawWavyLine(x, y, speed, ref state); } }
         static void DrawWave(double amplitude, double frequency, double phase, ref qd state) { for (int x = 0; x < state.canvas.Item1; x++) { double y = state.canvas.Item2 / 2 + JS.sin((x * frequency + phase) / 10.0d) * amplitude; state.ctx.fillStyle = "white"; state.ctx.fillRect(x, JS.floor(y), 1.0d, 1.0d); } }
         /// <summary>
         /// Each column is drawn with probability one half, so the wave flickers from frame to
@@ -72,7 +72,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class qc
+        internal class SpazzingCloudsState
         {
             public Canvas ctx;
             public (int, int) canvas;

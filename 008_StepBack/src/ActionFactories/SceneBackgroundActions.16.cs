@@ -101,7 +101,7 @@ partial class SceneBackgroundActions
         var frame = 0;
 
         var animFrame1 = true;
-        var scene = new qc { ctx = ctx, canvas = canvas, wavyLines = wavyLines };
+        var scene = new SpazzingCloudsState { ctx = ctx, canvas = canvas, wavyLines = wavyLines };
         long lastTickCount = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpazzingClouds")
         {
