@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        private static void noiseSquares(ref qp c)
+        private static void noiseSquares(ref StaticScanlinesDarkerState c)
         {
             // The canvas is cleared first so the previous frame's dots vanish.
             c.ctx.fillStyle = "Black";
@@ -30,7 +30,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class qp
+        internal class StaticScanlinesDarkerState
         {
             public Canvas ctx;
             public (int, int) canvas;

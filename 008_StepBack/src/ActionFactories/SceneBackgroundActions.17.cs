@@ -234,7 +234,7 @@ namespace StepBack.ActionFactories
 					N_pixels.push(N_pixel);
 				}
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-				var scene = new qp { canvas = N_canvas, ctx = N_ctx, pixels = N_pixels };
+				var scene = new StaticScanlinesDarkerState { canvas = N_canvas, ctx = N_ctx, pixels = N_pixels };
 				while (CurrentBackground == "BG_JsPort_StaticScanlinesDarker")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
