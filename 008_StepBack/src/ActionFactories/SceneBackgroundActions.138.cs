@@ -8,7 +8,7 @@ internal partial class SceneBackgroundActions
     /// Draws one frame and advances it: clears to black, plots each wave point with a wobble, moves
     /// it, then increments the frame count.
     /// </summary>
-    private static void DrawWaveBackground(ref qq state)
+    private static void DrawWaveBackground(ref StaticWallJelloState state)
     {
         (state.ctx as Canvas).fillStyle = "black";
         (state.ctx as Canvas).fillRect(0.0, 0.0, state.canvas.Item1, state.canvas.Item2);
@@ -47,7 +47,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class qq
+    internal class StaticWallJelloState
     {
         public Canvas ctx;
         public (int, int) canvas;

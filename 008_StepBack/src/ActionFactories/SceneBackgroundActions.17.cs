@@ -287,7 +287,7 @@ namespace StepBack.ActionFactories
 					}
 				}
 				long N_frame_2_1 = StepBack.Game.GameEngine.Frame;
-				var scene = new qq { canvas = N_canvas, ctx = N_ctx, frame = N_frame, wave = N_wave };
+				var scene = new StaticWallJelloState { canvas = N_canvas, ctx = N_ctx, frame = N_frame, wave = N_wave };
 				while (CurrentBackground == "BG_JsPort_StaticWallJello")
 				{
 					if (StepBack.Game.GameEngine.Frame == N_frame_2_1)
