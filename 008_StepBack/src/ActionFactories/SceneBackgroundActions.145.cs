@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories
         /// Mutates scene in place through ref; frameCount advances once per call, so each call is
         /// one frame of the sway animation.
         /// </summary>
-        static void DrawParticleBackground(ref qy scene)
+        static void DrawParticleBackground(ref SweepingLasersState scene)
         {
             scene.ctx.fillStyle = "black";
             scene.ctx.fillRect(0d, 0d, scene.canvas.Item1, scene.canvas.Item2);
@@ -41,7 +41,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class qy
+        internal class SweepingLasersState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;

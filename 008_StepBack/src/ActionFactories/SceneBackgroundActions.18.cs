@@ -93,7 +93,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
-                var lasers = new qy { ctx = ctx, canvas = canvas, particleArray = particleArray, frameCount = frameCount };
+                var lasers = new SweepingLasersState { ctx = ctx, canvas = canvas, particleArray = particleArray, frameCount = frameCount };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_SweepingLasers")
                 {
