@@ -10,7 +10,7 @@ namespace StepBack.ActionFactories
         /// Each frame repaints every pixel of the canvas and moves the angle by speed, so the
         /// ripple advances one step per call.
         /// </summary>
-        private static void BuildMatrix(ref qz a) {
+        private static void BuildMatrix(ref SwingingNetState a) {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
 
@@ -50,7 +50,7 @@ namespace StepBack.ActionFactories
 
             a.angle += a.speed;
         }
-        private static void BuildWave(ref rb a) {
+        private static void BuildWave(ref ThickSeaweedState a) {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
 
@@ -87,7 +87,7 @@ namespace StepBack.ActionFactories
         /// Intensity is used as the chance that the line is stroked. A value of 1 or more always
         /// draws it.
         /// </summary>
-        private static void Line(double x1, double y1, double x2, double y2, [Optional, DefaultParameterValue(1.0)] double intensity, ref rc a) {
+        private static void Line(double x1, double y1, double x2, double y2, [Optional, DefaultParameterValue(1.0)] double intensity, ref ThickSmokeUpState a) {
             a.ctx.beginPath();
             a.ctx.moveTo(x1, y1);
             a.ctx.lineTo(x2, y2);
@@ -99,7 +99,7 @@ namespace StepBack.ActionFactories
                 a.ctx.stroke();
             }
         }
-        private static void BuildMatrixRain(ref rc a) {
+        private static void BuildMatrixRain(ref ThickSmokeUpState a) {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
 
@@ -159,7 +159,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class qz
+        internal class SwingingNetState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -172,7 +172,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class rb
+        internal class ThickSeaweedState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -186,7 +186,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class rc
+        internal class ThickSmokeUpState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;

@@ -137,7 +137,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
-                var swingingNet = new qz { ctx = ctx, canvas = canvas, angle = angle, speed = speed, waveSpeed = waveSpeed, pixels = pixels };
+                var swingingNet = new SwingingNetState { ctx = ctx, canvas = canvas, angle = angle, speed = speed, waveSpeed = waveSpeed, pixels = pixels };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SwingingNet")
                 {
@@ -172,7 +172,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
-                var wave = new rb { ctx = ctx, canvas = canvas, x = x, y = y, speedX = speedX, speedY = speedY, amplitude = amplitude };
+                var wave = new ThickSeaweedState { ctx = ctx, canvas = canvas, x = x, y = y, speedX = speedX, speedY = speedY, amplitude = amplitude };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_ThickSeaweed")
                 {
@@ -206,7 +206,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
-                var smoke = new rc { ctx = ctx, canvas = canvas, angle = angle, speed = speed };
+                var smoke = new ThickSmokeUpState { ctx = ctx, canvas = canvas, angle = angle, speed = speed };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_ThickSmokeUp")
                 {
