@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories
 {
     partial class SceneBackgroundActions
     {
-        static void DrawSpiralBackground(ref re a)
+        static void DrawSpiralBackground(ref TriWingLasersState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -41,13 +41,13 @@ namespace StepBack.ActionFactories
             a.frames++;
         }
 
-        static void DrawPoint(int x, int y, ref rf a)
+        static void DrawPoint(int x, int y, ref UndecisivePointsState a)
         {
             a.ctx.fillStyle = "white";
             a.ctx.fillRect(x, y, 1, 1);
         }
 
-        static void DrawPoints(JsArray<object> points, ref rf a)
+        static void DrawPoints(JsArray<object> points, ref UndecisivePointsState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -60,7 +60,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void MovePoint(dynamic point, ref rf a)
+        static void MovePoint(dynamic point, ref UndecisivePointsState a)
         {
             // The sine is bounded by ±1, so a point moves at most one pixel per call.
             point.x += JS.sin(JS.now() / 1000d + point.offset) * 1;
@@ -69,7 +69,7 @@ namespace StepBack.ActionFactories
             if (point.x < 0 || point.x > a.canvas.Item1 - 1) point.offset = -point.offset;
         }
 
-        static void MoveAndDrawPoints(JsArray<object> points, ref rf a)
+        static void MoveAndDrawPoints(JsArray<object> points, ref UndecisivePointsState a)
         {
             // Every point is moved before any is drawn.
             for (var i = 0; i < points.length; i++)
@@ -80,7 +80,7 @@ namespace StepBack.ActionFactories
             DrawPoints(points, ref a);
         }
 
-        static void DrawPointsBackground(ref rf a)
+        static void DrawPointsBackground(ref UndecisivePointsState a)
         {
             MoveAndDrawPoints(a.points, ref a);
         }
@@ -104,7 +104,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class re
+        internal class TriWingLasersState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -114,7 +114,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class rf
+        internal class UndecisivePointsState
         {
             public Canvas ctx;
             public (int, int) canvas;

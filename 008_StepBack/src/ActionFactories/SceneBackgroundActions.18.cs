@@ -290,7 +290,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frameCounter = 0;
                 bool rotateClockwise = true;
-                var lasers = new re { ctx = ctx, canvas = canvas, frames = frames };
+                var lasers = new TriWingLasersState { ctx = ctx, canvas = canvas, frames = frames };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_TriWingLasers")
                 {
@@ -333,7 +333,7 @@ namespace StepBack.ActionFactories
                 #region rendering
                 int frames = 0;
                 bool rotateClockwise = true;
-                var undecisive = new rf { ctx = ctx, canvas = canvas, points = points };
+                var undecisive = new UndecisivePointsState { ctx = ctx, canvas = canvas, points = points };
                 long frame = GameEngine.Frame;
                 while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_UndecisivePoints")
                 {
