@@ -10,7 +10,7 @@ namespace StepBack.ActionFactories
         /// disc, nudging its stored position toward the screen middle. The offset from sin/cos is
         /// only drawn, never stored.
         /// </summary>
-        static void bgc(ref sf scene)
+        static void DrawBallsFromSideToCenter(ref BallsFromSideToCenterState scene)
         {
             // *** 初始化变量
             var dx = 0d;
@@ -85,7 +85,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class sf
+        internal class BallsFromSideToCenterState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;

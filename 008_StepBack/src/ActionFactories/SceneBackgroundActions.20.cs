@@ -53,7 +53,7 @@ partial class SceneBackgroundActions {
 
         // Drawing happens only when the engine frame number changes, so one redraw per frame at
         // most, however often the loop wakes.
-        var scene = new sf { ctx = ctx, canvas = canvas, wave = wave };
+        var scene = new BallsFromSideToCenterState { ctx = ctx, canvas = canvas, wave = wave };
         long currentFrame = GameEngine.Frame;
 
         while (ActionFactory.CurrentBackground == "BG_JsPort_ONCE_BallsFromSideToCenter")
@@ -65,7 +65,7 @@ partial class SceneBackgroundActions {
 
                 n++;
 
-                bgc(ref scene);
+                DrawBallsFromSideToCenter(ref scene);
 
 
                 // forceClear is false, so cells the canvas leaves alone keep their earlier
