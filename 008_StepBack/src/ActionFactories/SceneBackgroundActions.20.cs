@@ -106,7 +106,7 @@ partial class SceneBackgroundActions {
         var loop = true;
 
 
-        var scene = new sg { ctx = ctx, canvas = canvas, angle = angle, radius = radius, centerX = centerX, centerY = centerY };
+        var scene = new BigBallExplosionState { ctx = ctx, canvas = canvas, angle = angle, radius = radius, centerX = centerX, centerY = centerY };
         long currentFrame = GameEngine.Frame;
 
         while (ActionFactory.CurrentBackground == "BG_JsPort_ONCE_BigBallExplosion")
