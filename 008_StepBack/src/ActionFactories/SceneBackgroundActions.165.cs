@@ -7,7 +7,7 @@ namespace StepBack.ActionFactories
     // SceneBackgroundActions
     internal partial class SceneBackgroundActions
     {
-        private static void bgg(ref sh a)
+        private static void DrawCrushingStars(ref CrushingStarsState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -60,7 +60,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class sh
+        internal class CrushingStarsState
         {
             public Canvas ctx;
             public (int, int) canvas;

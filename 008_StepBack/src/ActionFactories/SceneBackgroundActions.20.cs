@@ -158,7 +158,7 @@ partial class SceneBackgroundActions {
 
         var n = 0;
         var loop = true;
-        var scene = new sh { ctx = ctx, canvas = canvas, points = points };
+        var scene = new CrushingStarsState { ctx = ctx, canvas = canvas, points = points };
         long currentFrame = GameEngine.Frame;
 
         while (ActionFactory.CurrentBackground == "BG_JsPort_ONCE_CrushingStars")
@@ -169,9 +169,9 @@ partial class SceneBackgroundActions {
                 n++;
 
                 // Two steps per frame, as in the other doubled effects.
-                bgg(ref scene);
+                DrawCrushingStars(ref scene);
 
-                bgg(ref scene);
+                DrawCrushingStars(ref scene);
 
 
                 ctx.flush(charLayer);
