@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    static void bgi(int frameCount, ref sj canvas)
+    static void DrawFlushingDiamondBalls(int frameCount, ref FlushingDiamondBallsState canvas)
     {
         canvas.ctx.fillStyle = "black";
         canvas.ctx.fillRect(0, 0, canvas.canvas.Item1, canvas.canvas.Item2);
@@ -45,7 +45,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class sj
+    internal class FlushingDiamondBallsState
     {
         public Canvas ctx;
         public (int, int) canvas;

@@ -205,7 +205,7 @@ partial class SceneBackgroundActions {
 
         var n = 0;
         var loop = true;
-        var scene = new sj { ctx = ctx, canvas = canvas, particles = particles };
+        var scene = new FlushingDiamondBallsState { ctx = ctx, canvas = canvas, particles = particles };
         long currentFrame = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_ONCE_FlushingDiamondBalls")
         {
@@ -216,7 +216,7 @@ partial class SceneBackgroundActions {
 
                 // The frame counter n is handed to the step, so this effect can vary over time,
                 // unlike the others, which take only their scene state.
-                bgi(n, ref scene);
+                DrawFlushingDiamondBalls(n, ref scene);
 
                 ctx.flush(charLayer);
             }
