@@ -21,7 +21,7 @@ namespace StepBack.ActionFactories
             return obj;
         }
 
-        static void DrawElement(double x, double y, double speedX, double speedY, double radius, double size, double angle, ref sk a)
+        static void DrawElement(double x, double y, double speedX, double speedY, double radius, double size, double angle, ref GlassExplosionState a)
         {
             a.ctx.strokeStyle = "white";
             a.ctx.lineWidth = size;
@@ -44,7 +44,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void DrawElements(ref sk a)
+        static void DrawElements(ref GlassExplosionState a)
         {
             // The full black fill erases the previous frame; without it figures would leave
             // trails.
@@ -148,7 +148,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class sk
+        internal class GlassExplosionState
         {
             public Canvas ctx;
             public (int, int) canvas;

@@ -258,7 +258,7 @@ partial class SceneBackgroundActions {
         var n = 0;
         var loop = true;
 
-        var scene = new sk { ctx = ctx, canvas = canvas, elements = elements };
+        var scene = new GlassExplosionState { ctx = ctx, canvas = canvas, elements = elements };
         long currentFrame = GameEngine.Frame;
         while (ActionFactory.CurrentBackground == "BG_JsPort_ONCE_GlassExplosion")
         {
