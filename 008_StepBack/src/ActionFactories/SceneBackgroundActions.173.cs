@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    static void bgs(ref sq a)
+    static void bgs(ref SmallParticleExplosionState a)
     {
         int i = 0;
         while (i < a.particles.length)
@@ -48,7 +48,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class sq
+    internal class SmallParticleExplosionState
     {
         public StepBack.Helpers.JsArray<dynamic> particles;
         public (int, int) canvas;

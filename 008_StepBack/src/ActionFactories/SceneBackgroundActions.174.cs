@@ -7,7 +7,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-		static void bgt( ref sq a) {
+		static void bgt( ref SmallParticleExplosionState a) {
 			a.ctx.fillStyle = "black";
 			a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
 			SceneBackgroundActions.bgs(ref a);

@@ -60,7 +60,7 @@ namespace StepBack.ActionFactories
 
                     int f = 0;
                     bool flush = true;
-                    var scene = new sq { canvas = canvas, ctx = ctx, particles = particles };
+                    var scene = new SmallParticleExplosionState { canvas = canvas, ctx = ctx, particles = particles };
                     long lastRenderedFrame = GameEngine.Frame;
                     // The loop only ends when the current background name changes. If the name
                     // stays the same, this delegate never returns, so it has to run on a thread
