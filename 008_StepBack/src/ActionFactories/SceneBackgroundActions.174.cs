@@ -7,12 +7,12 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-		static void bgt( ref SmallParticleExplosionState a) {
+		static void DrawSmallParticleExplosion( ref SmallParticleExplosionState a) {
 			a.ctx.fillStyle = "black";
 			a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
 			SceneBackgroundActions.bgs(ref a);
 		}
-		static void bgu( ref sr a) {
+		static void DrawSmokeParticles( ref SmokeParticlesState a) {
 			a.ctx.fillStyle = "black";
 			a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
 			// Removing a point shifts later points down one index, so i is stepped back to revisit
@@ -48,7 +48,7 @@ namespace StepBack.ActionFactories
 		/// <summary>
 		/// State that the helpers of this piece share by ref.
 		/// </summary>
-		internal class sr
+		internal class SmokeParticlesState
 		{
 			public Canvas ctx;
 			public (int, int) canvas;

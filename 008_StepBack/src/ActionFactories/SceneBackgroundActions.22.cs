@@ -82,10 +82,10 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        // bgt is called twice before each flush, so the particles advance two
+                        // DrawSmallParticleExplosion is called twice before each flush, so the particles advance two
                         // steps for every frame that is shown.
-                        bgt(ref scene);
-                        bgt(ref scene);
+                        DrawSmallParticleExplosion(ref scene);
+                        DrawSmallParticleExplosion(ref scene);
                         ctx.flush(layer);
                     }
                 };
@@ -126,7 +126,7 @@ namespace StepBack.ActionFactories
 
                     int f = 0;
                     bool flush = true;
-                    var scene = new sr { canvas = canvas, ctx = ctx, wave = wave };
+                    var scene = new SmokeParticlesState { canvas = canvas, ctx = ctx, wave = wave };
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_ONCE_SmokeParticles))
                     {
@@ -138,7 +138,7 @@ namespace StepBack.ActionFactories
                         lastRenderedFrame = GameEngine.Frame;
 
                         f++;
-                        bgu(ref scene);
+                        DrawSmokeParticles(ref scene);
                         ctx.flush(layer);
                     }
                 };
