@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        private static void DrawSineInterference(ref td state)
+        private static void DrawSineInterference(ref EggSheetState state)
         {
             ((dynamic)state.ctx).fillStyle = "black";
             ((dynamic)state.ctx).fillRect(0d, 0d, state.canvas.Item1, state.canvas.Item2);
@@ -25,7 +25,7 @@ namespace StepBack.ActionFactories
             state.xOff += state.waveSpeedX;
             state.yOff += state.waveSpeedY;
         }
-        private static void DrawWaveLines(ref te state)
+        private static void DrawWaveLines(ref FlickeringWavesState state)
         {
             ((dynamic)state.ctx).fillStyle = "black";
             ((dynamic)state.ctx).fillRect(0d, 0d, state.canvas.Item1, state.canvas.Item2);
@@ -49,7 +49,7 @@ namespace StepBack.ActionFactories
             }
             state.waveOffset += state.waveSpeed;
         }
-        private static void DrawMirroredWave(double x, double y1, double y2, ref tf state)
+        private static void DrawMirroredWave(double x, double y1, double y2, ref FlickeringLongSinesState state)
         {
             for (int i = 0; i < state.canvas.Item1; i++)
             {
@@ -61,7 +61,7 @@ namespace StepBack.ActionFactories
                 ((dynamic)state.ctx).fillRect(i, state.canvas.Item2 - num, 1d, 1d);
             }
         }
-        private static void DrawMirroredWaves(ref tf state)
+        private static void DrawMirroredWaves(ref FlickeringLongSinesState state)
         {
             ((dynamic)state.ctx).fillStyle = "black";
             ((dynamic)state.ctx).fillRect(0d, 0d, state.canvas.Item1, state.canvas.Item2);
@@ -71,7 +71,7 @@ namespace StepBack.ActionFactories
                 DrawMirroredWave(i * 12 + 5, JS.floor(JS.random() * 30.0), state.canvas.Item2 - JS.floor(JS.random() * 30.0), ref state);
             }
         }
-        private static void DrawBeadedWave(ref th state)
+        private static void DrawBeadedWave(ref MarchingSpikyLineState state)
         {
             ((dynamic)state.ctx).fillStyle = "black";
             ((dynamic)state.ctx).fillRect(0d, 0d, state.canvas.Item1, state.canvas.Item2);
@@ -179,7 +179,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class td
+        internal class EggSheetState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -192,7 +192,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class te
+        internal class FlickeringWavesState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -204,7 +204,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class tf
+        internal class FlickeringLongSinesState
         {
             public (int, int) canvas;
             public dynamic angle;
@@ -215,7 +215,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class th
+        internal class MarchingSpikyLineState
         {
             public Canvas ctx;
             public (int, int) canvas;

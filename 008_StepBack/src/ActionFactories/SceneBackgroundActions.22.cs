@@ -541,7 +541,7 @@ namespace StepBack.ActionFactories
 
                     int f = 0;
                     bool flush = true;
-                    var scene = new td { canvas = canvas, ctx = ctx, xOff = xOff, yOff = yOff, waveSpeedX = waveSpeedX, waveSpeedY = waveSpeedY };
+                    var scene = new EggSheetState { canvas = canvas, ctx = ctx, xOff = xOff, yOff = yOff, waveSpeedX = waveSpeedX, waveSpeedY = waveSpeedY };
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_EggSheet))
                     {
@@ -580,7 +580,7 @@ namespace StepBack.ActionFactories
 
                     int f = 0;
                     bool flush = true;
-                    var scene = new te { canvas = canvas, ctx = ctx, waveOffset = waveOffset, waveHeight = waveHeight, waveSpeed = waveSpeed };
+                    var scene = new FlickeringWavesState { canvas = canvas, ctx = ctx, waveOffset = waveOffset, waveHeight = waveHeight, waveSpeed = waveSpeed };
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_FlickeingWaves))
                     {
@@ -621,7 +621,7 @@ namespace StepBack.ActionFactories
 
                     int f = 0;
                     bool flush = true;
-                    var scene = new tf { canvas = canvas, ctx = ctx, angle = angle, waveSpeed = waveSpeed };
+                    var scene = new FlickeringLongSinesState { canvas = canvas, ctx = ctx, angle = angle, waveSpeed = waveSpeed };
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_FlickeringLongSines))
                     {
@@ -660,7 +660,7 @@ namespace StepBack.ActionFactories
                     // counts the frames that were drawn.
                     int f2 = 0;
                     bool flush = true;
-                    var scene = new th { canvas = canvas, ctx = ctx, frameCount = frameCount };
+                    var scene = new MarchingSpikyLineState { canvas = canvas, ctx = ctx, frameCount = frameCount };
                     long lastRenderedFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == nameof(BG_JsPort_SCROLL_MarchingSpikyLine))
                     {
