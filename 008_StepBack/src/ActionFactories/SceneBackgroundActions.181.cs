@@ -10,7 +10,7 @@ namespace StepBack.ActionFactories
 		/// Per frame: clear to black, track camera and dash state, then for each enabled layer
 		/// move, cull, draw and respawn particles.
 		/// </summary>
-		private static void DrawCameraParticles(ref SceneBackgroundActions.ua state)
+		private static void DrawCameraParticles(ref SceneBackgroundActions.ParallaxDepthState state)
 		{
 			state.ctx.fillStyle = "black";
 			state.ctx.fillRect(0.0, 0.0, (double)state.canvas.Item1, (double)state.canvas.Item2);
@@ -176,7 +176,7 @@ namespace StepBack.ActionFactories
 		/// <summary>
 		/// State that the helpers of this piece share by ref.
 		/// </summary>
-		internal class ua
+		internal class ParallaxDepthState
 		{
 			public StepBack.Helpers.Canvas ctx;
 			public (int, int) canvas;

@@ -626,7 +626,7 @@ internal partial class SceneBackgroundActions
             // DrawCameraParticles then changes the same objects on every frame.
             var setup = new SceneBackground { layers = layers, spatialGrids = spatialGrids, cw = cw, ch = ch };
             UpdateGridCamera(ref setup);
-            var parallax = new ua { ctx = ctx, canvas = canvas, layers = layers, spatialGrids = spatialGrids, cw = cw, ch = ch, prevCamX = prevCamX, prevCamY = prevCamY, hadDashAbility = hadDashAbility, hasPerformedDash = hasPerformedDash, dashStartedInAir = dashStartedInAir, prevPlayerInDash = prevPlayerInDash, prevPlayerVelocityY = prevPlayerVelocityY, prevPlayerPushY = prevPlayerPushY };
+            var parallax = new ParallaxDepthState { ctx = ctx, canvas = canvas, layers = layers, spatialGrids = spatialGrids, cw = cw, ch = ch, prevCamX = prevCamX, prevCamY = prevCamY, hadDashAbility = hadDashAbility, hasPerformedDash = hasPerformedDash, dashStartedInAir = dashStartedInAir, prevPlayerInDash = prevPlayerInDash, prevPlayerVelocityY = prevPlayerVelocityY, prevPlayerPushY = prevPlayerPushY };
 
             long prevEngineFrame = GameEngine.Frame;
             while (CurrentBackground == "BG_JsPort_FIELD_ParallaxDepth")
