@@ -5,7 +5,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        private sealed partial class ui
+        private sealed partial class HighwayState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -16,7 +16,7 @@ namespace StepBack.ActionFactories
             public JsArray<object> lines;
             public JsArray<object> sideLines;
 
-            internal void fdq(dynamic sideLine)
+            internal void DrawSideLine(dynamic sideLine)
             {
                 ctx.beginPath();
                 // The top end sits 1.12 times the gap from the line's edge and the bottom end
@@ -31,17 +31,17 @@ namespace StepBack.ActionFactories
                 ctx.stroke();
             }
 
-            internal void fdr()
+            internal void DrawFrame()
             {
-                uj uj = new uj();
-                uj.fds = this;
+                HighwayLineStepper stepper = new HighwayLineStepper();
+                stepper.highway = this;
                 ctx.fillStyle = "black";
                 // Repainting the whole canvas first clears the previous frame's strokes.
                 ctx.fillRect(0.0, 0.0, canvas.Item1, canvas.Item2);
-                uj.lines_i = 0;
-                lines.forEach(new Action<object>(uj.fdt));
-                uj.sideLines_i = 0;
-                sideLines.forEach(new Action<object>(uj.fdu));
+                stepper.lines_i = 0;
+                lines.forEach(new Action<object>(stepper.DrawAndMoveLine));
+                stepper.sideLines_i = 0;
+                sideLines.forEach(new Action<object>(stepper.DrawAndMoveSideLine));
                 // Holds when random() is below 0.04, so a new centre and side line pair starts at
                 // startY on roughly one frame in 25.
                 if (JS.random() + 0.04 < 0.08)
@@ -52,46 +52,46 @@ namespace StepBack.ActionFactories
             }
         }
 
-        private sealed partial class uj
+        private sealed partial class HighwayLineStepper
         {
             public int lines_i;
 
             public int sideLines_i;
 
-            public ui fds;
+            public HighwayState highway;
 
             /// <summary>
             /// Draws one centre line on the road's middle, then moves it down and lengthens it by
             /// the speed, so it comes toward the viewer; a line past the bottom is removed.
             /// </summary>
-            internal void fdt(object o)
+            internal void DrawAndMoveLine(object o)
             {
                 dynamic line = o;
-                fds.ctx.beginPath();
-                fds.ctx.moveTo(fds.canvas.Item1 / 2, (double)line.y - (double)line.length);
-                fds.ctx.lineTo(fds.canvas.Item1 / 2, (double)line.y);
-                fds.ctx.strokeStyle = "white";
-                fds.ctx.stroke();
-                line.y += fds.speed * line.length;
-                line.length += fds.speed;
-                if (line.y - line.length > fds.canvas.Item2)
-                    fds.lines.splice(lines_i, 1);
+                highway.ctx.beginPath();
+                highway.ctx.moveTo(highway.canvas.Item1 / 2, (double)line.y - (double)line.length);
+                highway.ctx.lineTo(highway.canvas.Item1 / 2, (double)line.y);
+                highway.ctx.strokeStyle = "white";
+                highway.ctx.stroke();
+                line.y += highway.speed * line.length;
+                line.length += highway.speed;
+                if (line.y - line.length > highway.canvas.Item2)
+                    highway.lines.splice(lines_i, 1);
                 else
                     lines_i++;
             }
 
             /// <summary>
-            /// Draws one pair of side strokes with fdq, then moves and lengthens them like the centre
+            /// Draws one pair of side strokes with DrawSideLine, then moves and lengthens them like the centre
             /// lines; a pair past the bottom is removed.
             /// </summary>
-            internal void fdu(object o)
+            internal void DrawAndMoveSideLine(object o)
             {
                 dynamic sideLine = o;
-                fds.fdq(sideLine);
-                sideLine.y += fds.speed * sideLine.length;
-                sideLine.length += fds.speed;
-                if (sideLine.y - sideLine.length > fds.canvas.Item2)
-                    fds.sideLines.splice(sideLines_i, 1);
+                highway.DrawSideLine(sideLine);
+                sideLine.y += highway.speed * sideLine.length;
+                sideLine.length += highway.speed;
+                if (sideLine.y - sideLine.length > highway.canvas.Item2)
+                    highway.sideLines.splice(sideLines_i, 1);
                 else
                     sideLines_i++;
             }

@@ -166,7 +166,7 @@ namespace StepBack.ActionFactories
 				var sprite = "█▓▒░";
 
 				var frameCount = 0;
-				var highway = new ui { canvas = canvas, ctx = ctx, speed = speed, lines = lines, sideLines = sideLines, startY = startY, startLength = startLength, gap = gap };
+				var highway = new HighwayState { canvas = canvas, ctx = ctx, speed = speed, lines = lines, sideLines = sideLines, startY = startY, startLength = startLength, gap = gap };
 				var oldFrame = GameEngine.Frame;
 				while (ActionFactory.CurrentBackground == "BG_JsPort_Highway")
 				{
@@ -178,7 +178,7 @@ namespace StepBack.ActionFactories
 					oldFrame = GameEngine.Frame;
 					frameCount++;
 
-					highway.fdr();
+					highway.DrawFrame();
 
 					ctx.flush(layer);
 				}
