@@ -125,7 +125,7 @@ internal partial class SceneBackgroundActions {
             ctx.fillRect(0, 0, canvas.Item1, canvas.Item2);
 
             for (int x = 0; x < canvas.Item1; x++) {
-                bgn(x, counter);
+                DrawLinesBlowColumn(x, counter);
             }
 
             waveHeight += 0.1;
@@ -138,7 +138,7 @@ internal partial class SceneBackgroundActions {
             ctx.flush(fg);
         }
 
-        void bgn(int x, int frame) {
+        void DrawLinesBlowColumn(int x, int frame) {
             // Chunk size and direction are redrawn for every column on every frame, which makes
             // the columns flicker.
             int chunkSize = RandomBetween(10, 25);
