@@ -29,7 +29,7 @@ namespace StepBack.ActionFactories
                 int Life = 20;
 
                 var pointWatch = new List<MutableCharWatch>();
-                var spread = new oj { pointWatch = pointWatch, WorkLayer = WorkLayer, pck = pck };
+                var spread = new BulletSpreadState { pointWatch = pointWatch, WorkLayer = WorkLayer, pck = pck };
                 // These are the initial seeds, each with full life, drawn immediately so the first
                 // frame already shows them.
                 for (int i = 0; i < Cells; i++)
@@ -943,7 +943,7 @@ namespace StepBack.ActionFactories
                 int Life = 138;
 
                 var pointWatch = new List<MutableCharWatch>();
-                var spread = new oj { pointWatch = pointWatch, WorkLayer = WorkLayer, pck = pck };
+                var spread = new BulletSpreadState { pointWatch = pointWatch, WorkLayer = WorkLayer, pck = pck };
                 for (int i = 0; i < cells; i++)
                 {
                     int rRaster_x = Globals.IntemporalRandom.Next(pck.Raster.Width);

@@ -19,7 +19,7 @@ namespace StepBack.ActionFactories
     partial class SceneBackgroundActions
     {
 
-        static void Blocks(ref mf state)
+        static void Blocks(ref BlocksState state)
         {
             int blockNum;
             string str;
@@ -51,7 +51,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void LightLines(char c, ref nb o, ref nc blok)
+        static void LightLines(char c, ref LightLinesState o, ref LightLinesBlockState blok)
         {
             int r1 = IntemporalRandom.Next(100);
             bool vert = false;
@@ -74,7 +74,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void WormsStep(MutableCharWatch watch, ref nn state)
+        static void WormsStep(MutableCharWatch watch, ref WormsState state)
         {
             List<MutableCharWatch> world = new List<MutableCharWatch>();
             Point p1 = new Point(watch.p.X - 1, watch.p.Y);
@@ -98,14 +98,14 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static bool IsFreeWormCell(Point p, ref nn state)
+        static bool IsFreeWormCell(Point p, ref WormsState state)
         {
             // A cell is free when it lies on the raster and no worm cell already holds it, so
             // worms never overlap.
             return state.pck.Raster.IsInbound(p) && !PathFinding.ContainsPoint(state.pointWatch, p);
         }
 
-        static void MatrixShift(ref ny state)
+        static void MatrixShift(ref MatrixLanesState state)
         {
             int sss = state.shifts;
             state.shifts += 1;
@@ -113,7 +113,7 @@ namespace StepBack.ActionFactories
             if (state.flipflip) CreateMatrixIntChars(state.lanes2, ".   ", ref state);
         }
 
-        static void CreateMatrixIntChars(Queue<char>[] providedLanes, string line, ref ny state)
+        static void CreateMatrixIntChars(Queue<char>[] providedLanes, string line, ref MatrixLanesState state)
         {
             // The draw uses the raster height but is compared with the lane index, so at most one
             // lane takes a character from line in each call.
@@ -136,7 +136,7 @@ namespace StepBack.ActionFactories
 
         }
 
-        static void BulletPath(MutableCharWatch watch, char charCheck, int lifetime, char[][] mapRef, ref oj state)
+        static void BulletPath(MutableCharWatch watch, char charCheck, int lifetime, char[][] mapRef, ref BulletSpreadState state)
         {
             List<MutableCharWatch> world = new List<MutableCharWatch>();
             Point p1 = new Point(watch.p.X - 1, watch.p.Y);
@@ -167,7 +167,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static bool CanSpreadTo(Point p, char[][] mapRef, ref oj state)
+        static bool CanSpreadTo(Point p, char[][] mapRef, ref BulletSpreadState state)
         {
             // The map is indexed by row first, and only filler cells '¶' can take a bullet.
             return state.pck.Raster.IsInbound(p) && mapRef[p.Y][p.X] == '¶';
@@ -241,7 +241,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class mf
+        internal class BlocksState
         {
             public dynamic shift;
             public dynamic pck;
@@ -251,7 +251,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class nb
+        internal class LightLinesState
         {
             public CharLayer BackFillLayer;
         }
@@ -259,7 +259,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class nc
+        internal class LightLinesBlockState
         {
             public dynamic width;
             public dynamic height;
@@ -268,7 +268,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class nn
+        internal class WormsState
         {
             public List<MutableCharWatch> pointWatch;
             public CharLayer WormsLayer;
@@ -278,7 +278,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ny
+        internal class MatrixLanesState
         {
             public dynamic shifts;
             public dynamic lanes;
@@ -291,7 +291,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class oj
+        internal class BulletSpreadState
         {
             public List<MutableCharWatch> pointWatch;
             public CharLayer WorkLayer;
