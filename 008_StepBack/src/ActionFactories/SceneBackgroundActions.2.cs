@@ -1155,7 +1155,7 @@ namespace StepBack.ActionFactories
                 var lines = new List<object>();
 
                 string linechars = "█▓▒░";
-                var wishful = new rw { width = cw, height = ch, lines = lines, WorkLayer = WorkLayer, linechars = linechars, cw = cw, ch = ch };
+                var wishful = new CharLinesState { width = cw, height = ch, lines = lines, WorkLayer = WorkLayer, linechars = linechars, cw = cw, ch = ch };
 
                 int triggerThreshold = 2;
                 int triggerCounter = 0;

@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories;
 
 partial class SceneBackgroundActions
 {
-    static dynamic createLine(ref rw a)
+    static dynamic createLine(ref CharLinesState a)
     {
         dynamic line = new ExpandoObject();
 
@@ -27,13 +27,13 @@ partial class SceneBackgroundActions
         return line;
     }
 
-    static void addLine(ref rw a)
+    static void addLine(ref CharLinesState a)
     {
         dynamic line = createLine(ref a);
         a.lines.Add(line);
     }
     
-    static void drawChar(int x, int y, ref rw a)
+    static void drawChar(int x, int y, ref CharLinesState a)
     {
         a.WorkLayer.WriteChar(a.linechars.PickOne(),x,y);
     }
@@ -41,7 +41,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class rw
+    internal class CharLinesState
     {
         public double width;
         public double height;

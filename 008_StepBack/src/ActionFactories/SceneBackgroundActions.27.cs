@@ -3,7 +3,7 @@ using System;
 namespace StepBack.ActionFactories;
 internal partial class SceneBackgroundActions
 {
-    private static void LineProcedure2(dynamic line, ref rw scene)
+    private static void LineProcedure2(dynamic line, ref CharLinesState scene)
     {
         var dx = line.endX - line.startX;
         var dy = line.endY - line.startY;

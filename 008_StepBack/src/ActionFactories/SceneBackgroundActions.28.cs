@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories;
 internal partial class SceneBackgroundActions
 {
 
-    static void UpdateLines (ref rw scene)
+    static void UpdateLines (ref CharLinesState scene)
     {
         for (var i = 0; i < scene.lines.Count; i++)
         {

@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    private static void FadeWorkLayer(ref rw state)
+    private static void FadeWorkLayer(ref CharLinesState state)
     {
         var raster = state.WorkLayer.GetRaster();
         var row = 0;
@@ -56,7 +56,7 @@ internal partial class SceneBackgroundActions
         }
     }
 
-    private static void UpdateScene(ref rw state)
+    private static void UpdateScene(ref CharLinesState state)
     {
         if (state.lines.Count < 25)
         {

@@ -97,7 +97,7 @@ namespace StepBack.ActionFactories
                 bool flag = true;
 
                 dynamic linechars = "█▓▒░";
-                var silly = new rw { WorkLayer = WorkLayer, linechars = linechars, cw = cw, ch = ch };
+                var silly = new CharLinesState { WorkLayer = WorkLayer, linechars = linechars, cw = cw, ch = ch };
 
                 int framesToDrawNew = 2;
                 int drawWhen = 0;

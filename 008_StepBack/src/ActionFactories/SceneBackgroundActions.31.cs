@@ -7,11 +7,11 @@ namespace StepBack.ActionFactories {
         /// Halves the vertical coordinate with integer division, so y values 6 and 7 both land on
         /// layer row 3.
         /// </summary>
-        private static void PlotPoint(int x, int y, ref rw state) {
+        private static void PlotPoint(int x, int y, ref CharLinesState state) {
             state.WorkLayer.WriteChar(state.linechars.PickOne(), x, y / 2);
         }
 
-        private static void DrawLine(double x1, double y1, double x2, double y2, ref SceneBackgroundActions.rw state) {
+        private static void DrawLine(double x1, double y1, double x2, double y2, ref SceneBackgroundActions.CharLinesState state) {
             double dx = Math.Abs(x2 - x1);
             var dy = Math.Abs(y2 - y1);
 
@@ -38,7 +38,7 @@ namespace StepBack.ActionFactories {
             }
         }
 
-        private static void DrawWave(double yOffset, double time, ref rw state) {
+        private static void DrawWave(double yOffset, double time, ref CharLinesState state) {
             for (int x = 0; x < state.cw; x++) {
                 var distort = 10.0 + JS.random() * 10.0;
                 // x / 5 is integer division, so columns 0 to 4 share the same base phase. The sine
@@ -50,7 +50,7 @@ namespace StepBack.ActionFactories {
             }
         }
 
-        private static void DecayAndDrawWaves(ref rw state) {
+        private static void DecayAndDrawWaves(ref CharLinesState state) {
             var rast = state.WorkLayer.GetRaster();
             for (int y = 0; y < state.WorkLayer.Height; ++y) {
                 for (int x = 0; x < state.WorkLayer.Width; ++x) {
