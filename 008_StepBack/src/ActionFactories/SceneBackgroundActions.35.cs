@@ -70,7 +70,7 @@ namespace StepBack.ActionFactories
         /// Spreads one step to the four orthogonal neighbours, each new cell getting the same
         /// character and lifetime.
         /// </summary>
-        private static void trailChars(MutableCharWatch watch, char charCheck, int lifetime, ref ub a)
+        private static void trailChars(MutableCharWatch watch, char charCheck, int lifetime, ref TrailCharsState a)
         {
             List<MutableCharWatch> newWatches = new List<MutableCharWatch>();
             Point doubleLeft = new Point(watch.p.X - 1, watch.p.Y);
@@ -96,7 +96,7 @@ namespace StepBack.ActionFactories
                 }
             }
         }
-        private static bool trailChars_CheckIfValidWriteToTrailChar(Point p, ref ub a)
+        private static bool trailChars_CheckIfValidWriteToTrailChar(Point p, ref TrailCharsState a)
         {
             if (!a.pck.Raster.IsInbound(p)) return false;
             // A point already being watched is never watched twice.
@@ -119,7 +119,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ub
+        internal class TrailCharsState
         {
             public List<MutableCharWatch> pointWatch;
             public StepBack.Rendering.CharLayer WorkLayer;
