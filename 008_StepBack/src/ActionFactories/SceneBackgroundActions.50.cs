@@ -2,7 +2,7 @@ using StepBack.Helpers;
 
 namespace StepBack.ActionFactories {
     partial class SceneBackgroundActions {
-        static void DrawTangentWaves(ref up state) { state.ctx.fillStyle = "black";
+        static void DrawTangentWaves(ref TangentWavesState state) { state.ctx.fillStyle = "black";
         state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
         state.ctx.strokeStyle = "white";
 
@@ -40,7 +40,7 @@ namespace StepBack.ActionFactories {
         state.t2 += 0.125; }
 
 
-        static void DrawTangentWavesAlternate(ref uq state) { state.ctx.fillStyle = "black";
+        static void DrawTangentWavesAlternate(ref TangentWavesAlternateState state) { state.ctx.fillStyle = "black";
         state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
         state.ctx.strokeStyle = "white";
 
@@ -70,7 +70,7 @@ namespace StepBack.ActionFactories {
         state.t2 += 0.125; }
 
 
-        static void DrawSineWaves(ref ur state) { state.ctx.fillStyle = "black";
+        static void DrawSineWaves(ref SineWavesState state) { state.ctx.fillStyle = "black";
         state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
         state.ctx.strokeStyle = "white";
 
@@ -102,7 +102,7 @@ namespace StepBack.ActionFactories {
         state.t2 += 1.125; }
 
 
-        static void DrawPixelNoiseRegions(ref us state) {
+        static void DrawPixelNoiseRegions(ref PixelNoiseRegionsState state) {
         state.ctx.fillStyle = "black";
         state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
 
@@ -132,7 +132,7 @@ namespace StepBack.ActionFactories {
             } }
 
 
-        static void DrawRegionNoise(ref ut state) { state.ctx.fillStyle = "black";
+        static void DrawRegionNoise(ref RegionNoiseState state) { state.ctx.fillStyle = "black";
         state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
 
         for (var i = 0; i < state.canvas.Item1; i += state.regionSize)
@@ -152,7 +152,7 @@ namespace StepBack.ActionFactories {
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class up
+        internal class TangentWavesState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -163,7 +163,7 @@ namespace StepBack.ActionFactories {
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class uq
+        internal class TangentWavesAlternateState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -174,7 +174,7 @@ namespace StepBack.ActionFactories {
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ur
+        internal class SineWavesState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -185,7 +185,7 @@ namespace StepBack.ActionFactories {
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class us
+        internal class PixelNoiseRegionsState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -196,7 +196,7 @@ namespace StepBack.ActionFactories {
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ut
+        internal class RegionNoiseState
         {
             public Canvas ctx;
             public (int, int) canvas;
