@@ -11,7 +11,7 @@ namespace StepBack.ActionFactories
 
 
 
-        static void DrawOrbitingFrames(ref uu a)
+        static void DrawOrbitingFrames(ref OrbitingFramesState a)
         {
 
             a.timer = a.timer + 1;
@@ -41,7 +41,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void DrawPentagon(ref iy a)
+        static void DrawPentagon(ref PentagonState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0.0, 0.0, a.canvas.Item1, a.canvas.Item2);
@@ -86,7 +86,7 @@ namespace StepBack.ActionFactories
             StrokeEllipse(a.canvas.Item1 / 2, a.canvas.Item2 / 2, 30.0, 7.5, (JS.PI * 3.0 / 4.0), ref a);
         }
 
-        static void DrawDottedLine(double x1, double y1, double x2, double y2, ref ja a)
+        static void DrawDottedLine(double x1, double y1, double x2, double y2, ref RotatingWireframeState a)
         {
             double dx = x2 - x1;
             double dy = y2 - y1;
@@ -103,7 +103,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void DrawRotatingWireframe(ref ja a)
+        static void DrawRotatingWireframe(ref RotatingWireframeState a)
         {
             // This method never clears the canvas, so whatever is already drawn stays beneath the
             // wireframe.
@@ -169,7 +169,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class iy
+        internal class PentagonState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -187,7 +187,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ja
+        internal class RotatingWireframeState
         {
             public Canvas ctx;
             public JsArray<dynamic> points;
@@ -209,7 +209,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class uu
+        internal class OrbitingFramesState
         {
             public dynamic timer;
             public Canvas ctx;
