@@ -144,7 +144,7 @@ namespace StepBack.ActionFactories
                     waiter = 0;
                 }
                 var renderContext = new RenderContext { ctx = ctx, canvas = canvas };
-                asb(objects[theta_edge], theta, ref renderContext);
+                DrawObjectVertices(objects[theta_edge], theta, ref renderContext);
                 // Theta grows by 0.01 per frame, about 3 radians per 300 frames. It is never
                 // reset, so each shape picks up the rotation where the last one left it.
                 theta += .01;

@@ -5,7 +5,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        static void asb(dynamic obj, double angle, ref RenderContext a)
+        static void DrawObjectVertices(dynamic obj, double angle, ref RenderContext a)
         {
             // Clearing first erases the previous frame before this angle is drawn.
             a.ctx.fillStyle = "black";
