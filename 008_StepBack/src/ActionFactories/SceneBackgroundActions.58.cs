@@ -9,7 +9,7 @@ namespace StepBack.ActionFactories
     {
 
         
-        private static void asl(JsArray<dynamic> points, JsArray<dynamic> edges, ref RotatingShapeState a)
+        private static void DrawEdges(JsArray<dynamic> points, JsArray<dynamic> edges, ref RotatingShapeState a)
         {
             int i;
             for (i = 0; i < edges.length; i++)

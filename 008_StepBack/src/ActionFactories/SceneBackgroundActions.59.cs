@@ -75,7 +75,7 @@ namespace StepBack.ActionFactories
 				vertices[i][0] = x * JS.cos(state.rotation) - z * JS.sin(state.rotation);
 				vertices[i][2] = x * JS.sin(state.rotation) + z * JS.cos(state.rotation);
 			}
-			asl(vertices, bindings, ref state);
+			DrawEdges(vertices, bindings, ref state);
 			state.rotation += 0.01;
 		}
 		
