@@ -332,7 +332,7 @@ internal partial class SceneBackgroundActions //class left non-static, just in c
             {
                 double x = JS.random() * local.canvas.Item1;
                 double y = JS.random() * local.canvas.Item2;
-                local.fireParticles.push(ati(x, y));
+                local.fireParticles.push(CreateFireParticle(x, y));
             }
             var frameCounter = GameEngine.Frame;
             while (ActionFactory.CurrentBackground == "BG_JsPort_CIRCLE_FireSnake") // a new one is created if the background gets swapped out

@@ -10,7 +10,7 @@ namespace StepBack.ActionFactories
         /// Rotates a point about the vertical (y) axis by angle in radians, so y is kept unchanged.
         /// Example: (1, 0, 0) at angle π/2 gives about (0, 0, -1).
         /// </summary>
-        internal static object atc(dynamic point, double angle)
+        internal static object RotatePointAboutY(dynamic point, double angle)
         {
             dynamic a = JS.Object();
             a.x = point.x * JS.cos(angle) + point.z * JS.sin(angle);
@@ -62,7 +62,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        private static void ate(double x1, double y1, double x2, double y2, ref DancingCrossesState a)
+        private static void StrokeCrossArm(double x1, double y1, double x2, double y2, ref DancingCrossesState a)
         {
             a.ctx.beginPath();
             a.ctx.strokeStyle = "white";
@@ -71,7 +71,7 @@ namespace StepBack.ActionFactories
             a.ctx.stroke();
         }
 
-        private static void atf(double x, double y, ref DancingCrossesState a)
+        private static void PlotCrossCentre(double x, double y, ref DancingCrossesState a)
         {
             a.ctx.fillStyle = "white";
             a.ctx.fillRect(x, y, 1, 1);
@@ -89,9 +89,9 @@ namespace StepBack.ActionFactories
                 // Positions are absolute rather than centred, spanning x 0..100 and y -10..30.
                 double x = JS.sin(i + t) * 50 + 50;
                 double y = JS.cos(i + t) * 20 + 10;
-                atf(x, y, ref a);
-                ate(x, y, x + JS.sin(t) * 5, y + JS.cos(t) * 5, ref a);
-                ate(x, y, x - JS.sin(t) * 5, y - JS.cos(t) * 5, ref a);
+                PlotCrossCentre(x, y, ref a);
+                StrokeCrossArm(x, y, x + JS.sin(t) * 5, y + JS.cos(t) * 5, ref a);
+                StrokeCrossArm(x, y, x - JS.sin(t) * 5, y - JS.cos(t) * 5, ref a);
 
             }
         }
@@ -129,7 +129,7 @@ namespace StepBack.ActionFactories
             a.angle += .01;
         }
 
-        internal static object ati(double x, double y)
+        internal static object CreateFireParticle(double x, double y)
         {
             dynamic a = JS.Object();
             a.x = x;

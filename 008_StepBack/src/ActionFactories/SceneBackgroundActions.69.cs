@@ -27,7 +27,7 @@ partial class SceneBackgroundActions
     
             // The spawn chance falls with the ember index, from 0.7 at i = 0 to 0.21 at i = 49.
             if (JS.random() < 0.7 - i * 0.01) { // Chance of spawning a new fire particle
-                state.fireParticles.push(ati(x, y));
+                state.fireParticles.push(CreateFireParticle(x, y));
             }
             
             if (i < 5) { // Add a flame effect at the top of the best ember
