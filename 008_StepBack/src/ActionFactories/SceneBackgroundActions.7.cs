@@ -75,7 +75,7 @@ namespace StepBack.ActionFactories
                     var rotation = 0d;
                     var num = 0;
                     var running = true;
-                    var scene = new ki { ctx = ctx, canvas = canvas, torusMajorRadius = torusMajorRadius, rotation = rotation };
+                    var scene = new SpinningHollowMoonState { ctx = ctx, canvas = canvas, torusMajorRadius = torusMajorRadius, rotation = rotation };
                     long lastFrame = GameEngine.Frame;
                     // This scene shares its drawing function with the CIRCLE variant but stops on
                     // its own background name, so only one of the two loops runs at a time.
@@ -86,7 +86,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        auc(ref scene);
+                        DrawSpinningHollowMoon(ref scene);
                         ctx.flush(bg);
                     }
                 };
@@ -214,7 +214,7 @@ namespace StepBack.ActionFactories
                     var angle = 0d;
                     var num = 0;
                     var running = true;
-                    var scene = new kh { ctx = ctx, canvas = canvas, angle = angle };
+                    var scene = new SpinningFlowerState { ctx = ctx, canvas = canvas, angle = angle };
                     long lastFrame = GameEngine.Frame;
                     while (ActionFactory.CurrentBackground == "BG_JsPort_FIELD_SpinningFlower") {
                         if (GameEngine.Frame == lastFrame) {
@@ -223,7 +223,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        aub(ref scene);
+                        DrawSpinningFlower(ref scene);
                         ctx.flush(bg);
                     }
 
@@ -534,7 +534,7 @@ namespace StepBack.ActionFactories
                     var rotation = 0d;
                     var num = 0;
                     var running = true;
-                    var scene = new ki { ctx = ctx, canvas = canvas, torusMajorRadius = torusMajorRadius, rotation = rotation };
+                    var scene = new SpinningHollowMoonState { ctx = ctx, canvas = canvas, torusMajorRadius = torusMajorRadius, rotation = rotation };
                     long lastFrame = GameEngine.Frame;
                     // The same drawing as the FIELD moon scene, selected under a different name.
                     // Each loop checks only its own name.
@@ -545,7 +545,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        auc(ref scene);
+                        DrawSpinningHollowMoon(ref scene);
                         ctx.flush(bg);
                     }
                 };
@@ -565,7 +565,7 @@ namespace StepBack.ActionFactories
                     var angle = 0d;
                     var num = 0;
                     var running = true;
-                    var scene = new kh { ctx = ctx, canvas = canvas, angle = angle };
+                    var scene = new SpinningFlowerState { ctx = ctx, canvas = canvas, angle = angle };
                     long lastFrame = GameEngine.Frame;
                     // Shares its drawing function with the FIELD spinning flower, and is kept
                     // running by this name only.
@@ -576,7 +576,7 @@ namespace StepBack.ActionFactories
                         }
                         lastFrame = GameEngine.Frame;
                         num++;
-                        aub(ref scene);
+                        DrawSpinningFlower(ref scene);
                         ctx.flush(bg);
                     }
 

@@ -85,7 +85,7 @@ partial class SceneBackgroundActions
         a.bubbleOffset += 0.05;
         a.laserOffset += 0.1;
     }
-    private static void aub(ref kh a)
+    private static void DrawSpinningFlower(ref SpinningFlowerState a)
 	{
         a.ctx.fillStyle = "Black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -114,7 +114,7 @@ partial class SceneBackgroundActions
 
         a.angle += 0.01;
 	}
-    private static void auc(ref ki a)
+    private static void DrawSpinningHollowMoon(ref SpinningHollowMoonState a)
     {
         a.ctx.fillStyle = "Black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -180,7 +180,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class kh
+    internal class SpinningFlowerState
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -190,7 +190,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class ki
+    internal class SpinningHollowMoonState
     {
         public Canvas ctx;
         public (int, int) canvas;
