@@ -7,7 +7,7 @@ namespace StepBack.ActionFactories;
 /// </summary>
 internal partial class SceneBackgroundActions
 {
-    private static void DrawRotatingPoints(ref kn a)
+    private static void DrawRotatingPoints(ref RotatingPointsState a)
     {
         a.ctx.fillStyle = "Black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -37,7 +37,7 @@ internal partial class SceneBackgroundActions
     }
     
 
-    private static void DrawWaves(ref ko a)
+    private static void DrawWaves(ref WavesBackgroundState a)
     {
         a.ctx.fillStyle = "black";
 		a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -69,7 +69,7 @@ internal partial class SceneBackgroundActions
 		}
 	}
     
-    private static void DrawWavesBackground(ref ko a)
+    private static void DrawWavesBackground(ref WavesBackgroundState a)
     {
         DrawWaves(ref a);
     }
@@ -92,7 +92,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class kn
+    internal class RotatingPointsState
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -102,7 +102,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class ko
+    internal class WavesBackgroundState
     {
         public Canvas ctx;
         public (int, int) canvas;
