@@ -12,7 +12,7 @@ namespace StepBack.ActionFactories
         /// Per frame: clears the canvas, advances angle 0.01 rad, plots the wave grid, then projects 100
         /// particles onto the canvas.
         /// </summary>
-        private static void auz(ref qa a)
+        private static void DrawMovingChecker(ref qa a)
         {
             ClearCanvas(ref a);
             a.angle = a.angle + 0.01D;
@@ -81,7 +81,7 @@ namespace StepBack.ActionFactories
             a.angle = a.angle + 0.01D;
         }
 
-        private static void avb(ref ku a)
+        private static void DrawRadialWarp(ref RadialWarpState a)
         {
             a.ctx.fillStyle = "Black";
             a.ctx.fillRect(0.0D, 0.0D, a.canvas.Item1, a.canvas.Item2);
@@ -125,7 +125,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ku
+        internal class RadialWarpState
         {
             public Canvas ctx;
             public (int, int) canvas;
