@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        static void DrawLine(double x1, double y1, double x2, double y2, ref kw state)
+        static void DrawLine(double x1, double y1, double x2, double y2, ref InterferenceState state)
         {
             state.ctx.beginPath();
             state.ctx.moveTo(x1, y1);
@@ -14,13 +14,13 @@ namespace StepBack.ActionFactories
             state.ctx.stroke();
         }
 
-        static void DrawDot(int x, int y, ref kw state)
+        static void DrawDot(int x, int y, ref InterferenceState state)
         {
             state.ctx.fillStyle = "White";
             state.ctx.fillRect(x, y, 2, 2);
         }
 
-        static void DrawInterferenceFrame(ref kw state)
+        static void DrawInterferenceFrame(ref InterferenceState state)
         {
             state.ctx.fillStyle = "Black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
@@ -60,7 +60,7 @@ namespace StepBack.ActionFactories
             state.frame += state.speed;
         }
 
-        static void DrawDotWaveFrame(ref kz state)
+        static void DrawDotWaveFrame(ref DottedWaveState state)
         {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
@@ -92,7 +92,7 @@ namespace StepBack.ActionFactories
             state.frame++;
         }
 
-        static void DrawWaveLayersFrame(ref la state)
+        static void DrawWaveLayersFrame(ref WaveLayersState state)
         {
             state.ctx.fillStyle = "Black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
@@ -131,7 +131,7 @@ namespace StepBack.ActionFactories
             state.angle += .01;
         }
 
-        static void DrawDiamondFrame(ref lb state)
+        static void DrawDiamondFrame(ref DiamondState state)
         {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
@@ -167,7 +167,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void DrawGhostTrailFrame(ref ld state)
+        static void DrawGhostTrailFrame(ref GhostTrailState state)
         {
             for (int y = 0; y < state.canvas.Item2; y++)
             {
@@ -246,7 +246,7 @@ namespace StepBack.ActionFactories
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
         }
 
-        static void DitherGhost(ref ld state)
+        static void DitherGhost(ref GhostTrailState state)
         {
             Globals.ThreadSafeRandom rand = Globals.IntemporalRandom;
             for (int y = 0; y < state.canvas.Item2; y++)
@@ -272,19 +272,19 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void ClearTorus(ref le state)
+        static void ClearTorus(ref TorusState state)
         {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
         }
 
-        static void PlotTorusPixel(double x, double y, ref le state)
+        static void PlotTorusPixel(double x, double y, ref TorusState state)
         {
             state.ctx.fillStyle = "white";
             state.ctx.fillRect(x, y, 1, 1);
         }
 
-        static void DrawTorus(double angleParam, ref le state)
+        static void DrawTorus(double angleParam, ref TorusState state)
         {
             for (int i = 0; i < 360; i += 5)
             {
@@ -314,14 +314,14 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void DrawTorusFrame(ref le state)
+        static void DrawTorusFrame(ref TorusState state)
         {
             ClearTorus(ref state);
             DrawTorus(state.angle, ref state);
             state.angle += 0.1;
         }
 
-        static void DrawWaveGridFrame(ref lf state)
+        static void DrawWaveGridFrame(ref WaveGridState state)
         {
             for (int y = 0; y < state.canvas.Item2; y++)
             {
@@ -374,7 +374,7 @@ namespace StepBack.ActionFactories
             state.angle += 0.01;
         }
 
-        static void DrawRippleFrame(ref lg state)
+        static void DrawRippleFrame(ref RippleState state)
         {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
@@ -398,13 +398,13 @@ namespace StepBack.ActionFactories
             state.offset += 0.001;
         }
 
-        static void PlotPixel(int x, int y, ref lh state)
+        static void PlotPixel(int x, int y, ref DistortionState state)
         {
             state.ctx.fillStyle = "white";
             state.ctx.fillRect(x, y, 1, 1);
         }
 
-        static void FillAndClear(ref lh state)
+        static void FillAndClear(ref DistortionState state)
         {
             for (int x = 0; x < state.canvas.Item1; x++)
             {
@@ -417,7 +417,7 @@ namespace StepBack.ActionFactories
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
         }
 
-        static void DrawDistortionFrame(double t, ref lh state)
+        static void DrawDistortionFrame(double t, ref DistortionState state)
         {
             // The full white fill is wiped straight away by the black clear, so only the distorted
             // plot below is left on the canvas.
@@ -435,7 +435,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void InitWaves(ref li state)
+        static void InitWaves(ref FallingWavesState state)
         {
             // Every call adds ten more waves and never clears the list, so calling it again grows
             // state.waves.
@@ -460,7 +460,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class kw
+        internal class InterferenceState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -477,7 +477,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class kz
+        internal class DottedWaveState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -487,7 +487,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class la
+        internal class WaveLayersState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -500,7 +500,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class lb
+        internal class DiamondState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -513,7 +513,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ld
+        internal class GhostTrailState
         {
             public (int, int) canvas;
             public dynamic ctxGhost;
@@ -526,7 +526,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class le
+        internal class TorusState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -536,7 +536,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class lf
+        internal class WaveGridState
         {
             public (int, int) canvas;
             public StepBack.Helpers.Canvas ctx;
@@ -551,7 +551,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class lg
+        internal class RippleState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -563,7 +563,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class lh
+        internal class DistortionState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -572,7 +572,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class li
+        internal class FallingWavesState
         {
             public StepBack.Helpers.JsArray<dynamic> waves;
             public (int, int) canvas;

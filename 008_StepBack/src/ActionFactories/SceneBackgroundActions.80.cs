@@ -5,7 +5,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    private static void avv(ref SceneBackgroundActions.li scene)
+    private static void avv(ref SceneBackgroundActions.FallingWavesState scene)
     {
         scene.ctx.fillStyle = "black";
         scene.ctx.fillRect(0.0, 0.0, scene.canvas.Item1, scene.canvas.Item2);
