@@ -5,7 +5,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    private static void avv(ref SceneBackgroundActions.FallingWavesState scene)
+    private static void DrawFallingWaves(ref SceneBackgroundActions.FallingWavesState scene)
     {
         scene.ctx.fillStyle = "black";
         scene.ctx.fillRect(0.0, 0.0, scene.canvas.Item1, scene.canvas.Item2);
@@ -25,13 +25,13 @@ internal partial class SceneBackgroundActions
             scene.ctx.beginPath();
             // Sway offset in the range -1 to 1; it changes with both the point's index and time,
             // so neighbours sway out of step.
-            double seconds = Helpers.JS.sin(i / 10.0 + Helpers.JS.now() * scene.speed);
-            scene.ctx.moveTo(obj.x, obj.y - seconds);
+            double sway = Helpers.JS.sin(i / 10.0 + Helpers.JS.now() * scene.speed);
+            scene.ctx.moveTo(obj.x, obj.y - sway);
             if (i > 0)
             {
                 dynamic obj2 = scene.waves[Convert.ToInt32(i) - 1];
-                double seconds2 = Helpers.JS.sin((i - 1) / 10.0 + Helpers.JS.now() * scene.speed);
-                scene.ctx.lineTo(obj2.x, obj2.y - seconds2);
+                double prevSway = Helpers.JS.sin((i - 1) / 10.0 + Helpers.JS.now() * scene.speed);
+                scene.ctx.lineTo(obj2.x, obj2.y - prevSway);
             }
             else
             {
@@ -41,7 +41,7 @@ internal partial class SceneBackgroundActions
 
             scene.ctx.stroke();
             scene.ctx.fillStyle = "white";
-            scene.ctx.fillRect(obj.x, obj.y - seconds, 2, 2);
+            scene.ctx.fillRect(obj.x, obj.y - sway, 2, 2);
             // A first point above the top edge goes back to the bottom.
             if (obj.y < 0 && i == 0)
             {
