@@ -29,7 +29,7 @@ namespace StepBack.ActionFactories {
             return threshold > v;
         }
 
-        private static void DrawTerrain(ref lj state) {
+        private static void DrawTerrain(ref TerrainState state) {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
 
@@ -108,7 +108,7 @@ namespace StepBack.ActionFactories {
             }
         }
 
-        private static void DrawWavyLines(ref ll state) {
+        private static void DrawWavyLines(ref WavyLinesState state) {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
 
@@ -132,7 +132,7 @@ namespace StepBack.ActionFactories {
             }
         }
 
-        private static void DrawSineWave(ref lm state) {
+        private static void DrawSineWave(ref SineWaveState state) {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
 
@@ -190,7 +190,7 @@ namespace StepBack.ActionFactories {
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class lj
+        internal class TerrainState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -203,7 +203,7 @@ namespace StepBack.ActionFactories {
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ll
+        internal class WavyLinesState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -214,7 +214,7 @@ namespace StepBack.ActionFactories {
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class lm
+        internal class SineWaveState
         {
             public Canvas ctx;
             public (int, int) canvas;
