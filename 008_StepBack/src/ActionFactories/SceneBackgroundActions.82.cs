@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories;
 
 partial class SceneBackgroundActions
 {
-    static void awf(ref SpiderYoyoState scene)
+    static void DrawLinkedPoints(ref SpiderYoyoState scene)
     {
         scene.ctx.fillStyle = "black";
         scene.ctx.fillRect(0, 0, scene.canvas.Item1, scene.canvas.Item2);
