@@ -9,7 +9,7 @@ namespace StepBack.ActionFactories;
 internal partial class SceneBackgroundActions
 {
 
-	private static object awg(ref lo scene)
+	private static object CreateWaveDots(ref DriftingPolylineState scene)
 		{
 		JsArray<object> result = JS.Array();
 		// One dot every 2 pixels, so a width of 800 gives 400 dots.
@@ -27,7 +27,7 @@ internal partial class SceneBackgroundActions
 		return result;
 	}
 
-	private static object awh(ref lo scene)
+	private static object CreateSparkles(ref DriftingPolylineState scene)
 		{
 		JsArray<object> sparkles = JS.Array();
 		for (int i = 0; (i < ((scene.canvas.Item1 / 10) | 0)); i++)
@@ -43,7 +43,7 @@ internal partial class SceneBackgroundActions
 		return sparkles;
 	}
 
-	private static object awi(ref lo scene)
+	private static object CreateBottomSparkles(ref DriftingPolylineState scene)
 		{
 		JsArray<object> sparkles = JS.Array();
 		for (int i = 0; (i < ((scene.canvas.Item1 / 10) | 0)); i++)
@@ -59,7 +59,7 @@ internal partial class SceneBackgroundActions
 		return sparkles;
 	}
 
-	private static object awj(ref lo scene)
+	private static object CreateRandomLines(ref DriftingPolylineState scene)
 		{
 		JsArray<object> lines = JS.Array();
 		// One line per 10 pixels of width.
@@ -78,7 +78,7 @@ internal partial class SceneBackgroundActions
 	/// <summary>
 	/// State that the helpers of this piece share by ref.
 	/// </summary>
-	internal class lo
+	internal class DriftingPolylineState
 	{
 		public (int, int) canvas;
 		public Canvas ctx;

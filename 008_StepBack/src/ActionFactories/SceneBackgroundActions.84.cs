@@ -8,7 +8,7 @@ internal partial class SceneBackgroundActions
 	/// Per-frame draw step for the state in a: repaints the canvas, advances the points, appends
 	/// one random point, then draws lines toward the derived point sets.
 	/// </summary>
-	static void awk(ref lo a)
+	static void awk(ref DriftingPolylineState a)
 	{
 		a.ctx.fillStyle = "white";
 
@@ -84,10 +84,10 @@ internal partial class SceneBackgroundActions
 
 			a.points.shift();
 
-		dynamic firstPoints = awg(ref a);
-		dynamic secondPoints = awh(ref a);
-		dynamic thirdPoints = awi(ref a);
-		dynamic segments = awj(ref a);
+		dynamic firstPoints = CreateWaveDots(ref a);
+		dynamic secondPoints = CreateSparkles(ref a);
+		dynamic thirdPoints = CreateBottomSparkles(ref a);
+		dynamic segments = CreateRandomLines(ref a);
 
 		// The bound stops at the shorter of the derived set and a.points minus one, so neither
 		// array is indexed past its end.
