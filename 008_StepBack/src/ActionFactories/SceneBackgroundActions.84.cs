@@ -8,7 +8,7 @@ internal partial class SceneBackgroundActions
 	/// Per-frame draw step for the state in a: repaints the canvas, advances the points, appends
 	/// one random point, then draws lines toward the derived point sets.
 	/// </summary>
-	static void awk(ref DriftingPolylineState a)
+	static void DrawDriftingPolyline(ref DriftingPolylineState a)
 	{
 		a.ctx.fillStyle = "white";
 
