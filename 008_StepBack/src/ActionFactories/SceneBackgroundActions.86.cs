@@ -11,7 +11,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        static void twisting_light(ref mc props)
+        static void twisting_light(ref RotatingCloudState props)
         {
             // Clears to black first so pixels lit in the previous frame do not remain.
             fillBackground(ref props);
@@ -52,7 +52,7 @@ namespace StepBack.ActionFactories
             props.angle += 0.01;
         }
 
-        static void psychedelic_rainbow(ref mc props)
+        static void psychedelic_rainbow(ref RotatingCloudState props)
         {
             fillBackground(ref props);
 
@@ -80,7 +80,7 @@ namespace StepBack.ActionFactories
             props.angle += 0.01;
         }
 
-        static void rotating_space(ref lv props)
+        static void rotating_space(ref RotatingSpaceState props)
         {
             props.ctx.fillStyle = "black";
             props.ctx.fillRect(0, 0, props.canvas.Item1, props.canvas.Item2);
@@ -118,7 +118,7 @@ namespace StepBack.ActionFactories
             props.angle += props.rotateSpeed;
         }
 
-        static void snowy(ref lw props)
+        static void snowy(ref SnowyState props)
         {
             props.ctx.fillStyle = "black";
             props.ctx.fillRect(0, 0, props.canvas.Item1, props.canvas.Item2);
@@ -149,7 +149,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void stormy(ref lx props)
+        static void stormy(ref StormyState props)
         {
             props.ctx.fillStyle = "black";
             props.ctx.fillRect(0, 0, props.canvas.Item1, props.canvas.Item2);
@@ -184,7 +184,7 @@ namespace StepBack.ActionFactories
             props.frame += 0.01;
         }
 
-        static void crazy(ref ly props)
+        static void crazy(ref CrazyState props)
         {
             props.ctx.fillStyle = "black";
             props.ctx.fillRect(0, 0, props.canvas.Item1, props.canvas.Item2);
@@ -213,7 +213,7 @@ namespace StepBack.ActionFactories
             props.angle += 0.01;
         }
 
-        static void strange(ref lz props)
+        static void strange(ref StrangeState props)
         {
             props.ctx.fillStyle = "black";
             props.ctx.fillRect(0, 0, props.canvas.Item1, props.canvas.Item2);
@@ -249,7 +249,7 @@ namespace StepBack.ActionFactories
             props.offset += 0.1;
         }
 
-        static void swoopy(ref ma props)
+        static void swoopy(ref SwoopyState props)
         {
             props.ctx.fillStyle = "black";
             props.ctx.fillRect(0, 0, props.canvas.Item1, props.canvas.Item2);
@@ -286,7 +286,7 @@ namespace StepBack.ActionFactories
             props.offset += 0.01;
         }
 
-        static void swirly(ref mb props)
+        static void swirly(ref SwirlyState props)
         {
             // Incremented before drawing, so the first frame is drawn with frame = 1.
             props.frame++;
@@ -310,7 +310,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        private static void set_white_pixel(int x, int y, ref mc props)
+        private static void set_white_pixel(int x, int y, ref RotatingCloudState props)
         {
             props.ctx.fillStyle = "white";
             props.ctx.fillRect(x, y, 1, 1);
@@ -319,7 +319,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// Shared by the effects that use the fixed grid; paints the whole canvas black.
         /// </summary>
-        private static void fillBackground(ref mc props)
+        private static void fillBackground(ref RotatingCloudState props)
         {
             props.ctx.fillStyle = "black";
             props.ctx.fillRect(0, 0, props.canvas.Item1, props.canvas.Item2);
@@ -336,7 +336,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class lv
+        internal class RotatingSpaceState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -348,7 +348,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class lw
+        internal class SnowyState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -359,7 +359,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class lx
+        internal class StormyState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -370,7 +370,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ly
+        internal class CrazyState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -380,7 +380,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class lz
+        internal class StrangeState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -390,7 +390,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ma
+        internal class SwoopyState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -404,7 +404,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class mb
+        internal class SwirlyState
         {
             public dynamic frame;
             public Canvas ctx;
@@ -417,7 +417,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class mc
+        internal class RotatingCloudState
         {
             public Canvas ctx;
             public (int, int) canvas;

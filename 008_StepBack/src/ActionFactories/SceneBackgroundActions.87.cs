@@ -5,7 +5,7 @@ namespace StepBack.ActionFactories
     internal partial class SceneBackgroundActions
     {
 
-        private static void axd(ref mc mca) {
+        private static void axd(ref RotatingCloudState mca) {
             fillBackground(ref mca);
 
             // Both angles grow 0.001 radian per call, so rotation speed follows call rate.
