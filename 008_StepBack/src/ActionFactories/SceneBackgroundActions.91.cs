@@ -32,7 +32,7 @@ internal partial class SceneBackgroundActions
                     // This fades from 1 at the point itself to 0 at the 10 px rim. For example, a
                     // squared distance of 25 gives an alpha of 0.75.
                     var alpha = 1 - distance / 100;
-                    if (axn(x, y, alpha, ref a))
+                    if (IsShimmerPixelOn(x, y, alpha, ref a))
                     {
                         a.ctx.fillStyle = "white";
                         a.ctx.fillRect(x, y, 1, 1);
@@ -62,7 +62,7 @@ internal partial class SceneBackgroundActions
     /// Ordered 4x4 dither: the pixel is lit when alpha (0 to 1) scaled to 16 levels is above the
     /// matrix cell for (x, y).
     /// </summary>
-    private static bool axn(int x, int y, double alpha, ref ElectricWaveShimmerState a)
+    private static bool IsShimmerPixelOn(int x, int y, double alpha, ref ElectricWaveShimmerState a)
     {
         var bayer = new int[,] { { 0, 8, 2, 10 }, { 12, 4, 14, 6 }, { 3, 11, 1, 9 }, { 15, 7, 13, 5 } };
         return (int)(alpha * 16) > bayer[y % 4, x % 4];
@@ -139,7 +139,7 @@ internal partial class SceneBackgroundActions
         }
     }
 
-    private static void axr(double x, double y, ref mq a) { // lightning
+    private static void DrawLightningStroke(double x, double y, ref LightningSnowState a) { // lightning
         a.ctx.beginPath();
         a.ctx.moveTo(x, y);
         // floor(random()*3) gives 0, 1 or 2, so each stroke is a spark at most 2 px right and 2 px
@@ -150,7 +150,7 @@ internal partial class SceneBackgroundActions
         a.ctx.stroke();
     }
 
-    private static void axs(double x, double y, ref mq a) { // snow storm
+    private static void DrawSnowFlake(double x, double y, ref LightningSnowState a) { // snow storm
         a.ctx.fillStyle = "White";
         a.ctx.fillRect(x, y, 1, 1);
     }
@@ -196,7 +196,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class mq
+    internal class LightningSnowState
     {
         public Canvas ctx;
     }
