@@ -5,7 +5,7 @@ using StepBack.Helpers;
 
 partial class SceneBackgroundActions
 {
-    static void DrawBackground(ref mr a)
+    static void DrawBackground(ref DotsBackgroundState a)
     {
         a.ctx.fillStyle = "Black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -55,7 +55,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class mr
+    internal class DotsBackgroundState
     {
         public Canvas ctx;
         public (int, int) canvas;
