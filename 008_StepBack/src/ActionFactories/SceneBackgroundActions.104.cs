@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    private static void ayu(ref GlitchQuarterState a)
+    private static void DrawLorenzPixels(ref GlitchQuarterState a)
     {
         JsArray<object> xs = JS.Array();
         JsArray<object> ys = JS.Array();

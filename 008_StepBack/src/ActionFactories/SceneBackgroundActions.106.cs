@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories {
 	internal partial class SceneBackgroundActions {
 		private static void RunFrameSteps(ref SceneBackgroundActions.GlitchQuarterState a) {
 			ClearSmallScreen(ref a);
-			ayu(ref a);
+			DrawLorenzPixels(ref a);
 			ayv(ref a);
 		}
 
