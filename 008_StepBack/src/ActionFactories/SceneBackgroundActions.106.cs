@@ -5,14 +5,14 @@ namespace StepBack.ActionFactories {
 		private static void RunFrameSteps(ref SceneBackgroundActions.GlitchQuarterState a) {
 			ClearSmallScreen(ref a);
 			DrawLorenzPixels(ref a);
-			ayv(ref a);
+			FinishFrame(ref a);
 		}
 
 		/// <summary>
 		/// Last frame step: the background's own frame loop runs RunFrameSteps again for the next
 		/// frame, so nothing is left to schedule here.
 		/// </summary>
-		private static void ayv(ref SceneBackgroundActions.GlitchQuarterState a) {
+		private static void FinishFrame(ref SceneBackgroundActions.GlitchQuarterState a) {
 		}
 		internal static object CreateParticle(double x, double y) {
 			dynamic a = StepBack.Helpers.JS.Object();
