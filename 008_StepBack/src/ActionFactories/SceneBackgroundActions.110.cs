@@ -10,7 +10,7 @@ internal partial class SceneBackgroundActions {
     /// Draws one frame and advances it: fills the background, strokes a wave per column, then moves
     /// the points and bumps frameCount, so the next frame shows the shifted waves.
     /// </summary>
-    private static void DrawWaves(ref SceneBackgroundActions.no state) {
+    private static void DrawWaves(ref SceneBackgroundActions.ColumnWavesState state) {
             state.ctx.fillStyle = "rgb(20, 20, 20)" ;
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
             for (int column = 0; column < state.canvas.Item1; column++) {
@@ -44,7 +44,7 @@ internal partial class SceneBackgroundActions {
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class no
+    internal class ColumnWavesState
     {
         public StepBack.Helpers.Canvas ctx;
         public (int, int) canvas;
