@@ -9,7 +9,7 @@ namespace StepBack.ActionFactories
 		/// Redraws the whole frame; scene.waves needs at least canvas.Item1 entries, one per pixel
 		/// column, or indexing fails.
 		/// </summary>
-		private static void baa(ref SceneBackgroundActions.of scene)
+		private static void DrawSineWalkers(ref SceneBackgroundActions.SineWalkersState scene)
 		{
 			scene.ctx.fillStyle = "Black";
 			scene.ctx.fillRect(0, 0, scene.canvas.Item1, scene.canvas.Item2);
@@ -40,7 +40,7 @@ namespace StepBack.ActionFactories
 		/// <summary>
 		/// State that the helpers of this piece share by ref.
 		/// </summary>
-		internal class of
+		internal class SineWalkersState
 		{
 			public Canvas ctx;
 			public (int, int) canvas;
