@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        static void bae(ref oi a)
+        static void DrawWaveBubbles(ref WaveBubblesState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -50,7 +50,7 @@ namespace StepBack.ActionFactories
             // zero freezes them.
             a.angle += a.waveSpeed;
         }
-        static void baf(ref ok a)
+        static void DrawDriftingRings(ref DriftingRingsState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -72,7 +72,7 @@ namespace StepBack.ActionFactories
             a.x += 0.01;
             a.y += 0.005;
         }
-        static void bag(int x, int y, double intensity, ref ol a)
+        static void PlotDitheredCell(int x, int y, double intensity, ref DitheredTrianglesState a)
         {
             if (intensity < 0.25)
             {
@@ -102,7 +102,7 @@ namespace StepBack.ActionFactories
                 }
             }
         }
-        static void bah(double x1, double y1, double x2, double y2, double x3, double y3, double intensity, ref ol a)
+        static void FillDitheredTriangle(double x1, double y1, double x2, double y2, double x3, double y3, double intensity, ref DitheredTrianglesState a)
         {
             int minX = (int)Math.Min(Math.Min(x1, x2), x3);
             int maxX = (int)Math.Max(Math.Max(x1, x2), x3);
@@ -127,12 +127,12 @@ namespace StepBack.ActionFactories
                         // Shading fades with distance from the centroid and reaches half strength
                         // at 10 pixels or more. For example, at 5 pixels the factor is 0.75.
                         double adjIntensity = intensity * (1 - Math.Min(centroidDist / 20, 0.5));
-                        bag(x, y, adjIntensity, ref a);
+                        PlotDitheredCell(x, y, adjIntensity, ref a);
                     }
                 }
             }
         }
-        static void bai(ref ol a)
+        static void DrawDitheredTriangles(ref DitheredTrianglesState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -153,13 +153,13 @@ namespace StepBack.ActionFactories
                     double sinVal = (sin(a.angle + x * 0.1) + 1) * 0.5;
 
                     // Fill the triangle with dithered shading
-                    bah(x1, y1, x2, y2, x3, y3, sinVal, ref a);
+                    FillDitheredTriangle(x1, y1, x2, y2, x3, y3, sinVal, ref a);
                 }
             }
 
             a.angle += 0.01;
         }
-        static void baj(ref op a)
+        static void DrawSineDots(ref SineDotsState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -177,7 +177,7 @@ namespace StepBack.ActionFactories
 
             a.wavyOffset += 0.05;
         }
-        static void bak(ref oq a)
+        static void DrawRippledRows(ref RippledRowsState a)
         {
             a.ctx.fillStyle = "white";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -226,7 +226,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class oi
+        internal class WaveBubblesState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -239,7 +239,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ok
+        internal class DriftingRingsState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -250,7 +250,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ol
+        internal class DitheredTrianglesState
         {
             public dynamic dither25;
             public dynamic dither50;
@@ -264,7 +264,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class op
+        internal class SineDotsState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
@@ -279,7 +279,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class oq
+        internal class RippledRowsState
         {
             public StepBack.Helpers.Canvas ctx;
             public (int, int) canvas;
