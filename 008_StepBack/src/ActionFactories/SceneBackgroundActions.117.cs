@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories
 {
     partial class SceneBackgroundActions
     {
-        static void bal(ref os scene)
+        static void DrawScrollingWavyLines(ref ScrollingWavyLinesState scene)
         {
 			scene.ctx.fillStyle = "black";
 			scene.ctx.fillRect(0,0,scene.canvas.w,scene.canvas.h);
@@ -41,7 +41,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class os
+        internal class ScrollingWavyLinesState
         {
             public Canvas ctx;
             public dynamic canvas;
