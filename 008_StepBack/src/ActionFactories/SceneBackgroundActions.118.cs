@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        private static void bam(ref ot state)
+        private static void DrawVerticalSine(ref VerticalSineState state)
         {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
@@ -24,7 +24,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ot
+        internal class VerticalSineState
         {
             public Canvas ctx;
             public (int, int) canvas;
