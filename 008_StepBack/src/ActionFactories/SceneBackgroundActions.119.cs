@@ -11,7 +11,7 @@ namespace StepBack.ActionFactories
         /// Draws one frame and advances the dots. Reads scene.points[0..99], so points must hold at
         /// least 100 entries.
         /// </summary>
-        static void ban(ref ou scene)
+        static void DrawWobblingDots(ref WobblingDotsState scene)
         {
             scene.ctx.fillStyle = "black";
             scene.ctx.fillRect(0, 0, scene.canvas.Item1, scene.canvas.Item2);
@@ -36,12 +36,12 @@ namespace StepBack.ActionFactories
                     i++;
                 };
             }
-        }//end ban
+        }//end DrawWobblingDots
 
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ou
+        internal class WobblingDotsState
         {
             public Canvas ctx;
             public (int, int) canvas;
