@@ -4,7 +4,7 @@ using global::StepBack.Helpers;
 using System;
 
 partial class SceneBackgroundActions {
-	private static void bao(ref ov state) { // Ripple Effect
+	private static void DrawRippleEffect(ref RippleEffectState state) { // Ripple Effect
 		state.ctx.fillStyle = "black";
 		state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
 		for (int y = 0; y < state.canvas.Item2; y++) {
@@ -20,7 +20,7 @@ partial class SceneBackgroundActions {
 		}
 		state.offset += 0.01;
 	}
-	private static void bap(ref ow state) { // SperSphere
+	private static void DrawSperSphere(ref SperSphereState state) { // SperSphere
 		state.ctx.fillStyle = "Black";
 		state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
 		JsArray<dynamic> nums = new();
@@ -57,7 +57,7 @@ partial class SceneBackgroundActions {
 		state.gamma += 0.03;
 		state.delta += 0.04;
 	}
-	private static void baq(ref oy state) { // Random Walk
+	private static void SpawnRandomWalkParticles(ref RandomWalkState state) { // Random Walk
 		// Each call appends width*height/10 new particles to the existing list rather than
 		// replacing it.
 		for (int i = 0; i < state.canvas.Item1 * state.canvas.Item2 / 10; i++) {
@@ -75,7 +75,7 @@ partial class SceneBackgroundActions {
 	/// <summary>
 	/// State that the helpers of this piece share by ref.
 	/// </summary>
-	internal class ov
+	internal class RippleEffectState
 	{
 		public StepBack.Helpers.Canvas ctx;
 		public (int, int) canvas;
@@ -85,7 +85,7 @@ partial class SceneBackgroundActions {
 	/// <summary>
 	/// State that the helpers of this piece share by ref.
 	/// </summary>
-	internal class ow
+	internal class SperSphereState
 	{
 		public StepBack.Helpers.Canvas ctx;
 		public (int, int) canvas;
@@ -98,7 +98,7 @@ partial class SceneBackgroundActions {
 	/// <summary>
 	/// State that the helpers of this piece share by ref.
 	/// </summary>
-	internal class oy
+	internal class RandomWalkState
 	{
 		public (int, int) canvas;
 		public StepBack.Helpers.JsArray<dynamic> particles;
