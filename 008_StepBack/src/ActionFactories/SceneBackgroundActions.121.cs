@@ -8,7 +8,7 @@ namespace StepBack.ActionFactories
         /// Paints one frame: clears the canvas, then moves and draws each particle. The state is
         /// passed by ref, so the reversal of speedX is kept for the next frame.
         /// </summary>
-        private static void bar(ref SceneBackgroundActions.RandomWalkState a)
+        private static void DrawRandomWalk(ref SceneBackgroundActions.RandomWalkState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
