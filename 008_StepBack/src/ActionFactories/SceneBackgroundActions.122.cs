@@ -6,10 +6,10 @@ namespace StepBack.ActionFactories;
 internal partial class SceneBackgroundActions
 {
     /// <summary>
-    /// Builds an idle particle at (x, y); it stays undrawn until the second loop in bat marks it
+    /// Builds an idle particle at (x, y); it stays undrawn until the second loop in DrawCentreSpray marks it
     /// moving and resets its position.
     /// </summary>
-    internal static dynamic bas(int x, int y)
+    internal static dynamic CreateIdleParticle(int x, int y)
     {
         dynamic particle = JS.Object();
         particle.x = x;
@@ -18,7 +18,7 @@ internal partial class SceneBackgroundActions
         return particle;
     }
 
-    static void bat(ref SceneBackgroundActions.oz state)
+    static void DrawCentreSpray(ref SceneBackgroundActions.CentreSprayState state)
     {
         state.animationFrame = (state.animationFrame)+ 1; // increment frame
         // Truncated to an integer, so a waveSpeed of 0.02 at frame 120 gives 2.4, stored as 2.
@@ -62,7 +62,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class oz
+    internal class CentreSprayState
     {
         public dynamic animationFrame;
         public dynamic waveOffset;
