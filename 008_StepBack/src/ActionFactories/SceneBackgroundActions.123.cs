@@ -8,7 +8,7 @@ namespace StepBack.ActionFactories
         /// Paints one frame per call; a.pixels must hold a point for every canvas cell, indexed
         /// [column][row].
         /// </summary>
-        static void bau(ref pa a)
+        static void DrawPixelDrift(ref PixelDriftState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -46,7 +46,7 @@ namespace StepBack.ActionFactories
             /// <summary>
             /// State that the helpers of this piece share by ref.
             /// </summary>
-            internal class pa
+            internal class PixelDriftState
             {
                 public Canvas ctx;
                 public (int, int) canvas;
