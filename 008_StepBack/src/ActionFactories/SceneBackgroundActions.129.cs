@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-	private static void DrawSpiralBackground(ref ps state)
+	private static void DrawSpiralBackground(ref SpiralBackgroundState state)
 	{
 		state.ctx.fillStyle = "black";
 		state.ctx.fillRect(0d, 0d, state.canvas.Item1, state.canvas.Item2);
@@ -36,8 +36,8 @@ internal partial class SceneBackgroundActions
 
 				z -= ran;
 
-				// The threshold is decided by bbs; z can go well below zero.
-				if (bbs(z, x, y, ref state))
+				// The threshold is decided by IsSpiralPixelOn; z can go well below zero.
+				if (IsSpiralPixelOn(z, x, y, ref state))
 				{
 					state.ctx.fillStyle = "white";
 					state.ctx.fillRect(x, y, 1d, 1d);
@@ -53,7 +53,7 @@ internal partial class SceneBackgroundActions
 	/// Ordered 4x4 dither: the pixel is lit when the brightness z (0 to 255) is above the matrix
 	/// cell for (x, y) scaled by 16, so z at or below zero never lights a pixel.
 	/// </summary>
-	private static bool bbs(double z, int x, int y, ref ps state)
+	private static bool IsSpiralPixelOn(double z, int x, int y, ref SpiralBackgroundState state)
 	{
 		var bayer = new int[,] { { 0, 8, 2, 10 }, { 12, 4, 14, 6 }, { 3, 11, 1, 9 }, { 15, 7, 13, 5 } };
 		return z > bayer[y % 4, x % 4] * 16;
@@ -62,7 +62,7 @@ internal partial class SceneBackgroundActions
 	/// <summary>
 	/// State that the helpers of this piece share by ref.
 	/// </summary>
-	internal class ps
+	internal class SpiralBackgroundState
 	{
 		public Canvas ctx;
 		public (int, int) canvas;
