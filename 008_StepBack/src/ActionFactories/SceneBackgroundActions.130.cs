@@ -8,7 +8,7 @@ namespace StepBack.ActionFactories
 {
     partial class SceneBackgroundActions
     {
-        static void bbv(ref pt state)
+        static void DrawBouncingSegments(ref BouncingSegmentsState state)
         {
             // Clearing first stops earlier frames' strokes from lingering.
             state.ctx.fillStyle = "black";
@@ -45,7 +45,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class pt
+        internal class BouncingSegmentsState
         {
             public Canvas ctx;
             public (int, int) canvas;
