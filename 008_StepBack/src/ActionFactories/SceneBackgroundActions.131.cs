@@ -135,7 +135,7 @@ namespace StepBack.ActionFactories
         }
 
 
-        private static void DrawPoint(double x, double y, ref qa state)
+        private static void DrawPoint(double x, double y, ref PointProjectionState state)
         {
             state.ctx.fillStyle = "white";
             double width = 1;
@@ -145,7 +145,7 @@ namespace StepBack.ActionFactories
             // Truncating places the 1x1 point on a whole pixel.
             state.ctx.fillRect((int)startX, (int)startY, width, height);
         }
-        private static void ClearCanvas(ref qa state)
+        private static void ClearCanvas(ref PointProjectionState state)
         {
             state.ctx.fillStyle = "black";
             state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
@@ -179,7 +179,7 @@ namespace StepBack.ActionFactories
         }
 
 
-        private static object Project(double x, double y, double z, ref qa state)
+        private static object Project(double x, double y, double z, ref PointProjectionState state)
         {
             // Perspective divisor: a point at z = 0 gets scale 25, so (1, 1, 0) on a 200x100
             // canvas lands at (125, 25). z equal to 4 divides by zero, and z above 4 gives a

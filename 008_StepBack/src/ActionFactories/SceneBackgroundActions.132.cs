@@ -8,7 +8,7 @@ internal partial class SceneBackgroundActions
     /// Draws one frame: every point of a 10×10×10 grid is rotated by a.angle, projected and plotted
     /// if it falls on the canvas, then a.angle advances.
     /// </summary>
-    private static void bcf(ref SceneBackgroundActions.qa a)
+    private static void DrawPointCube(ref SceneBackgroundActions.PointProjectionState a)
     {
         ClearCanvas(ref a);
         {
@@ -52,7 +52,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class qa
+    internal class PointProjectionState
     {
         public dynamic angle;
         public (int, int) canvas;

@@ -12,7 +12,7 @@ namespace StepBack.ActionFactories
         /// Per frame: clears the canvas, advances angle 0.01 rad, plots the wave grid, then projects 100
         /// particles onto the canvas.
         /// </summary>
-        private static void DrawMovingChecker(ref qa a)
+        private static void DrawMovingChecker(ref PointProjectionState a)
         {
             ClearCanvas(ref a);
             a.angle = a.angle + 0.01D;
