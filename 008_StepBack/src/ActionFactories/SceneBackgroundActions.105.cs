@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    private static void DrawBackground(ref rg context)
+    private static void DrawBackground(ref BouncingShapesState context)
     {
         var sines = JS.Array();
         var cosines = JS.Array();

@@ -85,13 +85,13 @@ namespace StepBack.ActionFactories
             MoveAndDrawPoints(a.points, ref a);
         }
 
-        static void DrawPixel(double x, double y, ref rg a)
+        static void DrawPixel(double x, double y, ref BouncingShapesState a)
         {
             a.ctx.fillStyle = a.white;
             a.ctx.fillRect((int)JS.round(x), (int)JS.round(y), 1, 1);
         }
 
-        static void DrawLine(double x1, double y1, double x2, double y2, ref rg a)
+        static void DrawLine(double x1, double y1, double x2, double y2, ref BouncingShapesState a)
         {
             a.ctx.beginPath();
             a.ctx.moveTo(x1, y1);
@@ -124,7 +124,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class rg
+        internal class BouncingShapesState
         {
             public Canvas ctx;
             public dynamic white;
