@@ -11,7 +11,7 @@ internal partial class SceneBackgroundActions
     /// Per-frame step: clears the canvas, moves every shape, then draws a ring of 36 points around
     /// each via DrawPixel. Shapes are changed in place, so each call advances the animation.
     /// </summary>
-    static void ber(ref BouncingShapesState state)
+    static void DrawBouncingRings(ref BouncingShapesState state)
     {
 
 		state.ctx.fillStyle = state.black;
