@@ -4,7 +4,7 @@ using StepBack.Helpers;
 
 internal partial class SceneBackgroundActions
 {
-    private static void bes(ref rh a)
+    private static void DrawDriftingPixels(ref DriftingPixelsState a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -40,7 +40,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class rh
+    internal class DriftingPixelsState
     {
         public Canvas ctx;
         public (int, int) canvas;
