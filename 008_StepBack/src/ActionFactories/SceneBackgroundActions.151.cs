@@ -15,7 +15,7 @@ namespace StepBack.ActionFactories
         /// Speckles a width-by-width square from (x, y); a non-positive width draws nothing. The
         /// pattern is fixed by pixel position, so redrawing gives the same dots.
         /// </summary>
-        private static void DrawNoiseArea(double x, double y, double width, double intensity, ref ri a)
+        private static void DrawNoiseArea(double x, double y, double width, double intensity, ref SparkingLinksState a)
         {
             for (int i = 0; i < width; i++)
             {
@@ -42,7 +42,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ri
+        internal class SparkingLinksState
         {
             public (int, int) canvas;
             public Canvas ctx;

@@ -10,7 +10,7 @@ namespace StepBack.ActionFactories
     /// Redraws the whole backdrop each call and moves the points in place, so successive calls
     /// animate the chain. Fewer than two points draws only the black fill.
     /// </summary>
-    static void bev(ref ri a)
+    static void bev(ref SparkingLinksState a)
     {
       a.ctx.fillStyle = "black";
       a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
