@@ -10,7 +10,7 @@ namespace StepBack.ActionFactories
     /// Redraws the whole backdrop each call and moves the points in place, so successive calls
     /// animate the chain. Fewer than two points draws only the black fill.
     /// </summary>
-    static void bev(ref SparkingLinksState a)
+    static void DrawSparkingLinks(ref SparkingLinksState a)
     {
       a.ctx.fillStyle = "black";
       a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -28,20 +28,20 @@ namespace StepBack.ActionFactories
         a.ctx.strokeStyle = "white";
         // Sparks sit up to 4 px left of and 1 px above the link's start, and up to 4 px right of
         // and 1 px above its end.
-        dynamic y = p.x - floor(random() * 5.0);
-        dynamic center = p.y - floor(random() * 2.0);
-        dynamic r = d.x + floor(random() * 5.0);
-        dynamic lc = d.y - floor(random() * 2.0);
-        DrawNoiseArea((double)y, (double)center, 3, 0.8, ref a);
-        DrawNoiseArea((double)r, (double)lc, 3, 0.7, ref a);
+        dynamic startSparkX = p.x - floor(random() * 5.0);
+        dynamic startSparkY = p.y - floor(random() * 2.0);
+        dynamic endSparkX = d.x + floor(random() * 5.0);
+        dynamic endSparkY = d.y - floor(random() * 2.0);
+        DrawNoiseArea((double)startSparkX, (double)startSparkY, 3, 0.8, ref a);
+        DrawNoiseArea((double)endSparkX, (double)endSparkY, 3, 0.7, ref a);
 
-        var j = now() / 1000.0;
-        var x = now() / 500.0;
+        var slowPhase = now() / 1000.0;
+        var fastPhase = now() / 500.0;
         // Each link's ends move by equal and opposite amounts, at most 0.5 px per axis per call.
-        p.x += cos(j) * 0.5;
-        p.y += sin(x) * 0.5;
-        d.x -= cos(j) * 0.5;
-        d.y -= sin(x) * 0.5;
+        p.x += cos(slowPhase) * 0.5;
+        p.y += sin(fastPhase) * 0.5;
+        d.x -= cos(slowPhase) * 0.5;
+        d.y -= sin(fastPhase) * 0.5;
 
         // Clamps x to [0, width - 1] and y to [0, height - 1].
         if (p.x < 0)
