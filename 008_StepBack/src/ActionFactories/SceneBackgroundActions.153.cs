@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-		private static void bew(ref rj state)
+		private static void DrawJitteringPixels(ref JitteringPixelsState state)
 		{
 			state.ctx.fillStyle = "black";
 			state.ctx.fillRect(0.0, 0.0, 119.0, 58.0);
@@ -36,7 +36,7 @@ namespace StepBack.ActionFactories
 		/// <summary>
 		/// State that the helpers of this piece share by ref.
 		/// </summary>
-		internal class rj
+		internal class JitteringPixelsState
 		{
 			public Canvas ctx;
 			public JsArray<dynamic> pixels;
