@@ -9,7 +9,7 @@ internal partial class SceneBackgroundActions {
     /// Renders one frame, then advances it: draw first, move second, so a pixel is shown at its
     /// position before moving. Pixels are never removed from state.pixels, only switched off.
     /// </summary>
-    static void DrawFallingPixels(ref rk state) {
+    static void DrawFallingPixels(ref FallingPixelsState state) {
         state.ctx.fillStyle = "black";
         state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
 
@@ -61,7 +61,7 @@ internal partial class SceneBackgroundActions {
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class rk
+    internal class FallingPixelsState
     {
         public Canvas ctx;
         public (int, int) canvas;
