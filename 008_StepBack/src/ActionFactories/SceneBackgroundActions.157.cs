@@ -5,7 +5,7 @@ namespace StepBack.ActionFactories
 {
     internal partial class SceneBackgroundActions
     {
-        private static void bfd(dynamic wave, ref ro a)
+        private static void DrawSlantedWave(dynamic wave, ref SlantedWaveState a)
         {
             a.ctx.beginPath();
             a.ctx.moveTo(wave.x, wave.y);
@@ -25,7 +25,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ro
+        internal class SlantedWaveState
         {
             public Canvas ctx;
             public (int, int) canvas;
