@@ -4,7 +4,7 @@ namespace StepBack.ActionFactories;
 
 partial class SceneBackgroundActions
 {
-    private static void bfk(ref SceneBackgroundActions.rr state) {
+    private static void DrawBubbleOrbits(ref SceneBackgroundActions.BubbleOrbitsState state) {
         state.ctx.fillStyle = "black";
         state.ctx.fillRect(0.0, 0.0, state.canvas.Item1, state.canvas.Item2);
         JsArray<dynamic> points = new JsArray<dynamic>();
@@ -85,7 +85,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class rr
+    internal class BubbleOrbitsState
     {
         public Canvas ctx;
         public (int, int) canvas;
