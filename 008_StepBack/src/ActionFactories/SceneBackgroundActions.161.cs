@@ -5,19 +5,19 @@ namespace StepBack.ActionFactories{
 internal partial class SceneBackgroundActions
 {
     
-    static void pixel(double x, double y, ref rs a)
+    static void pixel(double x, double y, ref P1State a)
     {
         a.ctx.fillStyle = "white";
         a.ctx.fillRect(x, y, 1, 1);
     }
     
-    static void bg1(ref rs a)
+    static void bg1(ref P1State a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
     }
     
-    static void p1(ref rs a)
+    static void p1(ref P1State a)
     {
         bg1(ref a);
         a.angle += 0.01;
@@ -51,7 +51,7 @@ internal partial class SceneBackgroundActions
         }
     }
     
-    static void pixelBuf(int x, int y, ref rt a)
+    static void pixelBuf(int x, int y, ref P2State a)
     {
         // Bounds fixed at 118x57, so pixelBuffer must be at least 58 rows of 119 entries;
         // out-of-range points are dropped silently rather than clipped.
@@ -59,7 +59,7 @@ internal partial class SceneBackgroundActions
         a.ctx.pixelBuffer[y][x] = 255;
     }
     
-    static void p2(ref rt a)
+    static void p2(ref P2State a)
     {
         // Fade step: each cell loses 10 per frame, and values of 10 or less snap to 0, so a
         // freshly lit cell at 255 vanishes after 26 frames; this pass must run before the rings
@@ -129,7 +129,7 @@ internal partial class SceneBackgroundActions
         }
     }
     
-    static void p3(ref ru a)
+    static void p3(ref P3State a)
     {
 	    a.ctx.fillStyle = "black";
 	    a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -172,7 +172,7 @@ internal partial class SceneBackgroundActions
 	    a.frameCount++;
     }
     
-    static void p4(ref rv a)
+    static void p4(ref P4State a)
     {
 	    a.ctx.fillStyle = "black";
 	    a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -201,7 +201,7 @@ internal partial class SceneBackgroundActions
 	    }
     }
     
-    static void p5(ref rx a)
+    static void p5(ref P5State a)
     {
 	    a.ctx.fillStyle = "black";
 	    a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -257,7 +257,7 @@ internal partial class SceneBackgroundActions
 	    }
     }
     
-    static void oc1(double x, double y, double speed, int i, ref ry a)
+    static void DrawBar(double x, double y, double speed, int i, ref FlickeringBarsState a)
     {
         // Bar width is re-randomised on every call, 4 to 8 pixels, so bars flicker in width from
         // frame to frame.
@@ -274,7 +274,7 @@ internal partial class SceneBackgroundActions
         }
     }
     
-    static void oc2(int i, ref ry a)
+    static void DrawBars(int i, ref FlickeringBarsState a)
     {
         double st = JS.floor(JS.random() * 10);
         // a.speeds must hold at least numWaves entries.
@@ -282,16 +282,16 @@ internal partial class SceneBackgroundActions
             double xpos = st + x * 2;
             double ypos = JS.floor(a.canvas.Item2 / 2) - 1;
             
-            oc1(xpos, ypos, (double)a.speeds[x], i, ref a);
+            DrawBar(xpos, ypos, (double)a.speeds[x], i, ref a);
         }
     }
     
-    static void oc3(int i, ref ry a)
+    static void DrawFlickeringBars(int i, ref FlickeringBarsState a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
         
-        oc2(i, ref a);
+        DrawBars(i, ref a);
         
         double st = JS.floor(JS.random() * 10);
         for (int x = 0; x < a.numWaves; x++){
@@ -300,7 +300,7 @@ internal partial class SceneBackgroundActions
         }
     }
     
-    static void p6(ref rz a)
+    static void p6(ref P6State a)
     {
 	    a.ctx.fillStyle = "black";
 	    a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -323,7 +323,7 @@ internal partial class SceneBackgroundActions
 	    a.angle += a.speed;
     }
     
-    static void p7(ref sa a)
+    static void p7(ref P7State a)
     {
 	    a.ctx.fillStyle = "Black";
 	    a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -362,7 +362,7 @@ internal partial class SceneBackgroundActions
         }
     }
     
-    static void p8(ref sb a)
+    static void p8(ref P8State a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -391,7 +391,7 @@ internal partial class SceneBackgroundActions
 	    a.wavyLineY = (a.wavyLineY + 0.01) % (JS.PI * 2);
     }
     
-    static void p9(ref sd a)
+    static void p9(ref P9State a)
     {
 	    a.ctx.fillStyle = "black";
 	    a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -453,7 +453,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class rs
+    internal class P1State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -463,7 +463,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class rt
+    internal class P2State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -473,7 +473,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class ru
+    internal class P3State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -483,7 +483,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class rv
+    internal class P4State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -492,7 +492,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class rx
+    internal class P5State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -505,7 +505,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class ry
+    internal class FlickeringBarsState
     {
         public (int, int) canvas;
         public Canvas ctx;
@@ -516,7 +516,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class rz
+    internal class P6State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -528,7 +528,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class sa
+    internal class P7State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -537,7 +537,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class sb
+    internal class P8State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -549,7 +549,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class sd
+    internal class P9State
     {
         public Canvas ctx;
         public (int, int) canvas;
