@@ -9,7 +9,7 @@ internal partial class SceneBackgroundActions
     /// Redraws one frame and keeps only dots still inside the canvas; state is passed by ref so the
     /// rebuilt particle list and frame count persist.
     /// </summary>
-    static void UpdateBackground(ref se state)
+    static void UpdateBackground(ref ParticleShowerState state)
     {
         state.ctx.fillStyle = "black";
         state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
@@ -40,7 +40,7 @@ internal partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class se
+    internal class ParticleShowerState
     {
         public Canvas ctx;
         public (int, int) canvas;
