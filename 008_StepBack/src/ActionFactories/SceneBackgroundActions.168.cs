@@ -80,7 +80,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void DrawLines(ref sl a)
+        static void DrawLines(ref SwayingLinesState a)
         {
             a.ctx.fillStyle = "Black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -126,7 +126,7 @@ namespace StepBack.ActionFactories
             }
         }
 
-        static void DrawWave(int x, int frameCount, ref sm a)
+        static void DrawWave(int x, int frameCount, ref ColumnWaveState a)
         {
             for (int i = -5; i <= 5; i++)
             {
@@ -158,7 +158,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class sl
+        internal class SwayingLinesState
         {
             public Canvas ctx;
             public (int, int) canvas;
@@ -171,7 +171,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class sm
+        internal class ColumnWaveState
         {
             public dynamic waveSpeed;
             public dynamic waveHeight;
