@@ -8,7 +8,7 @@ namespace StepBack.ActionFactories
 {
     partial class SceneBackgroundActions
     {
-        static void bgo(ref sn a)
+        static void DrawJitterLinesAndDots(ref JitterLinesAndDotsState a)
         {
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -70,7 +70,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class sn
+        internal class JitterLinesAndDotsState
         {
             public Canvas ctx;
             public (int, int) canvas;
