@@ -3,7 +3,7 @@ using StepBack.Helpers;
 namespace StepBack.ActionFactories;
 partial class SceneBackgroundActions
 {
-	static void bgp(ref so a)
+	static void DrawCrossWaveDots(ref CrossWaveDotsState a)
 	{
 		a.ctx.fillStyle = "black";
 		a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -46,7 +46,7 @@ partial class SceneBackgroundActions
 	/// <summary>
 	/// State that the helpers of this piece share by ref.
 	/// </summary>
-	internal class so
+	internal class CrossWaveDotsState
 	{
 		public Canvas ctx;
 		public (int, int) canvas;
