@@ -11,7 +11,7 @@ namespace StepBack.ActionFactories
 		/// Only the first pointCount - 1 entries are drawn and moved, so with pointCount of 0 or 1
 		/// the frame is just cleared to black.
 		/// </summary>
-		private static void bgq(ref SceneBackgroundActions.sp a)
+		private static void DrawBouncingPolyline(ref SceneBackgroundActions.BouncingPolylineState a)
 		{
 
 		    ///  Clear the canvas each time before drawing the new background
@@ -72,7 +72,7 @@ namespace StepBack.ActionFactories
 		/// <summary>
 		/// State that the helpers of this piece share by ref.
 		/// </summary>
-		internal class sp
+		internal class BouncingPolylineState
 		{
 			public Canvas ctx;
 			public (int, int) canvas;
