@@ -6,7 +6,7 @@ namespace StepBack.ActionFactories;
 
 internal partial class SceneBackgroundActions
 {
-    static void bgs(ref SmallParticleExplosionState a)
+    static void DrawExplosionParticles(ref SmallParticleExplosionState a)
     {
         int i = 0;
         while (i < a.particles.length)

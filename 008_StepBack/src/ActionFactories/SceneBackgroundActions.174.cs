@@ -10,7 +10,7 @@ namespace StepBack.ActionFactories
 		static void DrawSmallParticleExplosion( ref SmallParticleExplosionState a) {
 			a.ctx.fillStyle = "black";
 			a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
-			SceneBackgroundActions.bgs(ref a);
+			SceneBackgroundActions.DrawExplosionParticles(ref a);
 		}
 		static void DrawSmokeParticles( ref SmokeParticlesState a) {
 			a.ctx.fillStyle = "black";
