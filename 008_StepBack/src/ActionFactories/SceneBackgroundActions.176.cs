@@ -104,17 +104,17 @@ namespace StepBack.ActionFactories
             }
             state.frameCount++;
         }
-        private static void PlotPixel(int x, int y, ref ti state)
+        private static void PlotPixel(int x, int y, ref RotatingFieldState state)
         {
             ((dynamic)state.ctx).fillStyle = state.WHITE;
             ((dynamic)state.ctx).fillRect(x, y, 1d, 1d);
         }
-        private static void ClearScreen(ref ti state)
+        private static void ClearScreen(ref RotatingFieldState state)
         {
             ((dynamic)state.ctx).fillStyle = state.BLACK;
             ((dynamic)state.ctx).fillRect(0d, 0d, state.canvas.Item1, state.canvas.Item2);
         }
-        private static void DrawRotatingField(ref ti state)
+        private static void DrawRotatingField(ref RotatingFieldState state)
         {
             ClearScreen(ref state);
             for (int i = 0; i < state.canvas.Item1; i++)
@@ -137,7 +137,7 @@ namespace StepBack.ActionFactories
             // The field keeps rotating because the angle grows by 0.01 on every frame.
             state.angle += 0.01;
         }
-        private static void DrawWaveColumns(double x, double y, ref tj state)
+        private static void DrawWaveColumns(double x, double y, ref WaveColumnsState state)
         {
             for (int i = 0; i < state.canvas.Item1; i++)
             {
@@ -146,7 +146,7 @@ namespace StepBack.ActionFactories
                 ((dynamic)state.ctx).fillRect(i, y - JS.floor(num), 1d, state.canvas.Item2);
             }
         }
-        private static void DrawBouncingWave(ref tj state)
+        private static void DrawBouncingWave(ref WaveColumnsState state)
         {
             ((dynamic)state.ctx).fillStyle = "black";
             ((dynamic)state.ctx).fillRect(0d, 0d, state.canvas.Item1, state.canvas.Item2);
@@ -159,7 +159,7 @@ namespace StepBack.ActionFactories
                 state.waveDirection *= -1;
             }
         }
-        private static dynamic CreateParticle(ref tk state)
+        private static dynamic CreateParticle(ref RisingPointsState state)
         {
             dynamic particle = JS.Object();
             // random() is in [0, 1), so after flooring x falls in 0..width-2. For example, a width
@@ -225,7 +225,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class ti
+        internal class RotatingFieldState
         {
             public Canvas ctx;
             public dynamic WHITE;
@@ -237,7 +237,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class tj
+        internal class WaveColumnsState
         {
             public (int, int) canvas;
             public dynamic waveOffset;
@@ -250,7 +250,7 @@ namespace StepBack.ActionFactories
         /// <summary>
         /// State that the helpers of this piece share by ref.
         /// </summary>
-        internal class tk
+        internal class RisingPointsState
         {
             public (int, int) canvas;
             public Canvas ctx;
