@@ -10,7 +10,7 @@ namespace StepBack.ActionFactories
 		/// Draws one background frame and moves every dot; runs once per frame, so the per-frame
 		/// steps of 0.1 up and 0.5 right set the drift speed.
 		/// </summary>
-		private static void bhp(ref RisingPointsState state)
+		private static void DrawRisingPoints(ref RisingPointsState state)
 		{
 			state.ctx.fillStyle = "black";
 			state.ctx.fillRect(0, 0, state.canvas.Item1, state.canvas.Item2);
