@@ -10,7 +10,7 @@ namespace StepBack.ActionFactories;
 /// </summary>
 partial class SceneBackgroundActions
 {
-	static void wave2(ref tl a)
+	static void wave2(ref Wave2State a)
 	{
 		a.ctx.fillStyle = "Black";
 		a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -43,7 +43,7 @@ partial class SceneBackgroundActions
 		a.offset += 0.5;
 	}
 
-    static void test3(ref tm a)
+    static void test3(ref Test3State a)
 	{
         int i, j;
 
@@ -88,7 +88,7 @@ partial class SceneBackgroundActions
         return s > dv;
     }
 
-    static void test4(ref tn a)
+    static void test4(ref Test4State a)
     {
         a.ctx.fillStyle = "Black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -123,7 +123,7 @@ partial class SceneBackgroundActions
         }
     }
 
-    static void wave5(ref to a)
+    static void wave5(ref Wave5State a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -150,7 +150,7 @@ partial class SceneBackgroundActions
         a.wavePhase += 0.069;
     }
 
-    static void bands(ref tp a)
+    static void bands(ref BandsState a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -173,7 +173,7 @@ partial class SceneBackgroundActions
     }
 
     // CURLZ
-    static void curlz(ref tq a)
+    static void curlz(ref CurlzState a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -225,7 +225,7 @@ partial class SceneBackgroundActions
     }
 
     // WAVES
-    static void wave7(ref tt a)
+    static void wave7(ref Wave7State a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -254,7 +254,7 @@ partial class SceneBackgroundActions
         a.angle += a.speed;
     }
 
-    static void wave8(ref tu a)
+    static void wave8(ref Wave8State a)
     {
         a.ctx.fillStyle = "Black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -291,7 +291,7 @@ partial class SceneBackgroundActions
         }
     }
 
-    static void wave9(ref tv a)
+    static void wave9(ref Wave9State a)
     {
         a.ctx.fillStyle = "Black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -318,7 +318,7 @@ partial class SceneBackgroundActions
         }
     }
 
-    static void wave10(ref tw a)
+    static void wave10(ref Wave10State a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -347,7 +347,7 @@ partial class SceneBackgroundActions
     }
 
     // SPONGE BAND
-    static void wave11(ref tz a)
+    static void wave11(ref Wave11State a)
     {
         a.ctx.fillStyle = "black";
         a.ctx.fillRect(0, 0, a.canvas.Item1, a.canvas.Item2);
@@ -384,7 +384,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class tl
+    internal class Wave2State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -395,7 +395,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class tm
+    internal class Test3State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -409,7 +409,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class tn
+    internal class Test4State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -420,7 +420,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class to
+    internal class Wave5State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -430,7 +430,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class tp
+    internal class BandsState
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -441,7 +441,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class tq
+    internal class CurlzState
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -460,7 +460,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class tt
+    internal class Wave7State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -471,7 +471,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class tu
+    internal class Wave8State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -484,7 +484,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class tv
+    internal class Wave9State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -493,7 +493,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class tw
+    internal class Wave10State
     {
         public Canvas ctx;
         public (int, int) canvas;
@@ -504,7 +504,7 @@ partial class SceneBackgroundActions
     /// <summary>
     /// State that the helpers of this piece share by ref.
     /// </summary>
-    internal class tz
+    internal class Wave11State
     {
         public Canvas ctx;
         public (int, int) canvas;
