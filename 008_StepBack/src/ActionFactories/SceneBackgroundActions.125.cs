@@ -49,22 +49,22 @@ namespace StepBack.ActionFactories
             // add up to 11 of stored offset.
             a.ctx.fillRect(0d, 0d, a.resolution, 58d);
 
-            for (int at = 0; at < a.resolution; at++)
+            for (int column = 0; column < a.resolution; column++)
             {
                 // Only every numPixelsPerWave-th column holds a wave. The other columns in
                 // pixelPositions are never read.
-                if (at % a.numPixelsPerWave == 0)
+                if (column % a.numPixelsPerWave == 0)
                 {
-                    int au = at;
+                    int waveX = column;
                     // A baseline of 28 plus or minus 11, shifted with time and column. For
                     // example, column 0 at time zero gives 28.
-                    int av = (int)Math.Floor(StepBack.Helpers.JS.sin(au * StepBack.Helpers.JS.PI / a.resolution + StepBack.Helpers.JS.now() / 1000.0) * Math.Floor(11.6) + 28.0);
-                    for (int aw = 0; aw < a.pixelPositions[at].length; aw++)
+                    int baselineY = (int)Math.Floor(StepBack.Helpers.JS.sin(waveX * StepBack.Helpers.JS.PI / a.resolution + StepBack.Helpers.JS.now() / 1000.0) * Math.Floor(11.6) + 28.0);
+                    for (int sample = 0; sample < a.pixelPositions[column].length; sample++)
                     {
-                        int ax = au;
-                        int ay = av + (int)Math.Floor(a.pixelPositions[at][aw] * Math.Floor(11.6));
+                        int pixelX = waveX;
+                        int pixelY = baselineY + (int)Math.Floor(a.pixelPositions[column][sample] * Math.Floor(11.6));
                         a.ctx.fillStyle = "white";
-                        a.ctx.fillRect(ax, ay, 1d, 1d);
+                        a.ctx.fillRect(pixelX, pixelY, 1d, 1d);
                     }
                 }
             }
@@ -73,16 +73,16 @@ namespace StepBack.ActionFactories
             {
                 if (v % a.numPixelsPerWave == 0)
                 {
-                    int aA;
+                    int roll;
                     // Shifts the history left by one, so the last slot frees up for a new sample.
-                    for (int aB = 0; aB < a.pixelPositions[v].length - 1.0; aB++)
+                    for (int slot = 0; slot < a.pixelPositions[v].length - 1.0; slot++)
                     {
-                        a.pixelPositions[v][aB] = a.pixelPositions[v][aB + 1];
+                        a.pixelPositions[v][slot] = a.pixelPositions[v][slot + 1];
                     }
                     // About one time in five, the new sample comes from a fresh sine. Otherwise it
                     // is a random value between the column's current minimum and maximum.
-                    aA = (int)Math.Floor(StepBack.Helpers.JS.random() * 5.0);
-                    if (aA == 0)
+                    roll = (int)Math.Floor(StepBack.Helpers.JS.random() * 5.0);
+                    if (roll == 0)
                     {
                         a.pixelPositions[v][Convert.ToInt32(a.pixelPositions[v].length - 1.0)] = StepBack.Helpers.JS.sin(StepBack.Helpers.JS.now() / 100.0 + v * StepBack.Helpers.JS.PI / a.resolution) * Math.Floor(11.6);
                     }
@@ -90,20 +90,20 @@ namespace StepBack.ActionFactories
                     {
                         // These start at the extremes so the first element sets both. With no
                         // elements, the write below would not land in the array.
-                        double aC = double.MaxValue;
-                        double aD = double.MinValue;
-                        for (int aE = 0; aE < a.pixelPositions[v].length; aE++)
+                        double minSample = double.MaxValue;
+                        double maxSample = double.MinValue;
+                        for (int sample = 0; sample < a.pixelPositions[v].length; sample++)
                         {
-                            if (a.pixelPositions[v][aE] < aC)
+                            if (a.pixelPositions[v][sample] < minSample)
                             {
-                                aC = a.pixelPositions[v][aE];
+                                minSample = a.pixelPositions[v][sample];
                             }
-                            if (a.pixelPositions[v][aE] > aD)
+                            if (a.pixelPositions[v][sample] > maxSample)
                             {
-                                aD = a.pixelPositions[v][aE];
+                                maxSample = a.pixelPositions[v][sample];
                             }
                         }
-                        a.pixelPositions[v][Convert.ToInt32(a.pixelPositions[v].length - 1.0)] = StepBack.Helpers.JS.random() * (aD - aC) + aC;
+                        a.pixelPositions[v][Convert.ToInt32(a.pixelPositions[v].length - 1.0)] = StepBack.Helpers.JS.random() * (maxSample - minSample) + minSample;
                     }
                 }
             }
@@ -114,21 +114,21 @@ namespace StepBack.ActionFactories
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0d, 0d, a.canvas.Item1, a.canvas.Item2);
 
-            for (int bd = 0; bd < a.canvas.Item1; bd++)
+            for (int x = 0; x < a.canvas.Item1; x++)
             {
-                for (int bb = 0; bb < a.canvas.Item2; bb++)
+                for (int y = 0; y < a.canvas.Item2; y++)
                 {
-                    double ba = StepBack.Helpers.JS.sin(a.angle + bd / 10.0);
-                    double bf = -StepBack.Helpers.JS.cos(a.angle + bd / 10.0) * StepBack.Helpers.JS.sin(2.0 * a.angle + bb / 5.0);
-                    double bg = StepBack.Helpers.JS.cos(2.0 * a.angle + bb / 5.0);
-                    // The offsets are divided by bg + 1, which reaches zero when bg is -1. The
+                    double swayX = StepBack.Helpers.JS.sin(a.angle + x / 10.0);
+                    double swayY = -StepBack.Helpers.JS.cos(a.angle + x / 10.0) * StepBack.Helpers.JS.sin(2.0 * a.angle + y / 5.0);
+                    double depth = StepBack.Helpers.JS.cos(2.0 * a.angle + y / 5.0);
+                    // The offsets are divided by depth + 1, which reaches zero when depth is -1. The
                     // bounds check then filters out-of-range or non-finite results.
-                    double bh = bd + ba * 10.0 / (bg + 1.0);
-                    double bi = bb + bf * 20.0 / (bg + 1.0);
-                    if (StepBack.Helpers.JS.floor(bh) >= 0.0 && StepBack.Helpers.JS.floor(bh) < a.canvas.Item1 && StepBack.Helpers.JS.floor(bi) >= 0.0 && StepBack.Helpers.JS.floor(bi) < a.canvas.Item2)
+                    double warpedX = x + swayX * 10.0 / (depth + 1.0);
+                    double warpedY = y + swayY * 20.0 / (depth + 1.0);
+                    if (StepBack.Helpers.JS.floor(warpedX) >= 0.0 && StepBack.Helpers.JS.floor(warpedX) < a.canvas.Item1 && StepBack.Helpers.JS.floor(warpedY) >= 0.0 && StepBack.Helpers.JS.floor(warpedY) < a.canvas.Item2)
                     {
                         a.ctx.fillStyle = "white";
-                        a.ctx.fillRect(StepBack.Helpers.JS.floor(bh), StepBack.Helpers.JS.floor(bi), 1d, 1d);
+                        a.ctx.fillRect(StepBack.Helpers.JS.floor(warpedX), StepBack.Helpers.JS.floor(warpedY), 1d, 1d);
                     }
                 }
             }
@@ -140,14 +140,14 @@ namespace StepBack.ActionFactories
         {
             // Makes canvas-width points on every call. Existing slots are reused, so the list
             // stays at canvas width.
-            for (int br = 0; br < a.canvas.Item1; br++)
+            for (int i = 0; i < a.canvas.Item1; i++)
             {
                 dynamic new_wave = StepBack.Helpers.JS.Object();
                 new_wave.x = StepBack.Helpers.JS.random() * a.canvas.Item1;
-                new_wave.y = a.canvas.Item2 / 2 + StepBack.Helpers.JS.sin(br) * a.amplitude;
-                if (br < a.waves.length)
+                new_wave.y = a.canvas.Item2 / 2 + StepBack.Helpers.JS.sin(i) * a.amplitude;
+                if (i < a.waves.length)
                 {
-                    a.waves[br] = new_wave;
+                    a.waves[i] = new_wave;
                 }
                 else
                 {
@@ -158,9 +158,9 @@ namespace StepBack.ActionFactories
             a.ctx.fillStyle = "black";
             a.ctx.fillRect(0d, 0d, a.canvas.Item1, a.canvas.Item2);
             a.ctx.fillStyle = "white";
-            for (int bs = 0; bs < a.waves.length; bs++)
+            for (int i = 0; i < a.waves.length; i++)
             {
-                dynamic wave = a.waves[bs];
+                dynamic wave = a.waves[i];
                 a.ctx.fillRect(wave.x, wave.y, 1d, 1d);
             }
         }
