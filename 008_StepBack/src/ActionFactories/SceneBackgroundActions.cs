@@ -710,11 +710,11 @@ partial class SceneBackgroundActions
                 backLayer.FillPattern(chars);
 
                 // One random row is blanked on each step, over the pattern drawn just before it.
-                var cisc = Globals.IntemporalRandom.Next(pck.Raster.Height);
-                var emptt = new char[pck.Raster.Width];
+                var blankRow = Globals.IntemporalRandom.Next(pck.Raster.Height);
+                var blankLine = new char[pck.Raster.Width];
                 for (int i = 0; i < pck.Raster.Width; i++)
-                    emptt[i] = ' ';
-                backLayer.WriteLine(emptt, new Point(0, cisc));
+                    blankLine[i] = ' ';
+                backLayer.WriteLine(blankLine, new Point(0, blankRow));
             }
         };
 
