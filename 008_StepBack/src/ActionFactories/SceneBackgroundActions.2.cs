@@ -860,33 +860,33 @@ namespace StepBack.ActionFactories
                         {
                             triggerCounter = 0;
                             int odds = Globals.IntemporalRandom.Next(20);
-                            Glyph glof;
+                            Glyph glyph;
 
                             // Each of the four glyphs has a 5-in-20 chance.
-                            if (odds < 5) glof = gly1;
-                            else if (odds >= 5 && odds < 10) glof = gly2;
-                            else if (odds >= 10 && odds < 15) glof = gly3;
-                            else glof = gly4;
+                            if (odds < 5) glyph = gly1;
+                            else if (odds >= 5 && odds < 10) glyph = gly2;
+                            else if (odds >= 10 && odds < 15) glyph = gly3;
+                            else glyph = gly4;
 
-                            var ha = glof.charArrays;
-                            var hasize = glof.size;
+                            var glyphRows = glyph.charArrays;
+                            var glyphSize = glyph.size;
                             // The glyph is centred on a random column. Columns left or right of
                             // the screen wrap around by cw, so a glyph straddling an edge appears
                             // split across both sides.
-                            int xtrOff = Globals.IntemporalRandom.Next(cw) - hasize.Width / 2;
-                            for (int y = 0; y < hasize.Height; y++)
+                            int xtrOff = Globals.IntemporalRandom.Next(cw) - glyphSize.Width / 2;
+                            for (int y = 0; y < glyphSize.Height; y++)
                             {
-                                for (int x = 0; x < hasize.Width; x++)
+                                for (int x = 0; x < glyphSize.Width; x++)
                                 {
                                     // With the flag set, this stops at rows or columns that the
                                     // glyph's arrays do not actually contain, even if its declared
                                     // size is larger.
                                     if (Globals.Flags.CorruptionProtection)
                                     {
-                                        if (y >= ha.Length)
+                                        if (y >= glyphRows.Length)
                                             break;
 
-                                        var hline = ha[y];
+                                        var hline = glyphRows[y];
                                         if (x >= hline.Length)
                                             break;
                                     }
@@ -895,17 +895,17 @@ namespace StepBack.ActionFactories
                                         // The glyph is written at row ch + y, below the shown
                                         // window, so it scrolls into view over the following
                                         // frames. Glyph heights must stay within ch rows.
-                                        qArr[ch + y][(xtrOff + x) + cw] = ha[y][x];
+                                        qArr[ch + y][(xtrOff + x) + cw] = glyphRows[y][x];
                                         continue;
                                     }
                                     else if (xtrOff + x >= cw)
                                     {
-                                        qArr[ch + y][(xtrOff + x) - cw] = ha[y][x];
+                                        qArr[ch + y][(xtrOff + x) - cw] = glyphRows[y][x];
                                         continue;
                                     }
                                     else
                                     {
-                                        qArr[ch + y][xtrOff + x] = ha[y][x];
+                                        qArr[ch + y][xtrOff + x] = glyphRows[y][x];
                                         continue;
                                     }
 
