@@ -123,9 +123,9 @@ namespace StepBack.ActionFactories
                 Queue<char> currentLane = providedLanes[i];
                 if (i == modulus)
                 {
-                    int rint = IntemporalRandom.Next(line.Length);
-                    char cre = line[rint];
-                    currentLane.Enqueue(cre);
+                    int charIndex = IntemporalRandom.Next(line.Length);
+                    char pickedChar = line[charIndex];
+                    currentLane.Enqueue(pickedChar);
                 }
                 else currentLane.Enqueue('¶');
 
