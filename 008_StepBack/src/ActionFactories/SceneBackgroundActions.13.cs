@@ -413,7 +413,7 @@ namespace StepBack.ActionFactories
                      // The pass count is 5 + seafoam × 10, between 5 and 125. Every pass uses the
                      // same `i`, so the passes draw identical content, and the cost per frame
                      // scales with the count.
-                     for (int ttttt = 0; ttttt < 5 + seafoam * 10; ttttt++)
+                     for (int pass = 0; pass < 5 + seafoam * 10; pass++)
                      {
                          // Curves
                          {
