@@ -92,9 +92,9 @@ partial class SceneBackgroundActions
                 }
                 startFrame = GameEngine.Frame;
 
-                var roofy = verticalTarget;
-                var flooor = roofy - 1;
-                if (roofy >= 0 && roofy < art.Height)
+                var row = verticalTarget;
+                var rowAbove = row - 1;
+                if (row >= 0 && row < art.Height)
                 {
                     for (int i = 0; i < art.Width; i++)
                     {
@@ -102,17 +102,17 @@ partial class SceneBackgroundActions
                         // Rolls 0 to 68 pass, so about 69 percent of the cells are written.
                         if (roll < 69)
                         {
-                            ColorGrid.ColorizeRegion(i, flooor, ConsoleColor.Black, ConsoleColor.White);
-                            art.WriteChar(' ', i, flooor);
+                            ColorGrid.ColorizeRegion(i, rowAbove, ConsoleColor.Black, ConsoleColor.White);
+                            art.WriteChar(' ', i, rowAbove);
                         }
                     }
                 }
-                if (flooor >= 0 && flooor < art.Height)
+                if (rowAbove >= 0 && rowAbove < art.Height)
                 {
                     for (int i = 0; i < art.Width; i++)
                     {
-                        ColorGrid.ColorizeRegion(i, roofy, ConsoleColor.Black, ConsoleColor.White);
-                        art.WriteChar(' ', i, roofy);
+                        ColorGrid.ColorizeRegion(i, row, ConsoleColor.Black, ConsoleColor.White);
+                        art.WriteChar(' ', i, row);
                     }
                 }
                 // One row is handled per frame, and after 40 frames the action returns on its own
@@ -147,29 +147,29 @@ partial class SceneBackgroundActions
                 }
                 startFrame = GameEngine.Frame;
 
-                var roofy = verticalTarget;
-                var flooor = roofy - 1;
-                if (roofy >= 0 && roofy < art.Height)
+                var row = verticalTarget;
+                var rowAbove = row - 1;
+                if (row >= 0 && row < art.Height)
                 {
                     for (int i = 0; i < art.Width; i++)
                     {
                         int roll = Globals.IntemporalRandom.Next(100);
                         // Rolls 70 to 99 pass, so about 30 percent of the current row becomes "▒".
                         if (roll > 69)
-                            art.WriteChar('▒', i, roofy);
+                            art.WriteChar('▒', i, row);
                     }
                 }
-                if (flooor >= 0 && flooor < art.Height)
+                if (rowAbove >= 0 && rowAbove < art.Height)
                 {
                     for (int i = 0; i < art.Width; i++)
                     {
                         int roll = Globals.IntemporalRandom.Next(100);
                         // The chance of "░" drops by 3 percent per row: row 10 keeps 70 percent,
                         // and from row 34 down the row is all blank.
-                        if (roll < 100 - flooor * 3)
-                            art.WriteChar('░', i, flooor);
+                        if (roll < 100 - rowAbove * 3)
+                            art.WriteChar('░', i, rowAbove);
                         else
-                            art.WriteChar(' ', i, flooor);
+                            art.WriteChar(' ', i, rowAbove);
                     }
                 }
                 verticalTarget++;
