@@ -19,16 +19,16 @@ internal partial class SceneBackgroundActions
         state.ctx.fillStyle = "black";
         state.ctx.fillRect((double)0, (double)0, state.canvas.width, state.canvas.height);
         // angleV advances each frame but only angleU is used in the rotation below.
-        state.angleU = state.angleU + (double).001;
-        state.angleV = state.angleV + (double).002;
+        state.angleU = state.angleU + .001;
+        state.angleV = state.angleV + .002;
         {
             {
-                var i = (int)0;
+                var i = 0;
                 for (; i < state.points.length; i++)
                 {
                     dynamic point = state.points[i];
                     dynamic rotatedPoint = RotatePoint(point, state.angleU);
-                    dynamic projectedPoint = FindScenePoint(rotatedPoint, ((int)state.canvas.width, (int)state.canvas.height));
+                    dynamic projectedPoint = FindScenePoint(rotatedPoint, (state.canvas.width, state.canvas.height));
                     state.ctx.fillStyle = "white";
                     state.ctx.fillRect(StepBack.Helpers.JS.floor(projectedPoint.x), StepBack.Helpers.JS.floor(projectedPoint.y), 1, 1);
                 }
@@ -51,11 +51,11 @@ internal partial class SceneBackgroundActions
         {
             // The loops run from -width/2 to width/2 inclusive, so for a width of 100 there are
             // 101 columns, -50 through 50.
-            var x = (int)(-state.canvas.width / 2);
+            var x = -state.canvas.width / 2;
             for (; !(x > state.canvas.width / 2); x++)
             {
                 {
-                    var y = (int)(-state.canvas.height / 2);
+                    var y = -state.canvas.height / 2;
                     for (; !(y > state.canvas.height / 2); y++)
                     {
                         double r = StepBack.Helpers.JS.sqrt(x * x + y * y);
@@ -94,11 +94,11 @@ internal partial class SceneBackgroundActions
         state.ctx.fillStyle = "black";
         state.ctx.fillRect((double)0, (double)0, state.canvas.width, state.canvas.height);
         {
-            var x = (int)0;
+            var x = 0;
             for (; x < state.canvas.width; x++)
             {
                 {
-                    var y = (int)0;
+                    var y = 0;
                     for (; y < state.canvas.height; y++)
                     {
                         double dx = x - state.canvas.width / 2;

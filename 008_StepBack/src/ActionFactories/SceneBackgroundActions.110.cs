@@ -18,11 +18,11 @@ internal partial class SceneBackgroundActions {
                 state.ctx.beginPath();
                 // Height is half the canvas height plus two sines multiplied; the slower factor
                 // (0.005 per frame) swells and shrinks the whole amplitude over time.
-                state.ctx.moveTo(column, (int) ((int) state.canvas.Item2 / 2 + JSC.sin(wave.x + state.frameCount * 0.01) * JSC.sin(state.frameCount * 0.005) * (state.canvas.Item2 - 20)));
+                state.ctx.moveTo(column, (int) (state.canvas.Item2 / 2 + JSC.sin(wave.x + state.frameCount * 0.01) * JSC.sin(state.frameCount * 0.005) * (state.canvas.Item2 - 20)));
                 // Each path runs from its own column to the right edge.
                 for (int x = column; x < state.canvas.Item1; x++) {
                     dynamic point = state.waves[x];
-                    state.ctx.lineTo(x, (int) ((int) state.canvas.Item2 / 2 + JSC.sin(point.x + state.frameCount * 0.01) * JSC.sin(state.frameCount * 0.005) * (state.canvas.Item2 - 20)));
+                    state.ctx.lineTo(x, (int) (state.canvas.Item2 / 2 + JSC.sin(point.x + state.frameCount * 0.01) * JSC.sin(state.frameCount * 0.005) * (state.canvas.Item2 - 20)));
                 }
                 state.ctx.strokeStyle = "white" ;
                 state.ctx.lineWidth = 1;

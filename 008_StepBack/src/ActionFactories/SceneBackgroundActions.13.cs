@@ -31,7 +31,7 @@ namespace StepBack.ActionFactories
                     { 15, 7, 13, 5 }
                    };
 
-                   var offsetX = (double)(0.0);
+                   var offsetX = 0.0;
 
                    int i = 0;
                    bool flag = true;
@@ -59,7 +59,7 @@ namespace StepBack.ActionFactories
                            for (int y = 0; y < canvas.Item2; y++)
                            {
                                // Calculate distance from top-middle point
-                               var spotX = (double)(canvas.Item1 / 2 + JS.cos(i / 60) * 50);
+                               var spotX = canvas.Item1 / 2 + JS.cos(i / 60) * 50;
                                // The spot sits 50 rows above the canvas, so no cell is nearer than
                                // 50. Only rows 0..49 can reach a non-zero intensity.
                                var spotY = (double)(-50);
@@ -67,10 +67,10 @@ namespace StepBack.ActionFactories
                                // Manhattan distance |dx| + |dy|. For example, directly under the
                                // spot at y = 10 it is 60, which gives an intensity of 40 and a 40%
                                // chance of '#'.
-                               var distance = (double)((double)JS.sqrt(Math.Pow(x - spotX, 2)) + (double)JS.sqrt(Math.Pow(y - spotY, 2)));
+                               var distance = JS.sqrt(Math.Pow(x - spotX, 2)) + JS.sqrt(Math.Pow(y - spotY, 2));
 
                                // Decrease intensity based on distance and border threshold
-                               var intensity = (double)(JS.max((double)0, (double)(100 - distance)));
+                               var intensity = JS.max((double)0, 100 - distance);
 
                                // Apply dithering
                                if (JS.random() < intensity / 100)
@@ -121,9 +121,9 @@ namespace StepBack.ActionFactories
             var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
 
             const int RESOLUTION = 5;
-            var x = (double)(0.0d);
-            var y = (double)(0.0d);
-            var angle = (double)(0.0d);
+            var x = 0.0d;
+            var y = 0.0d;
+            var angle = 0.0d;
 
             int i = 0;
             bool flag = true;
@@ -144,8 +144,8 @@ namespace StepBack.ActionFactories
                 // `angle += 0.01` runs inside the X expression, so Y must come after it and read
                 // the already-advanced angle. Swapping the two lines puts X and Y a step out of
                 // phase. The centre travels on a radius-10 circle around (59, 29).
-                x = (double)(canvas.Item1 / 2 + JS.cos(angle += 0.01) * 10);
-                y = (double)(canvas.Item2 / 2 + JS.sin(angle) * 10);
+                x = canvas.Item1 / 2 + JS.cos(angle += 0.01) * 10;
+                y = canvas.Item2 / 2 + JS.sin(angle) * 10;
 
                 // Radii 0 through 9 give ten concentric rings that share one centre.
                 for (int j = 0; j < 10; j++)
@@ -201,12 +201,12 @@ namespace StepBack.ActionFactories
                   // index-aligned and are never resized after this loop.
                   for (int n = 0; n < canvas.Item1 * 10; n++)
                   {
-                      x.push((double)(JS.random() * canvas.Item1));
-                      y.push((double)(JS.random() * canvas.Item2));
+                      x.push(JS.random() * canvas.Item1);
+                      y.push(JS.random() * canvas.Item2);
                       // Starting velocities: dx lies in (−0.025, 0.025) and dy in (−0.0167,
                       // 0.0167) cells per frame.
-                      dx.push((double)((double)(JS.random() - 0.5) / 20));
-                      dy.push((double)((double)(JS.random() - 0.5) / 30));
+                      dx.push((JS.random() - 0.5) / 20);
+                      dy.push((JS.random() - 0.5) / 30);
                   }
 
                   int i = 0;
@@ -229,8 +229,8 @@ namespace StepBack.ActionFactories
                       // frame's move.
                       for (int p = 0; p < x.length; p++)
                       {
-                          x[p] = (double)((double)x[p] + (double)dx[p]);
-                          y[p] = (double)((double)y[p] + (double)dy[p]);
+                          x[p] = (double)x[p] + (double)dx[p];
+                          y[p] = (double)y[p] + (double)dy[p];
 
                           // Apply magnetic force
                           if (JS.random() < 0.05)
@@ -238,29 +238,29 @@ namespace StepBack.ActionFactories
                               // Roughly 5% of particles per frame get a kick. The bounds are
                               // swapped compared with the start (x /30, y /20), so later motion
                               // leans vertical.
-                              dx[p] = (double)((double)dx[p] + ((double)((double)(JS.random() - 0.5) / 30)));
-                              dy[p] = (double)((double)dy[p] + ((double)((double)(JS.random() - 0.5) / 20)));
+                              dx[p] = (double)dx[p] + ((JS.random() - 0.5) / 30);
+                              dy[p] = (double)dy[p] + ((JS.random() - 0.5) / 20);
                           }
 
                           // Apply damping
-                          dx[p] = (double)((double)dx[p] * 0.99);
+                          dx[p] = (double)dx[p] * 0.99;
                           // Damping by 0.99 per frame halves a velocity in about 69 frames unless
                           // a kick renews it.
-                          dy[p] = (double)((double)dy[p] * 0.99);
+                          dy[p] = (double)dy[p] * 0.99;
 
                           // Bounce off edges
                           if ((double)x[p] < 0 || (double)x[p] > canvas.Item1)
-                              dx[p] = (double)((double)dx[p] * -1);
+                              dx[p] = (double)dx[p] * -1;
                           // Only the velocity sign flips; the position itself is not pulled back
                           // inside. A particle may sit past an edge for a frame before moving
                           // back.
                           if ((double)y[p] < 0 || (double)y[p] > canvas.Item2)
-                              dy[p] = (double)((double)dy[p] * -1);
+                              dy[p] = (double)dy[p] * -1;
 
                           // The modulo keeps a coordinate past the right or bottom edge below the
                           // width or height before it is truncated to a cell.
-                          double __MSTL_Paint_X = (double)((double)((double)x[p]) % (int)canvas.Item1);
-                          double __MSTL_Paint_Y = (double)((double)((double)y[p]) % (int)canvas.Item2);
+                          double __MSTL_Paint_X = ((double)x[p]) % canvas.Item1;
+                          double __MSTL_Paint_Y = ((double)y[p]) % canvas.Item2;
                           char __MSTL_Paint_Char = '#';
                           {
                               var __MSTL_CtxRef = ctx;
@@ -299,7 +299,7 @@ namespace StepBack.ActionFactories
             (int, int) canvas = (119, 58);
             var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
 
-            var angle = (double)(0.0d);
+            var angle = 0.0d;
 
             int i = 0;
             bool flag = true;
@@ -327,11 +327,11 @@ namespace StepBack.ActionFactories
                     // The offsets are measured from the exact half-width 59.5 (and 29.0), while
                     // the target used the integer half 59. The step length `d` is therefore small
                     // and varies with `j`.
-                    var dx = (double)(tx - (double)ctx.canvas.Item1 / 2) / 25;
-                    var dy = (double)(ty - (double)ctx.canvas.Item2 / 2) / 25;
+                    var dx = (tx - ctx.canvas.Item1 / 2) / 25;
+                    var dy = (ty - ctx.canvas.Item2 / 2) / 25;
                     // The inner walk takes about 10 / d steps, so a smaller `d` means a longer
                     // walk and more cost per frame.
-                    var d = (double)JS.sqrt(dx * dx + dy * dy) / 5;
+                    var d = JS.sqrt(dx * dx + dy * dy) / 5;
 
                     // The angle grows by 0.001 per ray. That is 0.36 per DrawFrame and 0.72 per
                     // tick, since DrawFrame is called twice.
@@ -349,7 +349,7 @@ namespace StepBack.ActionFactories
 
                         // The chance of '#' is 1 − k/10. Early steps near the centre are mostly
                         // '#', and steps near k = 10 mostly write ' ' over earlier marks.
-                        char __MSTL_Paint_Char = (char)(k / 10 < JS.random() ? '#' : ' ');
+                        char __MSTL_Paint_Char = k / 10 < JS.random() ? '#' : ' ';
                         {
                             var __MSTL_CtxRef = ctx;
                             var __MSTL_Char = (object)__MSTL_Paint_Char;
@@ -408,7 +408,7 @@ namespace StepBack.ActionFactories
 
                      // `i % 140` cycles every 140 frames, so seafoam runs from 1.9 at i = 0 down
                      // to 0 at i = 19, then up to 12.0 at i = 139. It then jumps back to 1.9.
-                     var seafoam = (double)((double)JS.abs(19 - i % 140) / 10);
+                     var seafoam = JS.abs(19 - i % 140) / 10;
 
                      // The pass count is 5 + seafoam × 10, between 5 and 125. Every pass uses the
                      // same `i`, so the passes draw identical content, and the cost per frame
@@ -421,7 +421,7 @@ namespace StepBack.ActionFactories
                              // A cell is marked when it lies within 2 rows of the curve, giving a
                              // band 3 to 4 rows thick. `i * 0.2` moves the band down one row every
                              // 5 frames, with no wrap.
-                             var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => (JS.abs(y - (double)(16 + i * 0.2 + 15 * JS.sin(x * 0.162) + 10 * JS.sin(x * 0.1162))) < 2) ? "#" : " ");
+                             var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => (JS.abs(y - (16 + i * 0.2 + 15 * JS.sin(x * 0.162) + 10 * JS.sin(x * 0.1162))) < 2) ? "#" : " ");
                              for (int y = 0; y < canvas.Item2; y++)
                                  for (int x = 0; x < canvas.Item1; x++)
                                      __MSTL_CtxRef.schar(x,
@@ -432,7 +432,7 @@ namespace StepBack.ActionFactories
                              var __MSTL_CtxRef = ctx;
                              // This has the same band width and drift as the first curve but a
                              // different shape. It is drawn with '@' so it stands apart.
-                             var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => (JS.abs(y - (double)(16 + i * 0.2 + 15 * JS.cos(x * 0.162) - 20 * JS.sin(x * 0.253))) < 2) ? "@" : " ");
+                             var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => (JS.abs(y - (16 + i * 0.2 + 15 * JS.cos(x * 0.162) - 20 * JS.sin(x * 0.253))) < 2) ? "@" : " ");
                              for (int y = 0; y < canvas.Item2; y++)
                                  for (int x = 0; x < canvas.Item1; x++)
                                      __MSTL_CtxRef.schar(x,
@@ -443,7 +443,7 @@ namespace StepBack.ActionFactories
                              var __MSTL_CtxRef = ctx;
                              // This band stays centred near row 40. Only its phase uses `i`, so it
                              // ripples sideways instead of sinking.
-                             var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => (JS.abs(y - (double)(40 + 5 * JS.sin((double)(i * 0.1) + x * 0.15) + 7 * JS.cos(x * 0.112))) < 2) ? "#" : " ");
+                             var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => (JS.abs(y - (40 + 5 * JS.sin((i * 0.1) + x * 0.15) + 7 * JS.cos(x * 0.112))) < 2) ? "#" : " ");
                              for (int y = 0; y < canvas.Item2; y++)
                                  for (int x = 0; x < canvas.Item1; x++)
                                      __MSTL_CtxRef.schar(x,
@@ -479,14 +479,14 @@ namespace StepBack.ActionFactories
             (int, int) canvas = (119, 58);
             var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
 
-            var xSpeed = (double)0.1;
-            var ySpeed = (double)0.05;
-            var waveOffset = (double)(JS.random() * 10);
+            var xSpeed = 0.1;
+            var ySpeed = 0.05;
+            var waveOffset = JS.random() * 10;
             var bubbleSize = (double)2;
             // The start is floored into [0, width − 2) and [0, height − 2) so the whole 2×2 block
             // begins inside the canvas.
-            var bubbleX = (double)(JS.floor(JS.random() * (canvas.Item1 - bubbleSize)));
-            var bubbleY = (double)(JS.floor(JS.random() * (canvas.Item2 - bubbleSize)));
+            var bubbleX = JS.floor(JS.random() * (canvas.Item1 - bubbleSize));
+            var bubbleY = JS.floor(JS.random() * (canvas.Item2 - bubbleSize));
 
             int i = 0;
             bool flag = true;
@@ -505,22 +505,22 @@ namespace StepBack.ActionFactories
                 }
 
                 // waveEffect lies in [−2, 2] with a period of about 63 frames (2π / 0.1).
-                var waveEffect = (double)((double)JS.sin(((double)i * xSpeed) + waveOffset) * 2);
+                var waveEffect = JS.sin(((double)i * xSpeed) + waveOffset) * 2;
 
                 // Move bubble - Part 1
-                bubbleX = (double)(bubbleX + ((double)((double)JS.sin(((double)i * ySpeed) + waveOffset) * 2) * 0.05));
+                bubbleX = bubbleX + ((JS.sin(((double)i * ySpeed) + waveOffset) * 2) * 0.05);
                 // Each axis moves at most 0.1 cell per frame. Y uses the faster sine and X the
                 // slower one (period about 126 frames).
-                bubbleY = (double)(bubbleY + waveEffect * 0.05);
+                bubbleY = bubbleY + waveEffect * 0.05;
 
                 // Move bubble - Part 2
                 if (bubbleX < 0 || bubbleX >= canvas.Item1 - bubbleSize)
-                    bubbleX = (double)(bubbleX + ((double)(waveEffect * 0.1)));
+                    bubbleX = bubbleX + (waveEffect * 0.1);
 
                 // Past an edge, an extra nudge of up to 0.2 cell is added in the current wave
                 // direction. The position is not clamped.
                 if (bubbleY < 0 || bubbleY >= canvas.Item2 - bubbleSize)
-                    bubbleY = (double)(bubbleY + ((double)((double)((double)JS.sin(((double)i * ySpeed) + waveOffset) * 2) * 0.1)));
+                    bubbleY = bubbleY + ((JS.sin(((double)i * ySpeed) + waveOffset) * 2) * 0.1);
 
                 // Create bubble
                 {
@@ -570,10 +570,10 @@ namespace StepBack.ActionFactories
                    {
                        dynamic wave = JS.Object();
                        wave.x = n;
-                       wave.y = (double)(JS.random() * canvas.Item2);
+                       wave.y = JS.random() * canvas.Item2;
                        // The amplitude is in [1, 6) rows, so each column bobs by a different
                        // amount.
-                       wave.a = (double)(JS.random() * 5 + 1);
+                       wave.a = JS.random() * 5 + 1;
                        waves.push(wave);
                    }
 
@@ -598,18 +598,18 @@ namespace StepBack.ActionFactories
                            // `sin(x + i)` takes whole radians, so a dot jumps about a radian of
                            // phase each frame rather than gliding. The final `%` keeps rows below
                            // the height.
-                           var y = (double)((double)((((dynamic)waves)[j].y) + ((double)JS.sin((dynamic)((int)((((dynamic)waves)[j].x)) + (double)(i)))) * (((dynamic)waves)[j].a)) % (double)canvas.Item2);
+                           var y = (double)((((dynamic)waves)[j].y) + ((double)JS.sin((dynamic)((int)((((dynamic)waves)[j].x)) + (double)(i)))) * (((dynamic)waves)[j].a)) % (double)canvas.Item2;
 
                            var __MSTL_CtxRef = ctx;
                            var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => "#");
                            // A radius-0 circle is passed here, and the column is wrapped by the
                            // width.
-                           __MSTL_CtxRef.circle((int)((dynamic)((dynamic)((dynamic)((dynamic)(waves)[(int)j]).x) % (int)canvas.Item1)),
-                               (int)((double)y),
+                           __MSTL_CtxRef.circle((int)((dynamic)((dynamic)((dynamic)((dynamic)(waves)[j]).x) % canvas.Item1)),
+                               (int)(y),
                                0,
                                default,
                                default,
-                               __MSTL_Char is Func<int, Func<int, string>> a1 ? a1((int)((double)y))(default) : __MSTL_Char is string s1 ? s1 : __MSTL_Char?.ToString() ?? " ");
+                               __MSTL_Char is Func<int, Func<int, string>> a1 ? a1((int)(y))(default) : __MSTL_Char is string s1 ? s1 : __MSTL_Char?.ToString() ?? " ");
                        }
                    }
 
@@ -643,11 +643,11 @@ namespace StepBack.ActionFactories
                  var pixels = new JsArray<object>();
 
                  // This is integer arithmetic: 119 × 58 / 16 = 6902 / 16 = 431 squares.
-                 for (int n = 0; n < (int)((int)canvas.Item1 * (int)canvas.Item2 / (int)((int)pixelSize * (int)pixelSize)); n++)
+                 for (int n = 0; n < (canvas.Item1 * canvas.Item2 / (pixelSize * pixelSize)); n++)
                  {
                      dynamic pixel = JS.Object();
-                     pixel.x = (double)(JS.random() * canvas.Item1);
-                     pixel.y = (double)(JS.random() * canvas.Item2);
+                     pixel.x = JS.random() * canvas.Item1;
+                     pixel.y = JS.random() * canvas.Item2;
                      pixels.push(pixel);
                  }
 
@@ -670,12 +670,12 @@ namespace StepBack.ActionFactories
                      for (int j = 0; j < ((dynamic)pixels).length; j++)
                      {
                          // Move the pixel
-                         ((dynamic)pixels)[j].x = (double)((double)(((dynamic)pixels)[j].x) + (double)JS.sin((double)(((double)i + ((dynamic)pixels)[j].x) / 10)));
-                         ((dynamic)pixels)[j].y = (double)((double)(((dynamic)pixels)[j].y) + (double)JS.cos((double)(((double)i + ((dynamic)pixels)[j].y) / 10)));
+                         ((dynamic)pixels)[j].x = (double)(((dynamic)pixels)[j].x) + JS.sin((double)(((double)i + ((dynamic)pixels)[j].x) / 10));
+                         ((dynamic)pixels)[j].y = (double)(((dynamic)pixels)[j].y) + JS.cos((double)(((double)i + ((dynamic)pixels)[j].y) / 10));
 
                          // WRAP INSIDE THE SCREEN BOUNDS
-                         ((dynamic)pixels)[j].x = (double)((double)((double)((dynamic)(((((dynamic)pixels)[j].x) + canvas.Item1) % canvas.Item1))));
-                         ((dynamic)pixels)[j].y = (double)((double)((double)((dynamic)(((((dynamic)pixels)[j].y) + canvas.Item2) % canvas.Item2))));
+                         ((dynamic)pixels)[j].x = (double)((dynamic)(((((dynamic)pixels)[j].x) + canvas.Item1) % canvas.Item1));
+                         ((dynamic)pixels)[j].y = (double)((dynamic)(((((dynamic)pixels)[j].y) + canvas.Item2) % canvas.Item2));
 
                          {
                              var __MSTL_CtxRef = ctx;
@@ -686,8 +686,8 @@ namespace StepBack.ActionFactories
                              // `/ 1 * 1` only truncates the position to a whole cell.
                              __MSTL_CtxRef.rect((int)((double)((((dynamic)pixels)[j].x) / 1)) * 1,
                                  (int)((double)((((dynamic)pixels)[j].y) / 1)) * 1,
-                                 (int)pixelSize,
-                                 (int)pixelSize,
+                                 pixelSize,
+                                 pixelSize,
                                  false,
                                  default,
                                  default,
@@ -724,8 +724,8 @@ namespace StepBack.ActionFactories
                  (int, int) canvas = (119, 58);
                  var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
 
-                 var x = (double)(0.0d);
-                 var y = (double)(0.0d);
+                 var x = 0.0d;
+                 var y = 0.0d;
 
                  int i = 0;
                  bool flag = true;
@@ -743,18 +743,18 @@ namespace StepBack.ActionFactories
                                      __MSTL_Char is Func<int, Func<int, string>> a1 ? a1(y)(x) : __MSTL_Char is string s1 ? s1 : __MSTL_Char?.ToString() ?? " ");
                      }
 
-                     ctx.line(1, (double)(JS.sin((x + (double)i)) * y * 5), 20 + 1, (double)(JS.cos((x + (double)i)) * y * 5), "#");
+                     ctx.line(1, JS.sin((x + (double)i)) * y * 5, 20 + 1, JS.cos((x + (double)i)) * y * 5, "#");
 
                      // `x` changes twice here: +0.01, then += y, before `y` becomes sin(x). The
                      // order of these steps sets the path, and calling DrawFrame twice per tick
                      // advances it twice.
                      x += 0.01;
-                     y = (double)JS.sin(x += y);
+                     y = JS.sin(x += y);
 
                      // `i / 10` is integer division, so the threshold changes once every 10
                      // frames. The cell at (30, 20) flickers between '/' and '\\' with the chance
                      // sin(i/10) of drawing '/'.
-                     var __MSTL_Paint_Char = (char)(JS.sin(i / 10) > JS.random() ? '/' : '\\');
+                     var __MSTL_Paint_Char = JS.sin(i / 10) > JS.random() ? '/' : '\\';
                      {
                          var __MSTL_CtxRef = ctx;
                          var __MSTL_Char = (object)__MSTL_Paint_Char;
@@ -766,8 +766,8 @@ namespace StepBack.ActionFactories
                          var __MSTL_CtxRef = ctx;
                          var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => "#");
                          __MSTL_CtxRef.circle(1,
-                             (double)(JS.sin(x + i) * 5),
-                             (int)(1),
+                             JS.sin(x + i) * 5,
+                             1,
                              default,
                              default,
                              __MSTL_Char is Func<int, Func<int, string>> a1 ? a1(default)(default) : __MSTL_Char is string s1 ? s1 : __MSTL_Char?.ToString() ?? " ");
@@ -801,12 +801,12 @@ namespace StepBack.ActionFactories
             (int, int) canvas = (119, 58);
             var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
 
-            var angle = (double)0.0;
+            var angle = 0.0;
             // This is π/100. With DrawFrame called twice per tick, `angle` reaches π after 100
             // calls, or 50 ticks.
-            var waveSpeed = (double)0.031415926535897934;
+            var waveSpeed = 0.031415926535897934;
             var bubbleSize = (double)10;
-            var bubbleCount = (int)20;
+            var bubbleCount = 20;
 
             int i = 0;
             bool flag = true;
@@ -825,15 +825,15 @@ namespace StepBack.ActionFactories
                 }
 
                 // Calculate bubble position
-                var __MSTL_Paint_X = (double)((canvas.Item1 / 2) + (double)JS.cos(angle) * 20);
+                var __MSTL_Paint_X = (canvas.Item1 / 2) + JS.cos(angle) * 20;
                 // The disc sits 20 rows below the canvas centre, at row 49.
-                var __MSTL_Paint_Y = (double)((int)(canvas.Item2 / 2) + 20);
+                var __MSTL_Paint_Y = (double)((canvas.Item2 / 2) + 20);
                 {
                     var __MSTL_CtxRef = ctx;
                     var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => "@");
                     __MSTL_CtxRef.circle((int)__MSTL_Paint_X,
                         (int)__MSTL_Paint_Y,
-                        (int)(10),
+                        10,
                         '#',
                         true,
                         __MSTL_Char is Func<int, Func<int, string>> a1 ? a1(default)(default) : __MSTL_Char is string s1 ? s1 : __MSTL_Char?.ToString() ?? " ");
@@ -845,8 +845,8 @@ namespace StepBack.ActionFactories
 
                 // Bubble reflection
                 ctx.over(
-                    (int)((canvas.Item1 / 2) + (double)JS.cos(angle) * 20),
-                    (int)((int)(canvas.Item2 / 2) + 19),
+                    (int)((canvas.Item1 / 2) + JS.cos(angle) * 20),
+                    (canvas.Item2 / 2) + 19,
                     (int)(bubbleSize),
                     (int)(bubbleSize),
                     false,
@@ -861,7 +861,7 @@ namespace StepBack.ActionFactories
                 // below.
                 if (flag && angle >= JS.PI)
                 {
-                    angle = (double)JS.PI * 2;
+                    angle = JS.PI * 2;
                     flag = false;
                 }
 
@@ -900,8 +900,8 @@ namespace StepBack.ActionFactories
             (int, int) canvas = (119, 58);
             var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
 
-            var x = (double)(0.0d);
-            var y = (double)(0.0d);
+            var x = 0.0d;
+            var y = 0.0d;
 
             int i = 0;
             bool flag = true;
@@ -921,16 +921,16 @@ namespace StepBack.ActionFactories
 
                 // X grows by cos(1) × 0.5 ≈ 0.27 column per frame with no wrap. For example, i =
                 // 100 gives (59 + 54) × 0.5 ≈ 56.5.
-                x = (double)((canvas.Item1 / 2 + JS.cos(1) * i) * 0.5);
+                x = (canvas.Item1 / 2 + JS.cos(1) * i) * 0.5;
                 // The `% 20` bounds the vertical offset, so Y stays in [29, 48). For example, i =
                 // 10 gives 8.41 × 0.95 ≈ 8.0 and Y ≈ 37.
-                y = (double)(canvas.Item2 / 2 + (JS.sin(1) * i) % 20 * 0.95);
+                y = canvas.Item2 / 2 + (JS.sin(1) * i) % 20 * 0.95;
 
                 // The three start rows −20, −21 and −22 are off-canvas, so only the part of each
                 // line inside the canvas shows. Later lines overwrite shared cells.
-                ctx.line(20, -20, (double)(x), (double)(y), "█");
-                ctx.line(20, -21, (double)(x), (double)(y), "#");
-                ctx.line(20, -22, (double)(x), (double)(y), "-");
+                ctx.line(20, -20, x, y, "█");
+                ctx.line(20, -21, x, y, "#");
+                ctx.line(20, -22, x, y, "-");
             }
 
             while (ActionFactory.CurrentBackground == nameof(BG_JsPort_FIELD_MovingTargetFull))
@@ -959,7 +959,7 @@ namespace StepBack.ActionFactories
                      (int, int) canvas = (119, 58);
                      var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
 
-                     var angle = (double)0.0;
+                     var angle = 0.0;
                      var speed = (double)1;
                      // 2×2 masks indexed [row % 2, column % 2] that set 1, 2 or 3 of 4 cells: 25%,
                      // 50% and 75% coverage.
@@ -985,18 +985,18 @@ namespace StepBack.ActionFactories
 
                          // The period is 100 / speed = 100 frames, and the angle falls from 2π
                          // towards 0 across it. For example, i = 25 gives 2π × 0.75.
-                         angle = (double)((double)JS.PI * 2 * (1 - i % (100 / speed) / ((double)100 / speed)));
+                         angle = JS.PI * 2 * (1 - i % (100 / speed) / ((double)100 / speed));
 
                          {
                              var __MSTL_CtxRef = ctx;
                              var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => "█");
                              // The centre swings 60 ± 59.5 × 1.9 ≈ 60 ± 113, so the shape spends
                              // part of each cycle off-canvas. The size is (int)(59.5 × 1.2) = 71.
-                             __MSTL_CtxRef.sharm((int)(60 + JS.cos(angle + JS.PI) * (double)((double)canvas.Item1 / 2) * 1.9),
-                                 (int)(0),
+                             __MSTL_CtxRef.sharm((int)(60 + JS.cos(angle + JS.PI) * ((double)canvas.Item1 / 2) * 1.9),
+                                 0,
                                  (int)((double)canvas.Item1 / 2 * 1.2),
                                  (int)((double)canvas.Item1 / 2 * 1.2),
-                                 (Func<int, Func<int, bool>>)(j => k => dither75[((int)k) % (int)2, ((int)j) % (int)2]),
+                                 (Func<int, Func<int, bool>>)(j => k => dither75[(k) % 2, (j) % 2]),
                                  default,
                                  default,
                                  __MSTL_Char is Func<int, Func<int, string>> a1 ? a1(default)(default) : __MSTL_Char is string s1 ? s1 : __MSTL_Char?.ToString() ?? " ");
@@ -1004,11 +1004,11 @@ namespace StepBack.ActionFactories
                          {
                              var __MSTL_CtxRef = ctx;
                              var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => "█");
-                             __MSTL_CtxRef.sharm((int)(60 + JS.cos(angle) * (double)((double)canvas.Item1 / 2) * 1.9),
-                                 (int)(0),
+                             __MSTL_CtxRef.sharm((int)(60 + JS.cos(angle) * ((double)canvas.Item1 / 2) * 1.9),
+                                 0,
                                  (int)((double)canvas.Item1 / 2 * 1.2),
                                  (int)((double)canvas.Item1 / 2 * 1.2),
-                                 (Func<int, Func<int, bool>>)(j => k => dither50[((int)k) % (int)2, ((int)j) % (int)2]),
+                                 (Func<int, Func<int, bool>>)(j => k => dither50[(k) % 2, (j) % 2]),
                                  default,
                                  default,
                                  __MSTL_Char is Func<int, Func<int, string>> a1 ? a1(default)(default) : __MSTL_Char is string s1 ? s1 : __MSTL_Char?.ToString() ?? " ");
@@ -1018,11 +1018,11 @@ namespace StepBack.ActionFactories
                              var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => "█");
                              // angle + 3π points the same way as angle + π, so this 25% shape
                              // shares the 75% shape's centre. It is drawn after the 75% shape.
-                             __MSTL_CtxRef.sharm((int)(60 + JS.cos(angle + JS.PI * 3) * (double)((double)canvas.Item1 / 2) * 1.9),
-                                 (int)(0),
+                             __MSTL_CtxRef.sharm((int)(60 + JS.cos(angle + JS.PI * 3) * ((double)canvas.Item1 / 2) * 1.9),
+                                 0,
                                  (int)((double)canvas.Item1 / 2 * 1.2),
                                  (int)((double)canvas.Item1 / 2 * 1.2),
-                                 (Func<int, Func<int, bool>>)(j => k => dither25[((int)k) % (int)2, ((int)j) % (int)2]),
+                                 (Func<int, Func<int, bool>>)(j => k => dither25[(k) % 2, (j) % 2]),
                                  default,
                                  default,
                                  __MSTL_Char is Func<int, Func<int, string>> a1 ? a1(default)(default) : __MSTL_Char is string s1 ? s1 : __MSTL_Char?.ToString() ?? " ");
@@ -1076,16 +1076,16 @@ namespace StepBack.ActionFactories
                                 __MSTL_Char is Func<int, Func<int, string>> a1 ? a1(y)(x) : __MSTL_Char is string s1 ? s1 : __MSTL_Char?.ToString() ?? " ");
                 }
 
-                angle = (double)(frameNumber + JS.sin(frameNumber) / 2);
+                angle = frameNumber + JS.sin(frameNumber) / 2;
 
                 foreach (dynamic point in points)
                 {
-                    point.x = (double)((double)point.x + JS.random() / 20 + JS.cos(angle) * 0.3);
-                    point.y = (double)((double)point.y + JS.random() / 20 + JS.sin(angle) * 0.3);
+                    point.x = (double)point.x + JS.random() / 20 + JS.cos(angle) * 0.3;
+                    point.y = (double)point.y + JS.random() / 20 + JS.sin(angle) * 0.3;
                 }
 
                 // Seven symbols are available, at indices 0..6.
-                var symbols = (string[])"@#$%*+=".ToCharArray().Select(x => x.ToString()).ToArray();
+                var symbols = "@#$%*+=".ToCharArray().Select(x => x.ToString()).ToArray();
 
                 for (int i1 = 0; i1 < points.length; i1++)
                 {
@@ -1093,7 +1093,7 @@ namespace StepBack.ActionFactories
                     double __MSTL_Paint_Y = (double)(((dynamic)points)[i1].y % (ctx.canvas.Item2 + 20));
                     // (int)(random × 7) is already a whole number in 0..6, so the rounding keeps
                     // the index in range.
-                    string __MSTL_Paint_Char = (string)symbols[(int)JS.round((int)(JS.random() * symbols.Length))];
+                    string __MSTL_Paint_Char = symbols[(int)JS.round((int)(JS.random() * symbols.Length))];
                     {
                         var __MSTL_CtxRef = ctx;
                         var __MSTL_Char = (object)__MSTL_Paint_Char;
@@ -1134,8 +1134,8 @@ namespace StepBack.ActionFactories
             const int HEIGHT = 58;
 
             int waveCount = 10;
-            var wavyOffset = (double)(0.0d);
-            var waveSpeed = (double)(1.0d);
+            var wavyOffset = 0.0d;
+            var waveSpeed = 1.0d;
 
             int waveSpeedFrame = 0;
             int TARGET_WAVE_SPEED_CHANGE_FRAME = 666;
@@ -1164,21 +1164,21 @@ namespace StepBack.ActionFactories
 
                     // The amplitude shrinks from 10 for j = 0 to about 6.2 for j = 9 (50/119 per
                     // ring). `i` advances the phase by π/58 per frame.
-                    var y = (double)(JS.sin(JS.PI * i / HEIGHT + waveSpeed) * (10 - ((double)50 / canvas.Item1 * j)) + 30);
+                    var y = JS.sin(JS.PI * i / HEIGHT + waveSpeed) * (10 - ((double)50 / canvas.Item1 * j)) + 30;
 
                     // Between speed changes, `distance` grows only through wavyOffset, by 0.01 per
                     // frame. waveSpeed multiplies the other term: 35 × waveSpeed.
-                    var distance = (double)(((double)350 / waveCount) * (double)waveSpeed) + wavyOffset;
+                    var distance = (((double)350 / waveCount) * waveSpeed) + wavyOffset;
 
-                    var offset = (double)((double)(JS.PI * distance) / HEIGHT);
+                    var offset = (JS.PI * distance) / HEIGHT;
 
                     {
                         var __MSTL_CtxRef = ctx;
                         // The ring uses "o" while sin(offset) > 0 and "." otherwise. With offset =
                         // π × distance / 58, that flips every 58 units of distance.
                         var __MSTL_Char = (object)(Func<int, Func<int, string>>)(y => x => ((0.5 + JS.sin(offset) * 0.5) > 0.5) ? "o" : ".");
-                        __MSTL_CtxRef.circleov((int)((double)x),
-                            (int)(y + (double)((double)canvas.Item2 / 2) / (double)(2 + (double)(-2 * JS.sin(distance)))),
+                        __MSTL_CtxRef.circleov((int)(x),
+                            (int)(y + ((double)canvas.Item2 / 2) / (2 + (-2 * JS.sin(distance)))),
                             10,
                             default,
                             true,
@@ -1205,9 +1205,9 @@ namespace StepBack.ActionFactories
 
                 // Every 666 frames, waveSpeed is redrawn in [2, 7) and the counter restarts. Until
                 // the first redraw it stays at 1.
-                if (!((int)waveSpeedFrame < (int)TARGET_WAVE_SPEED_CHANGE_FRAME))
+                if (!(waveSpeedFrame < TARGET_WAVE_SPEED_CHANGE_FRAME))
                 {
-                    waveSpeed = (double)(JS.random() * 5 + 2);
+                    waveSpeed = JS.random() * 5 + 2;
                     waveSpeedFrame = 0;
                 }
 
@@ -1227,7 +1227,7 @@ namespace StepBack.ActionFactories
             (int, int) canvas = (119, 58);
             var ctx = new Canvas(canvas.Item1, canvas.Item2, "black");
 
-            var frameNumber = (double)(0.0d);
+            var frameNumber = 0.0d;
 
             int i = 0;
             bool flag = true;
@@ -1251,28 +1251,28 @@ namespace StepBack.ActionFactories
                     {
                         // `j` and `k` are used as radians. frameNumber shifts every cell's scale
                         // by 0.05 per frame, which animates the pattern.
-                        var oo = (double)((double)(JS.sin(JS.cos(j)) + JS.cos(k)) * 10 + frameNumber);
+                        var oo = (JS.sin(JS.cos(j)) + JS.cos(k)) * 10 + frameNumber;
                         // When `oo` passes through 0, the divisions blow up to ±infinity and the
                         // cell's `bb` becomes NaN. Every test below is then false and the cell
                         // stays blank.
-                        var bb = (double)(JS.sin(j / oo * 10) + JS.sin(k / oo * 10 + 10) * 10);
+                        var bb = JS.sin(j / oo * 10) + JS.sin(k / oo * 10 + 10) * 10;
 
                         // In C#, the sign of `%` follows the dividend, so `% −0.1` behaves like `%
                         // 0.1` once the absolute value is taken.
-                        var c0 = (bool)(JS.abs(bb % (-0.1)) < 0.15);
+                        var c0 = JS.abs(bb % (-0.1)) < 0.15;
                         // The canvas indexer is row first, so [k][j] is row k, column j.
-                        if (c0) ctx[(int)k][(int)j] = "█";
+                        if (c0) ctx[k][j] = "█";
 
-                        var c1 = (bool)(JS.abs(bb % (-0.2)) < 0.1);
+                        var c1 = JS.abs(bb % (-0.2)) < 0.1;
                         // The tests run from darkest to lightest, and a later match overwrites the
                         // cell. When several hold, the lightest shade wins.
-                        if (c1) ctx[(int)k][(int)j] = "▓";
+                        if (c1) ctx[k][j] = "▓";
 
-                        var c2 = (bool)(JS.abs(bb % (-0.5)) < 0.4);
-                        if (c2) ctx[(int)k][(int)j] = "▒";
+                        var c2 = JS.abs(bb % (-0.5)) < 0.4;
+                        if (c2) ctx[k][j] = "▒";
 
-                        var c3 = (bool)(JS.abs(bb % (-1)) < 1);
-                        if (c3) ctx[(int)k][(int)j] = "░";
+                        var c3 = JS.abs(bb % (-1)) < 1;
+                        if (c3) ctx[k][j] = "░";
                     }
                 }
 

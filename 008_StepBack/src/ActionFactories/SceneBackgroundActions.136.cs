@@ -237,14 +237,14 @@ namespace StepBack.ActionFactories
                     var error = (int)index - newPixel;
 
                     if (x + 1 < a.cw)
-                        imageData[y][x + 1] = (byte)Math.Min(255, Math.Max(0, imageData[y][x + 1] + (int)(error * 7) / 16));
+                        imageData[y][x + 1] = (byte)Math.Min(255, Math.Max(0, imageData[y][x + 1] + (error * 7) / 16));
                     if (y + 1 < a.ch)
                     {
                         if (x > 0)
-                            imageData[y + 1][x - 1] = (byte)Math.Min(255, Math.Max(0, imageData[y + 1][x - 1] + (int)(error * 3) / 16));
-                        imageData[y + 1][x] = (byte)Math.Min(255, Math.Max(0, imageData[y + 1][x] + (int)(error * 5) / 16));
+                            imageData[y + 1][x - 1] = (byte)Math.Min(255, Math.Max(0, imageData[y + 1][x - 1] + (error * 3) / 16));
+                        imageData[y + 1][x] = (byte)Math.Min(255, Math.Max(0, imageData[y + 1][x] + (error * 5) / 16));
                         if (x + 1 < a.cw)
-                            imageData[y + 1][x + 1] = (byte)Math.Min(255, Math.Max(0, imageData[y + 1][x + 1] + (int)(error) / 16));
+                            imageData[y + 1][x + 1] = (byte)Math.Min(255, Math.Max(0, imageData[y + 1][x + 1] + (error) / 16));
                     }
                 }
             }

@@ -462,7 +462,7 @@ namespace StepBack.ActionFactories
                     {
                         // localAngle covers one full turn across the width. Shadow is 5 at x = 0,
                         // near 10 around x ≈ 30 and near 0 around x ≈ 89.
-                        var localAngle = (double)angle + (x / (double)canvas.width) * JS.PI * 2;
+                        var localAngle = angle + (x / (double)canvas.width) * JS.PI * 2;
                         var shadow = 5 + JS.sin(localAngle) * 5;
                         var dither = ditherPatterns[((int)shadow)];
 
@@ -798,7 +798,7 @@ namespace StepBack.ActionFactories
                     var xi = i + x;
                     // A ±10-row sine of about 51 columns per cycle (7° per column), raised 10 rows
                     // above y and floored to whole rows.
-                    var yi = JS.Math.floor(((double)y - 10d) + (10 * JS.Math.sin(xi * 7 * JS.PI / 180)) + (5 * JS.Math.cos(x * 0.05))); // offsetting the spine in the y-axis by 5 pixels
+                    var yi = JS.Math.floor((y - 10d) + (10 * JS.Math.sin(xi * 7 * JS.PI / 180)) + (5 * JS.Math.cos(x * 0.05))); // offsetting the spine in the y-axis by 5 pixels
                     ctx.lineTo(xi, yi);
                 }
                 ctx.stroke();
@@ -912,7 +912,7 @@ namespace StepBack.ActionFactories
                             // get a whole number. ceil(3 / 2) is 1, not 2.
                             var i = (int)(row % 2 == 0 ? row + JS.Math.floor(col / 2) : row + JS.Math.ceil(col / 2));
                             var j = (int)(col % 2 == 0 ? col - JS.Math.floor(row / 2) : col - JS.Math.ceil(row / 2));
-                            var cell = ditherMatrix[((int)i % 4 + 4) % 4][((int)j % 4 + 4) % 4];
+                            var cell = ditherMatrix[(i % 4 + 4) % 4][(j % 4 + 4) % 4];
                             // Only matrix entries 0 and 1 are drawn, both in white. Every other
                             // cell leaves the canvas unchanged.
                             if (cell == 0)
@@ -1311,8 +1311,8 @@ namespace StepBack.ActionFactories
             void fn()
             {
                 // Whole numbers: amplitude is 1 to 3 and size is 1 to 10.
-                var amplitude = JS.Math.floor((double)JS.Math.random() * (maxAmplitude - minAmplitude + 1)) + minAmplitude;
-                var size = JS.Math.floor((double)JS.Math.random() * (maxSize - minSize + 1)) + minSize;
+                var amplitude = JS.Math.floor(JS.Math.random() * (maxAmplitude - minAmplitude + 1)) + minAmplitude;
+                var size = JS.Math.floor(JS.Math.random() * (maxSize - minSize + 1)) + minSize;
 
                 ctx.fillStyle = "black";
                 ctx.fillRect(0, 0, canvas.width, canvas.height);

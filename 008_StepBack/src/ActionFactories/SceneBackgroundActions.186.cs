@@ -91,7 +91,7 @@ internal partial class SceneBackgroundActions
             // 240 matches.
             return line.ContainsKey("begin") && line.begin - gap <= position && line.end + gap >= position;
         });
-        var startLength = JS.random() * ((int)canvas.Item1 / 2 - 400) + 200;
+        var startLength = JS.random() * (canvas.Item1 / 2 - 400) + 200;
         var speed = JS.random() > 0.5 ? JS.random() * 50 + 20 : JS.random() * 50 - 20;
 
         lines.forEach((dynamic line) =>

@@ -22,10 +22,10 @@ namespace StepBack.ActionFactories
                 // The top end sits 1.12 times the gap from the line's edge and the bottom end
                 // exactly one gap away, so each stroke leans outward going up. With a gap of 100,
                 // that is 112 against 100.
-                ctx.moveTo(canvas.Item1 / 2 - (int)sideLine.length / 2 - (double)gap * 1.12, (int)sideLine.y - (int)sideLine.length);
+                ctx.moveTo(canvas.Item1 / 2 - (int)sideLine.length / 2 - gap * 1.12, (int)sideLine.y - (int)sideLine.length);
                 ctx.lineTo(canvas.Item1 / 2 - (int)sideLine.length / 2 - gap, (int)sideLine.y);
                 // Mirror of the left stroke across the canvas centre.
-                ctx.moveTo(canvas.Item1 / 2 + (int)sideLine.length / 2 + (double)gap * 1.12, (int)sideLine.y - (int)sideLine.length);
+                ctx.moveTo(canvas.Item1 / 2 + (int)sideLine.length / 2 + gap * 1.12, (int)sideLine.y - (int)sideLine.length);
                 ctx.lineTo(canvas.Item1 / 2 + (int)sideLine.length / 2 + gap, (int)sideLine.y);
                 ctx.strokeStyle = "white";
                 ctx.stroke();

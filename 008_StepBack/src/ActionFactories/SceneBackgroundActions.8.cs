@@ -1037,7 +1037,7 @@ namespace StepBack.ActionFactories
 			// their curve.
 			if (x % (JS.sin(y / 10) + 2) > 1) {
 				var opacity = JS.sin(JS.pow(x % 10, JS.random()) + y / 10) * 2 + 3;
-				ctx.setPixel((int)(x + xOff), (int)y, "rgba(0,0,0," + opacity + ")");
+				ctx.setPixel((int)(x + xOff), y, "rgba(0,0,0," + opacity + ")");
 			}
 		}
 

@@ -83,7 +83,7 @@ namespace StepBack.ActionFactories
             // points.length - 1 segments whatever the canvas width is.
             while ((double)column < state.canvas.Item1)
             {
-                if ((double)(column + 1) <= (double)state.points.length - 1)
+                if ((double)(column + 1) <= state.points.length - 1)
                 {
                     dynamic startY = state.points[column].y;
                     dynamic startX = state.points[column].x;

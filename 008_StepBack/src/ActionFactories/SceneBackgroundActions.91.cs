@@ -94,12 +94,12 @@ internal partial class SceneBackgroundActions
                 {
                     var dx = x - a.canvas.Item1 / 2.0;
                     var dy = y - a.canvas.Item2 / 2.0;
-                    var distance = (double)sqrt(dx * dx + dy * dy);
+                    var distance = sqrt(dx * dx + dy * dy);
                     // The +10 keeps the divisor positive at the exact centre. The push is 10× the
                     // offset there and drops to 1× at 90 px away.
                     var expandfactor = 100 / (distance + 10);
-                    var x2 = (double)floor(x1 + expandfactor * dx);
-                    var y2 = (double)floor(y1 + expandfactor * dy);
+                    var x2 = floor(x1 + expandfactor * dx);
+                    var y2 = floor(y1 + expandfactor * dy);
                     if (x2 >= 0 && x2 < a.canvas.Item1 && y2 >= 0 && y2 < a.canvas.Item2)
                     {
                         a.ctx.fillRect(x2, y2, 1, 1);
