@@ -244,6 +244,26 @@ namespace StepBack.Tests
         }
 
         [Fact]
+        public void AFavourableFortuneGivesTheHighestWinChance()
+        {
+            // The fortune is the first draw of Init: below 31 it reads favourably, above 69 not.
+            int FortuneFor(Func<int, bool> roll)
+            {
+                int seed = Enumerable.Range(0, 1000).First(s => roll(new Random(s).Next(100)));
+                var keep = Globals.IntemporalRandom;
+                Globals.IntemporalRandom = new Globals.ThreadSafeRandom(seed);
+                try
+                {
+                    var (mp, _, _) = Start("MP_BonusValorExtremeGold");
+                    return (int)mp.GetType().GetField("fortune", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mp);
+                }
+                finally { Globals.IntemporalRandom = keep; }
+            }
+            Assert.Equal(69, FortuneFor(roll => roll < 31));
+            Assert.Equal(31, FortuneFor(roll => roll > 69));
+        }
+
+        [Fact]
         public void TheOnlineLayerReadsTheTokenCountFromTheBank()
         {
             var folder = Path.Combine(Path.GetTempPath(), "bank_" + Guid.NewGuid().ToString("N"));

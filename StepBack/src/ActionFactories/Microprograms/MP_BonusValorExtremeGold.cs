@@ -51,11 +51,12 @@ namespace StepBack.ActionFactories.Microprograms
 
             BloopLogic.FireBloop("169:-674:1:65:1:-299:2:1:5:0:0");
 
-            // Values 0 to 30 give a 31 percent win chance, 70 to 99 give 69, and 31 to 69 give 50.
+            // Values 0 to 30 read favourably and give a 69 percent win chance, 70 to 99 give 31,
+            // and 31 to 69 give 50.
             int randomizer = Globals.IntemporalRandom.Next(100);
             if (randomizer < 31)
             {
-                fortune = 31;
+                fortune = 69;
                 string[] positive = {
                     "New doors open where you least expect.",
                     "Your patience will soon be rewarded.",
@@ -82,7 +83,7 @@ namespace StepBack.ActionFactories.Microprograms
             }
             else if (randomizer > 69)
             {
-                fortune = 69;
+                fortune = 31;
                 string[] negative = {
                     "Shadows gather where you aren't looking.",
                     "Prepare for unexpected expenses ahead.",
