@@ -223,6 +223,25 @@ namespace StepBack.Tests
         }
 
         [Fact]
+        public void SeatsNamedAfterNoTemplateShowTheirPortraitsAndText()
+        {
+            Game.GameEngine.InitializeNewSimulation(1);
+            string script = string.Join(Environment.NewLine,
+                "SEAT1:Narrator",
+                "SEAT2:Stranger",
+                "SPEAKER:BOTH",
+                "TEXT:Hello there",
+                "WAIT");
+            var (mp, ocx, pck) = Start("MP_Dialogue", script, SB.Rationale);
+
+            string screen = "";
+            for (int i = 0; i < 300 && !screen.Contains("Hello there"); i++) screen = Frame(mp, ocx, pck);
+            Assert.Contains("Hello there", screen);
+            Assert.Contains("Narrator", screen);
+            Assert.Contains("Stranger", screen);
+        }
+
+        [Fact]
         public void ADodgedLaserHalvesTheDamageOnce()
         {
             var (mp, ocx, pck) = Start("MP_OneLaser_Defense");

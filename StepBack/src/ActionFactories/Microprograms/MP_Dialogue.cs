@@ -240,14 +240,12 @@ ocx.ctx_Payload.ToString();
             (ConsoleColor, ConsoleColor)? colorSeat2 = null;
             if (seat1 != null && ShowSeat1)
             {
-                // The seat is rebuilt from its template on every redraw, so the portrait and
-                // element come from the template rather than from the live entity.
-                seat1 = new WorldEntity(TemplateFactory.Templates[seat1.GetName()]);
+                // The colours come from the seat's resolved entity, so a party member's carried
+                // element and the fallback's neutral element are kept.
                 colorSeat1 = ColorLogic.GetBattleSceneCharacterColors(seat1.GetElement());
             }
             if (seat2 != null && ShowSeat2)
             {
-                seat2 = new WorldEntity(TemplateFactory.Templates[seat2.GetName()]);
                 colorSeat2 = ColorLogic.GetBattleSceneCharacterColors(seat2.GetElement());
             }
             DrawProfiles(seat1, seat2, ref colorSeat1, ref colorSeat2);
