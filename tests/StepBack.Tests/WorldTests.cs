@@ -51,6 +51,28 @@ namespace StepBack.Tests
             Assert.Equal(before.GameState.CurrentPartyLocation, after.GameState.CurrentPartyLocation);
         }
 
+        /// <summary>
+        /// A battle step-back that reaches the chain start (0) or a parent no longer loaded while
+        /// the enemy is still ahead stops there instead of retrying the same lookup for ever.
+        /// </summary>
+        [Theory]
+        [InlineData(0L)]
+        [InlineData(long.MaxValue)]
+        public void BattleStepBackStopsWhereTheChainEnds(long missingParent)
+        {
+            var head = TransactionManager.RequestState(NewSimulation().PrevWorldStateId);
+            head.PrevWorldStateId = missingParent;
+            head.Context = GameContext.BATTLE;
+            head.GameState.EnemyParty[0] = new WorldEntity(CharacterTemplates.Blerb);
+            head.GameState.EnemyWaiting[0] = BattleWorkFlow.EnemyTurnWait - 1;
+
+            var stepBack = Task.Run(() => TimeFlow.StepBack());
+
+            Assert.True(stepBack.Wait(5000), "the step-back did not end");
+            Assert.Same(head, stepBack.Result);
+            Assert.Same(head, TimeFlow.getCurrentState());
+        }
+
         static void WaitUntil(Func<bool> done, string what, int seconds = 30)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);

@@ -140,7 +140,7 @@ namespace StepBack.WorldEmulator
                 worldState = WorldStateFactory.GetWorldFromId(currentState.PrevWorldStateId);
 
                 // If the parent is no longer loaded currentState stays unchanged; in battle with
-                // the enemy ahead the loop then retries the same lookup and does not end.
+                // the enemy ahead the loop only goes on while the next parent can still be loaded.
                 if (worldState != null)
                 {
                     correspondingBackState = worldState;
@@ -180,7 +180,7 @@ namespace StepBack.WorldEmulator
                     // 10-4=6, so the enemy is nearer to acting and the loop steps back again.
                     var enemyRemainingWait = BattleWorkFlow.EnemyTurnWait - maxEnemyWait;
                     var charRemainingWait = BattleWorkFlow.FriendlyTurnWait - maxCharWait;
-                    if (enemyRemainingWait < charRemainingWait)
+                    if (enemyRemainingWait < charRemainingWait && WorldStateFactory.GetWorldFromId(currentState.PrevWorldStateId) != null)
                     { // The Enemy Player be ACTIVE
                         continue;
                     } // Else, the Character be ACTIVE
