@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using StepBack.ActionFactories;
 using StepBack.Game;
 using StepBack.Game.Characters;
+using StepBack.Game.Items;
 using StepBack.Helpers;
 using StepBack.WorldEmulator;
 using Xunit;
@@ -71,6 +72,32 @@ namespace StepBack.Tests
             Assert.True(stepBack.Wait(5000), "the step-back did not end");
             Assert.Same(head, stepBack.Result);
             Assert.Same(head, TimeFlow.getCurrentState());
+        }
+
+        /// <summary>
+        /// A non-party character that steps onto an item takes it while it holds no more than two
+        /// items, and leaves it on the ground once it holds more.
+        /// </summary>
+        [Theory]
+        [InlineData(0, true)]
+        [InlineData(3, false)]
+        public void ACharacterSteppingOnAnItemPicksItUpUnlessItsHandsAreFull(int held, bool picksUp)
+        {
+            NewSimulation();
+            var state = SB.Rationale.State;
+            var from = state.GameState.GetControlEntity().Location.TryMoveLeft().Value;
+            var to = from.TryMoveLeft().Value;
+            var walker = new WorldEntity(CharacterTemplates.Blerb);
+            walker.CharacterIdentity.Items = Enumerable.Range(0, held).Select(_ => ItemTemplates.Rock).Cast<ItemEntity>().ToList();
+            var apple = ItemTemplates.Apple;
+            state.PushEntity(walker, from, state.GetEntity(from));
+            state.PushEntity(new WorldEntity(apple), to);
+
+            state.MoveEntity(walker, from, to);
+
+            Assert.Equal(picksUp, walker.CharacterIdentity.Items.Contains(apple));
+            Assert.Equal(held + (picksUp ? 1 : 0), walker.CharacterIdentity.Items.Count);
+            Assert.Equal(!picksUp, walker.WorldHold.ItemIdentity == apple);
         }
 
         static void WaitUntil(Func<bool> done, string what, int seconds = 30)

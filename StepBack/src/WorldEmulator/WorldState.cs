@@ -297,7 +297,7 @@ namespace StepBack.WorldEmulator
                 }
                 else
                 {
-                    if (entity.GetItems().Count > 2)
+                    if (!isPartyMover && entity.GetItems().Count <= 2)
                     {
                         entity.GetItems().Add(carry); //if entity is another entity, add item onload
                         entity.WorldHold = newHold;
