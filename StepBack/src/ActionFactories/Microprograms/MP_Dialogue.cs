@@ -240,12 +240,14 @@ ocx.ctx_Payload.ToString();
             (ConsoleColor, ConsoleColor)? colorSeat2 = null;
             if (seat1 != null && ShowSeat1)
             {
-                // The colours come from the seat's resolved entity, so a party member's carried
-                // element and the fallback's neutral element are kept.
+                // The seat is rebuilt from its template on every redraw, so the portrait and
+                // element come from the template; a name that no template has keeps its entity.
+                seat1 = TemplateFactory.Templates.TryGetValue(seat1.GetName(), out var template1) ? new WorldEntity(template1) : seat1;
                 colorSeat1 = ColorLogic.GetBattleSceneCharacterColors(seat1.GetElement());
             }
             if (seat2 != null && ShowSeat2)
             {
+                seat2 = TemplateFactory.Templates.TryGetValue(seat2.GetName(), out var template2) ? new WorldEntity(template2) : seat2;
                 colorSeat2 = ColorLogic.GetBattleSceneCharacterColors(seat2.GetElement());
             }
             DrawProfiles(seat1, seat2, ref colorSeat1, ref colorSeat2);
