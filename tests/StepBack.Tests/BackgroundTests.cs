@@ -1,9 +1,11 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using StepBack.ActionFactories;
 using StepBack.Game;
+using StepBack.Helpers;
 using StepBack.Rendering;
 using Xunit;
 
@@ -66,6 +68,24 @@ namespace StepBack.Tests
             }
             Assert.True(task.Wait(2000));
             Assert.Null(ActionFactory.CurrentBackground);
+        }
+
+        [Fact]
+        public void MoreTrianglesKeepTheSquareAroundEachElement()
+        {
+            var type = typeof(ActionFactory).Assembly.GetType("StepBack.ActionFactories.SceneBackgroundActions");
+            var queue = Activator.CreateInstance(type.GetNestedType("MethodQueue", BindingFlags.NonPublic));
+            var ctx = new Canvas(20, 20, "black");
+            dynamic element = JS.Object();
+            element.x = 10.0;
+            element.y = 10.0;
+            queue.GetType().GetField("ctx").SetValue(queue, ctx);
+            queue.GetType().GetField("canvas").SetValue(queue, (20, 20));
+            queue.GetType().GetField("elements").SetValue(queue, new JsArray<dynamic> { element });
+            type.GetMethod("CreateMoreTriangles", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new[] { queue });
+            // The square's corners, (8, 8) and (12, 8), lie off the triangle and the dot.
+            Assert.Equal(255, ctx.pixelBuffer[8][8]);
+            Assert.Equal(255, ctx.pixelBuffer[8][12]);
         }
 
         [Fact]

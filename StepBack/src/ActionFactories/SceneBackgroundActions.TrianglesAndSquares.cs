@@ -31,10 +31,10 @@ namespace StepBack.ActionFactories
         }
         private static void CreateMoreTriangles(ref MethodQueue a)
 		{
-			// Order matters: this background clears the canvas to black, so it must run last to
-			// stay visible.
-			CreateBackgroundSquares(ref a);
+			// Order matters: the triangle background clears the canvas to black, so it must run
+			// first or it erases the squares.
 			CreateBackgroundTriangle(ref a);
+			CreateBackgroundSquares(ref a);
 		}
 
 		/// <summary>
