@@ -70,6 +70,25 @@ namespace StepBack.Tests
             Assert.Null(ActionFactory.CurrentBackground);
         }
 
+        [Theory]
+        [InlineData("BG_JsPort_SCROLL_SharpSpikes")]
+        public void BackgroundDrawsMoreThanABlankCanvas(string name)
+        {
+            var raster = new Raster(119, 29);
+            raster.SetTransparent();
+            ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = name });
+            var task = ActionFactory.BackgroundTask;
+            for (int i = 0; i < 50 && !task.IsCompleted; i++)
+            {
+                GameEngine.Frame++;
+                Thread.Sleep(20);
+            }
+            var drawn = raster.GetRaster().Any(row => row.Any(c => c != '¶' && c != ' '));
+            ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = "BG_NoSuchBackground" });
+            Assert.True(task.Wait(2000));
+            Assert.True(drawn, $"{name} left the canvas blank");
+        }
+
         [Fact]
         public void MoreTrianglesKeepTheSquareAroundEachElement()
         {

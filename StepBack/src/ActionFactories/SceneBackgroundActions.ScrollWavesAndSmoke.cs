@@ -290,6 +290,8 @@ internal partial class SceneBackgroundActions
                 if (frameCount % 2 == 0) wavePhase = progressWavePhaseHorizont(wavePhase);
                 frameCount++;
 
+                SharpSpikes(ref ctx, wavePhase);
+
                 ctx.flush(PlotLayer);
             }
 
@@ -903,6 +905,17 @@ internal partial class SceneBackgroundActions
 
     /// <summary>The phase one step further, kept within a full turn.</summary>
     static double progressWavePhaseHorizont(double wavePhase) => (wavePhase + 0.1) % (2 * Math.PI);
+
+    /// <summary>A row of sharp spikes rising from the bottom edge, sliding sideways with the wave phase.</summary>
+    static void SharpSpikes(ref Canvas ctx, double wavePhase)
+    {
+        ctx.fillAll();
+        for (var x = 0; x < ctx.width; x++)
+        {
+            var h = Math.Pow(Math.Abs(Math.Sin(x / 6.0 + wavePhase)), 6) * ctx.height / 2;
+            ctx.fillRect(x, ctx.height - h, 1, h, "white");
+        }
+    }
 
     /// <summary>A flat band of random heights, like a bar chart of noise.</summary>
     static void StatisticalWaveFlat(ref Canvas ctx)
