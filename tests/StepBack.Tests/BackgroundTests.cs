@@ -71,6 +71,7 @@ namespace StepBack.Tests
         }
 
         [Theory]
+        [InlineData("BG_JsPort_FIELD_WheelOfStars")]
         [InlineData("BG_JsPort_SCROLL_SharpSpikes")]
         public void BackgroundDrawsMoreThanABlankCanvas(string name)
         {

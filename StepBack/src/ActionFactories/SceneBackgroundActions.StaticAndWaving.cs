@@ -471,12 +471,14 @@ long lastFrame = GameEngine.Frame;
 		}
 		lastFrame = GameEngine.Frame;
 		loopCount++;
-		// Only fillStyle is set here. Nothing is drawn, so each flush sends whatever the canvas
-		// holds.
+		// One star for each of the 16 shades, spaced evenly on a wheel that turns by angle.
+		ctx.fillAll();
 		for (var shade = 0; shade < 16; shade++) {
 			var color = (shade * 0x111111).ToString("x6");
 			ctx.fillStyle = "#" + color;
+			ctx.fillRect(canvas.Item1 / 2 + Math.Cos(angle + shade * Math.PI / 8) * 20, canvas.Item2 / 2 + Math.Sin(angle + shade * Math.PI / 8) * 20, 1, 1);
 		}
+		angle += 0.05;
 		ctx.flush(layer);
 		
 	}
