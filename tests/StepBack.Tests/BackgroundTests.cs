@@ -42,6 +42,7 @@ namespace StepBack.Tests
         [Theory]
         [InlineData("BG_JsPort_FIELD_ParticleFireWaves")]
         [InlineData("BG_JsPort_FIELD_ScanBeam")]
+        [InlineData("BG_JsPort_FIELD_GrowingSignal")]
         public void JsPortBackgroundKeepsDrawingFrameAfterFrame(string name)
         {
             var raster = new Raster(119, 29);

@@ -48,7 +48,7 @@ namespace StepBack.ActionFactories
 				// so it reaches waves.Length (119) after 119 completed calls.
 				var startX = waves[frameCount].x;
 				var startY = waves[frameCount].y;
-				var startSpeed = waves[frameCount].speed;
+				var startSpeed = waves[frameCount].speedY;
 				double distFromStart = Math.Sqrt(Math.Pow(startX - xOff, 2) + Math.Pow(startY - yOff, 2));
 				// Clamping keeps later divisions and comparisons away from a zero distance when
 				// the start point sits exactly on the canvas centre.
@@ -64,7 +64,7 @@ namespace StepBack.ActionFactories
 				for (var i = frameCount + 1; i < waves.Length; i++)
 				{
 					var x = waves[i].x;
-					var speed = waves[i].speed;
+					var speed = waves[i].speedY;
 					var y = wY;
 					var ySpeed = wYSpeed;
 					var distFromCenter = Math.Sqrt(Math.Pow(x - xOff, 2) + Math.Pow(y - yOff, 2));
