@@ -110,6 +110,17 @@ namespace StepBack.Tests
         }
 
         [Fact]
+        public void SequenceSpecklesACanvasOfTheEngineSizeWithinItsGrid()
+        {
+            // The speckle grid is built from the canvas size (16 rows of 31 for 119 by 58); loops
+            // over a fixed 119 by 58 ran past it.
+            var sequence = typeof(ActionFactory).Assembly.GetType("StepBack.ActionFactories.SceneBackgroundActions").GetMethod("sequence");
+            var ctx = new StepBack.Helpers.Canvas(119, 58);
+            sequence.Invoke(null, new object[] { new System.Collections.Generic.List<(int, int, int, int, double, StepBack.Helpers.JsObject)>(), (119, 58), ctx, 0 });
+            Assert.Contains(ctx.pixelBuffer, row => row.Any(b => b == 255));
+        }
+
+        [Fact]
         public void TransitionsSetInARowFromTheNamedClockThreadEachRun()
         {
             // The animation clock, on a pool thread that it has named, sets each transition once the

@@ -54,9 +54,9 @@ internal partial class SceneBackgroundActions
             ctx.lineWidth = 1;
             ctx.stroke();
 
-            for (int x = 0; x < 119; x++)
+            for (int x = 0; x < pixels.Length; x++)
             {
-                for (int y = 0; y < 58; y++)
+                for (int y = 0; y < pixels[x].Length; y++)
                 {
                     if (JS.random() < 0.05) pixels[x][y] = 1;
                     if (pixels[x][y] == 1)
