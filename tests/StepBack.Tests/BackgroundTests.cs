@@ -74,6 +74,7 @@ namespace StepBack.Tests
         [Theory]
         [InlineData("BG_JsPort_FIELD_WheelOfStars")]
         [InlineData("BG_JsPort_SCROLL_SharpSpikes")]
+        [InlineData("BG_JsPort_FIELD_MovingVortex")]
         public void BackgroundDrawsMoreThanABlankCanvas(string name)
         {
             var raster = new Raster(119, 29);

@@ -1058,6 +1058,8 @@ namespace StepBack.ActionFactories
             var frameNumber = 0.05;
             var angle = 0.0;
             var points = JS.Array();
+            for (int n = 0; n < 50; n++)
+                points.push(CreatePoint(JS.random() * canvas.Item1, JS.random() * canvas.Item2));
 
 
             int i = 0;
