@@ -122,6 +122,22 @@ namespace StepBack.Tests
         }
 
         [Fact]
+        public void UnderwaterDrawsItsBubbleAtItsOwnColumnOnTheMiddleRow()
+        {
+            var ctx = new StepBack.Helpers.Canvas(119, 58);
+            dynamic env = new System.Dynamic.ExpandoObject();
+            env.ctx = ctx;
+            env.canvas = ctx;
+            env.angle = 0.0;
+            env.waveSpeed = 0.0;
+            env.bubbleX = 10.0;
+            typeof(ActionFactory).Assembly.GetType("StepBack.ActionFactories.SceneBackgroundActions")
+                .GetMethod("underwater", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { env });
+            // The bubble was centred twice: it showed 59 columns right, at the bottom edge.
+            Assert.Equal(255, ctx.pixelBuffer[29][10]);
+        }
+
+        [Fact]
         public void TransitionsSetInARowFromTheNamedClockThreadEachRun()
         {
             // The animation clock, on a pool thread that it has named, sets each transition once the

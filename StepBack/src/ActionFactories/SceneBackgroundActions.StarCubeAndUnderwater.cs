@@ -113,9 +113,8 @@ namespace StepBack.ActionFactories
                 env.waveSpeed = -env.waveSpeed;
             }
 
-            // bubbleX is already absolute but gets centred again in drawBubble, shifting it half a
-            // width right.
-            drawBubble(env.bubbleX, env.canvas.height / 2, env);
+            // drawBubble takes offsets from the centre, so the absolute bubbleX is passed as one.
+            drawBubble(env.bubbleX - env.canvas.width / 2, 0, env);
 
             env.angle += 0.01;
         }
