@@ -42,8 +42,11 @@ namespace StepBack.Tests
         [Theory]
         [InlineData("BG_JsPort_FIELD_ParticleFireWaves")]
         [InlineData("BG_JsPort_FIELD_ScanBeam")]
-        [InlineData("BG_JsPort_FIELD_GrowingSignal")]
-        public void JsPortBackgroundKeepsDrawingFrameAfterFrame(string name)
+        [InlineData("BG_JsPort_FIELD_GrowingSignal", false)]
+        [InlineData("BG_JsPort_FIELD_WheelOfStars")]
+        [InlineData("BG_JsPort_SCROLL_SharpSpikes")]
+        [InlineData("BG_JsPort_FIELD_MovingVortex")]
+        public void JsPortBackgroundKeepsDrawingFrameAfterFrame(string name, bool drawsMarks = true)
         {
             var raster = new Raster(119, 29);
             raster.SetTransparent();
@@ -59,7 +62,8 @@ namespace StepBack.Tests
                 }
                 Assert.False(task.IsFaulted, $"{name} crashed: {task.Exception?.InnerException}");
                 Assert.Equal(name, ActionFactory.CurrentBackground);
-                Assert.Contains(raster.GetRaster(), row => row.Any(c => c != '¶'));
+                // A blank canvas flushes spaces; a background that draws marks leaves more.
+                Assert.Contains(raster.GetRaster(), row => row.Any(c => c != '¶' && (!drawsMarks || c != ' ')));
             }
             finally
             {
@@ -69,27 +73,6 @@ namespace StepBack.Tests
             }
             Assert.True(task.Wait(2000));
             Assert.Null(ActionFactory.CurrentBackground);
-        }
-
-        [Theory]
-        [InlineData("BG_JsPort_FIELD_WheelOfStars")]
-        [InlineData("BG_JsPort_SCROLL_SharpSpikes")]
-        [InlineData("BG_JsPort_FIELD_MovingVortex")]
-        public void BackgroundDrawsMoreThanABlankCanvas(string name)
-        {
-            var raster = new Raster(119, 29);
-            raster.SetTransparent();
-            ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = name });
-            var task = ActionFactory.BackgroundTask;
-            for (int i = 0; i < 50 && !task.IsCompleted; i++)
-            {
-                GameEngine.Frame++;
-                Thread.Sleep(20);
-            }
-            var drawn = raster.GetRaster().Any(row => row.Any(c => c != '¶' && c != ' '));
-            ActionFactory.SetAnimatedBackground(new ScenePackage { Raster = raster, Name = "BG_NoSuchBackground" });
-            Assert.True(task.Wait(2000));
-            Assert.True(drawn, $"{name} left the canvas blank");
         }
 
         [Fact]
